@@ -11,6 +11,7 @@ using System.Configuration;
 using System.Globalization;
 using FluentNHibernate.Conventions;
 using NHibernate.Cfg;
+using Environment = System.Environment;
 
 namespace br.ixvanor.produto.geradorderelatorios.Infra
 {
