@@ -1,7 +1,7 @@
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using Topshelf;
 using Topshelf.ServiceConfigurators;

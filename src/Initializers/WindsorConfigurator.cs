@@ -1,4 +1,6 @@
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.core.persistencia.Infra;
+using br.ixvanor.produto.geradorderelatorios.Infra;
 using br.ixvanor.produto.geradorderelatorios.Repositorios;
 using br.ixvanor.produto.geradorderelatorios.Servicos;
 using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;
@@ -14,6 +16,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Initializers
     {
         public void Install(IWindsorContainer container, IConfigurationStore store)
         {
+            // The product's sessions come from this program's session factory.
+            SessionFactory.Fabrica = () => SessionFactoryConsole.SessaoFactory;
+
             // Scoped per web request or, outside one, per thread, so one unit of work is shared
             // within that scope.
             container.Register(Component.For<IUnidadeDeTrabalho>().ImplementedBy<UnidadeDeTrabalhoConsole>().LifestyleScoped<HybridPerWebRequestPerThreadScopeAccessor>());

@@ -3,21 +3,15 @@ using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.core.enumerador;
 using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;
-using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces.CMS;
-using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces.ProgramaPersonalizado;
 using br.ixvanor.produto.lms.aplicacao.Servicos;
 using br.ixvanor.produto.lms.contrato.Servicos;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.FluxoDeAprovacao;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelCursoOnline;
-using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelPlanoDeTreinamento;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelPublicoAlvo;
-using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelResgateCupons;
-using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelVinculoConteudos;
 using br.ixvanor.produto.lms.dominio.DTO.RelatorioAnalitico;
 using br.ixvanor.produto.lms.dominio.ObjetosValor.RelPlanoTreinamento;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
-using br.ixvanor.produto.survey.dominio.DTO;
 using Newtonsoft.Json;
 using NHibernate.Util;
 using System;
@@ -394,8 +388,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
         }
 
         /// <summary>
-        /// Reports the configured storage endpoint. If reading it throws, the failure shape has no
-        /// EndPoint property at all, so callers must check Sucesso before reading it.
+        /// Reports the configured storage endpoint. If reading it throws, the failure shape carries
+        /// an empty EndPoint.
         /// </summary>
         public object VerificaEndpointConfigurado()
         {
@@ -413,7 +407,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 return new
                 {
                     Sucesso = false,
-                    Mensagem = ex.Message
+                    Mensagem = ex.Message,
+                    EndPoint = string.Empty
                 };
             }
         }

@@ -18,7 +18,7 @@ using br.ixvanor.produto.core.dominio.Core.Extensions;
 using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
-using br.ixvanor.produto.core.enumerador.Enumeradores;
+using static br.ixvanor.produto.core.enumerador.Enumeradores;
 using br.ixvanor.produto.core.infra.GeradorDeExcecao;
 using br.ixvanor.produto.core.infra.Log;
 using br.ixvanor.produto.geradorderelatorios.Fabrica;
@@ -327,29 +327,29 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
 
             dynamic responseTestConnection = _relatoriosService.VerificaEndpointConfigurado();
 
-            if (responseTestConnection.sucesso)
+            if (responseTestConnection.Sucesso)
             {
                 mensagem.AppendFormat(
                     "[CONEXÃO AzureConnection][OK] : Conectando - Endpoint({1}){0}", quebraLinha,
-                    responseTestConnection.endpoint);
+                    responseTestConnection.EndPoint);
             }
             else
             {
                 mensagem.AppendFormat("[CONEXÃO AzureConnection][ERRO] : {2} - Endpoint({1}){0}", quebraLinha,
-                                      responseTestConnection.endpoint, responseTestConnection.mensagem);
+                                      responseTestConnection.EndPoint, responseTestConnection.Mensagem);
             }
 
             mensagem.AppendFormat("{0}", quebraLinha);
 
             dynamic containerResponse = _relatoriosService.TesteServicoAzure(cliente);
 
-            if (containerResponse.sucesso)
+            if (containerResponse.Sucesso)
             {
                 mensagem.AppendFormat("[ACESSO CONTAINER][OK] : Acessível{0}", quebraLinha);
             }
             else
             {
-                mensagem.AppendFormat("[ACESSO CONTAINER][ERRO] : {1}{0}", quebraLinha, containerResponse.mensagem);
+                mensagem.AppendFormat("[ACESSO CONTAINER][ERRO] : {1}{0}", quebraLinha, containerResponse.Mensagem);
             }
 
             // Every appSetting whose key contains "Template" (case-sensitive) is treated as a
@@ -414,9 +414,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
             // reflects storage access rather than file content.
             var arquivo = new Byte[0];
 
-            if (responseGeracaoArquivo.sucesso)
+            if (responseGeracaoArquivo.Sucesso)
             {
-                arquivo = (Byte[])responseGeracaoArquivo.arquivo;
+                arquivo = (Byte[])responseGeracaoArquivo.Arquivo;
             }
 
             mensagem.AppendFormat("{0}", quebraLinha);
@@ -427,9 +427,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
             // and reports its own result.
             var uriOutput = string.Empty;
 
-            if (responseUpload.sucesso)
+            if (responseUpload.Sucesso)
             {
-                uriOutput = (string)responseUpload.arquivo;
+                uriOutput = (string)responseUpload.NomeDoArquivo;
                 mensagem.AppendFormat(
                     "[UPLOAD AZURE][OK] : Aquivo salvo com sucesso com id {1}{0}", quebraLinha,
                     uriOutput);
@@ -438,20 +438,20 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
             {
                 mensagem.AppendFormat(
                    "[UPLOAD AZURE][ERRO] : {1}{0}", quebraLinha,
-                   responseUpload.mensagem);
+                   responseUpload.Mensagem);
             }
 
             mensagem.AppendFormat("{0}", quebraLinha);
 
             dynamic responseLink = _relatoriosService.TesteDeLink(uriOutput);
 
-            if (responseLink.sucesso)
+            if (responseLink.Sucesso)
             {
-                mensagem.AppendFormat("[DOWNLOAD AZURE][OK] : Link para donwload criado com sucesso ({1}){0}", quebraLinha, responseLink.link);
+                mensagem.AppendFormat("[DOWNLOAD AZURE][OK] : Link para donwload criado com sucesso ({1}){0}", quebraLinha, responseLink.UrlDownload);
             }
             else
             {
-                mensagem.AppendFormat("[DOWNLOAD AZURE][ERRO] : {1}{0}", quebraLinha, responseLink.mensagem);
+                mensagem.AppendFormat("[DOWNLOAD AZURE][ERRO] : {1}{0}", quebraLinha, responseLink.Mensagem);
             }
 
            

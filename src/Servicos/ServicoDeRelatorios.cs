@@ -5,7 +5,7 @@ using System.Linq;
 using System.Timers;
 using br.ixvanor.produto.core.dominio.Core.DTO;
 using br.ixvanor.produto.core.dominio.Core.Infra;
-using br.ixvanor.produto.core.enumerador.Enumeradores;
+using br.ixvanor.produto.core.enumerador;
 using br.ixvanor.produto.core.infra.Log;
 using Dapper;
 

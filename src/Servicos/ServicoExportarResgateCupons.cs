@@ -9,7 +9,6 @@ using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
-using br.ixvanor.produto.core.infra.Enum;
 using br.ixvanor.produto.core.infra.Extensions;
 using br.ixvanor.produto.core.infra.Helpers;
 using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;

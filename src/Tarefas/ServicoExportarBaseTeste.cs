@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using OfficeOpenXml;
 using br.ixvanor.produto.core.dominio.Core.Entidades;
+using Status = br.ixvanor.produto.core.dominio.Core.ObjetosValor.UsuarioStatus;
 using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.infra.Helpers;

@@ -452,6 +452,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// bit, or either side being Geral. A line with no modules, such as one without a temporary
         /// leader, always gets an empty cell.
         /// </summary>
+        private bool VerificarSeUsuarioLogadoPossuiRestricaoDeEmpresa(int idUsuarioLogado)
+        {
+            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+        }
+
+        private IEnumerable<int> ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(int idUsuarioLogado)
+        {
+            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+        }
+
         private string VerificarModuloSistema(UsuarioRelatorioDelegacao dado, LiderModulo modulo)
         {
             return dado.ModulosSistema.Any() && dado.ModulosSistema.Any(m => (modulo & m) > 0 || (modulo & LiderModulo.Geral) > 0 || (m == LiderModulo.Geral)) ? "X" : String.Empty;

@@ -10,7 +10,6 @@ using br.ixvanor.produto.core.infra.Extensions;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.FluxoDeAprovacao;
-using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelCursoPresencial;
 using br.ixvanor.produto.lms.dominio.ObjetosValor.RelCursoPresencial;
 using br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.DAO.RelFluxoDeAprovacao;
 using br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelFluxoDeCancelamento;

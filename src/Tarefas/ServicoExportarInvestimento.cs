@@ -4,28 +4,21 @@ using System.IO;
 using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
-using br.ixvanor.produto.core.dominio.Core.Excecoes;
 using br.ixvanor.produto.core.dominio.Core.Extensions;
 using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.DTO;
-using br.ixvanor.produto.core.dominio.Mensagens;
 using br.ixvanor.produto.core.infra.Extensions;
 using br.ixvanor.produto.core.infra.Helpers;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
-using br.ixvanor.produto.geradorderelatorios.Tarefas.Enumerators;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO.Despesa;
 using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;
 using br.ixvanor.produto.lms.dominio.Repositorios;
-using br.ixvanor.produto.core.enumerador.Core;
 using br.ixvanor.produto.core.aplicacao.Servicos.Interfaces;
 using OfficeOpenXml;
-using br.ixvanor.produto.core.dominio.Core.Mensagens;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO;
-using br.ixvanor.produto.core.enumerador.Produtos.LMS;
-using br.ixvanor.produto.core.dominio.Core.DominiosDePara;
 using br.ixvanor.produto.lms.dominio.DTO;
 
 namespace br.ixvanor.produto.geradorderelatorios.Tarefas
@@ -107,6 +100,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     PreencherRelatorioInvestimentoTreinamentoOnline(onlineWorksheet, filtros, ExportarInvestimentoConstantes.ListagemOnline, idUsuarioLogado);
                 });
 
+        }
+
+        private void PreencherRelatorioInvestimentoTreinamentoPresenciais(ExcelWorksheet worksheet, FiltrosRelatorioHorasParticipacoesDTO filtros, string celulaListagem, int idUsuarioLogado)
+        {
+            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+        }
+
+        private void PreencherRelatorioInvestimentoTreinamentoOnline(ExcelWorksheet worksheet, FiltrosRelatorioHorasParticipacoesDTO filtros, string celulaListagem, int idUsuarioLogado)
+        {
+            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
         }
 
         private void PreencherCabecalhoRelatorioInvestimentoTreinamentos(ExcelWorksheet worksheet, Image logoCliente, int ano, string tipo)

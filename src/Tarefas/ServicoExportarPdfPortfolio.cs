@@ -750,7 +750,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             blueCell.FixedHeight = 5;
             blueCell.BorderWidth = 1;
             blueCell.BackgroundColor = statusColor;
-            blueCell.BorderColor = PdfBaseColor.BLACK;
+            blueCell.BorderColor = PdfBaseColor.Black;
             blueCell.Padding = 0;
             innerColorBarTable.AddCell(blueCell);
             iconCell.AddElement(innerColorBarTable);

@@ -10,7 +10,7 @@ using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
-using br.ixvanor.produto.core.enumerador.Enumeradores;
+using static br.ixvanor.produto.core.enumerador.Enumeradores;
 using br.ixvanor.produto.core.infra.Extensions;
 using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;
 using br.ixvanor.produto.lms.aplicacao.Servicos.Interfaces;

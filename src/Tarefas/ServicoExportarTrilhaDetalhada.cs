@@ -8,7 +8,6 @@ using OfficeOpenXml.Drawing;
 using OfficeOpenXml.Style;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Extensions;
-using br.ixvanor.produto.core.dominio.Core.Infra.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Repositorios.Config;
 using br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos;

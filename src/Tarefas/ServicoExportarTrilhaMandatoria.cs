@@ -12,7 +12,6 @@ using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.core.dominio.Core.Servicos.ConfiguracaoProduto;
-using br.ixvanor.produto.core.dominio.Produtos.CMS.Specifications;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.Trilha;
 using br.ixvanor.produto.core.infra.Extensions;
 using br.ixvanor.produto.core.infra.Helpers;

@@ -15,7 +15,6 @@ using br.ixvanor.produto.lms.dominio.Servicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.Cache;
 using OfficeOpenXml;
 using System.Drawing;
-using br.ixvanor.produto.lms.dominio.Enumeradores;
 
 namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 {

@@ -1,0 +1,6 @@
+namespace br.ixvanor.produto.core.aplicacao.Servicos
+{
+    public class ServicoRelatorioScriptExcel
+    {
+    }
+}

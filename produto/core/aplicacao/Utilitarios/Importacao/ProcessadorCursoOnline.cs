@@ -1,0 +1,6 @@
+namespace br.ixvanor.produto.core.aplicacao.Utilitarios.Importacao
+{
+    public class ProcessadorCursoOnline
+    {
+    }
+}

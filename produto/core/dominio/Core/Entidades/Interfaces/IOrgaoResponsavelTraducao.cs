@@ -1,0 +1,7 @@
+namespace br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces
+{
+    public interface IOrgaoResponsavelTraducao : ITraducao
+    {
+        string Descricao { get; }
+    }
+}

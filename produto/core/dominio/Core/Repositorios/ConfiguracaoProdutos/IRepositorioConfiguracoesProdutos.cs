@@ -1,0 +1,9 @@
+namespace br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos
+{
+    /// <summary>
+    /// The per-product settings; the reports hand it to their CSV exporters.
+    /// </summary>
+    public interface IRepositorioConfiguracoesProdutos
+    {
+    }
+}

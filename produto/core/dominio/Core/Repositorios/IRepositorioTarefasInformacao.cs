@@ -1,0 +1,6 @@
+namespace br.ixvanor.produto.core.dominio.Core.Repositorios
+{
+    public interface IRepositorioTarefasInformacao
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace br.ixvanor.produto.core.infra.Servicos
+{
+    public class ServicoImagem
+    {
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using br.ixvanor.produto.core.dominio.Core.DTO;
+using br.ixvanor.produto.core.dominio.Core.Entidades;
+using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
+using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos;
+
+namespace br.ixvanor.produto.core.persistencia.Repositorios
+{
+    public class RepositorioUsuario : IRepositorioUsuario
+    {
+        private readonly IUnidadeDeTrabalho _unidadeDeTrabalho;
+        private readonly IRepositorioConfiguracoesProdutos _repositorioConfiguracoesProdutos;
+
+        public RepositorioUsuario(IUnidadeDeTrabalho unidadeDeTrabalho, IRepositorioConfiguracoesProdutos repositorioConfiguracoesProdutos)
+        {
+            _unidadeDeTrabalho = unidadeDeTrabalho;
+            _repositorioConfiguracoesProdutos = repositorioConfiguracoesProdutos;
+        }
+
+        public IUsuario ObterPorId(int id)
+        {
+            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+        }
+
+        public IQueryable<Usuario> ObterTodosOndeLazy(Expression<Func<Usuario, bool>> condicao)
+        {
+            throw new NotImplementedException("The service starts, passes its self-test and runs queued tasks (J1, J2, ScriptPersonalizado)");
+        }
+
+        public IQueryable<IUsuario> ObterQueryUsuariosPermitidosRestricaoEPublicoAlvo(int idUsuarioLogado, string status, List<int> idsPerfisAlvo)
+        {
+            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+        }
+
+        public IQueryable<UsuarioRelatorioDTO> ObterQueryUsuariosPermitidosRestricaoEPublicoAlvoDapper(int idUsuarioLogado, bool possuiRestricaoEmpresa, FiltrosRelatorioBaseUsuariosDTO filtros, IEnumerable<int> idsEmpresas, List<int> idsPerfisAlvo)
+        {
+            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+        }
+
+        public List<ConsultaUsuarioGruposDeAcessoDTO> ObtenhaGruposDeAcessoTratadoDosUsuarios(List<int> idsUsuario)
+        {
+            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+        }
+
+        public IQueryable<int> ObterQueryIdUsuariosPermitidosRestricao(int idUsuarioLogado)
+        {
+            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
+using br.ixvanor.produto.lms.persistencia.Repositorios;
+
+namespace br.ixvanor.produto.lms.aplicacao.Servicos
+{
+    public class ServicoDespesa : IServicoDespesa
+    {
+        private readonly RepositorioDespesa _repositorioDespesa;
+        private readonly IServicoDespesaTraducao _servicoDespesaTraducao;
+        private readonly IServicoDespesaTurma _servicoDespesaTurma;
+        private readonly IRepositorioIdioma _repositorioIdioma;
+
+        public ServicoDespesa(
+            RepositorioDespesa repositorioDespesa,
+            IServicoDespesaTraducao servicoDespesaTraducao,
+            IServicoDespesaTurma servicoDespesaTurma,
+            IRepositorioIdioma repositorioIdioma)
+        {
+            _repositorioDespesa = repositorioDespesa;
+            _servicoDespesaTraducao = servicoDespesaTraducao;
+            _servicoDespesaTurma = servicoDespesaTurma;
+            _repositorioIdioma = repositorioIdioma;
+        }
+    }
+}

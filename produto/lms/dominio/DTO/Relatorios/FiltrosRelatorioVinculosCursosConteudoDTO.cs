@@ -1,0 +1,11 @@
+namespace br.ixvanor.produto.lms.dominio.DTO.Relatorios
+{
+    /// <summary>
+    /// The filters of the course and content links report, sent as the task's JSON.
+    /// </summary>
+    public class FiltrosRelatorioVinculosCursosConteudoDTO
+    {
+        public int IdUsuarioLogado { get; set; }
+        public int IdIdioma { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.CursoPresencial;
+
+namespace br.ixvanor.produto.lms.dominio.Repositorios
+{
+    public interface IRepositorioRelatorioCursoPresencialCursos
+    {
+        IQueryable<IRelatorioCursoPresencialCursos> ObterTodosLazy();
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.Trilha;
+using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
+using br.ixvanor.produto.lms.dominio.Servicos;
+using br.ixvanor.produto.lms.persistencia.Repositorios;
+
+namespace br.ixvanor.produto.lms.dominio.Servicos.Implementados
+{
+    public class ServicoRelatoriosTrilha : IServicoRelatoriosTrilha
+    {
+        private readonly IRepositorioUsuario _repositorioUsuario;
+        private readonly RepositorioRelatorioDetalhadoTrilhasUsuario _repositorioRelatorioDetalhadoTrilhasUsuario;
+        private readonly RepositorioRelatorioSolicitacoesPendenteTrilhas _repositorioRelatorioSolicitacoesPendenteTrilhas;
+
+        public ServicoRelatoriosTrilha(
+            IRepositorioUsuario repositorioUsuario,
+            RepositorioRelatorioDetalhadoTrilhasUsuario repositorioRelatorioDetalhadoTrilhasUsuario,
+            RepositorioRelatorioSolicitacoesPendenteTrilhas repositorioRelatorioSolicitacoesPendenteTrilhas)
+        {
+            _repositorioUsuario = repositorioUsuario;
+            _repositorioRelatorioDetalhadoTrilhasUsuario = repositorioRelatorioDetalhadoTrilhasUsuario;
+            _repositorioRelatorioSolicitacoesPendenteTrilhas = repositorioRelatorioSolicitacoesPendenteTrilhas;
+        }
+
+        public IEnumerable<IRelDetalhadoTrilhas> ObterUsuariosRelatorioDetalhado(FiltroRelatorioTrilhasDTO filtros)
+        {
+            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+        }
+
+        public IEnumerable<IRelatorioSolicitacoesPendenteTrilhas> ObterRelatorioSolicitacoesPendente(FiltroRelatorioSolicitacoesTrilhasDTO filtros, int idIdioma)
+        {
+            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+        }
+    }
+}

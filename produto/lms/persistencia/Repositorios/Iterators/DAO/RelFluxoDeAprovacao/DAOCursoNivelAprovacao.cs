@@ -1,0 +1,19 @@
+using System;
+using br.ixvanor.produto.lms.dominio.ObjetosValor.RelCursoPresencial;
+
+namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.DAO.RelFluxoDeAprovacao
+{
+    /// <summary>
+    /// Reads the approval levels of the in-person courses that the parameters select.
+    /// </summary>
+    public class DAOCursoNivelAprovacao
+    {
+        /// <summary>
+        /// The largest number of approval levels (of the cancellation flow when asked) among the selected requests.
+        /// </summary>
+        public int ObterMaiorNivelDeAprovacao(ParametrosRelCursoPresencial parametros, bool ehCancelamento)
+        {
+            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+        }
+    }
+}

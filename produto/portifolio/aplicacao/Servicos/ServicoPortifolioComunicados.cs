@@ -1,0 +1,6 @@
+namespace br.ixvanor.produto.portifolio.aplicacao.Servicos
+{
+    public class ServicoPortifolioComunicados
+    {
+    }
+}
