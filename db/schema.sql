@@ -29,3 +29,54 @@ SET IDENTITY_INSERT Idioma ON
 INSERT INTO Idioma (Id, Sigla, Nome) VALUES (1, N'pt-BR', N'Português'), (2, N'en-US', N'English'), (3, N'es-ES', N'Español')
 SET IDENTITY_INSERT Idioma OFF
 GO
+
+CREATE TABLE Usuario (
+    Id        INT IDENTITY(1,1) PRIMARY KEY,
+    Nome      NVARCHAR(200) NULL,
+    Login     NVARCHAR(100) NOT NULL,
+    Email     NVARCHAR(200) NULL,
+    Matricula NVARCHAR(50) NULL,
+    Status    INT NOT NULL
+)
+GO
+
+CREATE TABLE Configuracao (
+    Id    INT IDENTITY(1,1) PRIMARY KEY,
+    Nome  NVARCHAR(200) NOT NULL,
+    Valor NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE TarefasInformacaoItem (
+    Id                INT IDENTITY(1,1) PRIMARY KEY,
+    IdTarefa          INT NOT NULL,
+    IdentificadorBlob NVARCHAR(500) NOT NULL
+)
+GO
+
+CREATE TABLE RelatorioScript (
+    Id     INT IDENTITY(1,1) PRIMARY KEY,
+    Script NVARCHAR(MAX) NOT NULL
+)
+GO
+
+CREATE TABLE RelatorioScriptHistorico (
+    Id           INT IDENTITY(1,1) PRIMARY KEY,
+    Comando      NVARCHAR(MAX) NOT NULL,
+    DataExecucao DATETIME NOT NULL
+)
+GO
+
+CREATE TABLE ConfiguracoesTrilhaMandatoria (
+    Id    INT IDENTITY(1,1) PRIMARY KEY,
+    Ativo BIT NOT NULL
+)
+GO
+
+CREATE TABLE ConfiguracoesTrilhaMandatoriaTraducao (
+    Id                              INT IDENTITY(1,1) PRIMARY KEY,
+    IdConfiguracoesTrilhaMandatoria INT NOT NULL,
+    IdIdioma                        INT NOT NULL,
+    TituloTrilha                    NVARCHAR(500) NULL
+)
+GO

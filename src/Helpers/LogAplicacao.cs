@@ -27,9 +27,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Helpers
                     Directory.CreateDirectory(caminho);
                 }
 
-                // The writer overwrites, so a second message for the same minute and id replaces
-                // the first.
-                using (var escritor = new StreamWriter(Path.Combine(caminho, caminhoArquivo + ".log")))
+                // The writer appends, so the messages for the same minute and id form a trail.
+                using (var escritor = new StreamWriter(Path.Combine(caminho, caminhoArquivo + ".log"), true))
                 {
                     escritor.WriteLine(mensagem);
                 }

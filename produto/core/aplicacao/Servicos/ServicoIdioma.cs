@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
@@ -19,22 +19,25 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos
 
         public IIdioma ObterIdiomaCorrente()
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            return _repositorioIdioma.ObterIdiomaCorrente();
         }
 
+        /// <summary>
+        /// The platform's first language.
+        /// </summary>
         public IIdioma ObterIdiomaPadrao()
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            return _repositorioIdioma.ObterTodos().FirstOrDefault();
         }
 
         public IIdioma ObterPorId(int id)
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            return _repositorioIdioma.ObterPorId(id);
         }
 
         public IEnumerable<IIdioma> ObterTodos()
         {
-            throw new NotImplementedException("Reports: RelatorioPlanoTreinamento, RelatorioPublicoAlvo, RelatorioVinculoConteudos (J22, J24, J23)");
+            return _repositorioIdioma.ObterTodos();
         }
     }
 }

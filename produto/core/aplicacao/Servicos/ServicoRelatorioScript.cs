@@ -1,8 +1,13 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
+using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.core.persistencia.Repositorios;
+using Dapper;
 
 namespace br.ixvanor.produto.core.aplicacao.Servicos
 {
@@ -30,12 +35,26 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos
 
         public IRelatorioScript ObterRelatorio(int id)
         {
-            throw new NotImplementedException("The service starts, passes its self-test and runs queued tasks (J1, J2, ScriptPersonalizado)");
+            return _repositorioRelatorioScript.ObterPorId(id);
         }
 
+        /// <summary>
+        /// Runs the script on the read-only connection, keeps a record of the run and returns its
+        /// rows as a worksheet.
+        /// </summary>
         public byte[] ExportarScriptParaByte(string comando)
         {
-            throw new NotImplementedException("The service starts, passes its self-test and runs queued tasks (J1, J2, ScriptPersonalizado)");
+            var dados = new DataTable();
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            using (var leitor = conexao.ExecuteReader(comando))
+            {
+                dados.Load(leitor);
+            }
+
+            _repositorioRelatorioScriptHistorico.Adicionar(new RelatorioScriptHistorico { Comando = comando, DataExecucao = DateTime.Now });
+            _unidadeDeTrabalho.Salvar();
+
+            return _servicoRelatorioScriptExcel.GerarExcel(dados);
         }
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 
@@ -16,9 +16,16 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos
             _repositorioTarefasInformacao = repositorioTarefasInformacao;
         }
 
+        /// <summary>
+        /// Records each stored file of the task as one of its items.
+        /// </summary>
         public void AdicionarItens(int idTarefa, List<string> nomesDosArquivos)
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            foreach (var nomeDoArquivo in nomesDosArquivos)
+            {
+                _repositorioTarefasInformacao.AdicionarItem(new TarefasInformacaoItem { IdTarefa = idTarefa, IdentificadorBlob = nomeDoArquivo });
+            }
+            _unidadeDeTrabalho.Salvar();
         }
     }
 }

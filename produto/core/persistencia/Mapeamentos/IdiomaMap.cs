@@ -7,6 +7,7 @@ namespace br.ixvanor.produto.core.persistencia.Mapeamentos
     {
         public IdiomaMap()
         {
+            Cache.NonStrictReadWrite();
             Id(x => x.Id).GeneratedBy.Identity();
             Map(x => x.Sigla);
             Map(x => x.Nome);

@@ -1,7 +1,10 @@
-using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
 {
@@ -16,17 +19,21 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
 
         public IEnumerable<IIdioma> ObterTodos()
         {
-            throw new NotImplementedException("The service starts, passes its self-test and runs queued tasks (J1, J2, ScriptPersonalizado)");
+            return _unidadeDeTrabalho.Sessao.Query<Idioma>().OrderBy(i => i.Id).ToList();
         }
 
+        /// <summary>
+        /// The language of the current culture, or the first one when the culture has none.
+        /// </summary>
         public IIdioma ObterIdiomaCorrente()
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            var todos = ObterTodos().ToList();
+            return todos.FirstOrDefault(i => i.Sigla == CultureInfo.CurrentCulture.Name) ?? todos.FirstOrDefault();
         }
 
         public IIdioma ObterPorId(int id)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return _unidadeDeTrabalho.Sessao.Get<Idioma>(id);
         }
     }
 }

@@ -1,3 +1,5 @@
+using br.ixvanor.produto.core.dominio.Core.Entidades;
+using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
@@ -9,6 +11,11 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
         public RepositorioRelatorioScript(IUnidadeDeTrabalho unidadeDeTrabalho)
         {
             _unidadeDeTrabalho = unidadeDeTrabalho;
+        }
+
+        public IRelatorioScript ObterPorId(int id)
+        {
+            return _unidadeDeTrabalho.Sessao.Get<RelatorioScript>(id);
         }
     }
 }

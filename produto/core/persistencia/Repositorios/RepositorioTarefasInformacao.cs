@@ -1,3 +1,4 @@
+using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
@@ -9,6 +10,11 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
         public RepositorioTarefasInformacao(IUnidadeDeTrabalho unidadeDeTrabalho)
         {
             _unidadeDeTrabalho = unidadeDeTrabalho;
+        }
+
+        public void AdicionarItem(TarefasInformacaoItem item)
+        {
+            _unidadeDeTrabalho.Sessao.Save(item);
         }
     }
 }

@@ -7,6 +7,7 @@ using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
 {
@@ -28,7 +29,7 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
 
         public IQueryable<Usuario> ObterTodosOndeLazy(Expression<Func<Usuario, bool>> condicao)
         {
-            throw new NotImplementedException("The service starts, passes its self-test and runs queued tasks (J1, J2, ScriptPersonalizado)");
+            return _unidadeDeTrabalho.Sessao.Query<Usuario>().Where(condicao);
         }
 
         public IQueryable<IUsuario> ObterQueryUsuariosPermitidosRestricaoEPublicoAlvo(int idUsuarioLogado, string status, List<int> idsPerfisAlvo)

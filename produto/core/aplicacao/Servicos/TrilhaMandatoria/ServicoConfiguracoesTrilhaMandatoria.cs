@@ -33,9 +33,12 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.TrilhaMandatoria
             _servicoIdioma = servicoIdioma;
         }
 
+        /// <summary>
+        /// The active configuration, or null when none is active.
+        /// </summary>
         public IConfiguracoesTrilhaMandatoria ObterConfiguracaoAtiva()
         {
-            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+            return _repositorioConfiguracoesTrilhaMandatoria.ObterAtiva();
         }
 
         public string ObterModeloTag(eListaTagsSuportadas tag)

@@ -1,7 +1,9 @@
-using System;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Entidades.Config;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces.Config;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Repositorios.Config;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios.Config
 {
@@ -16,7 +18,7 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios.Config
 
         public IConfiguracao ObterConfiguracao(string nome)
         {
-            throw new NotImplementedException("The service starts, passes its self-test and runs queued tasks (J1, J2, ScriptPersonalizado)");
+            return _unidadeDeTrabalho.Sessao.Query<Configuracao>().FirstOrDefault(c => c.Nome == nome);
         }
     }
 }

@@ -1,4 +1,7 @@
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Entidades.ConfiguracoesProduto;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios.Config
 {
@@ -9,6 +12,11 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios.Config
         public RepositorioConfiguracoesTrilhaMandatoria(IUnidadeDeTrabalho unidadeDeTrabalho)
         {
             _unidadeDeTrabalho = unidadeDeTrabalho;
+        }
+
+        public ConfiguracoesTrilhaMandatoria ObterAtiva()
+        {
+            return _unidadeDeTrabalho.Sessao.Query<ConfiguracoesTrilhaMandatoria>().FirstOrDefault(c => c.Ativo);
         }
     }
 }
