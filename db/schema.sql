@@ -30,13 +30,39 @@ INSERT INTO Idioma (Id, Sigla, Nome) VALUES (1, N'pt-BR', N'Português'), (2, N'
 SET IDENTITY_INSERT Idioma OFF
 GO
 
+CREATE TABLE Empresa (
+    Id       INT IDENTITY(1,1) PRIMARY KEY,
+    NomeTema NVARCHAR(100) NULL
+)
+GO
+
+CREATE TABLE Posicao (
+    Id          INT IDENTITY(1,1) PRIMARY KEY,
+    IdEmpresa   INT NULL,
+    IdPosicaoPai INT NULL,
+    IdUsuario   INT NULL
+)
+GO
+
 CREATE TABLE Usuario (
     Id        INT IDENTITY(1,1) PRIMARY KEY,
     Nome      NVARCHAR(200) NULL,
     Login     NVARCHAR(100) NOT NULL,
     Email     NVARCHAR(200) NULL,
     Matricula NVARCHAR(50) NULL,
-    Status    INT NOT NULL
+    Status    INT NOT NULL,
+    IdPosicao INT NULL
+)
+GO
+
+-- Texts of the interface by resource name and culture; each report issue adds the rows of its keys
+-- (the unique key keeps a re-run of this file from adding them again).
+CREATE TABLE GlobalizationResources (
+    Id            INT IDENTITY(1,1) PRIMARY KEY,
+    ResourceName  NVARCHAR(200) NOT NULL,
+    Culture       NVARCHAR(10) NOT NULL,
+    ResourceValue NVARCHAR(MAX) NULL,
+    UNIQUE (ResourceName, Culture)
 )
 GO
 

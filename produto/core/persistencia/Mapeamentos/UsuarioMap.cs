@@ -14,6 +14,7 @@ namespace br.ixvanor.produto.core.persistencia.Mapeamentos
             Map(x => x.Email);
             Map(x => x.Matricula);
             Map(x => x.Status).CustomType<UsuarioStatus>();
+            References(x => x.Posicao);
         }
     }
 }

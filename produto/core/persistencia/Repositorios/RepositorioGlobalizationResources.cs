@@ -1,6 +1,7 @@
-using System;
+using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
 {
@@ -13,9 +14,12 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
             _unidadeDeTrabalho = unidadeDeTrabalho;
         }
 
+        /// <summary>
+        /// The text of the resource in the culture, or null when it has none.
+        /// </summary>
         public GlobalizationResources ObterPorNameECulture(string name, string culture)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return _unidadeDeTrabalho.Sessao.Query<GlobalizationResources>().FirstOrDefault(r => r.ResourceName == name && r.Culture == culture);
         }
     }
 }

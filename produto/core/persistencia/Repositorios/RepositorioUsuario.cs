@@ -24,7 +24,7 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
 
         public IUsuario ObterPorId(int id)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return _unidadeDeTrabalho.Sessao.Get<Usuario>(id);
         }
 
         public IQueryable<Usuario> ObterTodosOndeLazy(Expression<Func<Usuario, bool>> condicao)

@@ -1,6 +1,7 @@
-using System;
 using System.Drawing;
+using System.IO;
 using br.ixvanor.produto.core.aplicacao.Servicos.Interfaces;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 
 namespace br.ixvanor.produto.core.aplicacao.Servicos.Personalizacoes
 {
@@ -13,9 +14,14 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.Personalizacoes
             _servicoPersonalizacao = servicoPersonalizacao;
         }
 
+        /// <summary>
+        /// The client's logo: the image file of the LogoCliente setting, whose "{0}", when it has
+        /// one, is the company's theme.
+        /// </summary>
         public Image ObtenhaLogoDoCliente(string nomeTema, eTipoProjetoLogoCliente tipoProjeto)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            var caminho = Path.GetFullPath(string.Format(Configuracoes.LogoCliente, nomeTema));
+            return Image.FromStream(new MemoryStream(File.ReadAllBytes(caminho)));
         }
     }
 }
