@@ -38,6 +38,8 @@ using br.ixvanor.produto.core.dominio.Core.ObjetosValor;
 using br.ixvanor.produto.core.infra.Extensions;
 using System.Drawing;
 using System.Data;
+using System.Data.SqlClient;
+using Dapper;
 using System.Drawing.Imaging;
 using br.ixvanor.produto.core.dominio.Core.Extensions;
 
@@ -167,47 +169,58 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private bool VerificarSeUsuarioLogadoPossuiRestricaoDeEmpresa(int idUsuarioLogado)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(idUsuarioLogado).Any();
         }
 
         private IEnumerable<int> ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(int idUsuarioLogado)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return _repositorioUsuario.ObterIdsDasEmpresasRestritasDoUsuario(idUsuarioLogado);
         }
 
         private IEnumerable<dynamic> ObterUsuariosPais(FiltrosRelatorioBaseUsuariosDTO filtros, int idUsuarioLogado, bool usuarioLogadoPossuiRestricaoDeEmpresa)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query("SELECT u.Id AS IdUsuario, pa.Nome AS NomePais FROM Usuario u INNER JOIN Pais pa ON pa.Id = u.IdPais")
+                    .Select(linha => (dynamic)new { IdUsuario = (int)linha.IdUsuario, NomePais = (string)linha.NomePais }).ToList();
+            }
         }
 
         private IEnumerable<dynamic> ObterUsuariosUnidade(FiltrosRelatorioBaseUsuariosDTO filtros, int idUsuarioLogado, bool usuarioLogadoPossuiRestricaoDeEmpresa)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query("SELECT u.Id AS IdUsuario, un.Id AS IdUnidade, un.Nome AS NomeUnidade FROM Usuario u INNER JOIN Posicao p ON p.Id = u.IdPosicao INNER JOIN Unidade un ON un.Id = p.IdUnidade")
+                    .Select(linha => (dynamic)new { IdUsuario = (int)linha.IdUsuario, IdUnidade = (int)linha.IdUnidade, NomeUnidade = (string)linha.NomeUnidade }).ToList();
+            }
         }
 
         private IEnumerable<dynamic> ObterUsuariosCargosNiveis(FiltrosRelatorioBaseUsuariosDTO filtros, int idUsuarioLogado, bool usuarioLogadoPossuiRestricaoDeEmpresa)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query("SELECT u.Id AS IdUsuario, n.Nome AS NomeCargoNivel FROM Usuario u INNER JOIN Posicao p ON p.Id = u.IdPosicao INNER JOIN NivelCargo n ON n.Id = p.IdNivelCargo")
+                    .Select(linha => (dynamic)new { IdUsuario = (int)linha.IdUsuario, NomeCargoNivel = (string)linha.NomeCargoNivel }).ToList();
+            }
         }
 
         private IEnumerable<dynamic> ObterDiretorias()
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
-        }
-
-        private List<int> ObterEmpresasDoUsuario(IUsuario usuario)
-        {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query("SELECT un.Id AS IdUnidade, d.Nome AS NomeDiretoria FROM Unidade un INNER JOIN Diretoria d ON d.Id = un.IdDiretoria")
+                    .Select(linha => (dynamic)new { IdUnidade = (int)linha.IdUnidade, NomeDiretoria = (string)linha.NomeDiretoria }).ToList();
+            }
         }
 
         private bool VerificaExisteUsuarioNaEmpresa(RelUsuarioConsolidado usuario, int? idEmpresa)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return usuario.IdEmpresa == idEmpresa;
         }
 
         private bool VerificaExisteUsuarioComDeterminadoCargo(RelUsuarioConsolidado usuario, List<int> idsCargos)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return idsCargos.Contains(usuario.IdCargo);
         }
     }
 }
@@ -276,54 +289,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                          join usuarioDepartamentoNiveis in departamentosNiveis
                             on (posicao != null ? posicao.IdDepartamento : 0) equals usuarioDepartamentoNiveis.IdOriginal into dn
                          from departamentoNiveis in dn.DefaultIfEmpty()
-                         select new RelUsuarioConsolidado()
-                         {
-                             // The department path is joined on the position's department id, or
-                             // on 0 when the user has no position. A user without a position
-                             // therefore only gets a path if some entry has IdOriginal 0.
-                             IdUsuario = usuario.Id,
-                             Ativo = usuario.Ativo,
-                             FinalDeSemana = usuario.FinalDeSemana,
-                             Grupos = gruposDeAcesso,
-                             IdCargo = posicao?.uds?.posicao?.cargoNivel?.IdCargo,
-                             Departamentos = posicao?.p?.departamentos,
-                             IdDepartamento = posicao?.uds?.posicao?.cargoNivel?.IdDepartamento,
-                             IdNivel = posicao?.uds?.posicao?.cargoNivel?.IdNivelCargo,
-                             Matricula = usuario.Matricula,
-                             Nome = usuario.Nome,
-                             Sobrenome = usuario.Sobrenome,
-                             Idioma = _idiomaCorrente.Nome,
-                             NomeUsuario = usuario.NomeUsuario,
-                             NomeConfirmacao = usuario.NomeConfirmacao,
-                             TipoUsuario = usuario.GetNomeTipoUsuario(),
-                             DataCriacao = usuario.DataInclusao,
-                             DataDesativacao = usuario.DataDesativacao,
-                             DataPrimeiroAcesso = usuario.DataUltimoAcesso,
-                             IndicadorDesligamento = usuario.IndicadorDesligamento,
-                             IdFuso = usuario.FusoHorario.Id,
-                             DiasUteis = usuario.DiasUteis,
-                             Skype = usuario.Skype,
-                             Email = usuario.Email,
-                             EmailAdicional = usuario.EmailAdicional,
-                             EmailConfirmacao = usuario.EmailConfirmacao,
-                             CelularConfirmacao = usuario.CelularConfirmacao,
-                             CelularDDD = usuario.CelularDDD,
-                             CelularDDDConfirmacao = usuario.CelularDDDConfirmacao,
-                             CelularDDI = usuario.CelularDDI,
-                             CelularDDIConfirmacao = usuario.CelularDDIConfirmacao,
-                             IdPais = pais?.usuarioPai?.IdPais,
-                             IdEstado = pais?.usuarioPai?.IdEstado,
-                             IdCidade = pais?.usuarioPai?.IdCidade,
-                             IdLider = lider?.usuarioHierarquia?.hierarquia?.pai?.posicao?.cargoNivel?.posicoes.ElementAt(0).IdUsuario,
-                             IdUnidade = unidade?.usuarioUnidade?.unidade?.IdUnidade,
-                             Diretorias = diretorias.Where(d => d.IdUnidade == unidade?.usuarioUnidade?.unidade?.IdUnidade).ToList(),
-                             IdUsuarioAutenticacao = usuario.IdUsuarioAutenticacao,
-                             Empresas = ObterEmpresasDoUsuario(usuario)
-                         });
+                         select (RelUsuarioConsolidado)Monte(usuario, pais, posicao, lider, unidade, cargoNivel, departamentoNiveis,
+                             filtros.EmitirQrCode ? _servicoQRCode.ObtenhaQRCodeDoUsuario(usuario) : null,
+                             diretorias.FirstOrDefault(diretoria => unidade != null && diretoria.IdUnidade == unidade.IdUnidade), filtros, resources, gruposDeAcesso));
 
-            // The query runs here. Everything above is deferred, including the per-user company
-            // lookup and the directorate filtering, so they execute once per joined row while the
-            // list is built.
+            // The query runs here. Everything above is deferred, including the QR codes and the
+            // directorate lookup, so they execute once per joined row while the list is built.
             var usuarioConsolidado = query.ToList();
 
             #region Filtro Departamento e Empresa
@@ -675,38 +646,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             public string PeriodoDeAcessoDoConsultorDataInicial { get; set; }
             public string PeriodoDeAcessoDoConsultorDataFinal { get; set; }
             public string PossuiCadastroFacial { get; set; }
-            public bool Ativo { get; set; }
-            public bool FinalDeSemana { get; set; }
-            public List<ConsultaUsuarioGruposDeAcessoDTO> Grupos { get; set; }
-            public IEnumerable<dynamic> Departamentos { get; set; }
-            public int? IdNivel { get; set; }
-            public string Sobrenome { get; set; }
-            public string Idioma { get; set; }
-            public string NomeUsuario { get; set; }
-            public string NomeConfirmacao { get; set; }
-            public string TipoUsuario { get; set; }
-            public DateTime? DataCriacao { get; set; }
-            public DateTime? DataDesativacao { get; set; }
-            public DateTime? DataPrimeiroAcesso { get; set; }
-            public bool IndicadorDesligamento { get; set; }
-            public int IdFuso { get; set; }
-            public int DiasUteis { get; set; }
-            public string Skype { get; set; }
-            public string EmailAdicional { get; set; }
-            public string EmailConfirmacao { get; set; }
-            public string CelularConfirmacao { get; set; }
-            public string CelularDDD { get; set; }
-            public string CelularDDDConfirmacao { get; set; }
-            public string CelularDDI { get; set; }
-            public string CelularDDIConfirmacao { get; set; }
-            public int? IdPais { get; set; }
-            public int? IdEstado { get; set; }
-            public int? IdCidade { get; set; }
-            public int? IdLider { get; set; }
-            public int? IdUnidade { get; set; }
-            public List<dynamic> Diretorias { get; set; }
-            public string IdUsuarioAutenticacao { get; set; }
-            public List<int> Empresas { get; set; }
         }
 
         class ResourceModel
@@ -882,7 +821,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                                 Nome = usuario.Nome,
                                 NomeCivil = usuario.NomeCivil,
                                 TipoDoDocumento = usuario.Documento != null ? usuario.Documento.Tipo.ToString() : string.Empty,
-                                Documento = usuario.Documento.Valor,
+                                Documento = usuario.Documento?.Valor,
                                 DataDeNascimento = usuario.DataNascimento != null ? ((DateTime)usuario.DataNascimento).ToString("dd/MM/yyyy") : "",
                                 DataDeCadastro = usuario.DataCadastro != null ? ((DateTime)usuario.DataCadastro).ToString("dd/MM/yyyy") : "",
                                 DataDeDemissao = usuario.DataDemissao != null ? ((DateTime)usuario.DataDemissao).ToString("dd/MM/yyyy") : "",

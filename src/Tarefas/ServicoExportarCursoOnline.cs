@@ -272,17 +272,26 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // Font size is applied to the whole header range only after all titles are
                 // written, so it covers both fixed and dynamic columns.
                 worksheetData.Cells[5, 1, 5, totalColunas].Style.Font.Size = 12;
+
+                PreencherAbaUsuarios(worksheetData, ObterAbaUsuarios(), ObterListaAtributosAdicionais());
             });
 
             return bytes;
         }
 
         /// <summary>
+        /// The additional attributes PreencherAbaUsuarios writes, in its column order.
+        /// </summary>
+        private static readonly string[] NomesDosAtributosAdicionais = { "Clio", "CodigoCliente", "Estabelecimento", "NomeAgente", "Filial", "NomeFilial", "Regiao", "DataInicioRelacionamento", "Nucleo", "CentroLucro", "NomeCentroLucro", "CanalLogin", "LoginMaster", "Marca" };
+
+        /// <summary>
         /// The ids of the additional user attributes shown as extra columns, in column order.
         /// </summary>
         private IEnumerable<int> ObterColunasCamposDinamicosUsuario()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            return ObterListaAtributosAdicionais().Any()
+                ? Enumerable.Range(1, NomesDosAtributosAdicionais.Length)
+                : Enumerable.Empty<int>();
         }
 
         /// <summary>
@@ -290,7 +299,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         private IDictionary<int, string> ObterDicionarioCursoOnlineUsuario()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            var titulos = new List<string> { "Id do curso", "Curso", "Origem", "Categoria", "Competência", "Tipo", "Carga horária", "Carga horária (decimal)", "Turma", "Instituição", "Documento", "Matrícula", "Nome", "E-mail", "Situação" };
+            titulos.AddRange(_repositorioRelatorioCursoOnlineCursos.RetornaDepartamentoNiveis().Select((nivel, indice) => ObterResource("dep_nivel_" + indice)));
+            titulos.AddRange(new[] { "Empresa", "Unidade", "Cargo", "Nível do cargo", "Sexo", "Data de admissão", "Público-alvo", "Fator de exposição", "Documento do líder", "Matrícula do líder", "Nome do líder", "E-mail do líder", "% de conclusão", "Nota", "Data de início", "Data de término", "Hora de conclusão", "Rodada", "Nº da rodada", "Validade do certificado", "Liberação da renovação do certificado", "Expiração do certificado", "Status do certificado", "Média da avaliação pré", "Média da avaliação pós", "Pesquisas", "Status do curso", "Avaliações", "Status", "Observação" });
+            return titulos.Select((titulo, indice) => new { titulo, coluna = indice + 1 }).ToDictionary(x => x.coluna, x => x.titulo);
         }
 
         /// <summary>
@@ -298,7 +310,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         private IDictionary<int, string> ObterDicionarioColunasDinamicasCursoOnlineUsuario()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            return NomesDosAtributosAdicionais.Select((nome, indice) => new { nome, id = indice + 1 }).ToDictionary(x => x.id, x => x.nome);
         }
     }
 }
@@ -1217,9 +1229,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     }
                 }
 
-                // The two branches differ in more than the trailing attribute fields. Only this
-                // one writes the responsible-body lookup and DataDeInscricao, so the column
-                // layouts of the two sheets do not line up field for field.
+                // The two branches write the same fields; only the second adds the attribute
+                // fields at the end.
                 if (!utilizaAtributosAdicionais)
                 {
                     param.AddRange(new object[]
@@ -1239,7 +1250,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             dados.EmailDoLider,
                             dados.Andamento,
                             dados.Nota,
-                            dados.DataDeInscricao,
                             dados.DataDeInicio,
                             dados.DataDeConclusao,
                             dados.HoraDeConclusao,
@@ -1270,6 +1280,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             dados.DataDeAdmissao,
                             dados.PublicoAlvo,
 
+                            cache.ObtenhaOrgaoResponsavel(dados.IdUsuario),
                             dados.DocumentoDoLider,
                             dados.MatriculaDoLider,
                             dados.NomeDoLider,
@@ -1320,10 +1331,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 dtUsuarios.Rows.Add();
             }
 
-            // Data starts at row 5 because rows 1 to 4 hold the title, the issue date and the two
-            // header rows filled by AdicionarColunasDepartamentoNivel. The false flag keeps the
-            // DataTable column names from being printed as a header.
-            worksheet.Cells["A5"].LoadFromDataTable(dtUsuarios, false);
+            // Data starts at row 6, under the column titles GerarRelatorioCursoOnlineUsuario writes
+            // on row 5. The false flag keeps the DataTable column names from being printed as a
+            // header.
+            worksheet.Cells["A6"].LoadFromDataTable(dtUsuarios, false);
         }
 
         void PreencherCabecalho(ExcelWorksheet worksheet, Image logoCliente)
@@ -2359,11 +2370,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 			{
 				// This is the absolute difference between mandatory learners and pending mandatory
 				// learners. For example, 10 mandatory and 3 pending gives 7, and 3 mandatory with
-				// 10 pending also gives 7. It stays 0 whenever either value is null or zero, so a
-				// course with nobody pending reports 0 trained.
+				// 10 pending also gives 7. It stays 0 when there is no mandatory learner or the
+				// pending count is null.
 				int QtdeTreinadosObrigatorio = 0;
 				if (item.QtdeObrigatorio > 0 &&
-					item.QtdeObrigatorioPendente > 0)
+					item.QtdeObrigatorioPendente >= 0)
 				{
 					if (item.QtdeObrigatorio > item.QtdeObrigatorioPendente)
 					{
@@ -2541,7 +2552,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 			{
 				int QtdeTreinadosObrigatorio = 0;
 				if (item.QtdeObrigatorio > 0 &&
-					item.QtdeObrigatorioPendente > 0)
+					item.QtdeObrigatorioPendente >= 0)
 				{
 					if(item.QtdeObrigatorio > item.QtdeObrigatorioPendente)
 					{

@@ -196,9 +196,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 case "AINICIAR": return "A iniciar";
                 case "CONCLUIDO": return "Concluído";
                 case "EMANDAMENTO": return "Em andamento";
-                // Completed-with-pending-items is labelled the same as in progress, though its
-                // grade is still shown.
-                case "CONCLUIDOCOMPENDENCIAS": return "Em andamento";
+                case "CONCLUIDOCOMPENDENCIAS": return "Concluído com pendências";
                 case "REPROVADO": return "Reprovado";
                 default: return "";
             }

@@ -140,7 +140,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         // through the header translation. The first participation that has levels
                         // decides how many columns are added and what they are labelled.
                         if (participacoes.Any(x => x.DepartamentoNiveis.Any()))
-                            AdicionarColunasDepartamentoNivel(worksheet, participacoes.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis, 19);
+                            AdicionarColunasDepartamentoNivel(worksheet, participacoes.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis, 18);
 
                         PreencherCabecalho(worksheet, logoCliente);
                         PreencherAbaParticipacaoPresencial(worksheet, participacoes);
@@ -186,7 +186,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             {
                 var worksheet = workbook.Worksheets[1];
 
-                var treinamentos = ObterDadosDosCursosAbaTreinamentos(filtros).ToList<dynamic>();
+                var treinamentos = ObterAbaTreinamentos(filtros);
 
                 PreencherCabecalho(worksheet, logoCliente);
                 PreencherAbaTreinamentos(worksheet, treinamentos);
@@ -348,6 +348,91 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 {
     public partial class ServicoExportarCursoPresencial : IExportarCursoPresencial
     {
+        /// <summary>
+        /// One row per course for the trainings sheet: the course's data from its latest record in
+        /// the period, and the counts of its learners, each learner counted once by his latest
+        /// record in the course.
+        /// </summary>
+        private List<dynamic> ObterAbaTreinamentos(FiltrosRelatorioCursosDTO filtros)
+        {
+            IIdioma idiomaCorrente = _idiomaCorrente;
+            var cursos = ObterDadosDosCursosAbaTreinamentos(filtros).GroupBy(x => x.IdCurso).ToList();
+            var usuariosPorCurso = ObterDadosDosUsuariosAbaTreinamentos(filtros).GroupBy(x => x.IdCurso).ToDictionary(x => x.Key, x => x.ToList());
+            var hoje = DateTime.Today;
+
+            return (from cursoGrupo in cursos
+                    let ultimoRegistro = cursoGrupo.OrderByDescending(x => x.DataDoRegistro).First()
+                    let registroNoIdioma = cursoGrupo.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? cursoGrupo.First()
+                    let registrosDosUsuarios = usuariosPorCurso.ContainsKey(cursoGrupo.Key) ? usuariosPorCurso[cursoGrupo.Key] : new List<IRelatorioCursoPresencialUsuarios>()
+                    let usuarios = registrosDosUsuarios.GroupBy(x => x.IdUsuario).Select(x => x.OrderByDescending(y => y.DataDoRegistro).First()).ToList()
+                    let obrigatorio = (Func<IRelatorioCursoPresencialUsuarios, bool>)(x => registrosDosUsuarios.Any(y => y.IdUsuario == x.IdUsuario && y.Publico == CursoUsuarioPublico.Obrigatorio))
+                    let inscritosVideo = usuarios.Where(x => registrosDosUsuarios.Any(y => y.IdUsuario == x.IdUsuario && y.IdVideoAula.HasValue)).ToList()
+                    let treinadosVideo = inscritosVideo.Where(x => registrosDosUsuarios.Any(y => y.IdUsuario == x.IdUsuario && y.IdVideoAula.HasValue && y.StatusNaVideoAula == VideoAulaUsuarioStatus.Assistido)).ToList()
+                    let inscritosPresencial = usuarios.Where(x => x.StatusNoCurso != CursoUsuarioStatus.NaoInscrito && registrosDosUsuarios.Any(y => y.IdUsuario == x.IdUsuario && (y.IdTurma.HasValue || y.IdAgenda.HasValue))).ToList()
+                    let treinadosPresencial = inscritosPresencial.Where(x => x.StatusNoCurso == CursoUsuarioStatus.Concluido).ToList()
+                    let ausentes = inscritosPresencial.Where(x => registrosDosUsuarios.Any(y => y.IdUsuario == x.IdUsuario && y.IdAgenda.HasValue && y.StatusNaAgenda == AgendaUsuarioStatus.FALTOU)).ToList()
+                    let certificados = registrosDosUsuarios.Where(x => x.StatusNoCurso == CursoUsuarioStatus.Concluido).ToList()
+                    let certificadosAtuais = certificados.Where(x => x.EhHistorico != true).ToList()
+                    let categorias = registroNoIdioma.CategoriasCursoConcatenadas
+                    let competencias = registroNoIdioma.CompetenciasCursoConcatenadas
+                    let ultimoUsuario = registrosDosUsuarios.OrderByDescending(x => x.DataDoRegistro).FirstOrDefault()
+                    select (dynamic)new
+                    {
+                        IdCurso = cursoGrupo.Key,
+                        Titulo = registroNoIdioma.TituloDoCurso,
+                        Instituicao = ultimoUsuario?.Instituicao,
+                        CategoriasCurso = categorias != null ? (categorias.Contains(",") ? categorias.Substring(0, categorias.Length - 2) : categorias) : string.Empty,
+                        CompetenciasCurso = competencias != null ? (competencias.Contains(",") ? competencias.Substring(0, competencias.Length - 2) : competencias) : string.Empty,
+                        Origem = registroNoIdioma.OrigensConcatenadas,
+                        Tipo = ultimoRegistro.TipoDoCurso == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") : (ultimoRegistro.TipoDoCurso == CursoPresencialTipo.Hibrido ? ObterResource("cursoPresencial") + "/" + ObterResource("Webinar") : ObterResource("Webinar")),
+                        CargaHoraria = ultimoRegistro.CargaHorariaDoCurso.ObterCargaHorariaNoFormatoHHmm(),
+                        QuantidadeDeAulas = cursoGrupo.Where(x => x.TituloDaAula != null).Select(x => x.TituloDaAula).Distinct().Count(),
+                        QuantidadeDeTurmas = cursoGrupo.Where(x => x.IdTurma.HasValue).Select(x => x.IdTurma).Distinct().Count(),
+                        PublicoObrigatorioTotal = usuarios.Count(obrigatorio),
+                        PublicoObrigatorioPendente = usuarios.Count(x => obrigatorio(x) && x.StatusNoCurso == CursoUsuarioStatus.NaoInscrito),
+                        AlunosInscritosVideoTotal = inscritosVideo.Count,
+                        AlunosInscritosVideoObrigatorio = inscritosVideo.Count(obrigatorio),
+                        AlunosInscritosVideoVoluntario = inscritosVideo.Count(x => !obrigatorio(x)),
+                        AlunosTreinadosVideoTotal = treinadosVideo.Count,
+                        AlunosTreinadosVideoObrigatorio = treinadosVideo.Count(obrigatorio),
+                        AlunosTreinadosVideoVoluntario = treinadosVideo.Count(x => !obrigatorio(x)),
+                        AlunosInscritosPresencialTotal = inscritosPresencial.Count,
+                        AlunosInscritosPresencialObrigatorio = inscritosPresencial.Count(obrigatorio),
+                        AlunosInscritosPresencialVoluntario = inscritosPresencial.Count(x => !obrigatorio(x)),
+                        AlunosInscritosPresencialPendente = inscritosPresencial.Count(x => x.StatusNoCurso == CursoUsuarioStatus.Pendente),
+                        AlunosInscritosPresencialReprovado = inscritosPresencial.Count(x => x.StatusNoCurso == CursoUsuarioStatus.Reprovado),
+                        AlunosInscritosPresencialDispensados = inscritosPresencial.Count(x => x.StatusNoCurso == CursoUsuarioStatus.Dispensado),
+                        AlunosTreinadosPresencialTotal = treinadosPresencial.Count,
+                        AlunosTreinadosPresencialObrigatorio = treinadosPresencial.Count(obrigatorio),
+                        AlunosTreinadosPresencialVoluntario = treinadosPresencial.Count(x => !obrigatorio(x)),
+                        AbsenteismoTotal = ausentes.Count,
+                        AbsenteismoObrigatorio = ausentes.Count(obrigatorio),
+                        AbsenteismoVoluntario = ausentes.Count(x => !obrigatorio(x)),
+                        MediaAvaliacoesPre = usuarios.Any(x => x.MediaPreNoCurso.HasValue) ? usuarios.Where(x => x.MediaPreNoCurso.HasValue).Average(x => x.MediaPreNoCurso.Value).ToString("F2") : ObterResource("NA"),
+                        MediaAvaliacoesPos = usuarios.Any(x => x.MediaPosNoCurso.HasValue) ? usuarios.Where(x => x.MediaPosNoCurso.HasValue).Average(x => x.MediaPosNoCurso.Value).ToString("F2") : ObterResource("NA"),
+                        PesquisaDeReacao = usuarios.Count(x => x.StatusDasPesquisasNoCurso == PesquisasUsuarioStatus.Concluido).ToString(),
+                        PossuiRenovacao = ultimoUsuario?.InicioPeriodoRenovacao != null ? ObterResource("sim") : ObterResource("nao"),
+                        RealizacaoIlimitada = ultimoUsuario != null && ultimoUsuario.ExpiraEm == null ? ObterResource("sim") : ObterResource("nao"),
+                        ExpiraEm = ultimoUsuario?.ExpiraEm?.ToString() ?? ObterResource("NA"),
+                        InicioPeriodoRenovacao = ultimoUsuario?.InicioPeriodoRenovacao?.ToString() ?? ObterResource("NA"),
+                        QtdTotalCertificados = certificados.Count,
+                        QtdUsuariosUnicos = certificados.Select(x => x.IdUsuario).Distinct().Count(),
+                        QtdTotalCertificadosAtivos = certificadosAtuais.Count(x => x.DataDeExpiracaoDoCertificado == null || (x.DataDeExpiracaoDoCertificado >= hoje && !EstaNoPeriodoDeRenovacao(x, hoje))),
+                        QtdTotalCertificadosRenovacao = certificadosAtuais.Count(x => x.DataDeExpiracaoDoCertificado >= hoje && EstaNoPeriodoDeRenovacao(x, hoje)),
+                        QtdTotalCertificadosExpirados = certificadosAtuais.Count(x => x.DataDeExpiracaoDoCertificado < hoje)
+                    })
+                    .OrderBy(x => (string)x.Titulo)
+                    .ToList();
+        }
+
+        /// <summary>
+        /// The renewal period opens InicioPeriodoRenovacao months after the course was concluded.
+        /// </summary>
+        private static bool EstaNoPeriodoDeRenovacao(IRelatorioCursoPresencialUsuarios registro, DateTime hoje)
+        {
+            return registro.InicioPeriodoRenovacao.HasValue && registro.DataConclusaoCurso.HasValue && registro.DataConclusaoCurso.Value.AddMonths(registro.InicioPeriodoRenovacao.Value) <= hoje;
+        }
+
         private IEnumerable<IRelatorioCursoPresencialUsuarios> ObterDadosDosUsuariosAbaTreinamentos(FiltrosRelatorioCursosDTO filtros)
         {
 
@@ -646,36 +731,36 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                            NomeCurso = tituloCurso,
                            Origem = origemCurso,
                            Tipo = tipoCurso,
-                           Categorias = categorias,
-                           Competencias = competencias,
+                           CategoriasCurso = categorias,
+                           CompetenciasCurso = competencias,
                            IdCurso = idCurso,
-                           VagasRestantes = qtdVagasRestantes,
-                           VagasPrevistas = vagasPrevistas,
+                           QuantidadeVagasDisponiveis = qtdVagasRestantes,
+                           NumeroDeVagasPrevistas = vagasPrevistas,
                            CargaHoraria = cargaHorariaCurso,
                            NomeAula = tituloAula,
                            NomeTurma = tituloTurma,
-                           QuantidadeDeVagas = turmaGrupo.First().QuantidadeDeVagas,
-                           Instrutores = turmaGrupo.First().Instrutores,
-                           Tutores = turmaGrupo.First().Tutores,
-                           DataInicio = core.infra.Extensions.DateTimeExtensions.ToShortDateString(turmaGrupo.First().DataInicioDaTurma),
-                           DataFim = core.infra.Extensions.DateTimeExtensions.ToShortDateString(turmaGrupo.First().DataFimDaTurma),
-                           StatusDaTurma = turmaGrupo.First().StatusDaTurma,
-                           Inscritos = inscritos,
-                           InscritosObrigatorios = inscritosObrigatorio,
-                           InscritosVoluntarios = inscritosVoluntario,
-                           Pendentes = pendentes,
-                           Reprovados = reprovados,
-                           Dispensados = dispensados,
-                           Treinados = treinados,
-                           TreinadosObrigatorios = treinadosObrigatorio,
-                           TreinadosVoluntarios = treinadosVoluntario,
-                           TotalDeFaltas = totalDeFaltas,
-                           TotalDeFaltasObrigatorio = totalDeFaltasObrigatorio,
-                           TotalDeFaltasVoluntario = totalDeFaltasVoluntario,
-                           MediaPre = mediaPre,
-                           MediaPos = mediaPos,
-                           PesquisaReacao = pesquisaReacao,
-                           ListaDeEspera = ultimoRegistroDaTurmaNoPeriodo.QtdListaEspera
+                           QuantidadeVagasTurma = turmaGrupo.First().QuantidadeDeVagas,
+                           Instrutor = turmaGrupo.First().Instrutores,
+                           Tutor = turmaGrupo.First().Tutores,
+                           DataInicioTurma = core.infra.Extensions.DateTimeExtensions.ToShortDateString(turmaGrupo.First().DataInicioDaTurma),
+                           DataFimTurma = core.infra.Extensions.DateTimeExtensions.ToShortDateString(turmaGrupo.First().DataFimDaTurma),
+                           Status = turmaGrupo.First().StatusDaTurma,
+                           InscricoesTotal = inscritos,
+                           InscricoesObrigatorio = inscritosObrigatorio,
+                           InscricoesVoluntario = inscritosVoluntario,
+                           InscricoesPendentes = pendentes,
+                           InscricoesReprovados = reprovados,
+                           InscricoesDispensados = dispensados,
+                           TreinadosTotal = treinados,
+                           TreinadosObrigatorio = treinadosObrigatorio,
+                           TreinadosVoluntario = treinadosVoluntario,
+                           AbsenteismoTotal = totalDeFaltas,
+                           AbsenteismoObrigatorio = totalDeFaltasObrigatorio,
+                           AbsenteismoVoluntario = totalDeFaltasVoluntario,
+                           AvaliacoesMediaPreTeste = mediaPre,
+                           AvaliacoesMediaPosTeste = mediaPos,
+                           AvaliacoesPesquisaReacao = pesquisaReacao,
+                           QtdListaEspera = ultimoRegistroDaTurmaNoPeriodo.QtdListaEspera
                        })
                        .OrderBy(x => x.NomeCurso)
                        .ThenBy(x => x.NomeAula)
@@ -1535,10 +1620,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 	{
 		/// <summary>
 		/// Builds one row per learner per course for the consolidated participation sheet, sorted
-		/// by course name and then learner name. An empty source gives an empty list. Several
-		/// fields call First() on the schedule-type or video-type subsets of a group, so a group
-		/// lacking either subset throws InvalidOperationException instead of producing a row. For
-		/// the course origin, a missing non-null OrigensConcatenadas also throws.
+		/// by course name and then learner name. An empty source gives an empty list. The job level
+		/// calls First() on the group's agenda records, so a group without any throws
+		/// InvalidOperationException instead of producing a row. For the course origin, a missing
+		/// non-null OrigensConcatenadas also throws.
 		/// </summary>
 		private List<RelUsuariosDTO> ObterAbaParticipacaoConsolidada(FiltrosRelatorioCursosDTO filtros)
 		{
@@ -1583,7 +1668,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					c.usuario,
 					c.grupo,
 					c.tipo,
-					ultimosResgistrosDoUsuarioNaAgenda = c.grupo.Where(x => x.TipoDoCurso == CursoPresencialTipo.Agenda).ToList()
+					ultimosResgistrosDoUsuarioNaAgenda = c.grupo.Where(x => x.IdAgenda.HasValue).ToList()
 				})
 				.Select(c => new
 				{
@@ -1591,7 +1676,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					c.grupo,
 					c.tipo,
 					c.ultimosResgistrosDoUsuarioNaAgenda,
-					ultimosResgistrosDoUsuarioNoCurso = c.grupo.Where(x => x.TipoDoCurso == CursoPresencialTipo.Video).ToList()
+					ultimosResgistrosDoUsuarioNoCurso = c.grupo.ToList()
 				})
 				.Select(c => new
 				{
@@ -1677,9 +1762,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					Rodada = c.usuario.EhHistorico == true ? ObterResource("historico") : ObterResource("atual"),
 					NumeroRodada = c.usuario.Rodada ?? 1,
 					MesesValidadeDoCertificado = c.usuario.ExpiraEm,
-					InicioPeriodoRenovacao = c.dataConclusao?.AddMonths(c.usuario.InicioPeriodoRenovacao ?? 0).ToShortDateString(),
-					ExpiraEm = c.dataConclusao?.AddMonths(c.usuario.ExpiraEm ?? 0).ToShortDateString(),
-					CertificadoStatus = ObterSituacaoCertificado(c.dataConclusao?.AddMonths(c.usuario.ExpiraEm ?? 0), c.dataConclusao?.AddMonths(c.usuario.InicioPeriodoRenovacao ?? 0)),
+					InicioPeriodoRenovacao = c.usuario.InicioPeriodoRenovacao.HasValue ? c.dataConclusao?.AddMonths(c.usuario.InicioPeriodoRenovacao.Value).ToShortDateString() : null,
+					ExpiraEm = c.usuario.ExpiraEm.HasValue ? c.dataConclusao?.AddMonths(c.usuario.ExpiraEm.Value).ToShortDateString() : null,
+					CertificadoStatus = ObterSituacaoCertificado(c.usuario.ExpiraEm.HasValue ? c.dataConclusao?.AddMonths(c.usuario.ExpiraEm.Value) : null, c.usuario.InicioPeriodoRenovacao.HasValue ? c.dataConclusao?.AddMonths(c.usuario.InicioPeriodoRenovacao.Value) : null),
 					StatusAvaliacaoPos = c.usuario.CursoPossuiAvaliacaoPos
 						? c.usuario.StatusDasAvaliacoesCertPosNoCurso == PesquisasUsuarioStatus.Inscrito
 							? ObterResource("aIniciar")
@@ -1846,8 +1931,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         }
 
         /// <summary>
-        /// Maps a user state to its localized label. SuporteEadcon is shown as active, and any
-        /// state not listed throws.
+        /// Maps a user state to its localized label. SuporteEadcon, TrocaDeSenhaNecessaria and
+        /// ForaDeTempoDeAcesso are shown as active, and any state not listed throws.
         /// </summary>
         private string ObterStatusDoUsuario(UsuarioStatus status)
         {
@@ -1869,6 +1954,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     return ObterResource("SemConfirmacao");
 
                 case UsuarioStatus.SuporteEadcon:
+                case UsuarioStatus.TrocaDeSenhaNecessaria:
+                case UsuarioStatus.ForaDeTempoDeAcesso:
                     return ObterResource("Ativo");
             }
 

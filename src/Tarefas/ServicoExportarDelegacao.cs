@@ -169,8 +169,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             foreach (var usuario in usuariosAgrupados)
             {
                 // Fallback language is the lowest non-null company language id among the user's
-                // rows. First() throws if none of the user's rows has that id.
-                var idIdiomaMinimo = usuario.Where(c => c.IdIdiomaEmpresaUsuario != null).OrderBy(c => c.IdIdiomaEmpresaUsuario).First().IdIdiomaEmpresaUsuario;
+                // rows, or null when none of them has one (a company without a language).
+                var idIdiomaMinimo = usuario.Where(c => c.IdIdiomaEmpresaUsuario != null).OrderBy(c => c.IdIdiomaEmpresaUsuario).FirstOrDefault()?.IdIdiomaEmpresaUsuario;
 
                 // Identity fields such as document, registration number and name come from any
                 // row. Company-dependent text is taken from the row in the current language, and
@@ -447,21 +447,21 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.Cells[ExportarUsuariosDelegacao.Listagem].LoadFromDataTable(tabela, false);
         }
 
+        private bool VerificarSeUsuarioLogadoPossuiRestricaoDeEmpresa(int idUsuarioLogado)
+        {
+            return ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(idUsuarioLogado).Any();
+        }
+
+        private IEnumerable<int> ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(int idUsuarioLogado)
+        {
+            return _repositorioUsuario.ObterIdsDasEmpresasRestritasDoUsuario(idUsuarioLogado);
+        }
+
         /// <summary>
         /// Returns "X" when the line's modules match the given module. A match means a shared flag
         /// bit, or either side being Geral. A line with no modules, such as one without a temporary
         /// leader, always gets an empty cell.
         /// </summary>
-        private bool VerificarSeUsuarioLogadoPossuiRestricaoDeEmpresa(int idUsuarioLogado)
-        {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
-        }
-
-        private IEnumerable<int> ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(int idUsuarioLogado)
-        {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
-        }
-
         private string VerificarModuloSistema(UsuarioRelatorioDelegacao dado, LiderModulo modulo)
         {
             return dado.ModulosSistema.Any() && dado.ModulosSistema.Any(m => (modulo & m) > 0 || (modulo & LiderModulo.Geral) > 0 || (m == LiderModulo.Geral)) ? "X" : String.Empty;

@@ -107,7 +107,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             var usuario = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado);
             // Null when the user has no position. The logo service then receives a null theme.
-            var temaPersonalizado = usuario.Posicao?.Empresa.NomeTema;
+            var temaPersonalizado = usuario.Posicao?.Empresa?.NomeTema;
 
             var layout = Path.GetFullPath(Configuracoes.TemplateCursoPresencialFluxoAprovacao);
             var nomeDoArquivo = "Fluxo-Aprovacao_{0}.xlsx";

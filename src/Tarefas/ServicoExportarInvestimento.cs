@@ -12,6 +12,7 @@ using br.ixvanor.produto.core.infra.Extensions;
 using br.ixvanor.produto.core.infra.Helpers;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
+using br.ixvanor.produto.geradorderelatorios.Tarefas.Enumerators;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO.Despesa;
 using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;
 using br.ixvanor.produto.lms.dominio.Repositorios;
@@ -20,6 +21,12 @@ using OfficeOpenXml;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO;
 using br.ixvanor.produto.lms.dominio.DTO;
+using System.Collections.Generic;
+using System.Data;
+using br.ixvanor.produto.core.dominio.Produtos.LMS.ObjetosValor;
+using br.ixvanor.produto.core.infra.Mappers;
+using br.ixvanor.produto.lms.dominio.ObjetosValor;
+using CommonServiceLocator;
 
 namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 {
@@ -102,16 +109,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         }
 
-        private void PreencherRelatorioInvestimentoTreinamentoPresenciais(ExcelWorksheet worksheet, FiltrosRelatorioHorasParticipacoesDTO filtros, string celulaListagem, int idUsuarioLogado)
-        {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
-        }
-
-        private void PreencherRelatorioInvestimentoTreinamentoOnline(ExcelWorksheet worksheet, FiltrosRelatorioHorasParticipacoesDTO filtros, string celulaListagem, int idUsuarioLogado)
-        {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
-        }
-
         private void PreencherCabecalhoRelatorioInvestimentoTreinamentos(ExcelWorksheet worksheet, Image logoCliente, int ano, string tipo)
         {
 
@@ -125,10 +122,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             }
 
             worksheet.SetValue(ExportarInvestimentoConstantes.Titulo, titulo);
-            // The sheet is picked from the translated title, so the online date goes to G1 only
-            // when the translated title contains "Online"; any other wording puts it in H1, the
-            // classroom position.
-            if (titulo.Contains("Online"))
+            // The online sheet takes the date in G1, the classroom sheet in H1.
+            if (worksheet.Name == ExportarInvestimentoConstantes.AbaOnline)
             {
                 worksheet.SetValue(ExportarInvestimentoConstantes.DataRelatorioOnline, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
             }
@@ -192,5 +187,74 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         }
 
         #endregion
+    }
+}
+
+namespace br.ixvanor.produto.geradorderelatorios.Tarefas
+{
+    public partial class ServicoExportarInvestimento
+    {
+        /// <summary>
+        /// One row per in-person class of the year: course, class, start, end, enrolled, workload,
+        /// its expenses by type (in the report's language), currency, cost per participant and total.
+        /// </summary>
+        private void PreencherRelatorioInvestimentoTreinamentoPresenciais(ExcelWorksheet worksheet, FiltrosRelatorioHorasParticipacoesDTO filtros, string celulaListagem, int idUsuarioLogado)
+        {
+            var mapeamentoDespesa = ServiceLocator.Current.GetInstance<IMapeamento<DespesaDTO, DespesaModel>>();
+            var tabela = ObterTabela(eModalidadeTreinamento.Presencial);
+            foreach (var turma in _repositorioCursoPresencial.ObterParticipacoes(filtros.Ano).GroupBy(p => p.IdTurma))
+            {
+                var dados = turma.First();
+                var despesas = _servicoDespesa.ListarPorTurma(turma.Key);
+                var custo = _servicoDespesaTurma.ObtenhaCustoPorTurmaEMoedaUtilizada(turma.Key);
+                var descricaoDespesas = string.Join("; ", despesas.Select(d => $"{mapeamentoDespesa.Mapear(d.Despesa, _idiomaCorrente.Id).Descricao}: {d.Valor:N2}"));
+
+                tabela.Rows.Add(dados.Curso, dados.Turma, dados.DataInicio?.ToString("dd/MM/yyyy"), dados.DataFim?.ToString("dd/MM/yyyy"),
+                    turma.Count(p => p.IdUsuario.HasValue), dados.CargaHoraria ?? 0, descricaoDespesas, custo.SiglaMoedaOficia,
+                    custo.Valor, despesas.Sum(d => d.Valor));
+            }
+
+            CarregarTabela(worksheet, celulaListagem, tabela);
+        }
+
+        /// <summary>
+        /// One row per online course with learners enrolled in the year: course, enrolled,
+        /// completed, workload, currency, cost per participant and total.
+        /// </summary>
+        private void PreencherRelatorioInvestimentoTreinamentoOnline(ExcelWorksheet worksheet, FiltrosRelatorioHorasParticipacoesDTO filtros, string celulaListagem, int idUsuarioLogado)
+        {
+            var tabela = ObterTabela(eModalidadeTreinamento.Online);
+            foreach (var curso in _repositorioCursoOnline.ObterParticipacoes(filtros.Ano).Where(p => p.IdUsuario.HasValue).GroupBy(p => p.IdCurso))
+            {
+                var dados = curso.First();
+                var custo = dados.Custo ?? 0;
+                tabela.Rows.Add(dados.Curso, curso.Count(), curso.Count(p => p.Status == (int)CursoUsuarioStatus.Concluido),
+                    dados.CargaHoraria ?? 0, dados.SiglaMoeda, custo, custo * curso.Count());
+            }
+
+            CarregarTabela(worksheet, celulaListagem, tabela);
+        }
+
+        private static DataTable ObterTabela(eModalidadeTreinamento modalidade)
+        {
+            var tabela = new DataTable();
+            var colunas = modalidade == eModalidadeTreinamento.Presencial
+                ? new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(int), typeof(decimal), typeof(string), typeof(string), typeof(decimal), typeof(decimal) }
+                : new[] { typeof(string), typeof(int), typeof(int), typeof(decimal), typeof(string), typeof(decimal), typeof(decimal) };
+            for (var coluna = 0; coluna < colunas.Length; coluna++)
+            {
+                tabela.Columns.Add($"Coluna_{coluna}", colunas[coluna]);
+            }
+
+            return tabela;
+        }
+
+        private static void CarregarTabela(ExcelWorksheet worksheet, string celulaListagem, DataTable tabela)
+        {
+            if (tabela.Rows.Count > 0)
+            {
+                worksheet.Cells[celulaListagem].LoadFromDataTable(tabela, false);
+            }
+        }
     }
 }

@@ -64,7 +64,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var relatorioPreenchido = Path.GetFullPath(Configuracoes.TemplatePrevistoRealizadoAssincrono);
 
             var pat = this._repositorioPAT.ObterPorId(filtros.IdPAT);
-            var titulo = pat.Traducoes.ObterTraducaoNoIdiomaCorrente(_servicoIdioma).Titulo;
+            var titulo = pat.Traducoes.ObterTraducaoNoIdiomaPorIdioma(_Idioma).Titulo;
             
             var dados = this._repositorioPAT.GerarDadosRelatorioPrevistoRealizado(filtros).ToList();
             // Worksheets[1] is the first sheet, since EPPlus indexes worksheets from 1 in this

@@ -124,7 +124,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private void PreencherCabecalho(ExcelWorksheet worksheet, Image logoCliente)
         {
-            worksheet.SetValue(ServicoAcompAvaliacaoEficaciaExcelConstantes.DataRelatorio, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToString("dd/MM/yyyy HH:mm")}");
+            worksheet.SetValue(ExportarTreinamentoTecnicoConstantes.DataRelatorio, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToString("dd/MM/yyyy HH:mm")}");
             
             // Fit the logo into a 255x88 box before placing it.
             var redimensionar = ImageExtensions.Redimensionar(logoCliente, 255, 88);
@@ -252,6 +252,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var horas = (int)horarioDecimal;
             horarioDecimal = horarioDecimal - horas;
             var minutos = Convert.ToInt32(Math.Round(horarioDecimal * 60, 0));
+            if (minutos == 60) { horas++; minutos = 0; }
 
             return $"{horas}:{minutos.ToString().PadLeft(2, '0')}";
         }

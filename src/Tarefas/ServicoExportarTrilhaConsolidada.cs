@@ -136,7 +136,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             _idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
             // The logo is picked by the theme name of the logged-in user's company, and that name
             // is null when the user has no position.
-            var codCliente = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa.NomeTema;
+            var codCliente = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
             var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(codCliente, eTipoProjetoLogoCliente.GeradorDeRelatorio);
 
             return _repositorioConfiguracao.ObterConfiguracao("UsoFlagRelatorioConsolidadoNovo").Valor == "true"

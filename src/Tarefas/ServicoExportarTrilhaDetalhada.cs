@@ -82,7 +82,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
             _idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
 	        // If the user has no position, the theme is null and the logo is looked up with a null
 	        // theme.
-	        var tema = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa.NomeTema;
+	        var tema = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
 	        var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(tema, eTipoProjetoLogoCliente.Logo2);
             var flagRelatorioTrilhaDetalhado = _repositorioConfiguracao.ObterConfiguracao("UsoFlagRelatorioTrilhaDetalhadoNovo");
 
@@ -224,12 +224,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
                 row["Prazo"] = item.PrazoDeRealizacao ?? 0;
                 row["DiasRestantes"] = item.DiasRestantes ?? 0;
                 row["Observacoes"] = ObtenhaObservacoes(cacheMotivo, item.IdUsuario, item.TipoConteudoTrilha, item.IdTrilhaConteudo);
-                // The dot is replaced by a comma before parsing, so the parse expects the current
-                // culture to use a comma as its decimal separator. For example, "7.5" becomes
+                // The dot is replaced by a comma before parsing as pt-BR, whose decimal separator is
+                // the comma. For example, "7.5" becomes
                 // "7,5" and is written as "7,50". Blank input gives an empty cell, and input that
                 // still fails to parse gives the NA resource text.
-                row["AvaliacaoPre"] = string.IsNullOrWhiteSpace(item.AvaliacaoPre) ? string.Empty : Decimal.TryParse(item.AvaliacaoPre.Replace(".", ","), out decimal avaliacaoPre) ? avaliacaoPre.ToString("F2") : ObterResource("NA");
-                row["AvaliacaoPos"] = string.IsNullOrWhiteSpace(item.AvaliacaoPos) ? string.Empty : Decimal.TryParse(item.AvaliacaoPos.Replace(".", ","), out decimal avaliacaoPos) ? avaliacaoPos.ToString("F2") : ObterResource("NA");
+                row["AvaliacaoPre"] = string.IsNullOrWhiteSpace(item.AvaliacaoPre) ? string.Empty : Decimal.TryParse(item.AvaliacaoPre.Replace(".", ","), System.Globalization.NumberStyles.Number, new System.Globalization.CultureInfo("pt-BR"), out decimal avaliacaoPre) ? avaliacaoPre.ToString("F2") : ObterResource("NA");
+                row["AvaliacaoPos"] = string.IsNullOrWhiteSpace(item.AvaliacaoPos) ? string.Empty : Decimal.TryParse(item.AvaliacaoPos.Replace(".", ","), System.Globalization.NumberStyles.Number, new System.Globalization.CultureInfo("pt-BR"), out decimal avaliacaoPos) ? avaliacaoPos.ToString("F2") : ObterResource("NA");
                 row["Pesquisas"] = ObterResource(item.Pesquisas.ToString());
 
                 dataTable.Rows.Add(row);

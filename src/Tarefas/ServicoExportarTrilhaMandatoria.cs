@@ -106,7 +106,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // When the user has no Posicao, the theme name is null and the logo is looked up with
             // a null theme.
-            var nomeTema = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa.NomeTema;
+            var nomeTema = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
 
             var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTema, eTipoProjetoLogoCliente.LMS);
             // Only the exact strings "Consolidado" and "Detalhado" are accepted. Any other value
@@ -189,11 +189,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private DadosConsolidados PreencherCabecalhoConsolidado(ExcelWorksheet worksheet, DadosConsolidados dados)
         {
-            var ExisteDepartamentoNivel = dados.Relatorio.Any(x => x.Usuario.DepartamentoNiveisList.Any());
+            var ExisteDepartamentoNivel = dados.RelatorioTrilhaMandatoria.Any(x => x.Usuario.DepartamentoNiveisList.Any());
             // The width of the department block comes from the first user who has any levels. Rows
             // with fewer levels are padded with blanks, and extra levels beyond that count are not
             // written.
-            var DepartamentoMaximo = ExisteDepartamentoNivel ? dados.Relatorio.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
+            var DepartamentoMaximo = ExisteDepartamentoNivel ? dados.RelatorioTrilhaMandatoria.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
 
             // Row 1, column 18 holds the extraction date. PreencherCabecalhoTrilhaMandatoria
             // writes the same cell again.
@@ -214,7 +214,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             for (int i = 0; i < DepartamentoMaximo; i++)
             {
-                worksheet.SetValue(6, _consolEmpresa + i + 1, ObterResource("dep_nivel_" + i.ToString()));
+                worksheet.SetValue(6, _consolCentroCusto + i + 1, ObterResource("dep_nivel_" + i.ToString()));
             }
 
             // ajuste de colunas a direita por os departamentos adicionados.
@@ -262,13 +262,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             dados.Filtros = filtros;
             dados.InicioUsuario = _consolMatricula;
 
-            // Only RelatorioTrilhaMandatoria supplies data rows. Relatorio is used only to size
-            // the department block.
+            // Only RelatorioTrilhaMandatoria supplies data rows and sizes the department block.
             dados.RelatorioTrilhaMandatoria = _repositorioRelConsolidadoTrilhas.ObterRelatorioTrilhaMandatoria(filtros);
 
             dados.Relatorio = new List<IRelConsolidadoTrilhas>();
-            var existeDepartamentoNivel = dados.Relatorio.Any(x => x.Usuario.DepartamentoNiveisList.Any());
-            var departamentoNivelMaximo = existeDepartamentoNivel ? dados.Relatorio.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
+            var existeDepartamentoNivel = dados.RelatorioTrilhaMandatoria.Any(x => x.Usuario.DepartamentoNiveisList.Any());
+            var departamentoNivelMaximo = existeDepartamentoNivel ? dados.RelatorioTrilhaMandatoria.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
 
             // Each group's start and end column are shifted by the level count. With 0 levels the
             // groups span user 1–15, leader 16–19 and progress 20–25. With 2 levels they span
@@ -286,8 +285,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             // This must produce the same count as ObterDadosConsolidados. Otherwise the table
             // columns would not line up with the headers.
-            var existeDepartamentoNivel = dados.Relatorio.Any(x => x.Usuario.DepartamentoNiveisList.Any());
-            var departamentoNivelMaximo = existeDepartamentoNivel ? dados.Relatorio.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
+            var existeDepartamentoNivel = dados.RelatorioTrilhaMandatoria.Any(x => x.Usuario.DepartamentoNiveisList.Any());
+            var departamentoNivelMaximo = existeDepartamentoNivel ? dados.RelatorioTrilhaMandatoria.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
 
             // The table columns must stay in the same order as the sheet columns, because
             // LoadFromDataTable writes them by position, not by name.
@@ -528,13 +527,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 row["Prazo"] = item.PrazoDeRealizacao ?? 0;
                 row["DiasRestantes"] = item.DiasRestantes ?? 0;
 
-                // The dot is turned into a comma before parsing with the current culture. The
-                // result is shown with two decimals, for example "7.5" becomes "7,50" under a
-                // comma-decimal culture. A blank value gives an empty cell, and text that does not
+                // The dot is turned into a comma before parsing as pt-BR. The result is shown with
+                // two decimals, for example "7.5" becomes "7,50" under a comma-decimal culture. A blank value gives an empty cell, and text that does not
                 // parse gives the "NA" resource.
-                row["AvaliacaoPre"] = string.IsNullOrWhiteSpace(item.AvaliacaoPre) ? string.Empty : decimal.TryParse(item.AvaliacaoPre.Replace(".", ","), out var avaliacaoPre) ? avaliacaoPre.ToString("F2") : this.ObterResource("NA");
+                row["AvaliacaoPre"] = string.IsNullOrWhiteSpace(item.AvaliacaoPre) ? string.Empty : decimal.TryParse(item.AvaliacaoPre.Replace(".", ","), System.Globalization.NumberStyles.Number, new System.Globalization.CultureInfo("pt-BR"), out var avaliacaoPre) ? avaliacaoPre.ToString("F2") : this.ObterResource("NA");
 
-                row["AvaliacaoPos"] = string.IsNullOrWhiteSpace(item.AvaliacaoPos) ? string.Empty : decimal.TryParse(item.AvaliacaoPos.Replace(".", ","), out var avaliacaoPos) ? avaliacaoPos.ToString("F2") : this.ObterResource("NA");
+                row["AvaliacaoPos"] = string.IsNullOrWhiteSpace(item.AvaliacaoPos) ? string.Empty : decimal.TryParse(item.AvaliacaoPos.Replace(".", ","), System.Globalization.NumberStyles.Number, new System.Globalization.CultureInfo("pt-BR"), out var avaliacaoPos) ? avaliacaoPos.ToString("F2") : this.ObterResource("NA");
 
                 row["Pesquisas"] = item.Pesquisas.ToString();
                 table.Rows.Add(row);

@@ -62,9 +62,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Resource lookups for the header use this language, so it must be set before the
             // workbook is filled.
             _idiomaCorrente = _repositorioIdioma.ObterPorId(idIdioma) ?? _repositorioIdioma.ObterIdiomaCorrente();
-            // Posicao may be null, giving a null theme; Empresa is dereferenced without a check
-            // once Posicao exists.
-            var temaCliente = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa.NomeTema;
+            // Posicao or its Empresa may be null, giving a null theme.
+            var temaCliente = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
             var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(temaCliente, eTipoProjetoLogoCliente.Lms);
             var pathArquivoTemplate = Configuracoes.TemplateSolicitacoesPendenteTrilha;
             // Materialized once so the same list feeds the user-id cache and the rows.
@@ -102,9 +101,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             for (int i = 0; i < colunasLength; i++)
             {
-                // Columns past index 22 are typed int; each row's 24th value is a "Nível …"
-                // string, which a table this wide would reject as that type.
-                dataTable.Columns.Add($"Coluna_{i}", i > 22 ? typeof(int) : typeof(string));
+                // Columns past index 23 (beyond the 24 values of a row) are typed int.
+                dataTable.Columns.Add($"Coluna_{i}", i > 23 ? typeof(int) : typeof(string));
             }
 
             // Requests without a user map to id 0, both here and in the responsible-unit lookup

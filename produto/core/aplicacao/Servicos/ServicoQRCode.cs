@@ -1,7 +1,11 @@
+using System.Drawing;
+using System.IO;
 using br.ixvanor.produto.core.aplicacao.Servicos.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.infra.Criptografia;
 using br.ixvanor.produto.core.persistencia.Repositorios;
+using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
+using QRCoder;
 
 namespace br.ixvanor.produto.core.aplicacao.Servicos
 {
@@ -25,6 +29,20 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos
             _repositorioQRCode = repositorioQRCode;
             _unidadeDeTrabalho = unidadeDeTrabalho;
             _criptografia = criptografia;
+        }
+
+        /// <summary>
+        /// The QR code of the user's login, as a 96 dpi image.
+        /// </summary>
+        public Image ObtenhaQRCodeDoUsuario(IUsuario usuario)
+        {
+            using (var gerador = new QRCodeGenerator())
+            using (var dados = gerador.CreateQrCode(usuario.Login, QRCodeGenerator.ECCLevel.Q))
+            {
+                var imagem = new Bitmap(new MemoryStream(new PngByteQRCode(dados).GetGraphic(10)));
+                imagem.SetResolution(96, 96);
+                return imagem;
+            }
         }
     }
 }

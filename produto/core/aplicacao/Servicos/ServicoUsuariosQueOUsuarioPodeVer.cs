@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using br.ixvanor.produto.core.aplicacao.Servicos.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
@@ -19,7 +18,15 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos
 
         public IQueryable<IUsuario> ObterQueryDosUsuariosQueOUsuarioLogadoPodeVer(int idUsuarioLogado, string filtro)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            // A user restricted to some companies sees only their users; any other user sees all. The
+            // text filter, when given, narrows them by name or login.
+            var idsEmpresas = _repositorioUsuario.ObterIdsDasEmpresasRestritasDoUsuario(idUsuarioLogado).ToList();
+            var usuarios = _repositorioUsuario.ObterTodosOndeLazy(usuario => !idsEmpresas.Any() || (usuario.Posicao != null && idsEmpresas.Contains(usuario.Posicao.Empresa.Id)));
+            if (!string.IsNullOrWhiteSpace(filtro))
+            {
+                usuarios = usuarios.Where(usuario => usuario.Nome.Contains(filtro) || usuario.Login.Contains(filtro));
+            }
+            return usuarios;
         }
     }
 }

@@ -9,7 +9,8 @@ namespace br.ixvanor.produto.core.persistencia.Mapeamentos
         {
             Id(x => x.Id).GeneratedBy.Identity();
             Map(x => x.Ativo);
-            HasMany(x => x.Traducoes).KeyColumn("IdConfiguracoesTrilhaMandatoria");
+            // Read with the configuration: the report reads it after the factory closed its session.
+            HasMany(x => x.Traducoes).KeyColumn("IdConfiguracoesTrilhaMandatoria").Not.LazyLoad();
         }
     }
 }

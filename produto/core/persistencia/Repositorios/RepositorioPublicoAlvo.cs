@@ -3,6 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
 {
@@ -15,14 +16,18 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
             _unidadeDeTrabalho = unidadeDeTrabalho;
         }
 
+        /// <summary>
+        /// Every audience, loaded once per call: the reports match their hierarchies against each
+        /// record in memory.
+        /// </summary>
         public IQueryable<PublicoAlvo> ObterTodosLazy()
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            return _unidadeDeTrabalho.Sessao.Query<PublicoAlvo>().ToList().AsQueryable();
         }
 
         public IQueryable<PublicoAlvo> ObterTodosOndeLazy(Expression<Func<PublicoAlvo, bool>> condicao)
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            return _unidadeDeTrabalho.Sessao.Query<PublicoAlvo>().Where(condicao);
         }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO.Despesa;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
@@ -21,6 +24,20 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             _servicoDespesaTraducao = servicoDespesaTraducao;
             _servicoDespesaTurma = servicoDespesaTurma;
             _repositorioIdioma = repositorioIdioma;
+        }
+
+        public IList<DespesaValorDTO> ListarPorTurma(int idTurma)
+        {
+            var valores = _repositorioDespesa.ListarPorTurma(idTurma);
+            var despesas = _repositorioDespesa.ListarPorIds(valores.Select(v => v.IdDespesa).Distinct()).ToDictionary(d => d.Id);
+            foreach (var valor in valores)
+            {
+                var despesa = despesas[valor.IdDespesa];
+                despesa.Traducoes = _servicoDespesaTraducao.ListarPorDespesa(despesa.Id);
+                valor.Despesa = despesa;
+            }
+
+            return valores;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO.Despesa;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
@@ -17,12 +18,13 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
 
         public IList<DespesaTraducaoDTO> ListarPorDespesa(int idDespesa)
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            return _repositorioDespesaTraducao.ListarPorDespesa(idDespesa);
         }
 
         public DespesaTraducaoDTO Obter(int idDespesa, int idIdioma)
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            // The description in that language; null when the expense has none in it.
+            return _repositorioDespesaTraducao.ListarPorDespesa(idDespesa).FirstOrDefault(t => t.IdIdioma == idIdioma);
         }
     }
 }

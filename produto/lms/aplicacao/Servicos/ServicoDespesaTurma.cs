@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO.Despesa;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
@@ -24,7 +25,15 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
 
         public DespesaTurmaDTO ObtenhaCustoPorTurmaEMoedaUtilizada(int idTurma)
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            // The class's expenses shared among those enrolled (all of it when nobody is), in the
+            // currency of its expenses.
+            var despesas = _repositorioDespesaTurma.ListarPorTurma(idTurma);
+            var matriculados = _repositorioDespesaTurma.ObterQuantidadeDeMatriculados(idTurma);
+            return new DespesaTurmaDTO
+            {
+                SiglaMoedaOficia = despesas.Select(d => d.SiglaMoeda).FirstOrDefault(s => !string.IsNullOrEmpty(s)),
+                Valor = despesas.Sum(d => d.Valor) / (matriculados > 0 ? matriculados : 1)
+            };
         }
     }
 }

@@ -1,10 +1,12 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Repositorios.Config;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
+using br.ixvanor.produto.lms.dominio.Servicos;
+using CommonServiceLocator;
 
 namespace br.ixvanor.produto.lms.aplicacao.Servicos
 {
@@ -33,11 +35,28 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
         }
 
         /// <summary>
-        /// The paths of the CSV files written.
+        /// The paths of the CSV files written: one line per enrolment and content, the 33 columns
+        /// of the template, states as texts of the language, documents masked as the sensitive data
+        /// setting says. At least one file.
         /// </summary>
         public List<string> Exporte()
         {
-            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+            var linhas = ServiceLocator.Current.GetInstance<IServicoRelatoriosTrilha>().ObterUsuariosRelatorioDetalhado(_filtros).Select(item => new object[]
+            {
+                item.Matricula, _servicoDadosSensiveis.Mascarar(item.Documento), item.Nome, item.Email, item.Empresa, item.CentroCusto,
+                string.Join(" / ", item.DepartamentoNiveis), item.Cargo, item.Nivel, item.Unidade, item.Pais, item.Estado, item.Cidade,
+                Texto(item.Situacao), item.DataAdmissao.ToString("dd/MM/yyyy"), Texto(item.VinculoTrilhaAtual ? "atual" : "historico"),
+                item.Inscricao.ToString("dd/MM/yyyy"), _servicoDadosSensiveis.Mascarar(item.LiderDocumento), item.LiderMatricula, item.LiderNome, item.LiderEmail,
+                item.Subtrilha, Texto(item.TipoConteudoTrilha), item.TituloConteudo, item.Requisito, item.Mandatorio ? "Mandatório" : "Extra",
+                Texto(item.StatusConteudo), item.Nota, item.PrazoDeRealizacao, item.DiasRestantes, item.AvaliacaoPre, item.AvaliacaoPos, Texto(item.Pesquisas)
+            });
+
+            return ServicoExportarCSVRelTrilhaConsolidado.EscrevaArquivosCSV(_diretorio, "Relatorio_Detalhado_{0}.csv", linhas);
+        }
+
+        private string Texto(string nome)
+        {
+            return _repositorioGlobalizationResources.ObterPorNameECulture(nome, _idioma.Sigla)?.ResourceValue ?? nome;
         }
     }
 }

@@ -25,9 +25,20 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             _repositorioUsuario = repositorioUsuario;
         }
 
+        /// <summary>
+        /// The users the logged-in manager may see (only those of his companies when he is restricted
+        /// to some), narrowed to the users to consider when the filter names them. Loaded at once:
+        /// the reports join them with their records in memory.
+        /// </summary>
         public IQueryable<IUsuario> ObterQueryDosUsuariosQueOGestorLogadoPodeVer(FiltrosRelatorioCursosDTO filtros)
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            var usuarios = _repositorioUsuario.ObterQueryUsuariosPermitidosRestricaoEPublicoAlvo(filtros.IdUsuarioLogado, null, null).ToList();
+            var usuariosParaConsiderar = filtros.UsuariosParaConsiderar.ToList();
+            if (usuariosParaConsiderar.Any())
+            {
+                usuarios = usuarios.Where(usuario => usuariosParaConsiderar.Contains(usuario.Id)).ToList();
+            }
+            return usuarios.AsQueryable();
         }
     }
 }

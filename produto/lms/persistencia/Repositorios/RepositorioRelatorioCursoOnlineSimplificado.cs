@@ -1,10 +1,14 @@
-using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.dominio.Entidades.Relatorios.CursoOnline;
 using br.ixvanor.produto.lms.dominio.Repositorios;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios
 {
@@ -24,9 +28,17 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             _servicoIdioma = servicoIdioma;
         }
 
+        /// <summary>
+        /// The rows of the procedure RelatorioCursoOnlineSimplificado: tipoData 1 filters by the
+        /// completion date, 0 by the enrolment date, both up to the filter's end date.
+        /// </summary>
         public IEnumerable<RelatorioCursoOnlineSimplificado> ObterDadosViaProcedure(FiltrosRelatorioCursoOnlineSimplificadoDTO filtros, int tipoData)
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query<RelatorioCursoOnlineSimplificado>("RelatorioCursoOnlineSimplificado",
+                    new { DataFim = filtros.DataFim, TipoData = tipoData }, commandType: CommandType.StoredProcedure).ToList();
+            }
         }
     }
 }

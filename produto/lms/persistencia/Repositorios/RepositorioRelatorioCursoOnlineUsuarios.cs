@@ -1,8 +1,9 @@
-using System;
 using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.CursoOnline;
+using br.ixvanor.produto.lms.dominio.Entidades.Relatorios.CursoOnline;
 using br.ixvanor.produto.lms.dominio.Repositorios;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios
 {
@@ -17,7 +18,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         public IQueryable<IRelatorioCursoOnlineUsuarios> ObterTodosLazy()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            return _unidadeDeTrabalho.Sessao.Query<RelatorioCursoOnlineUsuarios>();
         }
     }
 }

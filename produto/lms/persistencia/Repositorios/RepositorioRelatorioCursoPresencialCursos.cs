@@ -1,8 +1,11 @@
-using System;
+using System.Data.SqlClient;
 using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.CursoPresencial;
+using br.ixvanor.produto.lms.dominio.Entidades.Relatorios;
 using br.ixvanor.produto.lms.dominio.Repositorios;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios
 {
@@ -15,9 +18,16 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             _unidadeDeTrabalho = unidadeDeTrabalho;
         }
 
+        /// <summary>
+        /// The records of the report, read when the query is asked for; the callers' filters,
+        /// joins and subqueries then run on them in memory.
+        /// </summary>
         public IQueryable<IRelatorioCursoPresencialCursos> ObterTodosLazy()
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query<RelatorioCursoPresencialCursos>("SELECT * FROM RelatorioCursoPresencialCursos").ToList().AsQueryable<IRelatorioCursoPresencialCursos>();
+            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.lms.dominio.Entidades;
 using br.ixvanor.produto.lms.dominio.Repositorios;
@@ -16,7 +15,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         public Trilha ObterPorId(int id)
         {
-            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+            return _unidadeDeTrabalho.Sessao.Get<Trilha>(id);
         }
     }
 }

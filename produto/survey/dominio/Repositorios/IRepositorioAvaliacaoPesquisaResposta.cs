@@ -1,9 +1,15 @@
+using System.Collections.Generic;
+
 namespace br.ixvanor.produto.survey.dominio.Repositorios
 {
     /// <summary>
-    /// The survey answers; the participation report hands it on to its orchestrator.
+    /// The survey answers.
     /// </summary>
     public interface IRepositorioAvaliacaoPesquisaResposta
     {
+        /// <summary>
+        /// The grades given in the surveys of the in-person classes, by class id.
+        /// </summary>
+        IDictionary<int, List<decimal>> ObterNotasPorTurma(IEnumerable<int> idsTurmas);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces.ConfiguracoesProduto;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
@@ -41,9 +40,12 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.TrilhaMandatoria
             return _repositorioConfiguracoesTrilhaMandatoria.ObterAtiva();
         }
 
+        /// <summary>
+        /// The tag as written in a title: its name between braces, e.g. {CARGO}.
+        /// </summary>
         public string ObterModeloTag(eListaTagsSuportadas tag)
         {
-            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+            return "{" + tag + "}";
         }
     }
 }

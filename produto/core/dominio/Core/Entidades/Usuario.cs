@@ -51,6 +51,10 @@ namespace br.ixvanor.produto.core.dominio.Core.Entidades
         public virtual DateTime? PeriodoDeAcessoConsultorDataFinal { get; set; }
         public virtual IFusoHorario FusoHorario { get; set; }
         public virtual IOrgaoResponsavel OrgaoResponsavel { get; set; }
+        /// <summary>
+        /// The users this user may see when restricted by audience; empty when not restricted.
+        /// </summary>
+        public virtual IList<int> IdsUsuariosPermitidosPorPublico { get; set; } = new List<int>();
 
         IPosicao IUsuario.Posicao => Posicao;
         IEnumerable<UsuarioHistoricoPublicoAlvo> IUsuario.HistoricoPublicosAlvo => HistoricoPublicosAlvo;
@@ -65,7 +69,7 @@ namespace br.ixvanor.produto.core.dominio.Core.Entidades
 
         public virtual bool PossuiRestritosPorPublico()
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            return IdsUsuariosPermitidosPorPublico.Count > 0;
         }
     }
 }

@@ -17,5 +17,6 @@ namespace br.ixvanor.produto.core.dominio.Core.Repositorios
             FiltrosRelatorioBaseUsuariosDTO filtros, IEnumerable<int> idsEmpresas, List<int> idsPerfisAlvo);
         List<ConsultaUsuarioGruposDeAcessoDTO> ObtenhaGruposDeAcessoTratadoDosUsuarios(List<int> idsUsuario);
         IQueryable<int> ObterQueryIdUsuariosPermitidosRestricao(int idUsuarioLogado);
+        IEnumerable<int> ObterIdsDasEmpresasRestritasDoUsuario(int idUsuario);
     }
 }

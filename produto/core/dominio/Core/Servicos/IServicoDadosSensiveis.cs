@@ -6,5 +6,11 @@ namespace br.ixvanor.produto.core.dominio.Core.Servicos
     /// </summary>
     public interface IServicoDadosSensiveis
     {
+        /// <summary>
+        /// The value as a report may show it: when the setting OcultarDadosSensiveis is "true",
+        /// every letter and digit but the last two become '*' (punctuation stays); otherwise the
+        /// value itself.
+        /// </summary>
+        string Mascarar(string valor);
     }
 }

@@ -1,7 +1,7 @@
-using System;
 using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios.Premios
 {
@@ -16,7 +16,7 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios.Premios
 
         public IQueryable<PremioRelatorio> ObterTodosLazy()
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            return _unidadeDeTrabalho.Sessao.Query<PremioRelatorio>();
         }
     }
 }

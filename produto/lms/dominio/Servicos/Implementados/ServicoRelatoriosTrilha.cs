@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.Trilha;
@@ -26,12 +25,12 @@ namespace br.ixvanor.produto.lms.dominio.Servicos.Implementados
 
         public IEnumerable<IRelDetalhadoTrilhas> ObterUsuariosRelatorioDetalhado(FiltroRelatorioTrilhasDTO filtros)
         {
-            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+            return _repositorioRelatorioDetalhadoTrilhasUsuario.ObterRelatorio(filtros);
         }
 
         public IEnumerable<IRelatorioSolicitacoesPendenteTrilhas> ObterRelatorioSolicitacoesPendente(FiltroRelatorioSolicitacoesTrilhasDTO filtros, int idIdioma)
         {
-            throw new NotImplementedException("Reports: TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias (J12, J13, J14, J15)");
+            return _repositorioRelatorioSolicitacoesPendenteTrilhas.ObterRelatorio(idIdioma);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.ObjetosValor;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.lms.dominio.Servicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
@@ -27,7 +29,12 @@ namespace br.ixvanor.produto.lms.dominio.Servicos.Implementados
 
         public IEnumerable<int> ObterIdsDosLideradosAtivos(int idUsuarioLider)
         {
-            throw new NotImplementedException("Reports: RelatorioCursosOnlineSimplificado, RelatorioConteudoCMS, Participacoes, Investimentos, TreinamentoTecnico (J18, J19, J9, J10, J11)");
+            // The led users are those whose position hangs from the leader's position; only the
+            // active ones (also those out of their access period) count.
+            return _repositorioUsuario.ObterTodosOndeLazy(u => u.Posicao.PosicaoPai.Usuario.Id == idUsuarioLider
+                                                               && (u.Status == UsuarioStatus.Ativo || u.Status == UsuarioStatus.ForaDeTempoDeAcesso))
+                                      .Select(u => u.Id)
+                                      .ToList();
         }
     }
 }

@@ -5,5 +5,9 @@ namespace br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos
     /// </summary>
     public interface IRepositorioConfiguracoesProdutos
     {
+        /// <summary>
+        /// The value of the named setting, or null when it is not set.
+        /// </summary>
+        string ObterValor(string nome);
     }
 }

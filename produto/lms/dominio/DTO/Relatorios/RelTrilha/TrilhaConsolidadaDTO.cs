@@ -33,5 +33,12 @@ namespace br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelTrilha
         public int TotalConteudos { get; set; }
         public int QuantidadeConcluido { get; set; }
         public int QuantidadePendente { get; set; }
+        public int IdUsuario { get; set; }
+        public string CentroCusto { get; set; }
+        public string DepartamentoNiveis { get; set; }
+        public int QuantidadeEmAndamento { get; set; }
+        public string DataConclusao { get; set; }
+        public string ProgressoConteudoIndividual { get; set; }
+        public string NotaAvaliacaoFinal { get; set; }
     }
 }

@@ -1,5 +1,8 @@
-using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Infra;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.Cache
 {
@@ -10,6 +13,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.Cache
     {
         private readonly int _idIdioma;
         private readonly IEnumerable<int> _idsUsuarios;
+        private Dictionary<int, string> _orgaosPorUsuario;
 
         public CacheOrgaoResponsavel(int idIdioma, IEnumerable<int> idsUsuarios)
         {
@@ -17,9 +21,23 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.Cache
             _idsUsuarios = idsUsuarios;
         }
 
+        /// <summary>
+        /// The description of the user's responsible body in the language; empty when he has none.
+        /// The descriptions of all the given users are read on the first call.
+        /// </summary>
         public string ObtenhaOrgaoResponsavel(int idUsuario)
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            if (_orgaosPorUsuario == null)
+            {
+                using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+                {
+                    _orgaosPorUsuario = conexao.Query(@"SELECT u.Id, t.Descricao FROM Usuario u
+                            INNER JOIN OrgaoResponsavelTraducao t ON t.IdOrgaoResponsavel = u.IdOrgaoResponsavel AND t.IdIdioma = @idIdioma
+                            WHERE u.Id IN @idsUsuarios", new { idIdioma = _idIdioma, idsUsuarios = _idsUsuarios.ToList() })
+                        .ToDictionary(linha => (int)linha.Id, linha => (string)linha.Descricao);
+                }
+            }
+            return _orgaosPorUsuario.TryGetValue(idUsuario, out var descricao) ? descricao : string.Empty;
         }
     }
 }

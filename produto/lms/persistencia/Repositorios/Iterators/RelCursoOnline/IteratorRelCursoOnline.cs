@@ -1,6 +1,9 @@
-using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.lms.dominio.DTO.CursoOnline;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnline
 {
@@ -13,6 +16,8 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnl
         private readonly FiltrosRelatorioCursosDTO _filtros;
         private readonly int _tipoData;
         private readonly bool _habilitarColunasScorm;
+        private SqlConnection _conexao;
+        private IEnumerator<RelatorioCursoOnlineUsuarioDTO> _registros;
 
         public IteratorRelCursoOnline(FiltrosRelatorioCursosDTO filtros, int tipoData, bool habilitarColunasScorm)
         {
@@ -26,12 +31,19 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnl
         /// </summary>
         public RelatorioCursoOnlineUsuarioDTO ObtenhaProximo()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            if (_registros == null)
+            {
+                _conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura());
+                _registros = _conexao.Query<RelatorioCursoOnlineUsuarioDTO>(SqlRelatorioCursoOnline.Usuarios, SqlRelatorioCursoOnline.Parametros(_filtros, _tipoData), buffered: false).GetEnumerator();
+            }
+
+            return _registros.MoveNext() ? _registros.Current : null;
         }
 
         public void FinalizeIterator()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            _registros?.Dispose();
+            _conexao?.Dispose();
         }
     }
 }

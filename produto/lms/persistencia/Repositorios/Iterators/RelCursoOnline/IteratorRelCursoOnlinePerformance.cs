@@ -1,7 +1,9 @@
-using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.lms.dominio.DTO.CursoOnline;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnline
 {
@@ -11,9 +13,12 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnl
     /// </summary>
     public class IteratorRelCursoOnlinePerformance
     {
+        private const int TAMANHODOLOTE = 10000;
         private readonly FiltrosRelatorioCursosDTO _filtros;
         private readonly int _tipoData;
         private readonly bool _habilitarColunasScorm;
+        private SqlConnection _conexao;
+        private IEnumerator<RelatorioCursoOnlineUsuarioDTO> _registros;
 
         public IteratorRelCursoOnlinePerformance(FiltrosRelatorioCursosDTO filtros, int tipoData, bool habilitarColunasScorm)
         {
@@ -27,12 +32,26 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnl
         /// </summary>
         public bool ObtenhaListaProximo(ref List<RelatorioCursoOnlineUsuarioDTO> usuarios)
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            if (_registros == null)
+            {
+                _conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura());
+                _registros = _conexao.Query<RelatorioCursoOnlineUsuarioDTO>(SqlRelatorioCursoOnline.Usuarios, SqlRelatorioCursoOnline.Parametros(_filtros, _tipoData), buffered: false).GetEnumerator();
+            }
+
+            var lidos = 0;
+            while (lidos < TAMANHODOLOTE && _registros.MoveNext())
+            {
+                usuarios.Add(_registros.Current);
+                lidos++;
+            }
+
+            return lidos > 0;
         }
 
         public void FinalizeIterator()
         {
-            throw new NotImplementedException("Report: CursosOnline, all views and the chunked path (J7)");
+            _registros?.Dispose();
+            _conexao?.Dispose();
         }
     }
 }

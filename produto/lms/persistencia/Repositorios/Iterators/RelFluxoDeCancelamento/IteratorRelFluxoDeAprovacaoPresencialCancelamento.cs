@@ -1,6 +1,7 @@
-using System;
+using System.Collections.Generic;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.FluxoDeAprovacao;
 using br.ixvanor.produto.lms.dominio.ObjetosValor.RelCursoPresencial;
+using br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.DAO.RelFluxoDeAprovacao;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelFluxoDeCancelamento
 {
@@ -10,6 +11,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelFluxoDeC
     public class IteratorRelFluxoDeAprovacaoPresencialCancelamento
     {
         private readonly ParametrosRelCursoPresencial _parametros;
+        private IEnumerator<DadosRelFluxoAprovacaoDTO> _solicitacoes;
 
         public IteratorRelFluxoDeAprovacaoPresencialCancelamento(ParametrosRelCursoPresencial parametros)
         {
@@ -17,16 +19,21 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelFluxoDeC
         }
 
         /// <summary>
-        /// The next request, or null after the last one.
+        /// The next request, or null after the last one. The requests are read on the first call.
         /// </summary>
         public DadosRelFluxoAprovacaoDTO ObtenhaProximo()
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            if (_solicitacoes == null)
+            {
+                _solicitacoes = ConsultaRelFluxoDeAprovacaoPresencial.Obtenha(_parametros, true).GetEnumerator();
+            }
+            return _solicitacoes.MoveNext() ? _solicitacoes.Current : null;
         }
 
         public void FinalizeIterator()
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            _solicitacoes?.Dispose();
+            _solicitacoes = null;
         }
     }
 }

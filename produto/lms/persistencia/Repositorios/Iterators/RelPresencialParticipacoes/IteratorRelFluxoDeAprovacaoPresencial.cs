@@ -1,6 +1,7 @@
-using System;
+using System.Collections.Generic;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.FluxoDeAprovacao;
 using br.ixvanor.produto.lms.dominio.ObjetosValor.RelCursoPresencial;
+using br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.DAO.RelFluxoDeAprovacao;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelPresencialParticipacoes
 {
@@ -10,6 +11,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelPresenci
     public class IteratorRelFluxoDeAprovacaoPresencial
     {
         private readonly ParametrosRelCursoPresencial _parametros;
+        private IEnumerator<DadosRelFluxoAprovacaoDTO> _solicitacoes;
 
         public IteratorRelFluxoDeAprovacaoPresencial(ParametrosRelCursoPresencial parametros)
         {
@@ -17,16 +19,21 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelPresenci
         }
 
         /// <summary>
-        /// The next request, or null after the last one.
+        /// The next request, or null after the last one. The requests are read on the first call.
         /// </summary>
         public DadosRelFluxoAprovacaoDTO ObtenhaProximo()
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            if (_solicitacoes == null)
+            {
+                _solicitacoes = ConsultaRelFluxoDeAprovacaoPresencial.Obtenha(_parametros, false).GetEnumerator();
+            }
+            return _solicitacoes.MoveNext() ? _solicitacoes.Current : null;
         }
 
         public void FinalizeIterator()
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            _solicitacoes?.Dispose();
+            _solicitacoes = null;
         }
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using System.Linq;
 using br.ixvanor.produto.lms.dominio.ObjetosValor.RelCursoPresencial;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.DAO.RelFluxoDeAprovacao
@@ -13,7 +13,10 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.DAO.RelFlux
         /// </summary>
         public int ObterMaiorNivelDeAprovacao(ParametrosRelCursoPresencial parametros, bool ehCancelamento)
         {
-            throw new NotImplementedException("Reports: CursosPresencial (both exporters, three views) and FluxoDeAprovacaoPresencial (J6, J8)");
+            return ConsultaRelFluxoDeAprovacaoPresencial.Obtenha(parametros, ehCancelamento)
+                .Select(solicitacao => solicitacao.FluxoDeAprovacao.NiveisDeAprovacao)
+                .DefaultIfEmpty(0)
+                .Max();
         }
     }
 }

@@ -1,0 +1,80 @@
+using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
+
+namespace br.ixvanor.produto.lms.persistencia.Repositorios
+{
+    /// <summary>
+    /// The SQL the online course report shares between its views: the filter of the learners' records
+    /// (table CursoOnlineUsuario, alias r; statuses are the enum numbers), the counts per course or
+    /// class, and the row of each record for the users view. @TipoData picks the date of the period:
+    /// 0 enrolment, 1 completion, 2 start.
+    /// </summary>
+    internal static class SqlRelatorioCursoOnline
+    {
+        public const string ChaveTipoDeCurso = "CASE c.Tipo WHEN 1 THEN 'scorm' WHEN 2 THEN 'video' END";
+
+        private const string ChaveStatus = "CASE r.Status WHEN 0 THEN 'naoInscrito' WHEN 1 THEN 'aIniciar' WHEN 11 THEN 'aIniciar' WHEN 12 THEN 'aIniciar' WHEN 2 THEN 'emAndamento' " +
+                                           "WHEN 3 THEN 'Concluido' WHEN 4 THEN 'reprovado' WHEN 5 THEN 'dispensado' WHEN 6 THEN 'faltou' WHEN 8 THEN 'Pendente' WHEN 18 THEN 'naoPassou' END";
+
+        private const string ChaveSituacao = "CASE u.Status WHEN 1 THEN 'Ativo' WHEN 2 THEN 'Inativo' WHEN 3 THEN 'bloqueado' WHEN 4 THEN 'demitido' WHEN 5 THEN 'SemConfirmacao' WHEN 8 THEN 'trocaDeSenha' END";
+
+        private const string ChavePesquisas = "CASE r.StatusDasPesquisas WHEN 1 THEN 'emAberto' WHEN 3 THEN 'Concluido' WHEN 4 THEN 'reprovado' WHEN 5 THEN 'dispensado' WHEN 6 THEN 'NA' END";
+
+        public const string FiltroDosRegistros =
+            "r.IdIdioma = @IdIdioma AND (@TodosOsCursos = 1 OR r.IdCursoOnline IN @Cursos) AND (@IdEmpresa <= 0 OR r.IdEmpresa = @IdEmpresa) " +
+            "AND (@SomenteUltimaRodada = 0 OR ISNULL(r.NumeroRodada, 0) = (SELECT ISNULL(MAX(r2.NumeroRodada), 0) FROM CursoOnlineUsuario r2 WHERE r2.IdCursoOnline = r.IdCursoOnline AND r2.IdUsuario = r.IdUsuario AND r2.IdIdioma = r.IdIdioma)) " +
+            "AND (@De IS NULL OR (CASE @TipoData WHEN 0 THEN r.DataInscricao WHEN 1 THEN r.DataDeConclusao ELSE r.DataDeInicio END) >= @De) " +
+            "AND (@Ate IS NULL OR (CASE @TipoData WHEN 0 THEN r.DataInscricao WHEN 1 THEN r.DataDeConclusao ELSE r.DataDeInicio END) <= @Ate)";
+
+        public const string Contagens =
+            "COUNT(DISTINCT CASE WHEN r.PublicoAlvo = 0 THEN r.IdUsuario END) AS QtdeObrigatorio, " +
+            "COUNT(DISTINCT CASE WHEN r.PublicoAlvo = 0 AND r.Status <> 3 THEN r.IdUsuario END) AS QtdeObrigatorioPendente, " +
+            "COUNT(DISTINCT r.IdUsuario) AS QtdeInscritos, " +
+            "COUNT(DISTINCT CASE WHEN r.Status IN (1, 11, 12) THEN r.IdUsuario END) AS QtdePendentes, " +
+            "COUNT(DISTINCT CASE WHEN r.Status IN (2, 13, 14) THEN r.IdUsuario END) AS EmAndamento, " +
+            "COUNT(DISTINCT CASE WHEN r.Status = 3 THEN r.IdUsuario END) AS Concluido, " +
+            "COUNT(DISTINCT CASE WHEN r.Status = 4 THEN r.IdUsuario END) AS Reprovado, " +
+            "ISNULL(AVG(r.MediaPre), 0) AS MediaAvaliacaoPre, ISNULL(AVG(r.MediaPos), 0) AS MediaAvaliacaoPos, " +
+            "ISNULL(SUM(r.QtdDePesquisasRespondidas), 0) AS Pesquisa, " +
+            "COUNT(CASE WHEN r.StatusDoCertificado <> 0 THEN 1 END) AS TotalCertificado, " +
+            "COUNT(DISTINCT CASE WHEN r.StatusDoCertificado <> 0 THEN r.IdUsuario END) AS TotalCertificadoUnicos, " +
+            "COUNT(CASE WHEN r.StatusDoCertificado IN (1, 2) THEN 1 END) AS QtdeCertificadosAtivos, " +
+            "COUNT(CASE WHEN r.StatusDoCertificado = 3 THEN 1 END) AS QtdeCertificadosRenovacao, " +
+            "COUNT(CASE WHEN r.StatusDoCertificado = 4 THEN 1 END) AS QtdeCertificadosExpirado";
+
+        public static readonly string Usuarios =
+            "SELECT r.IdCursoOnline AS IdCurso, r.IdUsuario, c.Titulo AS NomeDoCurso, c.OrigensConcatenadas, c.CategoriasConcatenadas, c.CompetenciasConcatenadas, " +
+            Recurso(ChaveTipoDeCurso) + " AS TipoDeCursoOnline, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHoraria, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHorariaDecimalNova, " +
+            "c.CursoStatus, c.Grupo, t.Nome AS NomeDaTurma, c.Instituicao, u.Matricula, u.Nome AS NomeDoUsuario, u.Email, " + Recurso(ChaveSituacao) + " AS Situacao, " +
+            "r.NomeDaEmpresa, r.NomeDoDepartamento AS NomeDaDiretoria, ISNULL(r.DepartamentoNiveis, '') AS DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, " +
+            Recurso("CASE r.PublicoAlvo WHEN 0 THEN 'obrigatorio' ELSE 'voluntario' END") + " AS PublicoAlvo, " +
+            "r.Andamento, r.Nota, r.DataInscricao AS DataDeInscricao, r.DataDeInicio, r.DataDeConclusao, r.Rodada, r.NumeroRodada, r.ValidadeDoCertificado, " +
+            "r.DataLiberacaoRenovacaoCertificado AS DataDeLiberacaoDaRenovacaoDoCertificado, r.DataDeExpiracaoDoCertificado, " +
+            "CAST(r.MediaPre AS INT) AS MediaPre, CAST(r.MediaPos AS INT) AS MediaPos, " + Recurso(ChavePesquisas) + " AS StatusDasPesquisas, " +
+            Recurso(ChaveStatus) + " AS StatusCurso, r.StudentId, r.QuantidadeDeAcessos, r.NotaScorm " +
+            "FROM CursoOnlineUsuario r JOIN CursoOnline c ON c.Id = r.IdCursoOnline JOIN Usuario u ON u.Id = r.IdUsuario LEFT JOIN TurmaOnline t ON t.Id = r.IdTurmaOnline " +
+            "WHERE " + FiltroDosRegistros + " ORDER BY c.Titulo, u.Nome, r.NumeroRodada, r.Id";
+
+        /// <summary>
+        /// The text of a resource, in the report's language, whose name the given SQL expression gives.
+        /// </summary>
+        public static string Recurso(string chave)
+        {
+            return "(SELECT g.ResourceValue FROM GlobalizationResources g JOIN Idioma i ON i.Sigla = g.Culture WHERE i.Id = @IdIdioma AND g.ResourceName = " + chave + ")";
+        }
+
+        public static object Parametros(FiltrosRelatorioCursosDTO filtros, int tipoData)
+        {
+            return new
+            {
+                filtros.IdIdioma,
+                TodosOsCursos = filtros.Cursos.Count == 0 ? 1 : 0,
+                Cursos = filtros.Cursos.Count == 0 ? new[] { 0 } : filtros.Cursos.ToArray(),
+                filtros.IdEmpresa,
+                SomenteUltimaRodada = filtros.SomenteUltimaRodada ? 1 : 0,
+                TipoData = tipoData,
+                De = filtros.DataRealiazacaoDe,
+                Ate = filtros.DataRealiazacaoAte
+            };
+        }
+    }
+}
