@@ -566,6 +566,7 @@ GO
 CREATE TABLE Conteudo (
     Id                    INT IDENTITY(1,1) PRIMARY KEY,
     Titulo                NVARCHAR(500) NULL,
+    Tipo                  NVARCHAR(50) NULL,
     Origem                NVARCHAR(200) NULL,
     CategoriaUnica        NVARCHAR(200) NULL,
     IdentificadorCliente  NVARCHAR(200) NULL,
@@ -665,7 +666,9 @@ GO
 
 CREATE TABLE PublicoAlvo (
     Id         INT IDENTITY(1,1) PRIMARY KEY,
-    Hierarquia NVARCHAR(500) NULL
+    Hierarquia NVARCHAR(500) NULL,
+    Nome       NVARCHAR(200) NULL,
+    Status     INT NOT NULL DEFAULT 1
 )
 GO
 
@@ -1079,4 +1082,153 @@ INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'horasPresenciais', N'pt-BR', N'Horas presenciais'),
 (N'horasOnLine', N'pt-BR', N'Horas on-line'),
 (N'totalDeHoras', N'pt-BR', N'Total de horas')
+GO
+
+-- issue 14: coin imports. A user's coin account, its movements (Valor > 0 a credit, < 0 a debit) and the
+-- user's current balance.
+CREATE TABLE UsuarioConta (
+    Id          INT IDENTITY(1,1) PRIMARY KEY,
+    IdUsuario   INT NOT NULL UNIQUE,
+    DataCriacao DATETIME NOT NULL
+)
+GO
+
+CREATE TABLE UsuarioContaMovimentacao (
+    Id             INT IDENTITY(1,1) PRIMARY KEY,
+    IdUsuarioConta INT NOT NULL,
+    Valor          DECIMAL(18,2) NOT NULL,
+    Descricao      NVARCHAR(500) NULL,
+    Data           DATETIME NOT NULL
+)
+GO
+
+CREATE TABLE UsuarioSaldo (
+    Id              INT IDENTITY(1,1) PRIMARY KEY,
+    IdUsuario       INT NOT NULL UNIQUE,
+    Saldo           DECIMAL(18,2) NOT NULL,
+    DataAtualizacao DATETIME NULL
+)
+GO
+
+-- issue 9: RelatorioPlanoTreinamento, RelatorioPublicoAlvo, RelatorioVinculoConteudos (J22, J24, J23).
+-- A target audience (PublicoAlvo: Nome, Status 0 Inativo / 1 Ativo) is defined by rules, each a field and a
+-- value: the mandatory ones (Obrigatoria 1) must all hold, of the combined ones (Obrigatoria 0) any one may.
+CREATE TABLE RegraDePublicoAlvo (
+    Id            INT IDENTITY(1,1) PRIMARY KEY,
+    IdPublicoAlvo INT NOT NULL,
+    Obrigatoria   BIT NOT NULL DEFAULT 1,
+    Campo         NVARCHAR(200) NOT NULL,
+    Valor         NVARCHAR(500) NULL
+)
+GO
+
+-- A content (Conteudo) linked to an online course or to an in-person course (one of the two ids is set).
+CREATE TABLE VinculoCursoConteudo (
+    Id                INT IDENTITY(1,1) PRIMARY KEY,
+    IdConteudo        INT NOT NULL,
+    IdCursoOnline     INT NULL,
+    IdCursoPresencial INT NULL,
+    DataVinculo       DATETIME NULL
+)
+GO
+
+-- The texts these reports read (pt-BR).
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'relatorioEmitidoEm', N'pt-BR', N'Relatório emitido em' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'relatorioEmitidoEm' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'sim', N'pt-BR', N'Sim' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'sim' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'nao', N'pt-BR', N'Não' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'nao' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'Concluido', N'pt-BR', N'Concluído' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'Concluido' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'reprovado', N'pt-BR', N'Reprovado' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'reprovado' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'dispensado', N'pt-BR', N'Dispensado' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'dispensado' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'emAndamento', N'pt-BR', N'Em andamento' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'emAndamento' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'aIniciar', N'pt-BR', N'A iniciar' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'aIniciar' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'Pendente', N'pt-BR', N'Pendente' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'Pendente' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'naoInscrito', N'pt-BR', N'Não inscrito' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'naoInscrito' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'cursoOnline', N'pt-BR', N'Curso online' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'cursoOnline' AND Culture = N'pt-BR')
+GO
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'cursoPresencial', N'pt-BR', N'Curso presencial' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'cursoPresencial' AND Culture = N'pt-BR')
+GO
+
+-- issue 13: portfolio PDF (RelatorioPortfolioPdf, J25). The user's curriculum (when it last changed)
+-- and its internal professional history: the companies and, in each, the positions held (DataFim NULL:
+-- the current one). Courses, trails, contents and extracurricular courses come from the tables above.
+CREATE TABLE Curriculo (
+    Id            INT IDENTITY(1,1) PRIMARY KEY,
+    IdUsuario     INT NOT NULL,
+    DataAlteracao DATETIME NULL
+)
+GO
+
+CREATE TABLE PortifolioHistoricoProfissionalEmpresa (
+    Id          INT IDENTITY(1,1) PRIMARY KEY,
+    IdCurriculo INT NOT NULL,
+    Nome        NVARCHAR(200) NULL
+)
+GO
+
+CREATE TABLE PortifolioHistoricoProfissionalCargo (
+    Id                                       INT IDENTITY(1,1) PRIMARY KEY,
+    IdPortifolioHistoricoProfissionalEmpresa INT NOT NULL,
+    Cargo                                    NVARCHAR(200) NULL,
+    NivelCargo                               NVARCHAR(200) NULL,
+    Departamento                             NVARCHAR(200) NULL,
+    Gestor                                   NVARCHAR(200) NULL,
+    NivelSalarial                            NVARCHAR(100) NULL,
+    DataInicio                               DATETIME NULL,
+    DataFim                                  DATETIME NULL
+)
+GO
+
+-- issue 13: texts of the portfolio's statuses and kinds (course statuses by CursoUsuarioStatus name).
+INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
+(N'Inscrito', N'pt-BR', N'Inscrito'), (N'NaoIniciado', N'pt-BR', N'Não iniciado'), (N'AIniciar', N'pt-BR', N'A iniciar'),
+(N'Agendado', N'pt-BR', N'Agendado'), (N'EmAndamento', N'pt-BR', N'Em andamento'), (N'PreenchendoPre', N'pt-BR', N'Preenchendo pré-avaliação'),
+(N'PreTeste', N'pt-BR', N'Pré-teste'), (N'Aprovado', N'pt-BR', N'Aprovado'), (N'Finalizado', N'pt-BR', N'Finalizado'),
+(N'Reprovado', N'pt-BR', N'Reprovado'), (N'Faltou', N'pt-BR', N'Faltou'), (N'Ausente', N'pt-BR', N'Ausente'),
+(N'trilha', N'pt-BR', N'Trilha'), (N'trilhaMandatoria', N'pt-BR', N'Trilha obrigatória')
+GO
+
+-- issue 15: in-person course, schedule, attendance and budget-profile imports (J29, J35, J36, J37, J38).
+-- A session (agenda) of an in-person class, on a date; its learners (AlunoAgenda) with their status
+-- there (AgendaUsuarioStatus: 0 attended, 1 absent, 2 dispensed; NULL: not held yet).
+CREATE TABLE Agenda (
+    Id                INT IDENTITY(1,1) PRIMARY KEY,
+    IdTurmaPresencial INT NOT NULL,
+    Titulo            NVARCHAR(500) NULL,
+    Data              DATETIME NOT NULL
+)
+GO
+
+CREATE TABLE AlunoAgenda (
+    Id        INT IDENTITY(1,1) PRIMARY KEY,
+    IdAgenda  INT NOT NULL,
+    IdUsuario INT NOT NULL,
+    Status    INT NULL,
+    UNIQUE (IdAgenda, IdUsuario)
+)
+GO
+
+-- A budget plan and its profiles (one amount per profile name).
+CREATE TABLE PlanoOrcamento (
+    Id   INT IDENTITY(1,1) PRIMARY KEY,
+    Nome NVARCHAR(200) NOT NULL
+)
+GO
+
+CREATE TABLE PerfilOrcamento (
+    Id               INT IDENTITY(1,1) PRIMARY KEY,
+    IdPlanoOrcamento INT NOT NULL,
+    Nome             NVARCHAR(200) NOT NULL,
+    Valor            DECIMAL(18,2) NOT NULL,
+    UNIQUE (IdPlanoOrcamento, Nome)
+)
 GO

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using br.ixvanor.produto.core.aplicacao.Servicos;
@@ -9,6 +10,7 @@ using br.ixvanor.produto.core.dominio.Core.DTO;
 using br.ixvanor.produto.core.enumerador;
 using br.ixvanor.produto.geradorderelatorios.Servicos;
 using Dapper;
+using ICSharpCode.SharpZipLib.Zip;
 using OfficeOpenXml;
 using Xunit;
 
@@ -58,10 +60,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             return d;
         }
 
-        private static void Configurar(bool novo, bool desempenho = false)
+        private static void Configurar(bool novo, bool desempenho = false, bool novosCamposDeData = false)
         {
             using (var conexao = Conexao())
             {
+                conexao.Execute("UPDATE Configuracao SET Valor = @v WHERE Nome = 'UsoNovosCamposDataRelatorioCursoOnline'", new { v = novosCamposDeData ? "TRUE" : "FALSE" });
                 conexao.Execute("UPDATE Configuracao SET Valor = @v WHERE Nome = 'UsoFlagRelatorioCursoOnLineUsuarioNovo'", new { v = novo ? "TRUE" : "FALSE" });
                 conexao.Execute("UPDATE Configuracao SET Valor = @v WHERE Nome = 'UtilizarNovoProcessamentoRelatorioCursoOnlineUsuarios'", new { v = desempenho ? "TRUE" : "FALSE" });
             }
@@ -83,7 +86,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 {
                     using (var conexao = Conexao())
                     {
-                        var tarefa = conexao.QuerySingle<TarefasInformacaoDTO>("SELECT * FROM TarefasInformacao WHERE Id = @idTarefa", new { idTarefa });
+                        var tarefa = conexao.QuerySingle<TarefasInformacaoDTO>("SELECT * FROM TarefasInformacao WHERE Id = @idTarefa", new { idTarefa }, commandTimeout: 600);
                         if (tarefa.Estado != Enumeradores.EstadoDaOperacao.Aguardando && tarefa.Estado != Enumeradores.EstadoDaOperacao.Executando)
                             return tarefa;
                     }
@@ -102,6 +105,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.True(Enumeradores.EstadoDaOperacao.ExecucaoConcluida == tarefa.Estado, tarefa.MensagemDeExecucao);
             var link = new ServicoAzureBlob().ObtenhaLinkDeArquivoBlobAzure(tarefa.IdentificadorBlob).UrlDownload;
             return new ExcelPackage(new MemoryStream(new WebClient().DownloadData(link))).Workbook.Worksheets[1];
+        }
+
+        private static MemoryStream Extrair(ZipFile zip, string nome)
+        {
+            var arquivo = new MemoryStream();
+            zip.GetInputStream(zip.GetEntry(nome)).CopyTo(arquivo);
+            arquivo.Position = 0;
+            return arquivo;
         }
 
         private static string Filtro(Dados d, string extra = "") => "{\"IdUsuarioLogado\":" + d.IdAna + ",\"Cursos\":[" + d.IdCurso + "]" + extra + "}";
@@ -187,6 +198,134 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal("Curso", planilha.Cells["B5"].Text);
             Assert.Equal("Ana " + d.Sufixo, planilha.Cells["M6"].Text);
             Assert.Equal("Bruno " + d.Sufixo, planilha.Cells["M7"].Text);
+        }
+
+        [Fact]
+        public void UsuariosDesempenhoComMaisLinhasQueUmArquivoGuardaOZipComoItemDaTarefa()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            Configurar(novo: true, desempenho: true);
+            using (var conexao = Conexao())
+            {
+                // Ana's and Bruno's records doubled 18 times: 524 288 records, more than the 500 000 rows of one file.
+                for (var vez = 0; vez < 18; vez++)
+                {
+                    conexao.Execute("INSERT INTO CursoOnlineUsuario (IdCursoOnline, IdTurmaOnline, IdUsuario, IdIdioma, NumeroRodada, Rodada, DataDoRegistro, Status, PublicoAlvo, Nota, Andamento, DataInscricao, DataDeInicio, DataDeConclusao, DepartamentoNiveis, NomeDoDepartamento) " +
+                                    "SELECT IdCursoOnline, IdTurmaOnline, IdUsuario, IdIdioma, NumeroRodada, Rodada, DataDoRegistro, Status, PublicoAlvo, Nota, Andamento, DataInscricao, DataDeInicio, DataDeConclusao, DepartamentoNiveis, NomeDoDepartamento FROM CursoOnlineUsuario WHERE IdCursoOnline = @IdCurso", new { d.IdCurso }, commandTimeout: 600);
+                }
+            }
+            try
+            {
+                var tarefa = Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna);
+
+                Assert.True(Enumeradores.EstadoDaOperacao.ExecucaoConcluida == tarefa.Estado, tarefa.MensagemDeExecucao);
+                Assert.True(string.IsNullOrEmpty(tarefa.IdentificadorBlob));
+                string item;
+                using (var conexao = Conexao())
+                {
+                    item = conexao.QuerySingle<string>("SELECT IdentificadorBlob FROM TarefasInformacaoItem WHERE IdTarefa = @Id", new { tarefa.Id });
+                }
+                var link = new ServicoAzureBlob().ObtenhaLinkDeArquivoBlobAzure(item).UrlDownload;
+                using (var zip = new ZipFile(new MemoryStream(new WebClient().DownloadData(link))))
+                {
+                    Assert.Equal(new[] { "RelatorioCursoOnline-001.xlsx", "RelatorioCursoOnline-002.xlsx" }, zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n));
+                    // The first file's 500 000 rows (5..500004) are read from its sheet's dimension: EPPlus would take minutes to load them.
+                    using (var primeira = new ZipFile(Extrair(zip, "RelatorioCursoOnline-001.xlsx")))
+                    {
+                        var inicio = new char[2000];
+                        new StreamReader(primeira.GetInputStream(primeira.GetEntry("xl/worksheets/sheet1.xml"))).Read(inicio, 0, inicio.Length);
+                        Assert.Matches("<dimension ref=\"A1:[A-Z]+500004\"", new string(inicio));
+                    }
+                    var segunda = new ExcelPackage(Extrair(zip, "RelatorioCursoOnline-002.xlsx")).Workbook.Worksheets[1];
+                    Assert.Equal(new object[] { "Bruno " + d.Sufixo, "Bruno " + d.Sufixo, null }, new[] { segunda.Cells["O5"].Value, segunda.Cells[24292, 15].Value, segunda.Cells[24293, 15].Value });
+                }
+            }
+            finally
+            {
+                using (var conexao = Conexao())
+                {
+                    conexao.Execute("DELETE FROM CursoOnlineUsuario WHERE IdCursoOnline = @IdCurso", new { d.IdCurso }, commandTimeout: 600);
+                }
+            }
+        }
+
+        private static int Coluna(ExcelWorksheet planilha, string titulo) => Enumerable.Range(1, planilha.Dimension.End.Column).First(coluna => planilha.Cells[4, coluna].Text == titulo);
+
+        [Fact]
+        public void UsuariosNovoMostraOStatusASituacaoEOPublicoDeCadaParticipante()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            Configurar(novo: true);
+
+            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
+
+            var colunas = new[] { "StatusCurso", "StatusDoUsuario", "PublicoAlvo", "DataTermino" }.Select(titulo => Coluna(planilha, titulo)).ToList();
+            Assert.Equal(new[] { "Concluído", "Ativo", "Obrigatório", "10/03/2024" }, colunas.Select(coluna => planilha.Cells[5, coluna].Text));
+            Assert.Equal(new[] { "Em andamento", "Inativo", "Voluntário", "" }, colunas.Select(coluna => planilha.Cells[6, coluna].Text));
+        }
+
+        [Fact]
+        public void UsuariosNovoFiltraOPeriodoPelaDataEscolhidaAteOFimDoUltimoDia()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            using (var conexao = Conexao())
+            {
+                conexao.Execute("UPDATE CursoOnlineUsuario SET DataDeConclusao = @conclusao WHERE IdUsuario = @IdAna", new { conclusao = new DateTime(2024, 3, 10, 14, 0, 0), d.IdAna });
+            }
+            Configurar(novo: true, novosCamposDeData: true);
+
+            foreach (var caso in new[] { new { periodo = "CONCLUSAO", de = "2024-03-10", ate = "2024-03-10", nomes = new[] { "Ana " + d.Sufixo } },
+                                         new { periodo = "INICIO", de = "2024-03-03", ate = "2024-03-31", nomes = new[] { "Bruno " + d.Sufixo } },
+                                         new { periodo = "INSCRICAO", de = "2024-03-01", ate = "2024-03-04", nomes = new[] { "Ana " + d.Sufixo, "Bruno " + d.Sufixo } },
+                                         new { periodo = "INSCRICAO", de = "2024-04-01", ate = "2024-04-30", nomes = new string[0] } })
+            {
+                var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d, ",\"Periodo\":\"" + caso.periodo + "\",\"DataInicio\":\"" + caso.de + "\",\"DataFim\":\"" + caso.ate + "\""), d.IdAna));
+
+                Assert.Equal(caso.nomes, Enumerable.Range(5, caso.nomes.Length + 1).Select(linha => planilha.Cells[linha, 15].Text).TakeWhile(nome => nome != ""));
+            }
+        }
+
+        [Fact]
+        public void TreinamentosNovoContaOsTreinadosObrigatoriosEVoluntarios()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            int idCursoB;
+            using (var conexao = Conexao())
+            {
+                // Both learners of a copy of the course completed it, Ana as a volunteer this time.
+                conexao.Execute("INSERT INTO CursoOnline (Titulo, CargaHoraria, IdIdioma, Tipo) VALUES (@titulo, 1, 1, 2)", new { titulo = "Curso " + d.Sufixo + " B" });
+                idCursoB = conexao.ExecuteScalar<int>("SELECT Id FROM CursoOnline WHERE Titulo = @titulo", new { titulo = "Curso " + d.Sufixo + " B" });
+                conexao.Execute("INSERT INTO CursoOnlineUsuario (IdCursoOnline, IdUsuario, IdIdioma, NumeroRodada, DataDoRegistro, Status, PublicoAlvo, DataInscricao, DataDeInicio, DataDeConclusao) " +
+                                "SELECT @idCursoB, IdUsuario, IdIdioma, NumeroRodada, DataDoRegistro, 3, 1, DataInscricao, DataDeInicio, DataDeInicio FROM CursoOnlineUsuario WHERE IdCursoOnline = @IdCurso", new { idCursoB, d.IdCurso });
+            }
+            Configurar(novo: true);
+
+            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Treinamentos, Filtro(d).Replace("]", "," + idCursoB + "]"), d.IdAna));
+
+            // obrigatórios, pendentes, inscritos, concluídos, treinados obrigatórios, voluntários
+            Assert.Equal(new[] { "1", "0", "2", "1", "1", "0" }, new[] { "M5", "N5", "O5", "R5", "T5", "U5" }.Select(celula => planilha.Cells[celula].Text));
+            Assert.Equal("Curso " + d.Sufixo + " B", planilha.Cells["B6"].Text);
+            Assert.Equal(new[] { "0", "0", "2", "2", "0", "2" }, new[] { "M6", "N6", "O6", "R6", "T6", "U6" }.Select(celula => planilha.Cells[celula].Text));
+        }
+
+        [Fact]
+        public void TurmasLegadoTrazCadaTurmaMesmoSemParticipantesESoCursosComTurma()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            int idSemTurma;
+            using (var conexao = Conexao())
+            {
+                conexao.Execute("INSERT INTO TurmaOnline (IdCursoOnline, Nome, DataInicial, DataFinal, QuantidadeDeVagas) VALUES (@IdCurso, 'Turma 2', @ini, @fim, 10)", new { d.IdCurso, ini = new DateTime(2024, 4, 1), fim = new DateTime(2024, 4, 30) });
+                conexao.Execute("INSERT INTO CursoOnline (Titulo, CargaHoraria, IdIdioma, Tipo) VALUES (@titulo, 1, 1, 1)", new { titulo = "Curso " + d.Sufixo + " sem turma" });
+                idSemTurma = conexao.ExecuteScalar<int>("SELECT Id FROM CursoOnline WHERE Titulo = @titulo", new { titulo = "Curso " + d.Sufixo + " sem turma" });
+            }
+            Configurar(novo: false);
+
+            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Turmas, Filtro(d).Replace("]", "," + idSemTurma + "]"), d.IdAna));
+
+            Assert.Equal(new[] { "Turma 1", "Turma 2", "" }, new[] { "H5", "H6", "A7" }.Select(celula => planilha.Cells[celula].Text));
+            // vagas, vagas disponíveis and inscritos of the class with no learner
+            Assert.Equal(new[] { "10", "10", "0" }, new[] { "K6", "L6", "M6" }.Select(celula => planilha.Cells[celula].Text));
         }
     }
 }

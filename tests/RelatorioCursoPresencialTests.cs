@@ -27,7 +27,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         private class Cenario
         {
             public string S;
-            public int IdGestor, IdCurso, IdTurma, IdAna, IdBruno;
+            public int IdGestor, IdCurso, IdTurma, IdAna, IdBruno, IdEmpresa;
             public string Filtro => "{\"IdUsuarioLogado\":" + IdGestor + ",\"Cursos\":[" + IdCurso + "]}";
         }
 
@@ -39,6 +39,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             {
                 var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + s });
                 var idOutra = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Outra " + s });
+                c.IdEmpresa = idEmpresa;
                 c.IdGestor = RelatoriosDeUsuarios.Usuario(conexao, "Gestor " + s, idEmpresa).id;
                 RelatoriosDeUsuarios.Inserir(conexao, "UsuarioRestricaoEmpresa", new { IdUsuario = c.IdGestor, IdEmpresa = idEmpresa });
                 c.IdAna = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s, idEmpresa, documento: "A" + s).id;
@@ -59,18 +60,27 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                     (idCaio, idOutra, 0, 1, 0, 3, "Raiz " + s)
                 })
                 {
-                    RelatoriosDeUsuarios.Inserir(conexao, "CursoPresencialUsuarioRegistro", new
-                    {
-                        IdUsuario = idUsuario, c.IdCurso, IdEmpresa = idEmp, c.IdTurma, IdAgenda = c.IdTurma, IdAula = c.IdTurma, DataDoRegistro = new DateTime(2024, 3, 10),
-                        DataDaAgenda = new DateTime(2024, 3, 10), DataConclusaoCurso = noCurso == 3 ? new DateTime(2024, 3, 10) : (DateTime?)null, EhHistorico = false,
-                        StatusNaTurma = naTurma, Publico = publico, StatusNaAgenda = naAgenda, StatusNoCurso = noCurso, MediaPreNaAula = 8m, MediaPreNoCurso = 7.5m,
-                        CargaHorariaDoCurso = 2.5m, QuantidadeDeAulas = 1, TituloDoCurso = "Curso " + s, TituloDaAula = "Aula " + s, TituloDaTurma = "Turma " + s,
-                        CategoriasCursoConcatenadas = "Segurança, ", CompetenciasCursoConcatenadas = "Liderança, ", OrigensConcatenadas = "Interna",
-                        Instituicao = "Instituto " + s, NomeDaEmpresa = "Empresa " + s, DepartamentoNiveis = niveis
-                    });
+                    Registro(conexao, c, idUsuario, idEmp, publico, naTurma, naAgenda, noCurso, niveis);
                 }
             }
             return c;
+        }
+
+        /// <summary>
+        /// A learner's record in the scenario's class (statuses as their enum numbers).
+        /// </summary>
+        private static void Registro(System.Data.SqlClient.SqlConnection conexao, Cenario c, int idUsuario, int idEmpresa, int publico, int naTurma, int? naAgenda, int noCurso, string niveis)
+        {
+            var s = c.S;
+            RelatoriosDeUsuarios.Inserir(conexao, "CursoPresencialUsuarioRegistro", new
+            {
+                IdUsuario = idUsuario, c.IdCurso, IdEmpresa = idEmpresa, c.IdTurma, IdAgenda = c.IdTurma, IdAula = c.IdTurma, DataDoRegistro = new DateTime(2024, 3, 10),
+                DataDaAgenda = new DateTime(2024, 3, 10), DataConclusaoCurso = noCurso == 3 ? new DateTime(2024, 3, 10) : (DateTime?)null, EhHistorico = false,
+                StatusNaTurma = naTurma, Publico = publico, StatusNaAgenda = naAgenda, StatusNoCurso = noCurso, MediaPreNaAula = 8m, MediaPreNoCurso = 7.5m,
+                CargaHorariaDoCurso = 2.5m, QuantidadeDeAulas = 1, TituloDoCurso = "Curso " + s, TituloDaAula = "Aula " + s, TituloDaTurma = "Turma " + s,
+                CategoriasCursoConcatenadas = "Segurança, ", CompetenciasCursoConcatenadas = "Liderança, ", OrigensConcatenadas = "Interna",
+                Instituicao = "Instituto " + s, NomeDaEmpresa = "Empresa " + s, DepartamentoNiveis = niveis
+            });
         }
 
         internal static ExcelWorkbook Gerar(Enumeradores.TipoDeOperacao tipo, string parametros, int idUsuario, int tipoDeConteudo = 0, bool? novo = null)
@@ -181,6 +191,65 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             var consolidado = pasta.Worksheets["ParticipacaoConsolidada"];
             Assert.Equal(new object[] { "Ana " + c.S, "Concluído", "Bruno " + c.S, "Faltou", null }, new[] { "O5", "AK5", "O6", "AK6", "A7" }.Select(celula => consolidado.Cells[celula].Value));
             Assert.Null(pasta.Worksheets["ParticipacaoCancelada"].Cells["A5"].Value);
+        }
+
+        [Fact]
+        public void OsStatusNaTurmaSomamNasMesmasColunasNosDoisExportadores()
+        {
+            var c = Inserir();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                foreach (var (nome, naTurma, naAgenda, noCurso) in new[] { ("Dani", 7, (int?)2, 5), ("Edu", 6, (int?)0, 4), ("Fabi", 5, (int?)null, 8) })
+                {
+                    Registro(conexao, c, RelatoriosDeUsuarios.Usuario(conexao, nome + " " + c.S, c.IdEmpresa).id, c.IdEmpresa, 1, naTurma, naAgenda, noCurso, "Raiz " + c.S);
+                }
+            }
+
+            var antigo = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 2, false).Worksheets[1];
+            var novo = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 2, true).Worksheets["TurmasPresenciais"];
+
+            var contagens = new[] { "8", "2", "1", "1", "1", "1", "1", "1", "1", "1", "0", "1", "0", "1" };
+            Assert.Equal(contagens, Linha(antigo, 5, 31).Skip(17));
+            Assert.Equal(contagens, Linha(novo, 5, 33).Skip(19));
+            Assert.Equal("8", novo.Cells["N5"].Text);
+        }
+
+        [Fact]
+        public void OsNiveisDoDepartamentoViramColunasPeloPrimeiroAlunoQueOsTem()
+        {
+            var c = Inserir();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET DepartamentoNiveis = @niveis WHERE IdUsuario = @IdAna", new { niveis = "N1|N2|null|N4|N5", c.IdAna });
+            }
+
+            var pasta = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 3, false);
+
+            var presencial = pasta.Worksheets[1];
+            Assert.Equal(new[] { "Nível 1", "Nível 2", "Nível 3", "Nível 4", "Nível 5" }, Linha(presencial, 4, 22).Skip(17));
+            Assert.Equal(new[] { "N1", "N2", null, "N4", "N5", "Empresa " + c.S }, Linha(presencial, 5, 23).Skip(17));
+            Assert.Equal(new[] { "Raiz " + c.S, null, null, null, null, "Empresa " + c.S }, Linha(presencial, 6, 23).Skip(17));
+            Assert.Equal(new[] { "Ana " + c.S, "Ativo", "N1", "N2", null, "N4", "N5", "Empresa " + c.S }, Linha(pasta.Worksheets[3], 5, 20).Skip(12));
+        }
+
+        [Fact]
+        public void OGestorSemRestricaoVeTodosEOsUsuariosParaConsiderarRestringem()
+        {
+            var c = Inserir();
+            int idDiretor;
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                idDiretor = RelatoriosDeUsuarios.Usuario(conexao, "Diretor " + c.S).id;
+                var idPosicao = RelatoriosDeUsuarios.Inserir(conexao, "Posicao", new { IdUsuario = idDiretor });
+                conexao.Execute("UPDATE Usuario SET IdPosicao = @idPosicao WHERE Id = @idDiretor", new { idPosicao, idDiretor });
+            }
+            var filtro = "{\"IdUsuarioLogado\":" + idDiretor + ",\"Cursos\":[" + c.IdCurso + "]";
+
+            var todos = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro + "}", idDiretor, 3, true).Worksheets["ParticipacaoPresencial"];
+            var soAna = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro + ",\"UsuariosParaConsiderar\":[" + c.IdAna + "]}", idDiretor, 3, true).Worksheets["ParticipacaoPresencial"];
+
+            Assert.Equal(new object[] { "Ana " + c.S, "Bruno " + c.S, "Caio " + c.S, null }, new[] { "O5", "O6", "O7", "O8" }.Select(celula => todos.Cells[celula].Value));
+            Assert.Equal(new object[] { "Ana " + c.S, null }, new[] { "O5", "O6" }.Select(celula => soAna.Cells[celula].Value));
         }
     }
 }

@@ -56,5 +56,40 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal(new object[] { "Bruno " + s, "Pendente", "Viagem", "1", "Primeiro " + s, "Pendente", "Nome aprovador final", null, null },
                 new[] { "U5", "AJ5", "AK5", "AO5", "AQ5", "AT5", "AX4", "AX5", "A6" }.Select(celula => cancelamentos.Cells[celula].Value));
         }
+
+        /// <summary>
+        /// Bruno's enrolment passed three levels, Ana's was refused at the second, Caio's came
+        /// before the period asked for: three level groups, blanks where a request has fewer.
+        /// </summary>
+        [Fact]
+        public void ONivelMaisAltoDitaAsColunasEOPeriodoFiltraAsSolicitacoes()
+        {
+            var s = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var idCurso = new Random().Next(1000000, 2000000000);
+            var idTurma = idCurso + 1;
+            int idGestor;
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + s });
+                idGestor = RelatoriosDeUsuarios.Usuario(conexao, "Gestor " + s, idEmpresa).id;
+                RelatoriosDeUsuarios.Inserir(conexao, "RelatorioCursoPresencialCursos", new { IdCurso = idCurso, IdTurma = idTurma, TituloDoCurso = "Curso " + s, DataDoRegistro = new DateTime(2024, 3, 1) });
+                var idAprovador = RelatoriosDeUsuarios.Usuario(conexao, "Aprovador " + s, idEmpresa).id;
+                foreach (var (nome, ano, status, niveis) in new[] { ("Ana", 2024, "Reprovada", new[] { "Aprovado", "Reprovado" }), ("Bruno", 2024, "Aprovada", new[] { "Aprovado", "Aprovado", "Aprovado" }), ("Caio", 2023, "Aprovada", new[] { "Aprovado" }) })
+                {
+                    var idUsuario = RelatoriosDeUsuarios.Usuario(conexao, nome + " " + s, idEmpresa).id;
+                    var idSolicitacao = RelatoriosDeUsuarios.Inserir(conexao, "SolicitacaoCursoPresencial", new { IdTurma = idTurma, IdUsuario = idUsuario, Status = status, DataDeSolicitacao = new DateTime(ano, 2, 1) });
+                    for (var nivel = 1; nivel <= niveis.Length; nivel++)
+                    {
+                        RelatoriosDeUsuarios.Inserir(conexao, "SolicitacaoCursoPresencialAprovador", new { IdSolicitacao = idSolicitacao, Nivel = nivel, IdUsuario = idAprovador, Status = niveis[nivel - 1], Data = new DateTime(ano, 2, 1 + nivel) });
+                    }
+                }
+            }
+
+            var aprovacao = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.FluxoDeAprovacaoPresencial,
+                "{\"IdUsuarioLogado\":" + idGestor + ",\"Cursos\":[" + idCurso + "],\"DataRealiazacaoDe\":\"2024-01-01T00:00:00\"}", idGestor).Worksheets["FluxoAprovação"];
+
+            Assert.Equal(new object[] { "Documento Nível 3", "Documento aprovador final", "Ana " + s, "Reprovada", "2", "Reprovado", "--", "Bruno " + s, "Aprovada", "3", "Aprovador " + s, null },
+                new[] { (4, 55), (4, 62), (5, 21), (5, 36), (5, 40), (5, 52), (5, 56), (6, 21), (6, 36), (6, 40), (6, 56), (7, 1) }.Select(celula => aprovacao.Cells[celula.Item1, celula.Item2].Value));
+        }
     }
 }

@@ -259,7 +259,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                     break;
                 case Enumeradores.TipoDeOperacao.RelatorioPublicoAlvo:
                     var filtroPublicoAlvo = JsonConvert.DeserializeObject<FiltrosRelatorioPublicoAlvoDTO>(parametros.Parametros);
-                    var arquivoPublicoAlvo = _servicoExportarRelPublicoAlvo.Exportar(filtroPublicoAlvo, parametros.IdUsuario, parametros.IdIdioma);
+                    var arquivoPublicoAlvo = _servicoExportarRelPublicoAlvo.Exportar(filtroPublicoAlvo, parametros.IdIdioma, parametros.IdUsuario);
                     nomeDoArquivo = _servicoAzureBlob.SalvarArquivoBlobAzure(arquivoPublicoAlvo, ".xlsx").NomeDoArquivo;
                     break;
                 case Enumeradores.TipoDeOperacao.RelatorioPortfolioPdf:

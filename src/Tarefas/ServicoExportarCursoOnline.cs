@@ -113,8 +113,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var nomeTemaUsuarioLogado = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
             var imagemUsuario = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTemaUsuarioLogado, eTipoProjetoLogoCliente.Brasil);
             // Moves the end date to 23:59:59 of the same day so the whole last day is included; a
-            // 10/03 00:00 input becomes 10/03 23:59:59. This runs before the flag check, so on the
-            // new-field path a non-null DataFim overwrites this adjusted value.
+            // 10/03 00:00 input becomes 10/03 23:59:59. On the new-field path a non-null DataFim
+            // takes its place and gets the same adjustment below.
             if (filtros.DataRealiazacaoAte != null)
                 filtros.DataRealiazacaoAte = filtros.DataRealiazacaoAte.Value.AddHours(23).AddMinutes(59).AddSeconds(59);
 
@@ -143,6 +143,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
                 if (filtros.DataFim != null)
                 {
+                    filtros.DataFim = filtros.DataFim.Value.AddHours(23).AddMinutes(59).AddSeconds(59);
                     filtros.DataRealiazacaoAte = filtros.DataFim;
                 }
             }
@@ -300,7 +301,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private IDictionary<int, string> ObterDicionarioCursoOnlineUsuario()
         {
             var titulos = new List<string> { "Id do curso", "Curso", "Origem", "Categoria", "Competência", "Tipo", "Carga horária", "Carga horária (decimal)", "Turma", "Instituição", "Documento", "Matrícula", "Nome", "E-mail", "Situação" };
-            titulos.AddRange(_repositorioRelatorioCursoOnlineCursos.RetornaDepartamentoNiveis().Select((nivel, indice) => ObterResource("dep_nivel_" + indice)));
+            // As many level columns as PreencherAbaUsuarios writes: those of the first row that has levels.
+            var niveis = ObterAbaUsuarios().Select(x => x.DepartamentoNiveis.Count).FirstOrDefault(quantidade => quantidade > 0);
+            titulos.AddRange(Enumerable.Range(0, niveis).Select(indice => ObterResource("dep_nivel_" + indice)));
             titulos.AddRange(new[] { "Empresa", "Unidade", "Cargo", "Nível do cargo", "Sexo", "Data de admissão", "Público-alvo", "Fator de exposição", "Documento do líder", "Matrícula do líder", "Nome do líder", "E-mail do líder", "% de conclusão", "Nota", "Data de início", "Data de término", "Hora de conclusão", "Rodada", "Nº da rodada", "Validade do certificado", "Liberação da renovação do certificado", "Expiração do certificado", "Status do certificado", "Média da avaliação pré", "Média da avaliação pós", "Pesquisas", "Status do curso", "Avaliações", "Status", "Observação" });
             return titulos.Select((titulo, indice) => new { titulo, coluna = indice + 1 }).ToDictionary(x => x.coluna, x => x.titulo);
         }
@@ -585,12 +588,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     let emAndamento = ultimoRegistroDosUsuariosNaTurma.Count(ultimoRegistro => ultimoRegistro.Status == CursoUsuarioStatus.EmAndamento || ultimoRegistro.Status == CursoUsuarioStatus.PreTeste)
                     let aIniciar = ultimoRegistroDosUsuariosNaTurma.Count(ultimoRegistro => ultimoRegistro.Status == CursoUsuarioStatus.AIniciar)
                     let treinadosObrigatorio = usuariosComPublicoObrigatorioComStatusConcluido.Where(
-                        x => x.Key.IdCurso == ultimoRegistroDosUsuariosNaTurma.First().IdCurso && x.Key.IdTurma == ultimoRegistroDosUsuariosNaTurma.First().IdTurma)
+                        x => x.Key.IdCurso == turmaGrupo.Key.IdCurso && x.Key.IdTurma == turmaGrupo.Key.IdTurma)
                         .Select(x => x.Key.IdUsuario).Distinct().Count()
                     let treinadosVoluntario = usuariosSemPublicoObrigatorioComStatusConcluido.Where(
-                        x => x.Key.IdCurso == ultimoRegistroDosUsuariosNaTurma.First().IdCurso && x.Key.IdTurma == ultimoRegistroDosUsuariosNaTurma.First().IdTurma)
+                        x => x.Key.IdCurso == turmaGrupo.Key.IdCurso && x.Key.IdTurma == turmaGrupo.Key.IdTurma)
                         .Select(x => x.Key.IdUsuario).Distinct().Count()
-                    let avaiacoesPesquisas = cursosAvaliacoesPesquisas.FirstOrDefault(x => x.IdCurso == ultimoRegistroDosUsuariosNaTurma.First().IdCurso && x.IdTurma == ultimoRegistroDosUsuariosNaTurma.First().IdTurma)
+                    let avaiacoesPesquisas = cursosAvaliacoesPesquisas.FirstOrDefault(x => x.IdCurso == turmaGrupo.Key.IdCurso && x.IdTurma == turmaGrupo.Key.IdTurma)
                     let mediaAvaliacoesPre = avaiacoesPesquisas != null ? avaiacoesPesquisas.MediaPre : ObterResource("NA")
                     let mediaAvaliacoesPos = avaiacoesPesquisas != null ? avaiacoesPesquisas.MediaPos : ObterResource("NA")
                     let pesquisasRespondidas = avaiacoesPesquisas != null ? avaiacoesPesquisas.PesquisasRespondidas : ObterResource("NA")
@@ -635,12 +638,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // match. && binds tighter than ||, so each date is checked against both bounds before
             // the two dates are joined. ToList runs the filter once, so later reads do not rerun
             // it.
-            return ObterDadosDosCursos().Where(dado => dado.IdTurma != null && (dado.DataInicial == null ||
+            return ObterDadosDosCursos().Where(dado => dado.IdTurma != null && ((dado.DataInicial == null ||
                     (_filtros.DataRealiazacaoDe == null || dado.DataInicial >= _filtros.DataRealiazacaoDe) &&
                     (_filtros.DataRealiazacaoAte == null || dado.DataInicial <= _filtros.DataRealiazacaoAte))
                     || (dado.DataFinal == null ||
                     (_filtros.DataRealiazacaoDe == null || dado.DataFinal >= _filtros.DataRealiazacaoDe) &&
-                    (_filtros.DataRealiazacaoAte == null || dado.DataFinal <= _filtros.DataRealiazacaoAte))).ToList();
+                    (_filtros.DataRealiazacaoAte == null || dado.DataFinal <= _filtros.DataRealiazacaoAte)))).ToList();
         }
 
         private static void PreencherAbaTurmas(ExcelWorksheet worksheet, ICollection<AbaTurmas> relatorio)
@@ -2388,9 +2391,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
 				// This is the absolute difference between completions and mandatory trained
 				// learners. For example, 12 completed with 7 mandatory trained gives 5, and 4
-				// completed with 7 gives 3. It stays 0 when either side is 0.
+				// completed with 7 gives 3. It stays 0 when nobody completed.
 				int QtdeTreinadosVoluntario = 0;
-				if (item.Concluido > 0 && QtdeTreinadosObrigatorio > 0)
+				if (item.Concluido > 0 && QtdeTreinadosObrigatorio >= 0)
 				{
 					if (item.Concluido > QtdeTreinadosObrigatorio)
 					{
@@ -2565,7 +2568,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 				}
 
 				int QtdeTreinadosVoluntario = 0;
-				if (item.Concluido > 0 && QtdeTreinadosObrigatorio > 0)
+				if (item.Concluido > 0 && QtdeTreinadosObrigatorio >= 0)
 				{
 					if (item.Concluido > QtdeTreinadosObrigatorio)
 					{

@@ -1162,9 +1162,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var qtdDepartamentoNiveis = relatorio.Any(x => x.DepartamentoNiveis.Any()) ? relatorio.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis.Count() : 0;
             for (int i = 0; i < colunaLimite; i++)
             {
-                // Columns 7 and 39 are typed double so the decimal workload lands in Excel as a
-                // number. Column 7 matches tempoTotal's position in the row.
-                if ((i == 7) || i == 39)
+                // Column 7 is typed double so the decimal workload (tempoTotal) lands in Excel as a
+                // number.
+                if (i == 7)
                 {
                     dtParticipacao.Columns.Add(string.Format("Coluna_{0}", i), typeof(double));
                 }

@@ -130,13 +130,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             table.SpacingBefore = 20;
             table.SpacingAfter = 20;
 
-            // fotoUsuario must hold image bytes that iTextSharp can read. Image.GetInstance throws
-            // on data it cannot parse, and the exception reaches the caller after the temporary
-            // directory is cleaned.
-            var foto = iTextSharp.text.Image.GetInstance(fotoUsuario);
+            // Without a photo (null or empty) the photo cell is left empty. Other bytes must be an
+            // image iTextSharp can read: Image.GetInstance throws on data it cannot parse, and the
+            // exception reaches the caller after the temporary directory is cleaned.
+            var foto = fotoUsuario != null && fotoUsuario.Length > 0 ? iTextSharp.text.Image.GetInstance(fotoUsuario) : null;
             // The photo is fitted inside a 50x50 box and keeps its aspect ratio.
-            foto.ScaleToFit(50, 50);
-            table.AddCell(_geradorPdfItextSharp.ObtenhaCelula(foto));
+            foto?.ScaleToFit(50, 50);
+            table.AddCell(foto == null ? new PdfPCell { Border = Rectangle.NO_BORDER } : _geradorPdfItextSharp.ObtenhaCelula(foto));
 
 
             var name = _geradorPdfItextSharp.ObtenhaParagrafo(String.Format("{0}", dados.DadosPessoais.Nome), boldtFont);
@@ -706,12 +706,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             table.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_JUSTIFIED;
             table.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_JUSTIFIED;
             table.LockedWidth = true;
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0}% - A Iniciar", dados.CursosStatus.QuantidadeCursosAIniciar)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja), String.Format("{0}% - Em Andamento", dados.CursosStatus.QuantidadeCursosEmAndamento)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0}% - Concluído", dados.CursosStatus.QuantidadeCursosConcluidos)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0}% - Reprovado", dados.CursosStatus.QuantidadeCursosReprovado)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0}% - Reprovado por prazo", dados.CursosStatus.QuantiadeCursosReprovadoPorPrazo)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0}% - Faltou", dados.CursosStatus.QuantidadeCursosFaltou)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0} - A Iniciar", dados.CursosStatus.QuantidadeCursosAIniciar)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja), String.Format("{0} - Em Andamento", dados.CursosStatus.QuantidadeCursosEmAndamento)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0} - Concluído", dados.CursosStatus.QuantidadeCursosConcluidos)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0} - Reprovado", dados.CursosStatus.QuantidadeCursosReprovado)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0} - Reprovado por prazo", dados.CursosStatus.QuantiadeCursosReprovadoPorPrazo)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0} - Faltou", dados.CursosStatus.QuantidadeCursosFaltou)));
             return table;
         }
 
@@ -849,9 +849,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             table.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_JUSTIFIED;
             table.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_JUSTIFIED;
             table.LockedWidth = true;
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0}% - A Iniciar", dados.TrilhasStatus.QuantidadeCursosAIniciar)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja), String.Format("{0}% - Em Andamento", dados.TrilhasStatus.QuantidadeCursosEmAndamento)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0}% - Concluído", dados.TrilhasStatus.QuantidadeCursosConcluidos)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0} - A Iniciar", dados.TrilhasStatus.QuantidadeCursosAIniciar)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja), String.Format("{0} - Em Andamento", dados.TrilhasStatus.QuantidadeCursosEmAndamento)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0} - Concluído", dados.TrilhasStatus.QuantidadeCursosConcluidos)));
             return table;
         }
 
@@ -935,8 +935,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             table.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_JUSTIFIED;
             table.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_JUSTIFIED;
             table.LockedWidth = true;
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0}% - A Iniciar", dados.ConteudosStatus.QuantidadeAIniciar)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0}% - Concluído", dados.ConteudosStatus.QuantidadeConcluidos)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0} - A Iniciar", dados.ConteudosStatus.QuantidadeAIniciar)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0} - Concluído", dados.ConteudosStatus.QuantidadeConcluidos)));
             return table;
         }
 
@@ -1043,14 +1043,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             table.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_LEFT;
             table.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_LEFT;
             table.LockedWidth = true;
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0}% - Ausente", dados.CursosExtraCurricularesStatus.QuantidadeCursosAusente)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja), String.Format("{0}% - Em Andamento", dados.CursosExtraCurricularesStatus.QuantidadeCursosEmAndamento)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0}% - Aprovado", dados.CursosExtraCurricularesStatus.QuantidadeCursosAprovado)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0}% - Reprovado", dados.CursosExtraCurricularesStatus.QuantidadeCursosReprovado)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0}% - Desistente", dados.CursosExtraCurricularesStatus.QuantidadeCursosDesistente)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0}% - Trancado", dados.CursosExtraCurricularesStatus.QuantidadeCursosTrancado)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0}% - Sem Conceito", dados.CursosExtraCurricularesStatus.QuantidadeCursosSemConceito)));
-            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0}% - Cancelado", dados.CursosExtraCurricularesStatus.QuantidadeCursosCancelado)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul), String.Format("{0} - Ausente", dados.CursosExtraCurricularesStatus.QuantidadeCursosAusente)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja), String.Format("{0} - Em Andamento", dados.CursosExtraCurricularesStatus.QuantidadeCursosEmAndamento)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde), String.Format("{0} - Aprovado", dados.CursosExtraCurricularesStatus.QuantidadeCursosAprovado)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0} - Reprovado", dados.CursosExtraCurricularesStatus.QuantidadeCursosReprovado)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corVermelho), String.Format("{0} - Desistente", dados.CursosExtraCurricularesStatus.QuantidadeCursosDesistente)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0} - Trancado", dados.CursosExtraCurricularesStatus.QuantidadeCursosTrancado)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0} - Sem Conceito", dados.CursosExtraCurricularesStatus.QuantidadeCursosSemConceito)));
+            table.AddCell(this.ObtenhaIconeELegenda(_geradorPdfItextSharp.ConverteHexParaBaseColor(_corAmarelo), String.Format("{0} - Cancelado", dados.CursosExtraCurricularesStatus.QuantidadeCursosCancelado)));
             return table;
         }
     }

@@ -86,7 +86,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             _idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
             var usuarioLogado = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado);
-            var nomeTema = usuarioLogado.Posicao?.Empresa.NomeTema;
+            var nomeTema = usuarioLogado.Posicao?.Empresa?.NomeTema;
             Image logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTema, eTipoProjetoLogoCliente.Ead);
             return RetornarRelatorioCurso(filtros, logoCliente, visao);
         }

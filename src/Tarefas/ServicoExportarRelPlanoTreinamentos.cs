@@ -46,7 +46,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             _idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
             var usuario = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado);
-            var nomeTema = usuario.Posicao?.Empresa.NomeTema;
+            var nomeTema = usuario.Posicao?.Empresa?.NomeTema;
             Image logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTema, eTipoProjetoLogoCliente.Ead);
             var template = System.IO.Path.GetFullPath(Configuracoes.TemplatePlanoTreinamentoAssincrono);
             // The copy is saved as "relatorio", with no extension. The path is passed as a
@@ -101,12 +101,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             var quantidadeColunas = worksheet.Dimension.End.Column;
             var numeroPlanilha = 0;
-            // Every CSV is loaded at A5 of the same sheet, so when there are several files, each
-            // one overwrites the rows of the one before it.
+            // Each CSV is loaded at A5 of its own sheet: the first file on the template sheet,
+            // each later one on a copy of it taken before any file is loaded.
+            var planilhas = workbook.ReplicaAba(CSVList.Count - 1);
             foreach (var diretorioCSV in CSVList)
             {
                 var tabela = ConverteCSVParaDataTable(diretorioCSV, quantidadeColunas);
-                worksheet.Cells[LOCALDADOS].LoadFromDataTable(tabela, false);
+                planilhas[numeroPlanilha].Cells[LOCALDADOS].LoadFromDataTable(tabela, false);
 
                 numeroPlanilha++;
             }

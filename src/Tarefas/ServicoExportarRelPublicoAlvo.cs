@@ -49,7 +49,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 			// and the field is shared across calls on this instance.
 			_idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
 
-			var empresa = _repositorioUsuario.ObterPorId(idUsuario).Posicao?.Empresa.NomeTema;
+			var empresa = _repositorioUsuario.ObterPorId(idUsuario).Posicao?.Empresa?.NomeTema;
 
 			var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(empresa,
 				eTipoProjetoLogoCliente.PublicoAlvo);

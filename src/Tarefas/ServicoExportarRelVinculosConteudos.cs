@@ -128,14 +128,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Read before any copy is made, so every sheet gets the first sheet's column count.
             int quantidadeColunas = worksheet.Dimension.End.Column;
             int contador = 0;
+            var planilhas = workbook.ReplicaAba(paths.Count - 1, worksheet.Index, nomepagina + "_{0}");
 
             foreach (var item in paths)
             {
                 // The first file fills the template sheet itself; each later one fills a copy
-                // named with a suffix, e.g. VinculosConteudos_1, taken from the already filled
-                // first sheet.
-                if (contador > 0)
-                    worksheet = workbook.Worksheets.Copy(nomepagina, nomepagina + "_" + contador);
+                // named with a suffix, e.g. VinculosConteudos_1, taken from the template sheet
+                // before any file is loaded.
+                worksheet = planilhas[contador];
 
                 // Removes the template's table, presumably so loaded rows don't clash with its
                 // range.

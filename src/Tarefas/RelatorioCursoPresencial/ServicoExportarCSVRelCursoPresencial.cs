@@ -129,9 +129,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
                 .Select(turma =>
                 {
                     var daTurma = usuarios.Where(x => x.IdTurma == turma.IdTurma).ToList();
-                    var inscritos = daTurma.Where(x => x.StatusNoCurso != CursoUsuarioStatus.NaoInscrito && x.StatusNoCurso != CursoUsuarioStatus.CancelamentoSolicitado).ToList();
-                    var treinados = inscritos.Where(x => x.StatusNoCurso == CursoUsuarioStatus.Concluido).ToList();
-                    var faltas = inscritos.Where(x => x.StatusNaAgenda == AgendaUsuarioStatus.FALTOU).ToList();
+                    // As the old exporter counts a class, by the status in the class: enrolled are those
+                    // inscribed, approved, started, absent or viewed; pending, refused and dispensed apart.
+                    var inscritos = daTurma.Where(x => x.StatusNaTurma <= TurmaUsuarioStatus.visualizados).ToList();
+                    var treinados = inscritos.Where(x => x.StatusNaTurma == TurmaUsuarioStatus.aprovados).ToList();
+                    var faltas = inscritos.Where(x => x.StatusNaTurma == TurmaUsuarioStatus.faltantes).ToList();
                     return new object[]
                     {
                         turma.IdCurso, turma.TituloDoCurso, Texto(turma.CategoriasCursoConcatenadas), Texto(turma.CompetenciasCursoConcatenadas), turma.OrigensConcatenadas,
@@ -141,7 +143,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
                         inscritos.Any(x => x.MediaPreNaAula.HasValue) ? inscritos.Where(x => x.MediaPreNaAula.HasValue).Average(x => x.MediaPreNaAula.Value).ToString("F2") : ObterResource("NA"),
                         inscritos.Any(x => x.MediaPosNaAula.HasValue) ? inscritos.Where(x => x.MediaPosNaAula.HasValue).Average(x => x.MediaPosNaAula.Value).ToString("F2") : ObterResource("NA"),
                         turma.NumeroDeVagasPrevistas, inscritos.Count, inscritos.Count(x => x.Publico == CursoUsuarioPublico.Obrigatorio), inscritos.Count(x => x.Publico != CursoUsuarioPublico.Obrigatorio),
-                        inscritos.Count(x => x.StatusNoCurso == CursoUsuarioStatus.Pendente), inscritos.Count(x => x.StatusNoCurso == CursoUsuarioStatus.Reprovado), inscritos.Count(x => x.StatusNoCurso == CursoUsuarioStatus.Dispensado),
+                        daTurma.Count(x => x.StatusNaTurma == TurmaUsuarioStatus.pendentes), daTurma.Count(x => x.StatusNaTurma == TurmaUsuarioStatus.reprovados), daTurma.Count(x => x.StatusNaTurma == TurmaUsuarioStatus.dispensados),
                         turma.QtdListaEspera, treinados.Count, treinados.Count(x => x.Publico == CursoUsuarioPublico.Obrigatorio), treinados.Count(x => x.Publico != CursoUsuarioPublico.Obrigatorio),
                         faltas.Count, faltas.Count(x => x.Publico == CursoUsuarioPublico.Obrigatorio), faltas.Count(x => x.Publico != CursoUsuarioPublico.Obrigatorio),
                         inscritos.Sum(x => x.QtdPesquisasRespondidasNaAula ?? 0)
@@ -227,7 +229,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
                 (registro.DepartamentoNiveis ?? string.Empty).Replace("null", string.Empty), registro.NomeDaEmpresa, registro.NomeDaDiretoria, registro.NomeDoDepartamento,
                 registro.NomeDaUnidade, registro.CargoNivelUsuario, registro.NomeDoCargo,
                 registro.Sexo == Sexo.Masculino ? ObterResource("masculino") : registro.Sexo == Sexo.Feminino ? ObterResource("feminino") : string.Empty,
-                registro.DataDeAdmissao == default(DateTime) ? string.Empty : registro.DataDeAdmissao.ToShortDateString(),
+                registro.DataDeAdmissao?.ToShortDateString(),
                 registro.Publico == CursoUsuarioPublico.Obrigatorio ? ObterResource("obrigatorio") : ObterResource("voluntario"),
                 string.Empty, registro.NomeDoLider, registro.DocumentoDoLider, registro.EmailDoLider, registro.MatriculaDoLider, registro.QtdPesquisasRespondidasNaAula?.ToString()
             };

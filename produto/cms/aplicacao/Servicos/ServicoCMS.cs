@@ -5,6 +5,8 @@ using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.lms.aplicacao.Servicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
+using System.Collections.Generic;
+using br.ixvanor.produto.portifolio.dominio.DTO.Portfolio;
 
 namespace br.ixvanor.produto.cms.aplicacao.Servicos
 {
@@ -76,6 +78,11 @@ namespace br.ixvanor.produto.cms.aplicacao.Servicos
             _repositorioConteudoAluno = repositorioConteudoAluno;
             _repositorioGaleriaDeFotos = repositorioGaleriaDeFotos;
             _repositorioResponsavelConteudo = repositorioResponsavelConteudo;
+        }
+
+        public List<ConteudoExportacaoDTO> ObtenhaConteudosDoUsuario(int idUsuario)
+        {
+            return _repositorioConteudoAluno.ObterConteudosDoUsuario(idUsuario);
         }
     }
 }

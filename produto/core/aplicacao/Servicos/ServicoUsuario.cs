@@ -9,6 +9,7 @@ using br.ixvanor.produto.core.persistencia.Repositorios;
 using br.ixvanor.produto.core.persistencia.Repositorios.Integracao;
 using br.ixvanor.produto.lms.aplicacao.Servicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
+using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 
 namespace br.ixvanor.produto.core.aplicacao.Servicos
 {
@@ -125,6 +126,11 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos
             _servicoHistoricoEmail = servicoHistoricoEmail;
             _repositorioUsuarioConta = repositorioUsuarioConta;
             _repositorioCentroCusto = repositorioCentroCusto;
+        }
+
+        public IUsuario ObterPorId(int id)
+        {
+            return _repositorioUsuario.ObterPorId(id);
         }
     }
 }

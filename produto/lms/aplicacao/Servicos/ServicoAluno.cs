@@ -2,6 +2,8 @@ using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.lms.dominio.Repositorios;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
+using System.Collections.Generic;
+using br.ixvanor.produto.lms.dominio.DTO;
 
 namespace br.ixvanor.produto.lms.aplicacao.Servicos
 {
@@ -46,6 +48,11 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             _servicoDeConsultaDoAcessoDoUsuarioAUmaAreaDoSistema = servicoDeConsultaDoAcessoDoUsuarioAUmaAreaDoSistema;
             _servicoCursoAcaoHistorico = servicoCursoAcaoHistorico;
             _repositorioCursoOnlineAluno = repositorioCursoOnlineAluno;
+        }
+
+        public List<CursoDoAlunoDTO> ObtenhaCursosDoAluno(int idUsuario)
+        {
+            return _repositorioAluno.ObterCursosDoAluno(idUsuario);
         }
     }
 }

@@ -10,5 +10,20 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
         {
             _repositorioAlunoAgenda = repositorioAlunoAgenda;
         }
+
+        public bool EstaNaAgenda(int idAgenda, int idUsuario)
+        {
+            return _repositorioAlunoAgenda.EstaNaAgenda(idAgenda, idUsuario);
+        }
+
+        public void Inserir(int idAgenda, int idUsuario, int? statusNaAgenda, bool ehHistorico)
+        {
+            _repositorioAlunoAgenda.Inserir(idAgenda, idUsuario, statusNaAgenda, ehHistorico);
+        }
+
+        public void RegistrarPresenca(int idAgenda, int idUsuario, int statusNaAgenda)
+        {
+            _repositorioAlunoAgenda.RegistrarPresenca(idAgenda, idUsuario, statusNaAgenda);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.aplicacao.Servicos.Integracao;
 using br.ixvanor.produto.core.aplicacao.Servicos.Interfaces;
@@ -169,6 +170,14 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             _repositorioAulaPresencial = repositorioAulaPresencial;
             _repositorioMatriculaAulaPresencial = repositorioMatriculaAulaPresencial;
             _servicoTarefasInformacao = servicoTarefasInformacao;
+        }
+
+        /// <summary>
+        /// The date of the session, or null when there is no such session.
+        /// </summary>
+        public DateTime? ObterDataDaAgenda(int idAgenda)
+        {
+            return _repositorioAgenda.ObterData(idAgenda);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.core.dominio.Core.Repositorios.ConfiguracaoProdutos;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelTrilha;
@@ -68,10 +69,20 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
         }
 
         /// <summary>
-        /// Writes the lines into files of at most LinhasPorArquivo lines, fields without ';' or line
+        /// The rows of one file as the product setting QuantidadeDeLinhasPorArquivoCSV says
+        /// (LinhasPorArquivo when it is not set to a positive number).
+        /// </summary>
+        public static int ObtenhaLinhasPorArquivo(IRepositorioConfiguracoesProdutos repositorioConfiguracoesProdutos)
+        {
+            int linhasPorArquivo;
+            return int.TryParse(repositorioConfiguracoesProdutos.ObterValor("QuantidadeDeLinhasPorArquivoCSV"), out linhasPorArquivo) && linhasPorArquivo > 0 ? linhasPorArquivo : LinhasPorArquivo;
+        }
+
+        /// <summary>
+        /// Writes the lines into files of at most linhasPorArquivo lines, fields without ';' or line
         /// breaks, and returns their paths; no line still gives one (empty) file.
         /// </summary>
-        public static List<string> EscrevaArquivosCSV(string diretorio, string padraoNome, IEnumerable<IEnumerable<object>> linhas)
+        public static List<string> EscrevaArquivosCSV(string diretorio, string padraoNome, IEnumerable<IEnumerable<object>> linhas, int linhasPorArquivo = LinhasPorArquivo)
         {
             Directory.CreateDirectory(diretorio);
             var arquivos = new List<string>();
@@ -81,7 +92,7 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             {
                 foreach (var linha in linhas)
                 {
-                    if (escritor == null || linhasNoArquivo == LinhasPorArquivo)
+                    if (escritor == null || linhasNoArquivo == linhasPorArquivo)
                     {
                         escritor?.Dispose();
                         arquivos.Add(Path.Combine(diretorio, string.Format(padraoNome, arquivos.Count + 1)));

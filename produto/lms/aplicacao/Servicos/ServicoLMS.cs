@@ -9,6 +9,8 @@ using br.ixvanor.produto.lms.dominio.Servicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
 using br.ixvanor.produto.survey.aplicacao.Servicos;
 using br.ixvanor.produto.survey.persistencia.Repositorios;
+using System.Collections.Generic;
+using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO;
 
 namespace br.ixvanor.produto.lms.aplicacao.Servicos
 {
@@ -191,6 +193,11 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             _repositorioUsuariosTrilha = repositorioUsuariosTrilha;
             _repositorioAlunoAgenda = repositorioAlunoAgenda;
             _servicoAlunoAgenda = servicoAlunoAgenda;
+        }
+
+        public List<TrilhaDetalheProgressoDTO> ObtenhaTrilhasDoUsuario(int idUsuario, int idIdioma)
+        {
+            return _repositorioTrilhaDetalhe.ObterTrilhasDoUsuario(idUsuario, idIdioma);
         }
     }
 }

@@ -9,6 +9,10 @@ namespace br.ixvanor.produto.lms.dominio.Entidades
     public class CursoOnline
     {
         public virtual int Id { get; set; }
+        public virtual string Titulo { get; set; }
+        public virtual decimal? CargaHoraria { get; set; }
+        public virtual string Instituicao { get; set; }
+        public virtual int IdIdioma { get; set; }
         public virtual IList<Origem> Origens { get; set; } = new List<Origem>();
         public virtual IList<PublicoAlvo> IndicadoPara { get; set; } = new List<PublicoAlvo>();
     }

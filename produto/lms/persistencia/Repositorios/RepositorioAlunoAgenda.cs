@@ -1,4 +1,8 @@
+using System;
+using System.Data.SqlClient;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios
 {
@@ -9,6 +13,77 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         public RepositorioAlunoAgenda(IUnidadeDeTrabalho unidadeDeTrabalho)
         {
             _unidadeDeTrabalho = unidadeDeTrabalho;
+        }
+
+        public bool EstaNaAgenda(int idAgenda, int idUsuario)
+        {
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.ExecuteScalar<int>("SELECT COUNT(*) FROM AlunoAgenda WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario }) > 0;
+            }
+        }
+
+        /// <summary>
+        /// Puts the learner on the session (enrolling them in its class if they are not yet) with the
+        /// status given (NULL: the session is not held yet), and adds their row to the in-person report.
+        /// </summary>
+        public void Inserir(int idAgenda, int idUsuario, int? statusNaAgenda, bool ehHistorico)
+        {
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                conexao.Open();
+                using (var transacao = conexao.BeginTransaction())
+                {
+                    conexao.Execute("INSERT INTO AlunoAgenda (IdAgenda, IdUsuario, Status) VALUES (@idAgenda, @idUsuario, @statusNaAgenda)", new { idAgenda, idUsuario, statusNaAgenda }, transacao);
+                    conexao.Execute(@"INSERT INTO MatriculaCursoPresencial (IdTurmaPresencial, IdUsuario, Presente)
+SELECT a.IdTurmaPresencial, @idUsuario, 1 FROM Agenda a
+WHERE a.Id = @idAgenda AND NOT EXISTS (SELECT 1 FROM MatriculaCursoPresencial m WHERE m.IdTurmaPresencial = a.IdTurmaPresencial AND m.IdUsuario = @idUsuario)", new { idAgenda, idUsuario }, transacao);
+                    conexao.Execute(@"INSERT INTO CursoPresencialUsuarioRegistro (IdUsuario, IdCurso, IdEmpresa, IdDepartamento, IdTurma, IdAgenda, DataDoRegistro, DataDaAgenda,
+       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, DepartamentoNiveis)
+SELECT u.Id, t.IdCursoPresencial, p.IdEmpresa, p.IdDepartamento, t.Id, a.Id, @agora, a.Data, @ehHistorico, 1, 0, 0, 8, c.Titulo, a.Titulo, t.Nome,
+       ISNULL(t.CargaHoraria, 0), (SELECT TOP 1 d.DepartamentoNiveis FROM DepartamentoNiveisConcatenados d WHERE d.IdOriginal = p.IdDepartamento AND d.IdIdioma = 1)
+FROM Agenda a
+JOIN TurmaPresencial t ON t.Id = a.IdTurmaPresencial
+JOIN CursoPresencial c ON c.Id = t.IdCursoPresencial
+JOIN Usuario u ON u.Id = @idUsuario
+LEFT JOIN Posicao p ON p.Id = u.IdPosicao
+WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHistorico }, transacao);
+                    if (statusNaAgenda != null)
+                    {
+                        AtualizarStatus(conexao, transacao, idAgenda, idUsuario, statusNaAgenda.Value);
+                    }
+                    transacao.Commit();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Records the learner's attendance at the session (AgendaUsuarioStatus: 0 attended, 1 absent,
+        /// 2 dispensed), on their enrolment and their row of the in-person report.
+        /// </summary>
+        public void RegistrarPresenca(int idAgenda, int idUsuario, int statusNaAgenda)
+        {
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                conexao.Open();
+                using (var transacao = conexao.BeginTransaction())
+                {
+                    AtualizarStatus(conexao, transacao, idAgenda, idUsuario, statusNaAgenda);
+                    transacao.Commit();
+                }
+            }
+        }
+
+        private static void AtualizarStatus(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario, int statusNaAgenda)
+        {
+            // In the class: 1 approved, 3 absent, 7 dispensed; in the course: 3 concluded, 6 absent, 8 pending.
+            var statusNaTurma = statusNaAgenda == 0 ? 1 : statusNaAgenda == 1 ? 3 : 7;
+            var statusNoCurso = statusNaAgenda == 0 ? 3 : statusNaAgenda == 1 ? 6 : 8;
+            conexao.Execute("UPDATE AlunoAgenda SET Status = @statusNaAgenda WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda }, transacao);
+            conexao.Execute("UPDATE MatriculaCursoPresencial SET Presente = @presente WHERE IdUsuario = @idUsuario AND IdTurmaPresencial = (SELECT IdTurmaPresencial FROM Agenda WHERE Id = @idAgenda)", new { idAgenda, idUsuario, presente = statusNaAgenda != 1 }, transacao);
+            conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET StatusNaAgenda = @statusNaAgenda, StatusNaTurma = @statusNaTurma, StatusNoCurso = @statusNoCurso,
+       DataConclusaoCurso = CASE WHEN @statusNaAgenda = 0 THEN DataDaAgenda ELSE NULL END
+WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda, statusNaTurma, statusNoCurso }, transacao);
         }
     }
 }

@@ -27,6 +27,16 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             return _unidadeDeTrabalho.Sessao.Query<CursoOnline>();
         }
 
+        public CursoOnline ObterPorTitulo(string titulo)
+        {
+            return _unidadeDeTrabalho.Sessao.Query<CursoOnline>().FirstOrDefault(x => x.Titulo == titulo);
+        }
+
+        public void Salvar(CursoOnline curso)
+        {
+            _unidadeDeTrabalho.Sessao.SaveOrUpdate(curso);
+        }
+
         public IList<ParticipacaoCursoOnlineDTO> ObterParticipacoes(int ano)
         {
             const string sql = @"SELECT c.Id AS IdCurso, c.Titulo AS Curso, c.CargaHoraria, c.Custo, c.SiglaMoeda, r.IdUsuario,

@@ -1,5 +1,8 @@
+using System.Linq;
 using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.lms.dominio.Entidades;
+using NHibernate.Linq;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios
 {
@@ -20,6 +23,22 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             _repositorioAluno = repositorioAluno;
             _repositorioCursosPatLevantamento = repositorioCursosPatLevantamento;
             _servicoMoedaMovimentacao = servicoMoedaMovimentacao;
+        }
+
+        /// <summary>
+        /// The learner's latest round in the course (null when never enrolled).
+        /// </summary>
+        public CursoOnlineUsuario ObterUltimaRodada(int idUsuario, int idCursoOnline)
+        {
+            return _unidadeDeTrabalho.Sessao.Query<CursoOnlineUsuario>()
+                .Where(x => x.IdUsuario == idUsuario && x.IdCursoOnline == idCursoOnline)
+                .OrderByDescending(x => x.NumeroRodada)
+                .FirstOrDefault();
+        }
+
+        public void Salvar(CursoOnlineUsuario registro)
+        {
+            _unidadeDeTrabalho.Sessao.SaveOrUpdate(registro);
         }
     }
 }

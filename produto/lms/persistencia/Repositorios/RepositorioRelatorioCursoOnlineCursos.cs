@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
@@ -31,14 +32,14 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         /// <summary>
         /// One entry per department level: as many as the longest level path ('|' between names) of the
-        /// online course records.
+        /// online course records, and at least the top one, whose column holds the Diretoria.
         /// </summary>
         public List<string> RetornaDepartamentoNiveis()
         {
             using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
             {
                 var niveis = conexao.ExecuteScalar<int?>("SELECT MAX(LEN(DepartamentoNiveis) - LEN(REPLACE(DepartamentoNiveis, '|', '')) + 1) FROM CursoOnlineUsuario WHERE DepartamentoNiveis IS NOT NULL AND DepartamentoNiveis <> ''") ?? 0;
-                return Enumerable.Range(0, niveis).Select(nivel => "dep_nivel_" + nivel).ToList();
+                return Enumerable.Range(0, Math.Max(niveis, 1)).Select(nivel => "dep_nivel_" + nivel).ToList();
             }
         }
 

@@ -1,4 +1,10 @@
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO;
+using Dapper;
 
 namespace br.ixvanor.produto.lms.persistencia.Repositorios
 {
@@ -9,6 +15,44 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         public RepositorioTrilhaDetalhe(IUnidadeDeTrabalho unidadeDeTrabalho)
         {
             _unidadeDeTrabalho = unidadeDeTrabalho;
+        }
+
+        /// <summary>
+        /// The trails the user is enrolled in now, titled in the language, with their contents. The
+        /// statuses are resource names: the trail's from its progress (aIniciar, emAndamento,
+        /// Concluido), each content's as recorded (aIniciar when the user has no record); Tipo is
+        /// trilhaMandatoria or trilha.
+        /// </summary>
+        public List<TrilhaDetalheProgressoDTO> ObterTrilhasDoUsuario(int idUsuario, int idIdioma)
+        {
+            const string sqlTrilhas = @"SELECT tu.IdTrilha, CASE WHEN t.Mandatoria = 1 THEN N'trilhaMandatoria' ELSE N'trilha' END AS Tipo,
+       CASE WHEN tu.Progresso >= 100 THEN N'Concluido' WHEN tu.Progresso > 0 THEN N'emAndamento' ELSE N'aIniciar' END AS Status,
+       (SELECT TOP 1 tt.Titulo FROM TrilhaTraducao tt WHERE tt.IdTrilha = t.Id AND tt.IdIdioma = @idIdioma) AS TituloTrilha,
+       (SELECT TOP 1 et.Titulo FROM TrilhaEscolaTraducao et WHERE et.IdTrilhaEscola = t.IdTrilhaEscola AND et.IdIdioma = @idIdioma) AS TituloTrilhaEscola
+FROM TrilhaUsuario tu
+JOIN Trilha t ON t.Id = tu.IdTrilha
+WHERE tu.IdUsuario = @idUsuario AND tu.Atual = 1
+ORDER BY tu.Id";
+            const string sqlConteudos = @"SELECT c.Titulo, c.Tipo,
+       ISNULL((SELECT TOP 1 cu.Status FROM TrilhaConteudoUsuario cu WHERE cu.IdTrilhaConteudo = c.Id AND cu.IdUsuario = @idUsuario ORDER BY cu.Id DESC), N'aIniciar') AS StatusConteudo
+FROM TrilhaConteudo c
+WHERE c.IdTrilha = @idTrilha
+ORDER BY c.Id";
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                var trilhas = conexao.Query<LinhaTrilha>(sqlTrilhas, new { idUsuario, idIdioma }).ToList();
+                foreach (var trilha in trilhas)
+                {
+                    trilha.Conteudos = conexao.Query<TrilhaDetalheProgressoConteudoDTO>(sqlConteudos, new { idUsuario, idTrilha = trilha.IdTrilha }).ToList();
+                }
+
+                return trilhas.ToList<TrilhaDetalheProgressoDTO>();
+            }
+        }
+
+        private class LinhaTrilha : TrilhaDetalheProgressoDTO
+        {
+            public int IdTrilha { get; set; }
         }
     }
 }

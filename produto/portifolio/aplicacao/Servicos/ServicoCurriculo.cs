@@ -2,6 +2,8 @@ using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.persistencia.Repositorios;
 using br.ixvanor.produto.portifolio.persistencia.Repositorios;
+using br.ixvanor.produto.portifolio.dominio.DTO.Portfolio;
+using br.ixvanor.produto.portifolio.dominio.Entidades;
 
 namespace br.ixvanor.produto.portifolio.aplicacao.Servicos
 {
@@ -85,6 +87,24 @@ namespace br.ixvanor.produto.portifolio.aplicacao.Servicos
             _repositorioProducaoAcademicaPublicacoesTipo = repositorioProducaoAcademicaPublicacoesTipo;
             _repositorioProducaoAcademicaArea = repositorioProducaoAcademicaArea;
             _repositorioCertificacao = repositorioCertificacao;
+        }
+
+        /// <summary>
+        /// The user's curriculum; null when the user has none.
+        /// </summary>
+        public Curriculo ObtenhaCurriculo(int idUsuario)
+        {
+            return _repositorioCurriculo.ObterPorUsuario(idUsuario);
+        }
+
+        public DadosInternosDTO ObtenhaDadosInternos(int idUsuario)
+        {
+            return _repositorioCurriculo.ObterDadosInternos(idUsuario);
+        }
+
+        public HistoricoProfissionalDTO ObtenhaHistoricoProfissional(int idCurriculo)
+        {
+            return new HistoricoProfissionalDTO { Posicoes = _repositorioPortifolioHistoricoProfissionalCargo.ObterPorCurriculo(idCurriculo) };
         }
     }
 }

@@ -1,5 +1,7 @@
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.portifolio.persistencia.Repositorios;
+using System.Collections.Generic;
+using br.ixvanor.produto.portifolio.dominio.DTO.Portfolio;
 
 namespace br.ixvanor.produto.portifolio.aplicacao.Servicos
 {
@@ -17,6 +19,11 @@ namespace br.ixvanor.produto.portifolio.aplicacao.Servicos
             _repositorioCursoExtracurricular = repositorioCursoExtracurricular;
             _unidadeDeTrabalho = unidadeDeTrabalho;
             _servicoInstituicaoExtracurricular = servicoInstituicaoExtracurricular;
+        }
+
+        public List<CursoExtracurricularExportacaoDTO> ObtenhaCursosDoUsuario(int idUsuario)
+        {
+            return _repositorioCursoExtracurricular.ObterPorUsuario(idUsuario);
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using br.ixvanor.produto.core.aplicacao.Utilitarios.Importacao;
 using br.ixvanor.produto.core.dominio.Core.DTO;
 using br.ixvanor.produto.lms.dominio.DTO.Importacao;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace br.ixvanor.produto.core.aplicacao.Servicos.Importacao
 {
@@ -11,9 +13,6 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.Importacao
     /// </summary>
     public class ServicoDeImportacao
     {
-        private const string ImportacoesCursosOnlineConteudosMoedas = "Imports: online courses, participation, contents and coins (J26, J27, J28, J30, J31, J32, J33, J34)";
-        private const string ImportacoesCursosPresenciais = "Imports: in-person courses, attendance, schedules, budget profiles, and the attendance web service (J29, J35, J36, J37, J38)";
-
         private readonly ProcessadorCursoOnline _processadorCursoOnline;
         private readonly ProcessadorParticipacaoCursoOnline _processadorParticipacaoCursoOnline;
         private readonly ProcessadorPresencaCursoPresencial _processadorPresencaCursoPresencial;
@@ -49,24 +48,29 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.Importacao
             _processadorPerfilOrcamento = processadorPerfilOrcamento;
         }
 
+        /// <summary>
+        /// Courses first, so that the participation rows find them; a zip of both logs.
+        /// </summary>
         public byte[] ExecutarImportacaoCursoEParticipacao(byte[] templateCurso, byte[] templateParticipacao, bool novaRodada, int idTarefa)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            var logCursos = ExecutarImportacaoCursoOnline(templateCurso, idTarefa);
+            var logParticipacoes = ExecutarImportacaoCursoOnlineParticipacao(templateParticipacao, novaRodada, idTarefa);
+            return Compactar("cursos.txt", logCursos, "participacoes.txt", logParticipacoes);
         }
 
         public byte[] ExecutarImportacaoCursoOnlineParticipacao(byte[] templateParticipacao, bool novaRodada, int idTarefa)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            return _processadorParticipacaoCursoOnline.Processar(templateParticipacao, novaRodada, idTarefa);
         }
 
         public byte[] ExecutarImportacaoCursoOnline(byte[] templateCurso, int idTarefa)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            return _processadorCursoOnline.Processar(templateCurso, idTarefa);
         }
 
         public byte[] ExecutarImportacaoPresencaCursoPresencial(FiltrosImportacaoDTO filtros, TarefasInformacaoDTO tarefa)
         {
-            throw new NotImplementedException(ImportacoesCursosPresenciais);
+            return _processadorPresencaCursoPresencial.Processar(filtros.TemplatePresencaCursoPresencial, tarefa.Id, tarefa.IdUsuario);
         }
 
         /// <summary>
@@ -75,37 +79,61 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.Importacao
         /// </summary>
         public byte[] ExecutarImportacaoConteudo(byte[] templateConteudo, int idTarefa, int idUsuario, bool ehConteudoDePEExecutado)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            return ehConteudoDePEExecutado
+                ? _processadorConteudoUser.Processar(templateConteudo, idTarefa, idUsuario)
+                : _processadorConteudo.Processar(templateConteudo, idTarefa, idUsuario);
         }
 
         public byte[] ExecutarImportacaoConteudoParticipacao(byte[] templateParticipacaoConteudo, int idTarefa, int idUsuario)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            return _processadorParticipacaoConteudo.Processar(templateParticipacaoConteudo, idTarefa, idUsuario);
         }
 
+        /// <summary>
+        /// Contents first, so that the participation rows find them; a zip of both logs.
+        /// </summary>
         public byte[] ExecutarImportacaoConteudoEParticipacao(byte[] templateConteudo, byte[] templateParticipacaoConteudo, int idTarefa, int idUsuario)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            var logConteudos = ExecutarImportacaoConteudo(templateConteudo, idTarefa, idUsuario, false);
+            var logParticipacoes = ExecutarImportacaoConteudoParticipacao(templateParticipacaoConteudo, idTarefa, idUsuario);
+            return Compactar("conteudos.txt", logConteudos, "participacoes.txt", logParticipacoes);
         }
 
         public byte[] ExecutarImportacaoMoedas(byte[] templateMoedas, int idTarefa)
         {
-            throw new NotImplementedException(ImportacoesCursosOnlineConteudosMoedas);
+            return _processadorMoedas.Processar(templateMoedas, idTarefa);
         }
 
         public byte[] ExecutarImportacaoAgendaCursoPresencial(byte[] templateAgendaCursoPresencial, int idTarefa, int idAgenda, int idUsuario, bool ehHistorico)
         {
-            throw new NotImplementedException(ImportacoesCursosPresenciais);
+            return _processadorAgendaCursoPresencial.Processar(templateAgendaCursoPresencial, idTarefa, idAgenda, idUsuario, ehHistorico);
         }
 
         public byte[] ExecutarImportacaoCursoPresencial(byte[] templateCursoPresencial, int idTarefa)
         {
-            throw new NotImplementedException(ImportacoesCursosPresenciais);
+            return _processadorCursoPresencial.Processar(templateCursoPresencial, idTarefa);
         }
 
         public byte[] ExecutarImportacaoPerfilOrcamento(byte[] templatePerfilOrcamento, int idTarefa, int idPlanoOrcamento)
         {
-            throw new NotImplementedException(ImportacoesCursosPresenciais);
+            return _processadorPerfilOrcamento.Processar(templatePerfilOrcamento, idTarefa, idPlanoOrcamento);
+        }
+
+        private static byte[] Compactar(string nome1, byte[] arquivo1, string nome2, byte[] arquivo2)
+        {
+            using (var memoria = new MemoryStream())
+            {
+                using (var zip = new ZipOutputStream(memoria))
+                {
+                    foreach (var (nome, arquivo) in new[] { (nome1, arquivo1), (nome2, arquivo2) })
+                    {
+                        zip.PutNextEntry(new ZipEntry(nome));
+                        zip.Write(arquivo, 0, arquivo.Length);
+                        zip.CloseEntry();
+                    }
+                }
+                return memoria.ToArray();
+            }
         }
     }
 }

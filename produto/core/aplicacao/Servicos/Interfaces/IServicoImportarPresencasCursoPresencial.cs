@@ -8,5 +8,11 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.Interfaces
     public interface IServicoImportarPresencasCursoPresencial
     {
         void RegistrarPresenca(PresencaAlunoDTO presenca, int idUsuario, bool viaWebService);
+
+        /// <summary>
+        /// Puts the student on the session; with ehHistorico the session is recorded as already held
+        /// (the student attended). Returns the session's date.
+        /// </summary>
+        System.DateTime InserirNaAgenda(int idAgenda, int idUsuario, bool ehHistorico);
     }
 }

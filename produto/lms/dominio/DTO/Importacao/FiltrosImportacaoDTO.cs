@@ -18,5 +18,6 @@ namespace br.ixvanor.produto.lms.dominio.DTO.Importacao
         public byte[] TemplateCursoPresencial { get; set; }
         public byte[] TemplatePerfilOrcamento { get; set; }
         public int IdPlanoOrcamento { get; set; }
+        public byte[] TemplatePresencaCursoPresencial { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace br.ixvanor.produto.lms.dominio.DTO.Relatorios
 {
     /// <summary>
@@ -7,5 +9,10 @@ namespace br.ixvanor.produto.lms.dominio.DTO.Relatorios
     {
         public int IdUsuarioLogado { get; set; }
         public int IdIdioma { get; set; }
+
+        /// <summary>
+        /// The contents whose links are wanted (none: every content).
+        /// </summary>
+        public List<int> Conteudos { get; set; } = new List<int>();
     }
 }

@@ -26,7 +26,7 @@ namespace br.ixvanor.produto.lms.dominio.Entidades.Relatorios
         public string HierarquiaConsolidadaDoCurso { get; set; }
         public DateTime DataDoRegistro { get; set; }
         public DateTime? DataDaAgenda { get; set; }
-        public DateTime DataDeAdmissao { get; set; }
+        public DateTime? DataDeAdmissao { get; set; }
         public DateTime? DataDeExpiracaoDoCertificado { get; set; }
         public DateTime? DataConclusaoCurso { get; set; }
         public bool? EhHistorico { get; set; }

@@ -6,5 +6,10 @@ namespace br.ixvanor.produto.lms.dominio.ObjetosValor.RelPlanoTreinamento
     public class ParametrosRelPlanoTreinametos
     {
         public int IdUsuarioLogado { get; set; }
+
+        /// <summary>
+        /// The training plan (PAT) wanted; 0: every plan.
+        /// </summary>
+        public int IdPAT { get; set; }
     }
 }

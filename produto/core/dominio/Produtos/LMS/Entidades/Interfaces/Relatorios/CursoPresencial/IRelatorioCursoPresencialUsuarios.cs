@@ -25,7 +25,7 @@ namespace br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Rela
         string HierarquiaConsolidadaDoCurso { get; }
         DateTime DataDoRegistro { get; }
         DateTime? DataDaAgenda { get; }
-        DateTime DataDeAdmissao { get; }
+        DateTime? DataDeAdmissao { get; }
         DateTime? DataDeExpiracaoDoCertificado { get; }
         DateTime? DataConclusaoCurso { get; }
         bool? EhHistorico { get; }
