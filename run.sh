@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the SQL Server stand-in (stubs/SqlServer, with db/schema.sql) and Azurite in the background,
 # each unless something already listens on its port, then the service under Mono in the foreground.
+# The service runs under pt-BR (LANG=pt_BR.UTF-8), the culture of the platform's hosts.
 # "./run.sh deps" starts only the two stand-ins. DB=file picks the SQLite database (.data/lms.db).
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -26,4 +27,4 @@ done
 
 dotnet build src -v q
 cd src/bin/Debug/net48
-exec mono br.ixvanor.produto.geradorderelatorios.exe
+LANG=pt_BR.UTF-8 exec mono br.ixvanor.produto.geradorderelatorios.exe

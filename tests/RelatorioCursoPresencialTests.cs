@@ -117,7 +117,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal("Relatório de treinamentos presenciais realizados", planilha.Cells["B1"].Value);
             Assert.Equal(new[] { c.IdCurso.ToString(), "Curso " + c.S, "Instituto " + c.S, "Segurança", "Liderança", "Interna", "Curso presencial", "02:30", "2.5",
                 "1", "1", "1", "0", "0", "0", "0", "0", "0", "0", "2", "1", "1", "0", "0", "0", "1", "1", "0", "1", "0", "1",
-                "7.50", "N/A", "0", "Não", "Sim", "N/A", "N/A", "1", "1", "1", "0", "0" }, Linha(planilha, 5, 43));
+                "7,50", "N/A", "0", "Não", "Sim", "N/A", "N/A", "1", "1", "1", "0", "0" }, Linha(planilha, 5, 43));
             Assert.Null(planilha.Cells["A6"].Value);
         }
 
@@ -160,7 +160,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
             Assert.Equal(new[] { c.IdCurso.ToString(), "Curso " + c.S, "Instituto " + c.S, "Segurança", "Liderança", "Interna", "Curso presencial", Data(1), "Encerrada", "02:30", "2.5",
                 "1", "1", "1", "0", "0", "0", "0", "0", "0", "0", "2", "1", "1", "0", "0", "0", "0", "1", "1", "0", "1", "0", "1",
-                "7.50", "N/A", "0", "Não", "Sim", "N/A", "N/A", "1", "1", "1", "0", "0" }, Linha(planilha, 5, 46));
+                "7,50", "N/A", "0", "Não", "Sim", "N/A", "N/A", "1", "1", "1", "0", "0" }, Linha(planilha, 5, 46));
             Assert.Null(planilha.Cells["A6"].Value);
         }
 
@@ -172,7 +172,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             var planilha = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 2, true).Worksheets["TurmasPresenciais"];
 
             Assert.Equal(new[] { c.IdCurso.ToString(), "Curso " + c.S, "Segurança", "Liderança", "Interna", "Curso presencial", "Aula " + c.S, "Turma " + c.S, "02:30", "2.5",
-                "Iris", null, "10", "8", Data(10), Data(11), "Encerrada", "8.00", "N/A", "8", "2", "1", "1", "0", "0", "0", "1", "1", "1", "0", "1", "0", "1", "0" }, Linha(planilha, 5, 34));
+                "Iris", null, "10", "8", Data(10), Data(11), "Encerrada", "8,00", "N/A", "8", "2", "1", "1", "0", "0", "0", "1", "1", "1", "0", "1", "0", "1", "0" }, Linha(planilha, 5, 34));
             Assert.Null(planilha.Cells["A6"].Value);
         }
 

@@ -60,8 +60,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
             Assert.Equal("Participação em conteúdos", planilha.Cells["B1"].Value);
             var linhas = Enumerable.Range(5, planilha.Dimension.End.Row - 4).Where(l => ("Guia " + s).Equals(planilha.Cells[l, 2].Value)).ToList();
-            Assert.Equal(new object[] { idConteudo.ToString(), "Guia " + s, "Interno", null, null, "1.5", "1", null, null, "Publicado", null, "MAna" + s, "Ana " + s, "ana" + s + "@exemplo.com", "Concluído" },
-                RelatoriosDeUsuarios.Linha(planilha, linhas[0], 15).Select(v => v is string t ? t.Replace(',', '.') : v));
+            Assert.Equal(new object[] { idConteudo.ToString(), "Guia " + s, "Interno", null, null, "1,5", "1", null, null, "Publicado", null, "MAna" + s, "Ana " + s, "ana" + s + "@exemplo.com", "Concluído" },
+                RelatoriosDeUsuarios.Linha(planilha, linhas[0], 15));
             Assert.Equal(new object[] { "2", "Em andamento" }, new[] { 7, 15 }.Select(c => planilha.Cells[linhas[1], c].Value));
             Assert.Equal(2, linhas.Count);
         }

@@ -97,7 +97,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             var planilha = Gerar(Enumeradores.TipoDeOperacao.Participacoes, "{\"IdUsuarioLogado\":" + idGestor + ",\"Ano\":" + ano + "}", idGestor, 6).Worksheets["Treinamentos"];
 
             Assert.Equal("Horas presenciais", planilha.Cells["C4"].Value);
-            Assert.Equal(new object[] { "Ana " + s, "MAna" + s, "8", "2.5", "10.5" }, RelatoriosDeUsuarios.Linha(planilha, 5, 5).Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)));
+            Assert.Equal(new object[] { "Ana " + s, "MAna" + s, "8", "2,5", "10,5" }, RelatoriosDeUsuarios.Linha(planilha, 5, 5).Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)));
             Assert.Equal(new object[] { "Bruno " + s, "8", "0", "8" }, new[] { "A6", "C6", "D6", "E6" }.Select(c => Convert.ToString(planilha.Cells[c].Value, System.Globalization.CultureInfo.InvariantCulture)));
             Assert.Null(planilha.Cells["A7"].Value);
         }
@@ -127,8 +127,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             var presenciais = arquivo.Worksheets["Presenciais"];
             Assert.Equal("Investimento em treinamentos Presenciais/" + ano, presenciais.Cells["B1"].Value);
             Assert.Equal("Custo por participante", presenciais.Cells["I4"].Value);
-            Assert.Equal(Textos("Oratória " + s, "T1", "01/03/" + ano, "02/03/" + ano, 3, 8, "Sala: 300.00", "BRL", 100, 300),
-                Textos(RelatoriosDeUsuarios.Linha(presenciais, 5, 10)).Select(t => t.Replace(',', '.')));
+            Assert.Equal(Textos("Oratória " + s, "T1", "01/03/" + ano, "02/03/" + ano, 3, 8, "Sala: 300,00", "BRL", 100, 300),
+                Textos(RelatoriosDeUsuarios.Linha(presenciais, 5, 10)));
             var online = arquivo.Worksheets["On-line"];
             Assert.StartsWith("Relatório emitido em", (string)online.Cells["G1"].Value);
             Assert.Null(online.Cells["H1"].Value);
