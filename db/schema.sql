@@ -131,7 +131,7 @@ CREATE TABLE ConfiguracoesTrilhaMandatoriaTraducao (
 )
 GO
 
--- issue 6: reports RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)
+-- Reports RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons
 CREATE TABLE Departamento (
     Id                INT IDENTITY(1,1) PRIMARY KEY,
     Nome              NVARCHAR(200) NOT NULL,
@@ -305,7 +305,7 @@ INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'dep_nivel_9', N'pt-BR', N'Nível 10')
 GO
 
--- issue 11: learning-path reports (TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias)
+-- Learning-path reports (TrilhasConsolidado, TrilhasDetalhado, SolicitacoesTrilhas, TrilhasMandatorias)
 CREATE TABLE TrilhaEscola (
     Id INT IDENTITY(1,1) PRIMARY KEY
 )
@@ -414,7 +414,7 @@ GO
 INSERT INTO Configuracao (Nome, Valor) SELECT N'OcultarDadosSensiveis', N'false' WHERE NOT EXISTS (SELECT 1 FROM Configuracao WHERE Nome = N'OcultarDadosSensiveis')
 GO
 
--- issue 12: RelatorioAnalitico, RelatorioLevantamentoNecessidade, RelatorioPrevistoRealizado.
+-- RelatorioAnalitico, RelatorioLevantamentoNecessidade, RelatorioPrevistoRealizado.
 -- A training plan (PAT) with its titles per language, its planned items (PATLNT: one course each)
 -- and the enrolments made through those items (CursosPatLevantamento, Status = CursoUsuarioStatus);
 -- the training-needs surveys (LevantamentoNecessidade), one per employee and course.
@@ -471,7 +471,7 @@ GO
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES (N'relatorioEmitidoEm', N'pt-BR', N'Relatório emitido em'), (N'relatorioEmitidoEm', N'en-US', N'Report issued on'), (N'relatorioEmitidoEm', N'es-ES', N'Informe emitido el')
 GO
 
--- issue 7: simplified online course, CMS content history, participations (hours), investments,
+-- Simplified online course, CMS content history, participations (hours), investments,
 -- technical (extracurricular) training.
 CREATE TABLE CursoOnline (
     Id           INT IDENTITY(1,1) PRIMARY KEY,
@@ -641,7 +641,7 @@ WHERE @DataFim IS NULL
 ORDER BY u.Nome, c.Titulo, r.NumeroRodada
 GO
 
--- issue 10: online-course report (CursosOnline: Treinamentos, Turmas, Usuarios)
+-- Online-course report (CursosOnline: Treinamentos, Turmas, Usuarios)
 CREATE TABLE TurmaOnline (
     Id                INT IDENTITY(1,1) PRIMARY KEY,
     IdCursoOnline     INT NOT NULL,
@@ -759,7 +759,7 @@ GO
 INSERT INTO Configuracao (Nome, Valor) SELECT N'UtilizarNovoProcessamentoRelatorioCursoOnlineUsuarios', N'FALSE' WHERE NOT EXISTS (SELECT 1 FROM Configuracao WHERE Nome = N'UtilizarNovoProcessamentoRelatorioCursoOnlineUsuarios')
 GO
 
--- issue 8: in-person course reports (CursosPresencial: Treinamentos, Turmas, Participacoes) and the
+-- In-person course reports (CursosPresencial: Treinamentos, Turmas, Participacoes) and the
 -- approval flow of in-person enrolments (FluxoDeAprovacaoPresencial).
 -- One record of an in-person course per class and language (IdTurma NULL: the course with no class);
 -- TipoDoCurso holds CursoPresencialTipo (0 Presencial, 1 Video, 2 Hibrido, 3 Agenda).
@@ -918,7 +918,7 @@ CREATE TABLE SolicitacaoCursoPresencialAprovador (
 )
 GO
 
--- issue 10: texts of the online-course report
+-- Texts of the online-course report
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'NA', N'pt-BR', N'N/A'), (N'scorm', N'pt-BR', N'SCORM'), (N'video', N'pt-BR', N'Vídeo'),
 (N'obrigatorio', N'pt-BR', N'Obrigatório'), (N'voluntario', N'pt-BR', N'Voluntário'), (N'Concluido', N'pt-BR', N'Concluído'),
@@ -935,7 +935,7 @@ INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'relatorioEmitidoEm', N'pt-BR', N'Relatório emitido em')
 GO
 
--- issue 11: texts of the learning-path reports
+-- Texts of the learning-path reports
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'usuario', N'pt-BR', N'Usuário'), (N'lider', N'pt-BR', N'Líder'), (N'progresso', N'pt-BR', N'Progresso'), (N'Avaliacoes', N'pt-BR', N'Avaliações'),
 (N'matricula', N'pt-BR', N'Matrícula'), (N'documento', N'pt-BR', N'Documento'), (N'nome', N'pt-BR', N'Nome'), (N'email', N'pt-BR', N'E-mail'),
@@ -952,7 +952,7 @@ INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'ReprovadoPorPerderOPrazoDaTurma', N'pt-BR', N'Reprovado por perder o prazo da turma'), (N'Pendente', N'pt-BR', N'Pendente')
 GO
 
--- issue 8: the texts the in-person course reports read (pt-BR).
+-- The texts the in-person course reports read (pt-BR).
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'relatorioTreinamentosPresencialRealizados', N'pt-BR', N'Relatório de treinamentos presenciais realizados' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'relatorioTreinamentosPresencialRealizados' AND Culture = N'pt-BR')
 GO
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'NA', N'pt-BR', N'N/A' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'NA' AND Culture = N'pt-BR')
@@ -1042,7 +1042,7 @@ GO
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'dep_nivel_9', N'pt-BR', N'Departamento nível 10' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'dep_nivel_9' AND Culture = N'pt-BR')
 GO
 
--- issue 7: texts of the simplified online course, content, participation, investment and technical
+-- Texts of the simplified online course, content, participation, investment and technical
 -- training reports (the headers of the participation and investment templates are looked up by their
 -- text turned into a key: "Data de início" -> dataDeInicio).
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
@@ -1084,7 +1084,7 @@ INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'totalDeHoras', N'pt-BR', N'Total de horas')
 GO
 
--- issue 14: coin imports. A user's coin account, its movements (Valor > 0 a credit, < 0 a debit) and the
+-- Coin imports. A user's coin account, its movements (Valor > 0 a credit, < 0 a debit) and the
 -- user's current balance.
 CREATE TABLE UsuarioConta (
     Id          INT IDENTITY(1,1) PRIMARY KEY,
@@ -1110,7 +1110,7 @@ CREATE TABLE UsuarioSaldo (
 )
 GO
 
--- issue 9: RelatorioPlanoTreinamento, RelatorioPublicoAlvo, RelatorioVinculoConteudos (J22, J24, J23).
+-- RelatorioPlanoTreinamento, RelatorioPublicoAlvo, RelatorioVinculoConteudos.
 -- A target audience (PublicoAlvo: Nome, Status 0 Inativo / 1 Ativo) is defined by rules, each a field and a
 -- value: the mandatory ones (Obrigatoria 1) must all hold, of the combined ones (Obrigatoria 0) any one may.
 CREATE TABLE RegraDePublicoAlvo (
@@ -1158,7 +1158,7 @@ GO
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) SELECT N'cursoPresencial', N'pt-BR', N'Curso presencial' WHERE NOT EXISTS (SELECT 1 FROM GlobalizationResources WHERE ResourceName = N'cursoPresencial' AND Culture = N'pt-BR')
 GO
 
--- issue 13: portfolio PDF (RelatorioPortfolioPdf, J25). The user's curriculum (when it last changed)
+-- Portfolio PDF (RelatorioPortfolioPdf). The user's curriculum (when it last changed)
 -- and its internal professional history: the companies and, in each, the positions held (DataFim NULL:
 -- the current one). Courses, trails, contents and extracurricular courses come from the tables above.
 CREATE TABLE Curriculo (
@@ -1188,7 +1188,7 @@ CREATE TABLE PortifolioHistoricoProfissionalCargo (
 )
 GO
 
--- issue 13: texts of the portfolio's statuses and kinds (course statuses by CursoUsuarioStatus name).
+-- Texts of the portfolio's statuses and kinds (course statuses by CursoUsuarioStatus name).
 INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'Inscrito', N'pt-BR', N'Inscrito'), (N'NaoIniciado', N'pt-BR', N'Não iniciado'), (N'AIniciar', N'pt-BR', N'A iniciar'),
 (N'Agendado', N'pt-BR', N'Agendado'), (N'EmAndamento', N'pt-BR', N'Em andamento'), (N'PreenchendoPre', N'pt-BR', N'Preenchendo pré-avaliação'),
@@ -1197,7 +1197,7 @@ INSERT INTO GlobalizationResources (ResourceName, Culture, ResourceValue) VALUES
 (N'trilha', N'pt-BR', N'Trilha'), (N'trilhaMandatoria', N'pt-BR', N'Trilha obrigatória')
 GO
 
--- issue 15: in-person course, schedule, attendance and budget-profile imports (J29, J35, J36, J37, J38).
+-- In-person course, schedule, attendance and budget-profile imports.
 -- A session (agenda) of an in-person class, on a date; its learners (AlunoAgenda) with their status
 -- there (AgendaUsuarioStatus: 0 attended, 1 absent, 2 dispensed; NULL: not held yet).
 CREATE TABLE Agenda (

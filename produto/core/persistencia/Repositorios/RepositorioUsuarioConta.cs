@@ -16,7 +16,7 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
 
         public IEnumerable<dynamic> ObterUsuariosMilhas(List<IUsuario> usuarios)
         {
-            throw new NotImplementedException("Reports: RelatorioBaseUsuarios, RelatorioDelegacao, ResgateCupons (J3, J4, J17)");
+            throw new NotImplementedException("No report reads the users' miles");
         }
     }
 }
