@@ -20,10 +20,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
     [Collection("Programa")]
     public class RelatoriosDeParticipacaoTests
     {
-        private static ExcelWorkbook Gerar(Enumeradores.TipoDeOperacao tipo, string parametros, int idUsuario, int tipoDeConteudo = 0)
+        private static ExcelWorkbook Gerar(Enumeradores.TipoDeOperacao tipo, string parametros, int idUsuario, int tipoDeConteudo = 0, int idIdioma = 1)
         {
             var execucao = new FabricaExecucaoDeTarefa(0).ObterInstancia(Enumeradores.TipoDaTarefa.RELATORIO);
-            var nomeDoArquivo = execucao.Gerar(new TarefasInformacaoDTO { TipoDaTarefa = Enumeradores.TipoDaTarefa.RELATORIO, TipoDeOperacao = tipo, TipoDeConteudo = tipoDeConteudo, Parametros = parametros, IdUsuario = idUsuario, IdIdioma = 1 });
+            var nomeDoArquivo = execucao.Gerar(new TarefasInformacaoDTO { TipoDaTarefa = Enumeradores.TipoDaTarefa.RELATORIO, TipoDeOperacao = tipo, TipoDeConteudo = tipoDeConteudo, Parametros = parametros, IdUsuario = idUsuario, IdIdioma = idIdioma });
             var arquivo = new WebClient().DownloadData(new ServicoAzureBlob().ObtenhaLinkDeArquivoBlobAzure(nomeDoArquivo).UrlDownload);
             return new ExcelPackage(new MemoryStream(arquivo)).Workbook;
         }
@@ -36,7 +36,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
         /// <summary>
         /// A manager with Ana in his team and Bruno outside it; an in-person class of 8 h in the year
-        /// (300.00 of expenses for three enrolled, Ana and Bruno present, answers 8 and 10) and an
+        /// (300.00 of expenses, "Sala" in pt-BR and "Room" in en-US, for three enrolled, Ana and Bruno present, answers 8 and 10) and an
         /// online course of 2.5 h costing 50.00 (Ana completed, Bruno in progress).
         /// </summary>
         private static (int ano, int idGestor, string s) Participacoes()
@@ -58,6 +58,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 }
                 var idDespesa = RelatoriosDeUsuarios.Inserir(conexao, "Despesa", new { Status = 1 });
                 RelatoriosDeUsuarios.Inserir(conexao, "DespesaTraducao", new { IdDespesa = idDespesa, IdIdioma = 1, Descricao = "Sala" });
+                RelatoriosDeUsuarios.Inserir(conexao, "DespesaTraducao", new { IdDespesa = idDespesa, IdIdioma = 2, Descricao = "Room" });
                 RelatoriosDeUsuarios.Inserir(conexao, "DespesaTurma", new { IdTurmaPresencial = idTurma, IdDespesa = idDespesa, Valor = 300m, SiglaMoeda = "BRL" });
                 var idPesquisa = RelatoriosDeUsuarios.Inserir(conexao, "AvaliacaoPesquisa", new { Titulo = "Satisfação", IdTurmaPresencial = idTurma });
                 RelatoriosDeUsuarios.Inserir(conexao, "AvaliacaoPesquisaResposta", new { IdAvaliacaoPesquisa = idPesquisa, IdUsuario = ana, Nota = 8m });
@@ -133,6 +134,19 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.StartsWith("Relatório emitido em", (string)online.Cells["G1"].Value);
             Assert.Null(online.Cells["H1"].Value);
             Assert.Equal(Textos("Excel " + s, 2, 1, 2.5, "BRL", 50, 100), Textos(RelatoriosDeUsuarios.Linha(online, 7, 7)));
+        }
+
+        [Fact]
+        public void EmInglesOsTextosSemTraducaoVemDoPortugues()
+        {
+            var (ano, idGestor, s) = Participacoes();
+
+            var arquivo = Gerar(Enumeradores.TipoDeOperacao.Investimentos, "{\"IdUsuarioLogado\":" + idGestor + ",\"Ano\":" + ano + "}", idGestor, idIdioma: 2);
+
+            var presenciais = arquivo.Worksheets["Presenciais"];
+            Assert.Equal("Investimento em treinamentos Presenciais/" + ano, presenciais.Cells["B1"].Value);
+            Assert.Equal(new object[] { "Oratória " + s, "Room: 300,00" }, new[] { "A5", "G5" }.Select(c => presenciais.Cells[c].Value));
+            Assert.StartsWith("Report issued on", (string)arquivo.Worksheets["On-line"].Cells["G1"].Value);
         }
     }
 }

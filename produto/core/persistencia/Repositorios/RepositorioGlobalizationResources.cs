@@ -15,11 +15,19 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
         }
 
         /// <summary>
-        /// The text of the resource in the culture, or null when it has none.
+        /// The text of the resource in the culture; when the culture has none, the one of the platform's
+        /// default language (the first), or null when neither has it.
         /// </summary>
         public GlobalizationResources ObterPorNameECulture(string name, string culture)
         {
-            return _unidadeDeTrabalho.Sessao.Query<GlobalizationResources>().FirstOrDefault(r => r.ResourceName == name && r.Culture == culture);
+            var recursos = _unidadeDeTrabalho.Sessao.Query<GlobalizationResources>();
+            var recurso = recursos.FirstOrDefault(r => r.ResourceName == name && r.Culture == culture);
+            if (recurso != null)
+            {
+                return recurso;
+            }
+            var padrao = new RepositorioIdioma(_unidadeDeTrabalho).ObterTodos().FirstOrDefault()?.Sigla;
+            return recursos.FirstOrDefault(r => r.ResourceName == name && r.Culture == padrao);
         }
     }
 }

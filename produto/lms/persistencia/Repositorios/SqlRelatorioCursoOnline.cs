@@ -55,11 +55,13 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             "WHERE " + FiltroDosRegistros + " ORDER BY c.Titulo, u.Nome, r.NumeroRodada, r.Id";
 
         /// <summary>
-        /// The text of a resource, in the report's language, whose name the given SQL expression gives.
+        /// The text of a resource, in the report's language, whose name the given SQL expression gives;
+        /// when that language has none, the one of the platform's default language (the first).
         /// </summary>
         public static string Recurso(string chave)
         {
-            return "(SELECT g.ResourceValue FROM GlobalizationResources g JOIN Idioma i ON i.Sigla = g.Culture WHERE i.Id = @IdIdioma AND g.ResourceName = " + chave + ")";
+            return "ISNULL((SELECT g.ResourceValue FROM GlobalizationResources g JOIN Idioma i ON i.Sigla = g.Culture WHERE i.Id = @IdIdioma AND g.ResourceName = " + chave + "), " +
+                   "(SELECT g.ResourceValue FROM GlobalizationResources g JOIN Idioma i ON i.Sigla = g.Culture WHERE i.Id = (SELECT MIN(Id) FROM Idioma) AND g.ResourceName = " + chave + "))";
         }
 
         public static object Parametros(FiltrosRelatorioCursosDTO filtros, int tipoData)

@@ -159,13 +159,14 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Relatorios.Trilha
         }
 
         /// <summary>
-        /// The resource texts of the culture by name; a name without text stands for itself.
+        /// The resource texts of the culture by name, else of the platform's default language (the first);
+        /// a name without text stands for itself.
         /// </summary>
         public static Func<string, string> Textos(string sigla)
         {
             using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
             {
-                var textos = conexao.Query<(string ResourceName, string ResourceValue)>("SELECT ResourceName, ResourceValue FROM GlobalizationResources WHERE Culture = @sigla", new { sigla })
+                var textos = conexao.Query<(string ResourceName, string ResourceValue)>("SELECT ResourceName, ResourceValue FROM GlobalizationResources WHERE Culture = @sigla OR Culture = (SELECT Sigla FROM Idioma WHERE Id = (SELECT MIN(Id) FROM Idioma)) ORDER BY CASE WHEN Culture = @sigla THEN 0 ELSE 1 END", new { sigla })
                     .GroupBy(texto => texto.ResourceName).ToDictionary(grupo => grupo.Key, grupo => grupo.First().ResourceValue);
                 return nome => nome != null && textos.TryGetValue(nome, out var texto) ? texto : nome;
             }
