@@ -365,7 +365,8 @@ CREATE TABLE TrilhaConteudo (
     Titulo            NVARCHAR(500) NULL,
     Requisito         NVARCHAR(500) NULL,
     Mandatorio        BIT NOT NULL DEFAULT 1,
-    PrazoDeRealizacao INT NULL
+    PrazoDeRealizacao INT NULL,
+    CargaHoraria      DECIMAL(18,2) NULL
 )
 GO
 
@@ -623,8 +624,9 @@ GO
 -- completion date, 0 by enrolment date; the status number (CursoUsuarioStatus) becomes the name the report knows.
 CREATE PROCEDURE RelatorioCursoOnlineSimplificado @DataFim DATETIME = NULL, @TipoData INT = 0
 AS
-SELECT u.Nome, u.Email, u.Documento, u.Matricula, ISNULL(r.NomeDaEmpresa, e.Nome) AS Empresa, NULL AS CentroCusto,
-       r.NomeDoDepartamento AS Departamento, r.NomeDoCargo AS Cargo, r.NomeDaUnidade AS Unidade, NULL AS OrgaoResponsavel,
+SELECT u.Nome, u.Email, u.Documento, u.Matricula, ISNULL(r.NomeDaEmpresa, e.Nome) AS Empresa, cc.Nome AS CentroCusto,
+       r.NomeDoDepartamento AS Departamento, r.NomeDoCargo AS Cargo, r.NomeDaUnidade AS Unidade,
+       (SELECT TOP 1 o.Descricao FROM OrgaoResponsavelTraducao o WHERE o.IdOrgaoResponsavel = u.IdOrgaoResponsavel ORDER BY o.IdIdioma) AS OrgaoResponsavel,
        c.Titulo AS Curso, t.Nome AS Turma, r.NumeroRodada AS Rodada,
        CASE r.Status WHEN 3 THEN 'CONCLUIDO' WHEN 8 THEN 'CONCLUIDOCOMPENDENCIAS' WHEN 2 THEN 'EMANDAMENTO'
                      WHEN 4 THEN 'REPROVADO' WHEN 1 THEN 'AINICIAR' WHEN 11 THEN 'AINICIAR' WHEN 12 THEN 'AINICIAR' ELSE '' END AS Status,
@@ -635,6 +637,7 @@ JOIN Usuario u ON u.Id = r.IdUsuario
 LEFT JOIN TurmaOnline t ON t.Id = r.IdTurmaOnline
 LEFT JOIN Posicao p ON p.Id = u.IdPosicao
 LEFT JOIN Empresa e ON e.Id = p.IdEmpresa
+LEFT JOIN CentroCusto cc ON cc.Id = p.IdCentroCusto
 WHERE @DataFim IS NULL
    OR (@TipoData = 1 AND r.DataDeConclusao <= @DataFim)
    OR (@TipoData <> 1 AND r.DataInscricao <= @DataFim)

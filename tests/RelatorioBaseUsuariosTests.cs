@@ -78,7 +78,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 var lider = RelatoriosDeUsuarios.Usuario(conexao, "Lia " + s, idOutra, documento: "L" + s);
                 var ana = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s, idEmpresa, lider.idPosicao, 1, "D" + s, idVendas);
                 RelatoriosDeUsuarios.Usuario(conexao, "Bruno " + s, idEmpresa, status: 3);
-                conexao.Execute("UPDATE Usuario SET Perfil = 2, Sexo = 1, DataAdmissao = '2020-03-10' WHERE Id = @id", new { ana.id });
+                var idOrgao = RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavel", new { Codigo = 12 });
+                RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavelTraducao", new { IdOrgaoResponsavel = idOrgao, IdIdioma = 1, Descricao = "Segurança " + s });
+                conexao.Execute("UPDATE Usuario SET Perfil = 2, Sexo = 1, DataAdmissao = '2020-03-10', IdOrgaoResponsavel = @idOrgao WHERE Id = @id", new { ana.id, idOrgao });
                 conexao.Execute(@"UPDATE Posicao SET IdCargo = @idCargo, IdCentroCusto = @idCentroCusto, IdUnidade = @idUnidade, IdNivelCargo = @idNivel WHERE Id = @idPosicao",
                     new
                     {
@@ -96,7 +98,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal("Base de usuários", planilha.Cells["D1"].Value);
             Assert.Equal(new object[] { "Nível 1", "Nível 2", "Centro de custo" }, RelatoriosDeUsuarios.Linha(planilha, 6, 19).Skip(16));
             Assert.Equal(new object[] { "D" + s, "CPF", "MAna" + s, "Ana " + s, "Ana " + s, null, null, null, null, "10/03/2020", null, "Feminino", "ana" + s, "ana" + s + "@exemplo.com", null, "Empresa " + s,
-                "Raiz " + s, "Vendas " + s, "CC " + s, "Analista " + s, "Pleno " + s, "Unidade " + s, null, "Ativo", "Administrador", "Gestores " + s, "MLia" + s, "Lia " + s, "lia" + s + "@exemplo.com", "Não" },
+                "Raiz " + s, "Vendas " + s, "CC " + s, "Analista " + s, "Pleno " + s, "Unidade " + s, "12 - Segurança " + s, "Ativo", "Administrador", "Gestores " + s, "MLia" + s, "Lia " + s, "lia" + s + "@exemplo.com", "Não" },
                 RelatoriosDeUsuarios.Linha(planilha, 7, 30));
             Assert.Equal(new object[] { null, null, "MBruno" + s, "Bruno " + s }, RelatoriosDeUsuarios.Linha(planilha, 8, 4));
             Assert.Equal(new object[] { "Bloqueado", "Usuário", null, null, null, null }, RelatoriosDeUsuarios.Linha(planilha, 8, 29).Skip(23));

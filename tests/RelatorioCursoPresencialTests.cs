@@ -16,7 +16,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
     /// <summary>
     /// The in-person course reports through the factory's ExecucaoDeRelatorios, with the setting
     /// EhParaUsarServicoRelPresencialNovo choosing the old (false) or the new (true) exporter.
-    /// One in-person course with one class: Ana (mandatory, present, concluded), Bruno (voluntary,
+    /// One in-person course with one class: Ana (mandatory, present, concluded, with a responsible body), Bruno (voluntary,
     /// absent, must change his password) and Caio, of a company the manager may not see.
     /// </summary>
     [Collection("Programa")]
@@ -43,6 +43,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 c.IdGestor = RelatoriosDeUsuarios.Usuario(conexao, "Gestor " + s, idEmpresa).id;
                 RelatoriosDeUsuarios.Inserir(conexao, "UsuarioRestricaoEmpresa", new { IdUsuario = c.IdGestor, IdEmpresa = idEmpresa });
                 c.IdAna = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s, idEmpresa, documento: "A" + s).id;
+                var idOrgao = RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavel", new { Codigo = 3 });
+                RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavelTraducao", new { IdOrgaoResponsavel = idOrgao, IdIdioma = 1, Descricao = "Qualidade " + s });
+                conexao.Execute("UPDATE Usuario SET IdOrgaoResponsavel = @idOrgao WHERE Id = @IdAna", new { idOrgao, c.IdAna });
                 c.IdBruno = RelatoriosDeUsuarios.Usuario(conexao, "Bruno " + s, idEmpresa, status: 8, documento: "B" + s).id;
                 var idCaio = RelatoriosDeUsuarios.Usuario(conexao, "Caio " + s, idOutra).id;
                 RelatoriosDeUsuarios.Inserir(conexao, "RelatorioCursoPresencialCursos", new
@@ -185,8 +188,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
             Assert.Equal(new[] { "ParticipacaoPresencial", "ParticipacaoConsolidada", "ParticipacaoCancelada" }, pasta.Worksheets.Select(aba => aba.Name));
             var presencial = pasta.Worksheets["ParticipacaoPresencial"];
-            Assert.Equal(new object[] { "Ana " + c.S, "Ativo", "Raiz " + c.S + "|Filho " + c.S, "Obrigatório", "Compareceu", "Bruno " + c.S, "Faltou", null },
-                new[] { "O5", "P5", "Q5", "Z5", "AG5", "O6", "AG6", "A7" }.Select(celula => presencial.Cells[celula].Value));
+            Assert.Equal(new object[] { "Ana " + c.S, "Ativo", "Raiz " + c.S + "|Filho " + c.S, "Obrigatório", "Qualidade " + c.S, "Compareceu", "Bruno " + c.S, "Faltou", null },
+                new[] { "O5", "P5", "Q5", "Z5", "AA5", "AG5", "O6", "AG6", "A7" }.Select(celula => presencial.Cells[celula].Value));
             Assert.Equal(new object[] { 2.5, 8.0 }, new[] { "J5", "AO5" }.Select(celula => presencial.Cells[celula].Value));
             var consolidado = pasta.Worksheets["ParticipacaoConsolidada"];
             Assert.Equal(new object[] { "Ana " + c.S, "Concluído", "Bruno " + c.S, "Faltou", null }, new[] { "O5", "AK5", "O6", "AK6", "A7" }.Select(celula => consolidado.Cells[celula].Value));

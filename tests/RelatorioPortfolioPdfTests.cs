@@ -45,7 +45,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
         /// <summary>
         /// A user in a position, with a curriculum (two internal positions, one current), an online
-        /// course completed, an in-person class missed, a trail with a content done, a content
+        /// course completed, an in-person class missed, a trail with a content of 1.5 h done, a content
         /// accessed twice and two extracurricular courses.
         /// </summary>
         private static int UsuarioComPortfolio(SqlConnection conexao, string s)
@@ -70,7 +70,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             var idTrilha = RelatoriosDeUsuarios.Inserir(conexao, "Trilha", new { Mandatoria = true });
             RelatoriosDeUsuarios.Inserir(conexao, "TrilhaTraducao", new { IdTrilha = idTrilha, IdIdioma = 1, Titulo = "Lideranca " + s });
             RelatoriosDeUsuarios.Inserir(conexao, "TrilhaUsuario", new { IdTrilha = idTrilha, IdUsuario = idUsuario, Progresso = 50m });
-            var idTrilhaConteudo = RelatoriosDeUsuarios.Inserir(conexao, "TrilhaConteudo", new { IdTrilha = idTrilha, Tipo = "Conteudo", Titulo = "Feedback " + s });
+            var idTrilhaConteudo = RelatoriosDeUsuarios.Inserir(conexao, "TrilhaConteudo", new { IdTrilha = idTrilha, Tipo = "Conteudo", Titulo = "Feedback " + s, CargaHoraria = 1.5m });
             RelatoriosDeUsuarios.Inserir(conexao, "TrilhaConteudoUsuario", new { IdTrilhaConteudo = idTrilhaConteudo, IdUsuario = idUsuario, Status = "Concluido" });
 
             var idConteudo = RelatoriosDeUsuarios.Inserir(conexao, "Conteudo", new { Titulo = "Guia " + s, Tipo = "Artigo" });
@@ -113,7 +113,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Matches("Oratoria " + s + " Curso presenci ?al 4 Faltou 20/05/2023", texto);
             Assert.Contains("0 - A Iniciar 0 - Em Andamento 1 - Concluído 0 - Reprovado 0 - Reprovado por prazo 1 - Faltou", texto);
             Assert.Contains("0 - A Iniciar 1 - Em Andamento 0 - Concluído Trilha obrigatória Status: Em andamento Título: Lideranca " + s, texto);
-            Assert.Contains("Feedback " + s + " Conteúdo Concluído", texto);
+            Assert.Contains("Feedback " + s + " Conteúdo 1,5 Concluído", texto);
             Assert.Contains("0 - A Iniciar 1 - Concluído Título Tipo Quantidade de Acessos Status Guia " + s + " Artigo 2 Concluído", texto);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using br.ixvanor.produto.core.enumerador;
+using Dapper;
 using Xunit;
 
 namespace br.ixvanor.produto.geradorderelatorios.Tests
@@ -20,7 +21,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             using (var conexao = RelatoriosDeUsuarios.Conexao())
             {
                 var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + s });
-                idUsuario = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s, idEmpresa, documento: "D" + s).id;
+                var ana = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s, idEmpresa, documento: "D" + s);
+                idUsuario = ana.id;
+                var idOrgao = RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavel", new { Codigo = 7 });
+                RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavelTraducao", new { IdOrgaoResponsavel = idOrgao, IdIdioma = 1, Descricao = "Auditoria " + s });
+                conexao.Execute("UPDATE Usuario SET IdOrgaoResponsavel = @idOrgao WHERE Id = @id", new { idOrgao, ana.id });
+                conexao.Execute("UPDATE Posicao SET IdCentroCusto = @idCentroCusto WHERE Id = @idPosicao", new { ana.idPosicao, idCentroCusto = RelatoriosDeUsuarios.Inserir(conexao, "CentroCusto", new { Nome = "CC " + s }) });
                 var idCurso = RelatoriosDeUsuarios.Inserir(conexao, "CursoOnline", new { Titulo = "Excel " + s });
                 var idTurma = RelatoriosDeUsuarios.Inserir(conexao, "TurmaOnline", new { IdCursoOnline = idCurso, Nome = "Turma " + s });
                 foreach (var (status, nota, inscricao) in new[] { (3, 9, new DateTime(2021, 3, 5)), (8, 7, new DateTime(2021, 3, 6)), (2, 5, new DateTime(2021, 3, 7)), (3, 6, new DateTime(2021, 4, 1)) })
@@ -34,7 +40,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal("Participação em cursos on-line", planilha.Cells["B1"].Value);
             var linhas = Enumerable.Range(6, planilha.Dimension.End.Row - 5).Where(l => ("Ana " + s).Equals(planilha.Cells[l, 1].Value)).ToList();
             Assert.Equal(3, linhas.Count);
-            Assert.Equal(new object[] { "Ana " + s, "ana" + s + "@exemplo.com", "D" + s, "MAna" + s, "Empresa " + s, null, null, null, null, null, "Excel " + s, "Turma " + s, "5", "Em andamento", null, "7/3/2021", "7/3/2021", null, null },
+            Assert.Equal(new object[] { "Ana " + s, "ana" + s + "@exemplo.com", "D" + s, "MAna" + s, "Empresa " + s, "CC " + s, null, null, null, "Auditoria " + s, "Excel " + s, "Turma " + s, "5", "Em andamento", null, "7/3/2021", "7/3/2021", null, null },
                 RelatoriosDeUsuarios.Linha(planilha, linhas[0], 19));
             Assert.Equal(new object[] { "7", "Concluído com pendências", "7" }, new[] { 13, 14, 15 }.Select(c => planilha.Cells[linhas[1], c].Value));
             Assert.Equal(new object[] { "9", "Concluído", "9", "5/3/2021" }, new[] { 13, 14, 15, 16 }.Select(c => planilha.Cells[linhas[2], c].Value));

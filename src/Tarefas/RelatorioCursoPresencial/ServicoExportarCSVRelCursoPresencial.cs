@@ -15,6 +15,7 @@ using br.ixvanor.produto.core.dominio.Produtos.LMS.ObjetosValor.Relatorios.Curso
 using br.ixvanor.produto.core.enumerador;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using br.ixvanor.produto.lms.dominio.Entidades.Relatorios;
+using br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.Cache;
 using Dapper;
 
 namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencial
@@ -30,6 +31,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
         private readonly IIdioma _idioma;
         private readonly Enumeradores.eVisaoRelCursoPresencial _visao;
         private readonly IRepositorioConfiguracoesProdutos _repositorioConfiguracoesProdutos;
+        private CacheOrgaoResponsavel _orgaosResponsaveis;
 
         public ServicoExportarCSVRelCursoPresencial(FiltrosRelatorioCursosDTO filtros, string diretorio,
             IRepositorioGlobalizationResources repositorioGlobalizationResources, IIdioma idioma,
@@ -231,7 +233,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
                 registro.Sexo == Sexo.Masculino ? ObterResource("masculino") : registro.Sexo == Sexo.Feminino ? ObterResource("feminino") : string.Empty,
                 registro.DataDeAdmissao?.ToShortDateString(),
                 registro.Publico == CursoUsuarioPublico.Obrigatorio ? ObterResource("obrigatorio") : ObterResource("voluntario"),
-                string.Empty, registro.NomeDoLider, registro.DocumentoDoLider, registro.EmailDoLider, registro.MatriculaDoLider, registro.QtdPesquisasRespondidasNaAula?.ToString()
+                _orgaosResponsaveis.ObtenhaOrgaoResponsavel(registro.IdUsuario), registro.NomeDoLider, registro.DocumentoDoLider, registro.EmailDoLider, registro.MatriculaDoLider, registro.QtdPesquisasRespondidasNaAula?.ToString()
             };
         }
 
@@ -249,7 +251,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
             if (_filtros.Unidades.Any()) sql += " AND r.IdUnidade IN @Unidades";
             if (_filtros.UsuariosParaConsiderar.Any()) sql += " AND r.IdUsuario IN @UsuariosParaConsiderar";
             if (_filtros.SomenteUltimaRodada) sql += " AND (r.EhHistorico IS NULL OR r.EhHistorico = 0)";
-            return Filtre(Consulte<RelatorioCursoPresencialUsuarios>(sql), x => x.IdCurso, x => x.IdOrigemDoCurso, x => x.DataDoRegistro, x => x.HierarquiaConsolidadaDoCurso);
+            var registros = Filtre(Consulte<RelatorioCursoPresencialUsuarios>(sql), x => x.IdCurso, x => x.IdOrigemDoCurso, x => x.DataDoRegistro, x => x.HierarquiaConsolidadaDoCurso);
+            // The learners' responsible bodies in the report's language, read once for all of them as the old exporter does.
+            _orgaosResponsaveis = new CacheOrgaoResponsavel(_idioma.Id, registros.Select(x => x.IdUsuario).Distinct().ToList());
+            return registros;
         }
 
         private List<RelatorioCursoPresencialCursos> ObtenhaRegistrosDosCursos()

@@ -15,6 +15,7 @@ namespace br.ixvanor.produto.core.persistencia.Mapeamentos
             Map(x => x.Matricula);
             Map(x => x.Status).CustomType<UsuarioStatus>();
             References(x => x.Posicao);
+            References(x => x.OrgaoResponsavel);
             HasMany(x => x.IdsUsuariosPermitidosPorPublico).Table("UsuarioRestricaoPublico").KeyColumn("IdUsuario").Element("IdUsuarioPermitido");
             Map(x => x.NomeCivil);
             Map(x => x.Telefone);

@@ -33,7 +33,7 @@ FROM TrilhaUsuario tu
 JOIN Trilha t ON t.Id = tu.IdTrilha
 WHERE tu.IdUsuario = @idUsuario AND tu.Atual = 1
 ORDER BY tu.Id";
-            const string sqlConteudos = @"SELECT c.Titulo, c.Tipo,
+            const string sqlConteudos = @"SELECT c.Titulo, c.Tipo, c.CargaHoraria AS Horas,
        ISNULL((SELECT TOP 1 cu.Status FROM TrilhaConteudoUsuario cu WHERE cu.IdTrilhaConteudo = c.Id AND cu.IdUsuario = @idUsuario ORDER BY cu.Id DESC), N'aIniciar') AS StatusConteudo
 FROM TrilhaConteudo c
 WHERE c.IdTrilha = @idTrilha
@@ -43,7 +43,7 @@ ORDER BY c.Id";
                 var trilhas = conexao.Query<LinhaTrilha>(sqlTrilhas, new { idUsuario, idIdioma }).ToList();
                 foreach (var trilha in trilhas)
                 {
-                    trilha.Conteudos = conexao.Query<TrilhaDetalheProgressoConteudoDTO>(sqlConteudos, new { idUsuario, idTrilha = trilha.IdTrilha }).ToList();
+                    trilha.Conteudos = conexao.Query<LinhaConteudo>(sqlConteudos, new { idUsuario, idTrilha = trilha.IdTrilha }).ToList<TrilhaDetalheProgressoConteudoDTO>();
                 }
 
                 return trilhas.ToList<TrilhaDetalheProgressoDTO>();
@@ -53,6 +53,14 @@ ORDER BY c.Id";
         private class LinhaTrilha : TrilhaDetalheProgressoDTO
         {
             public int IdTrilha { get; set; }
+        }
+
+        private class LinhaConteudo : TrilhaDetalheProgressoConteudoDTO
+        {
+            /// <summary>
+            /// The content's workload in hours, written as the portfolio writes the courses' ("0.##").
+            /// </summary>
+            public decimal? Horas { set { CargaHoraria = value?.ToString("0.##"); } }
         }
     }
 }

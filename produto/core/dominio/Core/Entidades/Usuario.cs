@@ -50,13 +50,14 @@ namespace br.ixvanor.produto.core.dominio.Core.Entidades
         public virtual DateTime? PeriodoDeAcessoConsultorDataInicial { get; set; }
         public virtual DateTime? PeriodoDeAcessoConsultorDataFinal { get; set; }
         public virtual IFusoHorario FusoHorario { get; set; }
-        public virtual IOrgaoResponsavel OrgaoResponsavel { get; set; }
+        public virtual OrgaoResponsavel OrgaoResponsavel { get; set; }
         /// <summary>
         /// The users this user may see when restricted by audience; empty when not restricted.
         /// </summary>
         public virtual IList<int> IdsUsuariosPermitidosPorPublico { get; set; } = new List<int>();
 
         IPosicao IUsuario.Posicao => Posicao;
+        IOrgaoResponsavel IUsuario.OrgaoResponsavel => OrgaoResponsavel;
         IEnumerable<UsuarioHistoricoPublicoAlvo> IUsuario.HistoricoPublicosAlvo => HistoricoPublicosAlvo;
 
         /// <summary>
