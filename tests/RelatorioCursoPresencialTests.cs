@@ -218,6 +218,60 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         }
 
         [Fact]
+        public void UmaPresencaAindaNaoRegistradaSaiComoNaoInformadoNosDoisExportadores()
+        {
+            var c = Inserir();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                Registro(conexao, c, RelatoriosDeUsuarios.Usuario(conexao, "Gabi " + c.S, c.IdEmpresa).id, c.IdEmpresa, 1, 0, null, 2, "Raiz " + c.S);
+            }
+
+            var antigo = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 3, false).Worksheets[1];
+            var novo = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 3, true).Worksheets["ParticipacaoPresencial"];
+
+            Assert.Equal(new object[] { "Gabi " + c.S, "Não informado" }, new[] { "P7", "AF7" }.Select(celula => antigo.Cells[celula].Value));
+            Assert.Equal(new object[] { "Gabi " + c.S, "Não informado" }, new[] { "O7", "AG7" }.Select(celula => novo.Cells[celula].Value));
+        }
+
+        [Fact]
+        public void ONovoConsolidadoDaACertificadoEmRenovacaoEAsAvaliacoesComoOAntigo()
+        {
+            var c = Inserir();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                // Ana concluded two months ago: certificate valid for 12 months, renewal open after one; post-course evaluation done.
+                conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET DataConclusaoCurso = @conclusao, DataDaAgenda = @conclusao, DataDeExpiracaoDoCertificado = @expiracao,
+                    ExpiraEm = 12, InicioPeriodoRenovacao = 1, CursoPossuiAvaliacaoPos = 1, StatusDasAvaliacoesCertPosNoCurso = 3 WHERE IdUsuario = @IdAna",
+                    new { conclusao = DateTime.Today.AddMonths(-2), expiracao = DateTime.Today.AddMonths(10), c.IdAna });
+            }
+
+            var antigo = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 3, false).Worksheets[3];
+            var novo = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 3, true).Worksheets["ParticipacaoConsolidada"];
+
+            Assert.Equal(new object[] { "Ana " + c.S, "Renovar", "Concluída", "N/A" }, new[] { "M5", "AK5", "AR5", "AS5" }.Select(celula => antigo.Cells[celula].Value));
+            Assert.Equal(new object[] { "Ana " + c.S, "Renovar", "Concluída", "N/A" }, new[] { "O5", "AM5", "AS5", "AT5" }.Select(celula => novo.Cells[celula].Value));
+        }
+
+        [Fact]
+        public void OAntigoTurmasDaACadaTurmaSuaListaDeEspera()
+        {
+            var c = Inserir();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                // A second class of the course, recorded after the first, with three on its waiting list.
+                RelatoriosDeUsuarios.Inserir(conexao, "RelatorioCursoPresencialCursos", new
+                {
+                    c.IdCurso, IdTurma = c.IdTurma + 1, TituloDoCurso = "Curso " + c.S, CategoriasCursoConcatenadas = "Segurança, ", CompetenciasCursoConcatenadas = "Liderança, ",
+                    OrigensConcatenadas = "Interna", TituloDaAula = "Aula " + c.S, TituloDaTurma = "Turma " + c.S + " B", CargaHorariaDoCurso = 2.5m, DataDoRegistro = new DateTime(2024, 3, 5), QtdListaEspera = 3
+                });
+            }
+
+            var planilha = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 2, false).Worksheets[1];
+
+            Assert.Equal(new[] { "Turma " + c.S, "1", "Turma " + c.S + " B", "3" }, new[] { "J5", "Y5", "J6", "Y6" }.Select(celula => Convert.ToString(planilha.Cells[celula].Value, CultureInfo.InvariantCulture)));
+        }
+
+        [Fact]
         public void OsNiveisDoDepartamentoViramColunasPeloPrimeiroAlunoQueOsTem()
         {
             var c = Inserir();

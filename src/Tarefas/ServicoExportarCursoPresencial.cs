@@ -626,10 +626,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             IIdioma idiomaCorrente = _idiomaCorrente;
             // Materialized once because the rows are grouped and scanned many times below.
             List<IRelatorioCursoPresencialCursos> dadosDosCursos = this.ObterDadosDosCursosAbaTurmas(filtros).ToList();
-            // Course groups feed the lookup of each class's latest course record.
-            var cursos = (from x in dadosDosCursos
-                          group x by x.IdCurso).ToList();
-
             // Only rows with a class form groups, so a course with no classes produces no row on
             // this sheet.
             var turmas = (from x in dadosDosCursos
@@ -652,7 +648,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                                                      select z).ToList();
 
             var aba = (from turmaGrupo in turmas
-                       let ultimoRegistroDaTurmaNoPeriodo = (from x in cursos.First(y => y.Key == turmaGrupo.First().IdCurso)
+                       let ultimoRegistroDaTurmaNoPeriodo = (from x in turmaGrupo
                                                              orderby x.DataDoRegistro descending
                                                              select x).First()
                        let dadosDosUsuariosNaTurma = (from x in dadosDosUsuariosAgrupadosPorTurma

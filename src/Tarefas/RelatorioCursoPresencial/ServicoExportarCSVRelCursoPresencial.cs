@@ -73,7 +73,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
         }
 
         /// <summary>
-        /// One line per learner and course, from his latest record (44 fields; 9, 42 and 43
+        /// One line per learner and course, from his latest record (46 fields; 9, 42 and 43
         /// decimal, 32 integer).
         /// </summary>
         public List<string> ExporteConsolidado()
@@ -91,12 +91,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
                     x.EhHistorico == true ? ObterResource("historico") : ObterResource("atual"),
                     StatusNoCurso(x.StatusNoCurso),
                     x.DataDeExpiracaoDoCertificado?.ToShortDateString() ?? ObterResource("NA"),
-                    x.DataDeExpiracaoDoCertificado == null ? ObterResource("NA") : x.DataDeExpiracaoDoCertificado < DateTime.Today ? ObterResource("expirado") : ObterResource("Ativo"),
+                    x.DataDeExpiracaoDoCertificado == null ? ObterResource("NA") : x.DataDeExpiracaoDoCertificado < DateTime.Today ? ObterResource("expirado") : EmRenovacao(x, DateTime.Today) ? ObterResource("Renovar") : ObterResource("Ativo"),
                     x.ExpiraEm?.ToString() ?? ObterResource("NA"),
                     x.InicioPeriodoRenovacao?.ToString() ?? ObterResource("NA"),
                     x.StatusDasPesquisasNoCurso == PesquisasUsuarioStatus.Concluido ? ObterResource("Concluido") : ObterResource("NA"),
                     x.MediaPreNoCurso ?? 0m,
-                    x.MediaPosNoCurso ?? 0m
+                    x.MediaPosNoCurso ?? 0m,
+                    StatusDaAvaliacao(x.CursoPossuiAvaliacaoPos, x.StatusDasAvaliacoesCertPosNoCurso),
+                    StatusDaAvaliacao(x.CursoPossuiAvaliacaoEficacia, x.StatusDasAvaliacoesEficaciaNoCurso)
                 }));
             return new List<string> { Escreva("Consolidado.csv", linhas) };
         }
@@ -344,6 +346,22 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas.RelatorioCursoPresencia
                 case CursoUsuarioStatus.EmAndamento: return ObterResource("emAndamento");
                 case CursoUsuarioStatus.Inscrito: return ObterResource("aIniciar");
                 case CursoUsuarioStatus.Pendente: return ObterResource("Pendente");
+                default: return ObterResource("naoInscrito");
+            }
+        }
+
+        /// <summary>
+        /// The learner's status in an evaluation of the course, as the old exporter writes it; N/A when the course has none.
+        /// </summary>
+        private string StatusDaAvaliacao(bool cursoPossui, PesquisasUsuarioStatus status)
+        {
+            if (!cursoPossui) return ObterResource("NA");
+            switch (status)
+            {
+                case PesquisasUsuarioStatus.Inscrito: return ObterResource("aIniciar");
+                case PesquisasUsuarioStatus.EmAndamento: return ObterResource("emAndamento");
+                case PesquisasUsuarioStatus.Concluido: return ObterResource("concluida");
+                case PesquisasUsuarioStatus.Reprovado: return ObterResource("reprovado");
                 default: return ObterResource("naoInscrito");
             }
         }

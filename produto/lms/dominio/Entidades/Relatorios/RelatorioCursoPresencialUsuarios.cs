@@ -36,7 +36,7 @@ namespace br.ixvanor.produto.lms.dominio.Entidades.Relatorios
         public CursoPresencialTipo TipoDoCurso { get; set; }
         public UsuarioStatus Status { get; set; }
         public Sexo? Sexo { get; set; }
-        public AgendaUsuarioStatus StatusNaAgenda { get; set; }
+        public AgendaUsuarioStatus? StatusNaAgenda { get; set; }
         public VideoAulaUsuarioStatus StatusNaVideoAula { get; set; }
         public AulaUsuarioSatus StatusNaAulaVideo { get; set; }
         public CursoUsuarioStatus StatusNoCurso { get; set; }

@@ -35,7 +35,7 @@ namespace br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Rela
         CursoPresencialTipo TipoDoCurso { get; }
         UsuarioStatus Status { get; }
         Sexo? Sexo { get; }
-        AgendaUsuarioStatus StatusNaAgenda { get; }
+        AgendaUsuarioStatus? StatusNaAgenda { get; }
         VideoAulaUsuarioStatus StatusNaVideoAula { get; }
         AulaUsuarioSatus StatusNaAulaVideo { get; }
         CursoUsuarioStatus StatusNoCurso { get; }
