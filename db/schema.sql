@@ -492,8 +492,9 @@ CREATE TABLE CursoOnline (
 GO
 
 CREATE TABLE CursoPresencial (
-    Id     INT IDENTITY(1,1) PRIMARY KEY,
-    Titulo NVARCHAR(500) NULL
+    Id           INT IDENTITY(1,1) PRIMARY KEY,
+    Titulo       NVARCHAR(500) NULL,
+    CargaHoraria DECIMAL(18,2) NULL
 )
 GO
 

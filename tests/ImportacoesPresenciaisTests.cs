@@ -151,6 +151,40 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
         }
 
         [Fact]
+        public void CursoAgendaEPresencaImportadosDaoAoRelatorioAsAulasAConclusaoEAsHorasDoCurso()
+        {
+            var s = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Importar(Enumeradores.TipoDeOperacao.ImportacaoCursoPresencial, new FiltrosImportacaoDTO
+            {
+                TemplateCursoPresencial = Planilha(new object[] { "Título", "Carga horária", "Turma" }, new object[] { "Socorros " + s, 8, "PS-02" }, new object[] { "Socorros " + s, 10 })
+            });
+            int idCurso, idAgenda, idAna;
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                idCurso = conexao.ExecuteScalar<int>("SELECT Id FROM CursoPresencial WHERE Titulo = @t", new { t = "Socorros " + s });
+                var idTurma = conexao.ExecuteScalar<int>("SELECT Id FROM TurmaPresencial WHERE IdCursoPresencial = @idCurso", new { idCurso });
+                idAgenda = RelatoriosDeUsuarios.Inserir(conexao, "Agenda", new { IdTurmaPresencial = idTurma, Titulo = "Aula 1", Data = new DateTime(2024, 3, 10) });
+                idAna = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s).id;
+                RelatoriosDeUsuarios.Usuario(conexao, "Bruno " + s);
+            }
+            Importar(Enumeradores.TipoDeOperacao.ImportacaoAgendasCursoPresencial, new FiltrosImportacaoDTO { TemplateAgendaCursoPresencial = Planilha(new object[] { "Login" }, new object[] { "ana" + s }, new object[] { "bruno" + s }), IdAgenda = idAgenda });
+            Importar(Enumeradores.TipoDeOperacao.ImportacaoPresencaCursoPresencial, new FiltrosImportacaoDTO
+            {
+                TemplatePresencaCursoPresencial = Planilha(new object[] { "Login", "Agenda", "Presença" }, new object[] { "ana" + s, idAgenda, "Presente" }, new object[] { "bruno" + s, idAgenda, "Ausente" })
+            });
+
+            var pasta = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "]}", idAna, 3, true);
+
+            // Aulas, aulas concluídas, carga horária (HH:MM), nome ... conclusão (%)
+            Assert.Equal(new object[] { "1", "1", "10:00", "Ana " + s, "100,00", "1", "0", "10:00", "Bruno " + s, "0,00" },
+                new[] { "G5", "H5", "I5", "O5", "AH5", "G6", "H6", "I6", "O6", "AH6" }.Select(celula => pasta.Worksheets["ParticipacaoConsolidada"].Cells[celula].Value));
+            Assert.Equal("10:00", pasta.Worksheets["ParticipacaoPresencial"].Cells["I5"].Value);
+            // The old exporter: carga horária, nome, aulas, conclusão (%)
+            var antigo = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "]}", idAna, 3, false).Worksheets[3];
+            Assert.Equal(new object[] { "10:00", "Ana " + s, "1", "100,00", "Bruno " + s, "1", "0,00" }, new[] { "G5", "M5", "AA5", "AC5", "M6", "AA6", "AC6" }.Select(celula => antigo.Cells[celula].Value));
+        }
+
+        [Fact]
         public void OWebServiceRegistraAPresencaSemArquivoERecusaQuemNaoEstaNaAgenda()
         {
             var (s, idTurma, idAgenda, idAna, idBruno) = Agenda();

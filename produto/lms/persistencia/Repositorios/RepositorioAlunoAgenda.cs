@@ -25,7 +25,8 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         /// <summary>
         /// Puts the learner on the session (enrolling them in its class if they are not yet) with the
-        /// status given (NULL: the session is not held yet), and adds their row to the in-person report.
+        /// status given (NULL: the session is not held yet), and adds their row to the in-person report (the
+        /// session is its lesson; the course's origins, none when its rows have none).
         /// </summary>
         public void Inserir(int idAgenda, int idUsuario, int? statusNaAgenda, bool ehHistorico)
         {
@@ -38,10 +39,10 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
                     conexao.Execute(@"INSERT INTO MatriculaCursoPresencial (IdTurmaPresencial, IdUsuario, Presente)
 SELECT a.IdTurmaPresencial, @idUsuario, 1 FROM Agenda a
 WHERE a.Id = @idAgenda AND NOT EXISTS (SELECT 1 FROM MatriculaCursoPresencial m WHERE m.IdTurmaPresencial = a.IdTurmaPresencial AND m.IdUsuario = @idUsuario)", new { idAgenda, idUsuario }, transacao);
-                    conexao.Execute(@"INSERT INTO CursoPresencialUsuarioRegistro (IdUsuario, IdCurso, IdEmpresa, IdDepartamento, IdTurma, IdAgenda, DataDoRegistro, DataDaAgenda,
-       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, DepartamentoNiveis)
-SELECT u.Id, t.IdCursoPresencial, p.IdEmpresa, p.IdDepartamento, t.Id, a.Id, @agora, a.Data, @ehHistorico, 1, 0, 0, 8, c.Titulo, a.Titulo, t.Nome,
-       ISNULL(t.CargaHoraria, 0), (SELECT TOP 1 d.DepartamentoNiveis FROM DepartamentoNiveisConcatenados d WHERE d.IdOriginal = p.IdDepartamento AND d.IdIdioma = 1)
+                    conexao.Execute(@"INSERT INTO CursoPresencialUsuarioRegistro (IdUsuario, IdCurso, IdEmpresa, IdDepartamento, IdTurma, IdAgenda, IdAula, DataDoRegistro, DataDaAgenda,
+       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, OrigensConcatenadas, DepartamentoNiveis)
+SELECT u.Id, t.IdCursoPresencial, p.IdEmpresa, p.IdDepartamento, t.Id, a.Id, a.Id, @agora, a.Data, @ehHistorico, 1, 0, 0, 8, c.Titulo, a.Titulo, t.Nome,
+       ISNULL(c.CargaHoraria, 0), ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id), N''), (SELECT TOP 1 d.DepartamentoNiveis FROM DepartamentoNiveisConcatenados d WHERE d.IdOriginal = p.IdDepartamento AND d.IdIdioma = 1)
 FROM Agenda a
 JOIN TurmaPresencial t ON t.Id = a.IdTurmaPresencial
 JOIN CursoPresencial c ON c.Id = t.IdCursoPresencial
@@ -52,6 +53,7 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHist
                     {
                         AtualizarStatus(conexao, transacao, idAgenda, idUsuario, statusNaAgenda.Value);
                     }
+                    AtualizarAulas(conexao, transacao, idAgenda, idUsuario);
                     transacao.Commit();
                 }
             }
@@ -69,6 +71,7 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHist
                 using (var transacao = conexao.BeginTransaction())
                 {
                     AtualizarStatus(conexao, transacao, idAgenda, idUsuario, statusNaAgenda);
+                    AtualizarAulas(conexao, transacao, idAgenda, idUsuario);
                     transacao.Commit();
                 }
             }
@@ -84,6 +87,19 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHist
             conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET StatusNaAgenda = @statusNaAgenda, StatusNaTurma = @statusNaTurma, StatusNoCurso = @statusNoCurso,
        DataConclusaoCurso = CASE WHEN @statusNaAgenda = 0 THEN DataDaAgenda ELSE NULL END
 WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda, statusNaTurma, statusNoCurso }, transacao);
+        }
+
+        /// <summary>
+        /// The learner's rows of the in-person report in the session's class get the class's sessions,
+        /// those the learner attended and the percentage they make.
+        /// </summary>
+        private static void AtualizarAulas(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario)
+        {
+            var idTurma = conexao.ExecuteScalar<int>("SELECT IdTurmaPresencial FROM Agenda WHERE Id = @idAgenda", new { idAgenda }, transacao);
+            var aulas = conexao.ExecuteScalar<int>("SELECT COUNT(*) FROM Agenda WHERE IdTurmaPresencial = @idTurma", new { idTurma }, transacao);
+            var concluidas = conexao.ExecuteScalar<int>("SELECT COUNT(*) FROM AlunoAgenda aa JOIN Agenda a ON a.Id = aa.IdAgenda WHERE a.IdTurmaPresencial = @idTurma AND aa.IdUsuario = @idUsuario AND aa.Status = 0", new { idTurma, idUsuario }, transacao);
+            conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET QuantidadeDeAulas = @aulas, QtdAulasConcluidasPresencial = @concluidas, PorcentagemDeConclusaoDoCurso = @porcentagem WHERE IdTurma = @idTurma AND IdUsuario = @idUsuario",
+                new { idTurma, idUsuario, aulas, concluidas, porcentagem = aulas == 0 ? 0m : 100m * concluidas / aulas }, transacao);
         }
     }
 }

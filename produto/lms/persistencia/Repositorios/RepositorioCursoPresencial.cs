@@ -39,7 +39,7 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
 
         /// <summary>
         /// Creates the course (by title) or updates it, and its class (by name, when given), and rewrites
-        /// their rows of the in-person report (one per language). Returns whether the course and the
+        /// their rows of the in-person report (one per language); the course's workload reaches its learners' rows. Returns whether the course and the
         /// class were created.
         /// </summary>
         public (bool cursoCriado, bool turmaCriada) ImportarCursoETurma(string titulo, decimal cargaHoraria, string nomeDaTurma, DateTime? dataInicio, DateTime? dataFim, int vagas, string local, string instrutores)
@@ -74,7 +74,9 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
                         }
                     }
 
+                    conexao.Execute("UPDATE CursoPresencial SET CargaHoraria = @cargaHoraria WHERE Id = @idCurso", new { idCurso, cargaHoraria }, transacao);
                     conexao.Execute("UPDATE RelatorioCursoPresencialCursos SET CargaHorariaDoCurso = @cargaHoraria WHERE IdCurso = @idCurso", new { idCurso, cargaHoraria }, transacao);
+                    conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET CargaHorariaDoCurso = @cargaHoraria WHERE IdCurso = @idCurso", new { idCurso, cargaHoraria }, transacao);
                     conexao.Execute("DELETE FROM RelatorioCursoPresencialCursos WHERE IdCurso = @idCurso AND (IdTurma = @idTurma OR (IdTurma IS NULL AND @semTurma = 1))", new { idCurso, idTurma, semTurma = idTurma == null ? 1 : 0 }, transacao);
                     var statusDaTurma = idTurma == null ? null : dataFim != null && dataFim < DateTime.Today ? "Encerrada" : "Aberta";
                     conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdTurma, IdIdioma, DataDoRegistro, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
