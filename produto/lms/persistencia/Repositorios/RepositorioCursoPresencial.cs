@@ -39,8 +39,8 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
 
         /// <summary>
         /// Creates the course (by title) or updates it, and its class (by name, when given), and rewrites
-        /// their rows of the in-person report (one per language); the course's workload reaches its learners' rows. Returns whether the course and the
-        /// class were created.
+        /// their rows of the in-person report (one per language); the course's workload also reaches its
+        /// learners' rows. Returns whether the course and the class were created.
         /// </summary>
         public (bool cursoCriado, bool turmaCriada) ImportarCursoETurma(string titulo, decimal cargaHoraria, string nomeDaTurma, DateTime? dataInicio, DateTime? dataFim, int vagas, string local, string instrutores)
         {

@@ -11,11 +11,20 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelPresenci
     public class IteratorRelFluxoDeAprovacaoPresencial
     {
         private readonly ParametrosRelCursoPresencial _parametros;
+        private readonly bool _cancelamentos;
         private IEnumerator<DadosRelFluxoAprovacaoDTO> _solicitacoes;
 
-        public IteratorRelFluxoDeAprovacaoPresencial(ParametrosRelCursoPresencial parametros)
+        public IteratorRelFluxoDeAprovacaoPresencial(ParametrosRelCursoPresencial parametros) : this(parametros, false)
+        {
+        }
+
+        /// <summary>
+        /// Walks the cancellation requests instead when cancelamentos is true.
+        /// </summary>
+        protected IteratorRelFluxoDeAprovacaoPresencial(ParametrosRelCursoPresencial parametros, bool cancelamentos)
         {
             _parametros = parametros;
+            _cancelamentos = cancelamentos;
         }
 
         /// <summary>
@@ -25,7 +34,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelPresenci
         {
             if (_solicitacoes == null)
             {
-                _solicitacoes = ConsultaRelFluxoDeAprovacaoPresencial.Obtenha(_parametros, false).GetEnumerator();
+                _solicitacoes = ConsultaRelFluxoDeAprovacaoPresencial.Obtenha(_parametros, _cancelamentos).GetEnumerator();
             }
             return _solicitacoes.MoveNext() ? _solicitacoes.Current : null;
         }
