@@ -79,7 +79,7 @@ CREATE TABLE Usuario (
 )
 GO
 
--- Texts of the interface by resource name and culture; each report issue adds the rows of its keys
+-- Texts of the interface by resource name and culture; each report adds the rows of its keys
 -- (the unique key keeps a re-run of this file from adding them again).
 CREATE TABLE GlobalizationResources (
     Id            INT IDENTITY(1,1) PRIMARY KEY,

@@ -15,7 +15,7 @@ using Xunit;
 namespace br.ixvanor.produto.geradorderelatorios.Tests
 {
     /// <summary>
-    /// The learning path reports (J12-J15) through ExecucaoDeRelatorios as the factory builds it.
+    /// The learning path reports through ExecucaoDeRelatorios as the factory builds it.
     /// Each test makes a path with a sub-path: Ana (current enrolment, two levels of department,
     /// both contents concluded) and Bruno (past enrolment, inactive, failed the online course by
     /// its deadline).

@@ -15,7 +15,7 @@ using Xunit;
 namespace br.ixvanor.produto.geradorderelatorios.Tests
 {
     /// <summary>
-    /// The training plan, target audience and course-content links reports (J22, J24, J23) through
+    /// The training plan, target audience and course-content links reports through
     /// ExecucaoDeRelatorios as the factory builds it. The plan and the links are written as CSV
     /// files of at most QuantidadeDeLinhasPorArquivoCSV lines, one sheet each.
     /// </summary>

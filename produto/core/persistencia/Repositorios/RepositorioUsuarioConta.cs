@@ -1,7 +1,10 @@
-using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
+using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
+using Dapper;
 
 namespace br.ixvanor.produto.core.persistencia.Repositorios
 {
@@ -14,9 +17,13 @@ namespace br.ixvanor.produto.core.persistencia.Repositorios
             _unidadeDeTrabalho = unidadeDeTrabalho;
         }
 
+        /// <summary>Each given user's coin balance (the one the coin imports keep in UsuarioSaldo).</summary>
         public IEnumerable<dynamic> ObterUsuariosMilhas(List<IUsuario> usuarios)
         {
-            throw new NotImplementedException("No report reads the users' miles");
+            using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
+            {
+                return conexao.Query("SELECT IdUsuario, Saldo FROM UsuarioSaldo WHERE IdUsuario IN @ids", new { ids = usuarios.Select(u => u.Id).ToList() }).ToList();
+            }
         }
     }
 }
