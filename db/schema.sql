@@ -745,7 +745,8 @@ SELECT r.Id, r.IdCursoOnline AS IdCurso, r.IdUsuario, r.IdIdioma, r.IdEmpresa, r
        r.QtdDePesquisasRespondidas, r.Nota, r.Andamento, r.MotivoReprovacao, r.DataInscricao, r.DataDeInicio,
        r.DataDeConclusao, c.Titulo AS NomeDoCurso, t.Nome AS NomeDaTurma, c.OrigensConcatenadas, c.CategoriasConcatenadas,
        c.CompetenciasConcatenadas, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHoraria, c.Tipo AS TipoDeCursoOnline, c.Instituicao, c.CursoStatus, c.Grupo,
-       u.Nome AS NomeDoUsuario, u.Email, u.Matricula, u.Status AS Situacao, r.NomeDaEmpresa, r.NomeDoDepartamento,
+       u.Nome AS NomeDoUsuario, u.Email, u.Matricula, u.Status AS Situacao, u.Documento, u.Sexo, u.DataAdmissao AS DataDeAdmissao,
+       r.NomeDaEmpresa, r.NomeDoDepartamento,
        r.DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, r.StudentId, r.QuantidadeDeAcessos, r.NotaScorm
 FROM CursoOnlineUsuario r
 JOIN CursoOnline c ON c.Id = r.IdCursoOnline

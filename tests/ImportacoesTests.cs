@@ -24,11 +24,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
     [Collection("Programa")]
     public class ImportacoesTests
     {
-        private static readonly string[] CabecalhoParticipacao = { "Login ou matrícula", "Curso", "Turma", "Status", "Nota", "Data de início", "Data de conclusão", "Moedas" };
+        internal static readonly string[] CabecalhoParticipacao = { "Login ou matrícula", "Curso", "Turma", "Status", "Nota", "Data de início", "Data de conclusão", "Moedas" };
         private static readonly string[] CabecalhoConteudo = { "Identificador", "Título", "Origem", "Categoria", "Carga horária" };
-        private static readonly string[] CabecalhoParticipacaoConteudo = { "Identificador do conteúdo", "Login ou matrícula", "Situação", "Data" };
+        internal static readonly string[] CabecalhoParticipacaoConteudo = { "Identificador do conteúdo", "Login ou matrícula", "Situação", "Data" };
 
-        private static byte[] Planilha(params object[][] linhas)
+        internal static byte[] Planilha(params object[][] linhas)
         {
             using (var pacote = new ExcelPackage())
             {
@@ -44,7 +44,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             }
         }
 
-        private static byte[] Importar(Enumeradores.TipoDeOperacao tipo, FiltrosImportacaoDTO filtros, int idUsuario = 1)
+        internal static byte[] Importar(Enumeradores.TipoDeOperacao tipo, FiltrosImportacaoDTO filtros, int idUsuario = 1)
         {
             var execucao = new FabricaExecucaoDeTarefa(0).ObterInstancia(Enumeradores.TipoDaTarefa.IMPORTACAO);
             var nomeDoArquivo = execucao.Gerar(new TarefasInformacaoDTO { Id = 7, TipoDaTarefa = Enumeradores.TipoDaTarefa.IMPORTACAO, TipoDeOperacao = tipo, Parametros = JsonConvert.SerializeObject(filtros), IdUsuario = idUsuario, IdIdioma = 1 });

@@ -9,6 +9,7 @@ using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.dominio.Core.DTO;
 using br.ixvanor.produto.core.enumerador;
 using br.ixvanor.produto.geradorderelatorios.Servicos;
+using br.ixvanor.produto.lms.dominio.DTO.Importacao;
 using Dapper;
 using ICSharpCode.SharpZipLib.Zip;
 using OfficeOpenXml;
@@ -37,15 +38,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         }
 
         /// <summary>
-        /// A course with one class and two learners: Ana (mandatory) completed it on 10/03/2024 with a
-        /// certificate, Bruno (voluntary) started it on 05/03/2024 and is still on it.
+        /// A course with one class and two learners: Ana (mandatory; document, civil name, sex and
+        /// admission date filled) completed it on 10/03/2024 with a certificate, Bruno (voluntary)
+        /// started it on 05/03/2024 and is still on it.
         /// </summary>
         private static Dados InserirCursoComDoisParticipantes(string niveisDaAna = "Diretoria X|Depto Y")
         {
             var d = new Dados { Sufixo = Guid.NewGuid().ToString("N").Substring(0, 8) };
             using (var conexao = Conexao())
             {
-                conexao.Execute("INSERT INTO Usuario (Nome, Login, Email, Matricula, Status) VALUES (@ana, @ana, 'ana@x', 'M1', 1), (@bruno, @bruno, 'bruno@x', 'M2', 2)", new { ana = "Ana " + d.Sufixo, bruno = "Bruno " + d.Sufixo });
+                conexao.Execute("INSERT INTO Usuario (Nome, Login, Email, Matricula, Status, Documento, NomeCivil, Sexo, DataAdmissao) VALUES (@ana, @ana, 'ana@x', 'M1', 1, '123', 'Ana Civil', 1, @admissao), (@bruno, @bruno, 'bruno@x', 'M2', 2, NULL, NULL, NULL, NULL)", new { ana = "Ana " + d.Sufixo, bruno = "Bruno " + d.Sufixo, admissao = new DateTime(2020, 2, 3) });
                 d.IdAna = conexao.ExecuteScalar<int>("SELECT Id FROM Usuario WHERE Login = @l", new { l = "Ana " + d.Sufixo });
                 d.IdBruno = conexao.ExecuteScalar<int>("SELECT Id FROM Usuario WHERE Login = @l", new { l = "Bruno " + d.Sufixo });
                 conexao.Execute("INSERT INTO CursoOnline (Titulo, CargaHoraria, IdIdioma, Instituicao, Tipo, CursoStatus, Grupo) VALUES (@titulo, 2.5, 1, 'Escola', 1, 'Publicado', 'Grupo A')", new { titulo = "Curso " + d.Sufixo });
@@ -198,6 +200,20 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal("Curso", planilha.Cells["B5"].Text);
             Assert.Equal("Ana " + d.Sufixo, planilha.Cells["M6"].Text);
             Assert.Equal("Bruno " + d.Sufixo, planilha.Cells["M7"].Text);
+            Assert.Equal(new[] { "123", "Feminino", "03/02/2020" }, new[] { "Documento", "Sexo", "Data de admissão" }.Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
+        }
+
+        [Fact]
+        public void UsuariosLegadoMostraComoAIniciarQuemAImportacaoRegistrouAssim()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            ImportacoesTests.Importar(Enumeradores.TipoDeOperacao.ImportacaoCursoOnlineEParticipacao, new FiltrosImportacaoDTO { NovaRodada = true, TemplateParticipacao = ImportacoesTests.Planilha(ImportacoesTests.CabecalhoParticipacao, new object[] { "Bruno " + d.Sufixo, "Curso " + d.Sufixo, "Turma 1", "A iniciar" }) });
+            Configurar(novo: false);
+
+            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
+
+            // Bruno's new round
+            Assert.Equal(new[] { "Bruno " + d.Sufixo, "2", "A iniciar" }, new[] { "Nome", "Nº da rodada", "Status" }.Select(titulo => planilha.Cells[8, Coluna(planilha, titulo, 5)].Text));
         }
 
         [Fact]
@@ -249,19 +265,24 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             }
         }
 
-        private static int Coluna(ExcelWorksheet planilha, string titulo) => Enumerable.Range(1, planilha.Dimension.End.Column).First(coluna => planilha.Cells[4, coluna].Text == titulo);
+        private static int Coluna(ExcelWorksheet planilha, string titulo, int linhaDosTitulos = 4) => Enumerable.Range(1, planilha.Dimension.End.Column).First(coluna => planilha.Cells[linhaDosTitulos, coluna].Text == titulo);
 
         [Fact]
         public void UsuariosNovoMostraOStatusASituacaoEOPublicoDeCadaParticipante()
         {
             var d = InserirCursoComDoisParticipantes();
+            using (var conexao = Conexao())
+            {
+                conexao.Execute("UPDATE CursoOnlineUsuario SET DataDeConclusao = @conclusao WHERE IdUsuario = @IdAna", new { conclusao = new DateTime(2024, 3, 10, 14, 30, 0), d.IdAna });
+                conexao.Execute("UPDATE CursoOnlineUsuario SET MotivoReprovacao = 1 WHERE IdUsuario = @IdBruno", new { d.IdBruno });
+            }
             Configurar(novo: true);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
 
-            var colunas = new[] { "StatusCurso", "StatusDoUsuario", "PublicoAlvo", "DataTermino" }.Select(titulo => Coluna(planilha, titulo)).ToList();
-            Assert.Equal(new[] { "Concluído", "Ativo", "Obrigatório", "10/03/2024" }, colunas.Select(coluna => planilha.Cells[5, coluna].Text));
-            Assert.Equal(new[] { "Em andamento", "Inativo", "Voluntário", "" }, colunas.Select(coluna => planilha.Cells[6, coluna].Text));
+            var colunas = new[] { "StatusCurso", "StatusDoUsuario", "PublicoAlvo", "DataTermino", "Documento", "NomeCivil", "Sexo", "DataAdmissao", "HoraConclusao", "StatusCertificado", "MediaGeral", "Observacao" }.Select(titulo => Coluna(planilha, titulo)).ToList();
+            Assert.Equal(new[] { "Concluído", "Ativo", "Obrigatório", "10/03/2024", "123", "Ana Civil", "Feminino", "03/02/2020", "14:30:00", "Emitido", "9", "" }, colunas.Select(coluna => planilha.Cells[5, coluna].Text));
+            Assert.Equal(new[] { "Em andamento", "Inativo", "Voluntário", "", "", "Bruno " + d.Sufixo, "", "", "", "SemCertificado", "0", "Reprovado por perder o prazo da turma" }, colunas.Select(coluna => planilha.Cells[6, coluna].Text));
         }
 
         [Fact]
@@ -297,6 +318,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 idCursoB = conexao.ExecuteScalar<int>("SELECT Id FROM CursoOnline WHERE Titulo = @titulo", new { titulo = "Curso " + d.Sufixo + " B" });
                 conexao.Execute("INSERT INTO CursoOnlineUsuario (IdCursoOnline, IdUsuario, IdIdioma, NumeroRodada, DataDoRegistro, Status, PublicoAlvo, DataInscricao, DataDeInicio, DataDeConclusao) " +
                                 "SELECT @idCursoB, IdUsuario, IdIdioma, NumeroRodada, DataDoRegistro, 3, 1, DataInscricao, DataDeInicio, DataDeInicio FROM CursoOnlineUsuario WHERE IdCursoOnline = @IdCurso", new { idCursoB, d.IdCurso });
+                // Ana failed a first round of the course she then completed: she is not pending.
+                conexao.Execute("UPDATE CursoOnlineUsuario SET NumeroRodada = 2 WHERE IdCursoOnline = @IdCurso AND IdUsuario = @IdAna", new { d.IdCurso, d.IdAna });
+                conexao.Execute("INSERT INTO CursoOnlineUsuario (IdCursoOnline, IdUsuario, IdIdioma, NumeroRodada, DataDoRegistro, Status, PublicoAlvo, DataInscricao) VALUES (@IdCurso, @IdAna, 1, 1, @registro, 4, 0, @registro)", new { d.IdCurso, d.IdAna, registro = new DateTime(2024, 3, 3) });
             }
             Configurar(novo: true);
 
@@ -306,6 +330,24 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal(new[] { "1", "0", "2", "1", "1", "0" }, new[] { "M5", "N5", "O5", "R5", "T5", "U5" }.Select(celula => planilha.Cells[celula].Text));
             Assert.Equal("Curso " + d.Sufixo + " B", planilha.Cells["B6"].Text);
             Assert.Equal(new[] { "0", "0", "2", "2", "0", "2" }, new[] { "M6", "N6", "O6", "R6", "T6", "U6" }.Select(celula => planilha.Cells[celula].Text));
+        }
+
+        [Fact]
+        public void UsuariosNovoMostraAQuemTemRestricaoDeEmpresaSoOsParticipantesDelas()
+        {
+            var d = InserirCursoComDoisParticipantes();
+            using (var conexao = Conexao())
+            {
+                var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + d.Sufixo });
+                var idPosicao = RelatoriosDeUsuarios.Inserir(conexao, "Posicao", new { IdEmpresa = idEmpresa, IdUsuario = d.IdAna });
+                conexao.Execute("UPDATE Usuario SET IdPosicao = @idPosicao WHERE Id = @IdAna", new { idPosicao, d.IdAna });
+                RelatoriosDeUsuarios.Inserir(conexao, "UsuarioRestricaoEmpresa", new { IdUsuario = d.IdAna, IdEmpresa = idEmpresa });
+            }
+            Configurar(novo: true);
+
+            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
+
+            Assert.Equal(new[] { "Ana " + d.Sufixo, "" }, new[] { "O5", "O6" }.Select(celula => planilha.Cells[celula].Text));
         }
 
         [Fact]

@@ -54,6 +54,9 @@ namespace br.ixvanor.produto.lms.persistencia.Mapeamentos
             Map(x => x.Email);
             Map(x => x.Matricula);
             Map(x => x.Situacao).CustomType<UsuarioStatus>();
+            Map(x => x.Documento);
+            Map(x => x.Sexo).CustomType<Sexo>();
+            Map(x => x.DataDeAdmissao);
             Map(x => x.NomeDaEmpresa);
             Map(x => x.NomeDoDepartamento);
             Map(x => x.NomeDaUnidade);

@@ -46,6 +46,9 @@ namespace br.ixvanor.produto.core.aplicacao.Utilitarios.Importacao
                 CursoUsuarioStatus status;
                 if (!Enum.TryParse(PlanilhaDeImportacao.SemAcentosEEspacos(textoDoStatus), true, out status) || !Enum.IsDefined(typeof(CursoUsuarioStatus), status))
                     throw new ArgumentException($"Status: valor inválido ({textoDoStatus})");
+                // "A iniciar" is the status the online-course reports know as not started.
+                if (status == CursoUsuarioStatus.AIniciar)
+                    status = CursoUsuarioStatus.NaoIniciado;
                 var nota = PlanilhaDeImportacao.Numero(folha, linha, 5, "Nota");
                 var dataDeInicio = PlanilhaDeImportacao.Data(folha, linha, 6, "Data de início");
                 var dataDeConclusao = PlanilhaDeImportacao.Data(folha, linha, 7, "Data de conclusão");
