@@ -60,7 +60,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             "r.DataLiberacaoRenovacaoCertificado AS DataDeLiberacaoDaRenovacaoDoCertificado, r.DataDeExpiracaoDoCertificado, " +
             "CAST(r.MediaPre AS INT) AS MediaPre, CAST(r.MediaPos AS INT) AS MediaPos, " + Recurso(ChavePesquisas) + " AS StatusDasPesquisas, " +
             Recurso(ChaveStatus) + " AS StatusCurso, r.StudentId, r.QuantidadeDeAcessos, r.NotaScorm, " +
-            "CASE WHEN r.Nota IS NOT NULL AND r.MediaPos IS NOT NULL THEN (r.Nota + CAST(r.MediaPos AS INT)) / 2 ELSE ISNULL(r.Nota, ISNULL(CAST(r.MediaPos AS INT), 0)) END AS MediaGeral, " +
+            "COALESCE((r.Nota + CAST(r.MediaPos AS INT)) / 2, r.Nota, CAST(r.MediaPos AS INT), 0) AS MediaGeral, " +
             "CASE WHEN r.MotivoReprovacao = 1 THEN " + Recurso("'ReprovadoPorPerderOPrazoDaTurma'") + " ELSE '' END AS Observacao " +
             "FROM CursoOnlineUsuario r JOIN CursoOnline c ON c.Id = r.IdCursoOnline JOIN Usuario u ON u.Id = r.IdUsuario LEFT JOIN TurmaOnline t ON t.Id = r.IdTurmaOnline " +
             "WHERE " + FiltroDosRegistros + " ORDER BY c.Titulo, u.Nome, r.NumeroRodada, r.Id";
