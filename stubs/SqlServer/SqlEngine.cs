@@ -117,6 +117,23 @@ sealed class SqlEngine : IDisposable
         }
         try { Sqlite(sql, args, emit, t0.Is("INSERT") || t0.Is("UPDATE") || t0.Is("DELETE") || t0.Is("WITH")); }
         catch (SqliteException e) when (SchemaMode && (e.Message.Contains("duplicate column") || e.Message.Contains("already exists"))) { }
+        if (t0.Is("CREATE") && t1.Is("TABLE")) StoreDatesAsParameters(ObjectName(Join(s.Skip(2).TakeWhile(t => !t.IsOp("(")))));
+    }
+
+    /// <summary>
+    /// Triggers that keep a date written as a literal ('2024-04-10', '2024-04-10 14:30') in the one form a
+    /// date parameter gets, so that comparisons and CONVERT read both alike, as SQL Server's datetime does.
+    /// </summary>
+    void StoreDatesAsParameters(string table)
+    {
+        using var cmd = db.CreateCommand();
+        cmd.CommandText = $"SELECT name FROM pragma_table_info('{table}') WHERE upper(type) IN ('DATE', 'DATETIME', 'DATETIME2', 'SMALLDATETIME')";
+        var columns = new List<string>();
+        using (var reader = cmd.ExecuteReader()) while (reader.Read()) columns.Add($"\"{reader.GetString(0)}\"");
+        if (columns.Count == 0) return;
+        var update = $"UPDATE \"{table}\" SET {string.Join(", ", columns.Select(c => $"{c} = STOREDDATE({c})"))} WHERE rowid = NEW.rowid;";
+        Run($"CREATE TRIGGER IF NOT EXISTS \"{table}__dates_i\" AFTER INSERT ON \"{table}\" BEGIN {update} END;" +
+            $"CREATE TRIGGER IF NOT EXISTS \"{table}__dates_u\" AFTER UPDATE OF {string.Join(", ", columns)} ON \"{table}\" BEGIN {update} END;");
     }
 
     void Sqlite(string sql, IDictionary<string, object> args, Action<Result> emit, bool counts)
@@ -300,6 +317,7 @@ sealed class SqlEngine : IDisposable
             "PRODUCTVERSION" => "15.0.2000.5", "EDITION" => "Developer Edition (64-bit)", "ENGINEEDITION" => (object)3L,
             "PRODUCTLEVEL" => "RTM", _ => Environment.MachineName
         }, true);
+        db.CreateFunction("STOREDDATE", (object d) => ParseDate(d) is { } x ? x.ToString(DateFormat, Inv) : d, true);
         db.CreateFunction("YEAR", (object d) => ParseDate(d)?.Year, true);
         db.CreateFunction("MONTH", (object d) => ParseDate(d)?.Month, true);
         db.CreateFunction("DAY", (object d) => ParseDate(d)?.Day, true);
