@@ -171,6 +171,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void ODetalhadoNovoLeOsCSVsEMostraOsDocumentosQuandoNaoOcultos()
         {
             var c = CriarTrilha();
+            using (var conexao = Conexao())
+            {
+                conexao.Execute("UPDATE TrilhaConteudoUsuario SET AvaliacaoPre = 'n/d' WHERE IdUsuario = @b", new { b = c.IdBruno });
+            }
             Configurar("UsoFlagRelatorioTrilhaDetalhadoNovo", "true");
             ExcelWorksheet planilha;
             try
@@ -184,9 +188,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
             Assert.Equal(new object[] { "Trilha " + c.Sufixo, "Escola " + c.Sufixo }, new[] { "B3", "B4" }.Select(celula => planilha.Cells[celula].Value).ToArray());
             Assert.Equal(new object[] { "A" + c.Sufixo, "12345678901", "Ana " + c.Sufixo }, Linha(planilha, 8, 3));
-            Assert.Equal(new object[] { "Diretoria " + c.Sufixo + " / Vendas " + c.Sufixo, "98765432100", "Modulo " + c.Sufixo, "Curso online", "Concluído", "80", "30", "7.5", "Respondida" },
+            Assert.Equal(new object[] { "Diretoria " + c.Sufixo + " / Vendas " + c.Sufixo, "98765432100", "Modulo " + c.Sufixo, "Curso online", "Concluído", "80", "30", 7.5m.ToString("F2"), "Respondida" },
                 new[] { 7, 18, 22, 23, 27, 28, 29, 32, 33 }.Select(coluna => planilha.Cells[8, coluna].Value).ToArray());
-            Assert.Equal(new object[] { "Bruno " + c.Sufixo, "Inativo", "Histórico", "Reprovado", "20" }, new[] { 3, 14, 16, 27, 30 }.Select(coluna => planilha.Cells[10, coluna].Value).ToArray());
+            Assert.Equal(new object[] { "Bruno " + c.Sufixo, "Inativo", null, "Histórico", "Reprovado", "20", Texto("NA") }, new[] { 3, 14, 15, 16, 27, 30, 31 }.Select(coluna => planilha.Cells[10, coluna].Value).ToArray());
             Assert.Null(planilha.Cells[11, 1].Value);
         }
 

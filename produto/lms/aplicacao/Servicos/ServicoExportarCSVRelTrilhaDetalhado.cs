@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
@@ -45,13 +46,20 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
             {
                 item.Matricula, _servicoDadosSensiveis.Mascarar(item.Documento), item.Nome, item.Email, item.Empresa, item.CentroCusto,
                 string.Join(" / ", item.DepartamentoNiveis), item.Cargo, item.Nivel, item.Unidade, item.Pais, item.Estado, item.Cidade,
-                Texto(item.Situacao), item.DataAdmissao.ToString("dd/MM/yyyy"), Texto(item.VinculoTrilhaAtual ? "atual" : "historico"),
+                Texto(item.Situacao), item.DataAdmissao == default ? string.Empty : item.DataAdmissao.ToString("dd/MM/yyyy"), Texto(item.VinculoTrilhaAtual ? "atual" : "historico"),
                 item.Inscricao.ToString("dd/MM/yyyy"), _servicoDadosSensiveis.Mascarar(item.LiderDocumento), item.LiderMatricula, item.LiderNome, item.LiderEmail,
                 item.Subtrilha, Texto(item.TipoConteudoTrilha), item.TituloConteudo, item.Requisito, item.Mandatorio ? "Mandatório" : "Extra",
-                Texto(item.StatusConteudo), item.Nota, item.PrazoDeRealizacao, item.DiasRestantes, item.AvaliacaoPre, item.AvaliacaoPos, Texto(item.Pesquisas)
+                Texto(item.StatusConteudo), item.Nota, item.PrazoDeRealizacao, item.DiasRestantes, Avaliacao(item.AvaliacaoPre), Avaliacao(item.AvaliacaoPos), Texto(item.Pesquisas)
             });
 
             return ServicoExportarCSVRelTrilhaConsolidado.EscrevaArquivosCSV(_diretorio, "Relatorio_Detalhado_{0}.csv", linhas);
+        }
+
+        /// <summary>An assessment's grade with two decimals, as the first layout writes it; what is no number, the NA text.</summary>
+        private string Avaliacao(string valor)
+        {
+            return string.IsNullOrWhiteSpace(valor) ? string.Empty
+                : decimal.TryParse(valor.Replace(".", ","), NumberStyles.Number, new CultureInfo("pt-BR"), out var nota) ? nota.ToString("F2") : Texto("NA");
         }
 
         private string Texto(string nome)
