@@ -118,7 +118,7 @@ QuantidadeDeVagas, StatusDaTurma, LocalDaTurma, Instrutores, TipoDoCurso FROM Re
                 Assert.Equal(new[] { idAna, idBruno }, conexao.Query<int>("SELECT IdUsuario FROM MatriculaCursoPresencial WHERE IdTurmaPresencial = @idTurma ORDER BY IdUsuario", new { idTurma }));
                 var registros = conexao.Query<(string, string, DateTime, int?, int, int, DateTime?, bool)>(@"SELECT NomeDoUsuario, TituloDaAula, DataDaAgenda, StatusNaAgenda, StatusNaTurma, StatusNoCurso, DataConclusaoCurso, EhHistorico
 FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUsuario, DataDaAgenda", new { idTurma }).ToList();
-                Assert.Equal(new[] { ("Ana " + s, "Aula 0", new DateTime(2024, 3, 3), (int?)0, 1, 3, (DateTime?)new DateTime(2024, 3, 3), true), ("Ana " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 8, null, false),
+                Assert.Equal(new[] { ("Ana " + s, "Aula 0", new DateTime(2024, 3, 3), (int?)0, 1, 8, (DateTime?)null, true), ("Ana " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 8, null, false),
                     ("Bruno " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 8, null, false) }, registros);
             }
         }
@@ -182,6 +182,45 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
             // The old exporter: carga horária, nome, aulas, conclusão (%)
             var antigo = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "]}", idAna, 3, false).Worksheets[3];
             Assert.Equal(new object[] { "10:00", "Ana " + s, "1", "100,00", "Bruno " + s, "1", "0,00" }, new[] { "G5", "M5", "AA5", "AC5", "M6", "AA6", "AC6" }.Select(celula => antigo.Cells[celula].Value));
+            // The old exporter's classes view lists the imported class: curso, título, turma
+            var turmas = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "]}", idAna, 2, false).Worksheets[1];
+            Assert.Equal(new[] { idCurso.ToString(), "Socorros " + s, "PS-02", "" }, new[] { "A5", "B5", "J5", "A6" }.Select(celula => turmas.Cells[celula].Text));
+        }
+
+        [Fact]
+        public void OCursoEConcluidoNaUltimaAulaQuandoOAlunoCompareceATodasAsAulasDaTurma()
+        {
+            var s = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Importar(Enumeradores.TipoDeOperacao.ImportacaoCursoPresencial, new FiltrosImportacaoDTO { TemplateCursoPresencial = Planilha(new object[] { "Título", "Carga horária", "Turma" }, new object[] { "Primeiros " + s, 8, "T1" }) });
+            int idCurso, idTurma, idAgenda, idAgenda2, idAna;
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                idCurso = conexao.ExecuteScalar<int>("SELECT Id FROM CursoPresencial WHERE Titulo = @t", new { t = "Primeiros " + s });
+                idTurma = conexao.ExecuteScalar<int>("SELECT Id FROM TurmaPresencial WHERE IdCursoPresencial = @idCurso", new { idCurso });
+                idAgenda = RelatoriosDeUsuarios.Inserir(conexao, "Agenda", new { IdTurmaPresencial = idTurma, Titulo = "Aula 1", Data = new DateTime(2024, 3, 10) });
+                idAgenda2 = RelatoriosDeUsuarios.Inserir(conexao, "Agenda", new { IdTurmaPresencial = idTurma, Titulo = "Aula 2", Data = new DateTime(2024, 3, 17) });
+                idAna = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s).id;
+                RelatoriosDeUsuarios.Usuario(conexao, "Bruno " + s);
+            }
+            foreach (var agenda in new[] { idAgenda, idAgenda2 })
+            {
+                Importar(Enumeradores.TipoDeOperacao.ImportacaoAgendasCursoPresencial, new FiltrosImportacaoDTO { TemplateAgendaCursoPresencial = Planilha(new object[] { "Login" }, new object[] { "ana" + s }, new object[] { "MBruno" + s }), IdAgenda = agenda });
+            }
+            Importar(Enumeradores.TipoDeOperacao.ImportacaoPresencaCursoPresencial, new FiltrosImportacaoDTO
+            {
+                TemplatePresencaCursoPresencial = Planilha(new object[] { "Login", "Agenda", "Presença" }, new object[] { "ana" + s, idAgenda2, "Presente" }, new object[] { "ana" + s, idAgenda, "Presente" },
+                    new object[] { "MBruno" + s, idAgenda, "Presente" }, new object[] { "MBruno" + s, idAgenda2, "Ausente" })
+            });
+
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                Assert.Equal(new[] { ("Ana " + s, "Aula 1", 8, (DateTime?)null, 100m), ("Ana " + s, "Aula 2", 3, new DateTime(2024, 3, 17), 100m), ("Bruno " + s, "Aula 1", 8, null, 50m), ("Bruno " + s, "Aula 2", 6, null, 50m) },
+                    conexao.Query<(string, string, int, DateTime?, decimal)>(@"SELECT NomeDoUsuario, TituloDaAula, StatusNoCurso, DataConclusaoCurso, PorcentagemDeConclusaoDoCurso
+FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUsuario, DataDaAgenda", new { idTurma }));
+                // The old exporter's trainings view: certificados, usuários únicos
+                var treinamentos = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "]}", idAna, 1, false).Worksheets[1];
+                Assert.Equal(new object[] { "1", "1" }, new[] { "AM5", "AN5" }.Select(celula => treinamentos.Cells[celula].Text));
+            }
         }
 
         [Fact]

@@ -79,19 +79,19 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHist
 
         private static void AtualizarStatus(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario, int statusNaAgenda)
         {
-            // In the class: 1 approved, 3 absent, 7 dispensed; in the course: 3 concluded, 6 absent, 8 pending.
+            // In the class: 1 approved, 3 absent, 7 dispensed (the course's status follows in AtualizarAulas).
             var statusNaTurma = statusNaAgenda == 0 ? 1 : statusNaAgenda == 1 ? 3 : 7;
-            var statusNoCurso = statusNaAgenda == 0 ? 3 : statusNaAgenda == 1 ? 6 : 8;
             conexao.Execute("UPDATE AlunoAgenda SET Status = @statusNaAgenda WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda }, transacao);
             conexao.Execute("UPDATE MatriculaCursoPresencial SET Presente = @presente WHERE IdUsuario = @idUsuario AND IdTurmaPresencial = (SELECT IdTurmaPresencial FROM Agenda WHERE Id = @idAgenda)", new { idAgenda, idUsuario, presente = statusNaAgenda != 1 }, transacao);
-            conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET StatusNaAgenda = @statusNaAgenda, StatusNaTurma = @statusNaTurma, StatusNoCurso = @statusNoCurso,
-       DataConclusaoCurso = CASE WHEN @statusNaAgenda = 0 THEN DataDaAgenda ELSE NULL END
-WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda, statusNaTurma, statusNoCurso }, transacao);
+            conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET StatusNaAgenda = @statusNaAgenda, StatusNaTurma = @statusNaTurma WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario",
+                new { idAgenda, idUsuario, statusNaAgenda, statusNaTurma }, transacao);
         }
 
         /// <summary>
         /// The learner's rows of the in-person report in the session's class get the class's sessions,
-        /// those the learner attended and the percentage they make.
+        /// those the learner attended and the percentage they make, and the course's status: concluded
+        /// (3), dated by the last session, on that session's row once every session is attended; else
+        /// absent (6) on the sessions missed and pending (8) on the others.
         /// </summary>
         private static void AtualizarAulas(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario)
         {
@@ -100,6 +100,11 @@ WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuari
             var concluidas = conexao.ExecuteScalar<int>("SELECT COUNT(*) FROM AlunoAgenda aa JOIN Agenda a ON a.Id = aa.IdAgenda WHERE a.IdTurmaPresencial = @idTurma AND aa.IdUsuario = @idUsuario AND aa.Status = 0", new { idTurma, idUsuario }, transacao);
             conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET QuantidadeDeAulas = @aulas, QtdAulasConcluidasPresencial = @concluidas, PorcentagemDeConclusaoDoCurso = @porcentagem WHERE IdTurma = @idTurma AND IdUsuario = @idUsuario",
                 new { idTurma, idUsuario, aulas, concluidas, porcentagem = aulas == 0 ? 0m : 100m * concluidas / aulas }, transacao);
+            var idAgendaDaConclusao = aulas > 0 && concluidas == aulas
+                ? conexao.ExecuteScalar<int?>("SELECT TOP 1 a.Id FROM Agenda a WHERE a.IdTurmaPresencial = @idTurma ORDER BY a.Data DESC, a.Id DESC", new { idTurma }, transacao) : null;
+            conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET StatusNoCurso = CASE WHEN IdAgenda = @idAgendaDaConclusao THEN 3 WHEN StatusNaAgenda = 1 THEN 6 ELSE 8 END,
+       DataConclusaoCurso = CASE WHEN IdAgenda = @idAgendaDaConclusao THEN DataDaAgenda ELSE NULL END
+WHERE IdTurma = @idTurma AND IdUsuario = @idUsuario AND IdAgenda IS NOT NULL", new { idTurma, idUsuario, idAgendaDaConclusao }, transacao);
         }
     }
 }

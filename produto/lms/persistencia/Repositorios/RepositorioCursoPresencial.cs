@@ -39,8 +39,9 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
 
         /// <summary>
         /// Creates the course (by title) or updates it, and its class (by name, when given), and rewrites
-        /// their rows of the in-person report (one per language); the course's workload also reaches its
-        /// learners' rows. Returns whether the course and the class were created.
+        /// their rows of the in-person report (one per language; as the learners' rows, the course's origins,
+        /// none when it has none, and the class's first session as its lesson, none before it has one); the
+        /// course's workload also reaches its learners' rows. Returns whether the course and the class were created.
         /// </summary>
         public (bool cursoCriado, bool turmaCriada) ImportarCursoETurma(string titulo, decimal cargaHoraria, string nomeDaTurma, DateTime? dataInicio, DateTime? dataFim, int vagas, string local, string instrutores)
         {
@@ -80,8 +81,10 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
                     conexao.Execute("DELETE FROM RelatorioCursoPresencialCursos WHERE IdCurso = @idCurso AND (IdTurma = @idTurma OR (IdTurma IS NULL AND @semTurma = 1))", new { idCurso, idTurma, semTurma = idTurma == null ? 1 : 0 }, transacao);
                     var statusDaTurma = idTurma == null ? null : dataFim != null && dataFim < DateTime.Today ? "Encerrada" : "Aberta";
                     conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdTurma, IdIdioma, DataDoRegistro, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
-       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma)
-SELECT @idCurso, @idTurma, Id, @agora, @titulo, @nomeDaTurma, @instrutores, 0, @vagas, @vagas, @cargaHoraria, @dataInicio, @dataFim, @statusDaTurma, @local FROM Idioma",
+       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, TituloDaAula)
+SELECT @idCurso, @idTurma, Id, @agora, @titulo, @nomeDaTurma, @instrutores, 0, @vagas, @vagas, @cargaHoraria, @dataInicio, @dataFim, @statusDaTurma, @local,
+       ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso), N''),
+       CASE WHEN @idTurma IS NULL THEN NULL ELSE ISNULL((SELECT TOP 1 a.Titulo FROM Agenda a WHERE a.IdTurmaPresencial = @idTurma ORDER BY a.Data, a.Id), N'') END FROM Idioma",
                         new { idCurso, idTurma, agora = DateTime.Now, titulo, nomeDaTurma = idTurma == null ? null : nomeDaTurma, instrutores, vagas, cargaHoraria, dataInicio, dataFim, statusDaTurma, local }, transacao);
                     transacao.Commit();
                     return (cursoCriado, turmaCriada);
