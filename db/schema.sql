@@ -747,11 +747,16 @@ SELECT r.Id, r.IdCursoOnline AS IdCurso, r.IdUsuario, r.IdIdioma, r.IdEmpresa, r
        c.CompetenciasConcatenadas, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHoraria, c.Tipo AS TipoDeCursoOnline, c.Instituicao, c.CursoStatus, c.Grupo,
        u.Nome AS NomeDoUsuario, u.Email, u.Matricula, u.Status AS Situacao, u.Documento, u.Sexo, u.DataAdmissao AS DataDeAdmissao,
        r.NomeDaEmpresa, r.NomeDoDepartamento,
-       r.DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, r.StudentId, r.QuantidadeDeAcessos, r.NotaScorm
+       r.DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, r.StudentId, r.QuantidadeDeAcessos, r.NotaScorm,
+       nc.Nome AS NomeDoNivelDoCargo, l.Documento AS DocumentoDoLider, l.Matricula AS MatriculaDoLider, l.Nome AS NomeDoLider, l.Email AS EmailDoLider
 FROM CursoOnlineUsuario r
 JOIN CursoOnline c ON c.Id = r.IdCursoOnline
 JOIN Usuario u ON u.Id = r.IdUsuario
 LEFT JOIN TurmaOnline t ON t.Id = r.IdTurmaOnline
+LEFT JOIN Posicao p ON p.Id = u.IdPosicao
+LEFT JOIN NivelCargo nc ON nc.Id = p.IdNivelCargo
+LEFT JOIN Posicao pp ON pp.Id = p.IdPosicaoPai
+LEFT JOIN Usuario l ON l.Id = pp.IdUsuario
 GO
 
 -- The report's switches (read without a null check, so they must exist): legacy builders by default.

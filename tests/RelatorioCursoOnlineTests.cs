@@ -62,6 +62,27 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             return d;
         }
 
+        /// <summary>
+        /// Gives Ana a position in a new company, with a cost centre, a job level and a leader, a
+        /// responsible body, and assessment averages with decimals.
+        /// </summary>
+        private static void PosicionarAna(Dados d)
+        {
+            using (var conexao = Conexao())
+            {
+                var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + d.Sufixo });
+                var idPosicaoDoLider = RelatoriosDeUsuarios.Usuario(conexao, "Lider " + d.Sufixo, idEmpresa, documento: "456").idPosicao;
+                var idPosicao = RelatoriosDeUsuarios.Inserir(conexao, "Posicao", new { IdEmpresa = idEmpresa, IdPosicaoPai = idPosicaoDoLider, IdUsuario = d.IdAna,
+                    IdCentroCusto = RelatoriosDeUsuarios.Inserir(conexao, "CentroCusto", new { Nome = "CC " + d.Sufixo }), IdNivelCargo = RelatoriosDeUsuarios.Inserir(conexao, "NivelCargo", new { Nome = "Pleno " + d.Sufixo }) });
+                var idOrgao = RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavel", new { Codigo = 12 });
+                RelatoriosDeUsuarios.Inserir(conexao, "OrgaoResponsavelTraducao", new { IdOrgaoResponsavel = idOrgao, IdIdioma = 1, Descricao = "Órgão " + d.Sufixo });
+                conexao.Execute("UPDATE Usuario SET IdPosicao = @idPosicao, IdOrgaoResponsavel = @idOrgao WHERE Id = @IdAna", new { idPosicao, idOrgao, d.IdAna });
+                conexao.Execute("UPDATE CursoOnlineUsuario SET MediaPre = 62.75, MediaPos = 75.25 WHERE IdUsuario = @IdAna", new { d.IdAna });
+            }
+        }
+
+        private string[] DaAna(Dados d) => new[] { "CC " + d.Sufixo, "Pleno " + d.Sufixo, "Órgão " + d.Sufixo, "456", "MLider" + d.Sufixo, "Lider " + d.Sufixo, "lider" + d.Sufixo + "@exemplo.com", 62.75m.ToString("F2"), 75.25m.ToString("F2") };
+
         private static void Configurar(bool novo, bool desempenho = false, bool novosCamposDeData = false)
         {
             using (var conexao = Conexao())
@@ -193,11 +214,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void UsuariosLegadoTrazOsTitulosEUmaLinhaPorParticipante()
         {
             var d = InserirCursoComDoisParticipantes();
+            PosicionarAna(d);
             Configurar(novo: false);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
 
             Assert.Equal("Curso", planilha.Cells["B5"].Text);
+            Assert.Equal(DaAna(d).Skip(1), new[] { "Nível do cargo", "Fator de exposição", "Documento do líder", "Matrícula do líder", "Nome do líder", "E-mail do líder", "Média da avaliação pré", "Média da avaliação pós" }
+                .Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
             Assert.Equal("Ana " + d.Sufixo, planilha.Cells["M6"].Text);
             Assert.Equal("Bruno " + d.Sufixo, planilha.Cells["M7"].Text);
             Assert.Equal(new[] { "123", "Feminino", "03/02/2020" }, new[] { "Documento", "Sexo", "Data de admissão" }.Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
@@ -207,13 +231,22 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void UsuariosLegadoMostraComoAIniciarQuemAImportacaoRegistrouAssim()
         {
             var d = InserirCursoComDoisParticipantes();
+            int idEmpresa;
+            using (var conexao = Conexao())
+            {
+                idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + d.Sufixo });
+                var idPosicao = RelatoriosDeUsuarios.Inserir(conexao, "Posicao", new { IdEmpresa = idEmpresa, IdUsuario = d.IdBruno,
+                    IdUnidade = RelatoriosDeUsuarios.Inserir(conexao, "Unidade", new { Nome = "Unidade " + d.Sufixo }), IdCargo = RelatoriosDeUsuarios.Inserir(conexao, "Cargo", new { Nome = "Cargo " + d.Sufixo }) });
+                conexao.Execute("UPDATE Usuario SET IdPosicao = @idPosicao WHERE Id = @IdBruno", new { idPosicao, d.IdBruno });
+            }
             ImportacoesTests.Importar(Enumeradores.TipoDeOperacao.ImportacaoCursoOnlineEParticipacao, new FiltrosImportacaoDTO { NovaRodada = true, TemplateParticipacao = ImportacoesTests.Planilha(ImportacoesTests.CabecalhoParticipacao, new object[] { "Bruno " + d.Sufixo, "Curso " + d.Sufixo, "Turma 1", "A iniciar" }) });
             Configurar(novo: false);
 
-            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
+            var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d, ",\"IdEmpresa\":" + idEmpresa), d.IdAna));
 
-            // Bruno's new round
-            Assert.Equal(new[] { "Bruno " + d.Sufixo, "2", "A iniciar" }, new[] { "Nome", "Nº da rodada", "Status" }.Select(titulo => planilha.Cells[8, Coluna(planilha, titulo, 5)].Text));
+            // Bruno's new round, in his position's company: the only one the company filter keeps
+            Assert.Equal(new[] { "Bruno " + d.Sufixo, "2", "A iniciar", "Empresa " + d.Sufixo, "Unidade " + d.Sufixo, "Cargo " + d.Sufixo }, new[] { "Nome", "Nº da rodada", "Status", "Empresa", "Unidade", "Cargo" }.Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
+            Assert.Equal("", planilha.Cells["A7"].Text);
         }
 
         [Fact]
@@ -276,13 +309,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 conexao.Execute("UPDATE CursoOnlineUsuario SET DataDeConclusao = @conclusao WHERE IdUsuario = @IdAna", new { conclusao = new DateTime(2024, 3, 10, 14, 30, 0), d.IdAna });
                 conexao.Execute("UPDATE CursoOnlineUsuario SET MotivoReprovacao = 1 WHERE IdUsuario = @IdBruno", new { d.IdBruno });
             }
+            PosicionarAna(d);
             Configurar(novo: true);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
 
-            var colunas = new[] { "StatusCurso", "StatusDoUsuario", "PublicoAlvo", "DataTermino", "Documento", "NomeCivil", "Sexo", "DataAdmissao", "HoraConclusao", "StatusCertificado", "MediaGeral", "Observacao" }.Select(titulo => Coluna(planilha, titulo)).ToList();
-            Assert.Equal(new[] { "Concluído", "Ativo", "Obrigatório", "10/03/2024", "123", "Ana Civil", "Feminino", "03/02/2020", "14:30:00", "Emitido", "9", "" }, colunas.Select(coluna => planilha.Cells[5, coluna].Text));
+            var colunas = new[] { "Status no curso", "Situação", "Público-alvo", "Data de término", "Documento", "Nome civil", "Sexo", "Data de admissão", "Hora de conclusão", "Status do certificado", "Média geral", "Observação" }.Select(titulo => Coluna(planilha, titulo)).ToList();
+            Assert.Equal(new[] { "Concluído", "Ativo", "Obrigatório", "10/03/2024", "123", "Ana Civil", "Feminino", "03/02/2020", "14:30:00", "Emitido", "42", "" }, colunas.Select(coluna => planilha.Cells[5, coluna].Text));
             Assert.Equal(new[] { "Em andamento", "Inativo", "Voluntário", "", "", "Bruno " + d.Sufixo, "", "", "", "SemCertificado", "0", "Reprovado por perder o prazo da turma" }, colunas.Select(coluna => planilha.Cells[6, coluna].Text));
+            Assert.Equal(DaAna(d), new[] { "Centro de custo", "Nível do cargo", "Fator de exposição", "Documento do líder", "Matrícula do líder", "Nome do líder", "E-mail do líder", "Média da avaliação pré", "Média da avaliação pós" }
+                .Select(titulo => planilha.Cells[5, Coluna(planilha, titulo)].Text));
         }
 
         [Fact]

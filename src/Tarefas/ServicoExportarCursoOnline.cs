@@ -2001,11 +2001,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
 
             if (usuario.Nota != null && usuario.MediaPos != null)
-                mediageral = ((usuario.Nota ?? 0) + (usuario.MediaPos ?? 0)) / 2;
+                mediageral = (int)((usuario.Nota ?? 0) + (usuario.MediaPos ?? 0)) / 2;
             else if (usuario.Nota != null && usuario.Nota != null)
                 mediageral = (usuario.Nota ?? 0);
             else
-                mediageral = (usuario.MediaPos ?? 0);
+                mediageral = (int)(usuario.MediaPos ?? 0);
 
             return mediageral;
         }

@@ -249,7 +249,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     // The average is an integer, so an odd sum is truncated. For example, Nota 7
                     // and MediaPos 8 give (7 + 8) / 2 = 7.
-                    mediaGeral = (dado.Nota.Value + dado.MediaPos.Value) / 2;
+                    mediaGeral = (int)(dado.Nota.Value + dado.MediaPos.Value) / 2;
                 }
                 else if (dado.Nota != null) //usa a nota 
                 {
@@ -257,7 +257,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 }
                 else //usa a do questionario final
                 {
-                    mediaGeral = dado.MediaPos ?? 0;
+                    mediaGeral = (int)(dado.MediaPos ?? 0);
                 }
                 linha["MediaGeral"] = mediaGeral;
                 linha["Observacao"] = dado.Observacao;

@@ -62,6 +62,11 @@ namespace br.ixvanor.produto.lms.persistencia.Mapeamentos
             Map(x => x.NomeDaUnidade);
             Map(x => x.NomeDoCargo);
             Map(x => x.DepartamentoNiveis);
+            Map(x => x.NomeDoNivelDoCargo);
+            Map(x => x.DocumentoDoLider);
+            Map(x => x.MatriculaDoLider);
+            Map(x => x.NomeDoLider);
+            Map(x => x.EmailDoLider);
         }
     }
 }

@@ -36,9 +36,27 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
                 .FirstOrDefault();
         }
 
+        /// <summary>
+        /// Saves the round with the company, department, unit and job of the learner's position, as the
+        /// online course reports read them from the round.
+        /// </summary>
         public void Salvar(CursoOnlineUsuario registro)
         {
             _unidadeDeTrabalho.Sessao.SaveOrUpdate(registro);
+            _unidadeDeTrabalho.Sessao.Flush();
+            _unidadeDeTrabalho.Sessao.CreateSQLQuery(LotacaoDoAluno).SetInt32("id", registro.Id).ExecuteUpdate();
         }
+
+        private const string Posicao = "FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao ";
+        private const string DoAluno = "WHERE u.Id = CursoOnlineUsuario.IdUsuario)";
+
+        private const string LotacaoDoAluno = "UPDATE CursoOnlineUsuario SET IdEmpresa = ISNULL((SELECT p.IdEmpresa " + Posicao + DoAluno + ", 0), " +
+            "IdDepartamento = (SELECT p.IdDepartamento " + Posicao + DoAluno + ", IdUnidade = (SELECT p.IdUnidade " + Posicao + DoAluno + ", " +
+            "NomeDaEmpresa = (SELECT e.Nome " + Posicao + "JOIN Empresa e ON e.Id = p.IdEmpresa " + DoAluno + ", " +
+            "NomeDoDepartamento = (SELECT d.Nome " + Posicao + "JOIN Departamento d ON d.Id = p.IdDepartamento " + DoAluno + ", " +
+            "DepartamentoNiveis = (SELECT TOP 1 dn.DepartamentoNiveis " + Posicao + "JOIN DepartamentoNiveisConcatenados dn ON dn.IdOriginal = p.IdDepartamento AND dn.IdIdioma = CursoOnlineUsuario.IdIdioma " + DoAluno + ", " +
+            "NomeDaUnidade = (SELECT un.Nome " + Posicao + "JOIN Unidade un ON un.Id = p.IdUnidade " + DoAluno + ", " +
+            "NomeDoCargo = (SELECT c.Nome " + Posicao + "JOIN Cargo c ON c.Id = p.IdCargo " + DoAluno + " " +
+            "WHERE Id = :id";
     }
 }

@@ -54,15 +54,19 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             "c.CursoStatus, c.Grupo, t.Nome AS NomeDaTurma, c.Instituicao, u.Documento, u.Matricula, u.Nome AS NomeDoUsuario, u.NomeCivil AS NomeCivilDoUsuario, u.Email, " + Recurso(ChaveSituacao) + " AS Situacao, " +
             Recurso(ChaveSexo) + " AS Sexo, u.DataAdmissao AS DataDeAdmissao, " +
             "r.NomeDaEmpresa, r.NomeDoDepartamento AS NomeDaDiretoria, ISNULL(r.DepartamentoNiveis, '') AS DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, " +
+            "cc.Nome AS NomeDoCentroCusto, nc.Nome AS NomeDoNivelDoCargo, l.Documento AS DocumentoDoLider, l.Matricula AS MatriculaDoLider, l.Nome AS NomeDoLider, l.Email AS EmailDoLider, " +
+            "(SELECT TOP 1 o.Descricao FROM OrgaoResponsavelTraducao o WHERE o.IdOrgaoResponsavel = u.IdOrgaoResponsavel AND o.IdIdioma = @IdIdioma) AS OrgaoResponsavel, " +
             Recurso("CASE r.PublicoAlvo WHEN 0 THEN 'obrigatorio' ELSE 'voluntario' END") + " AS PublicoAlvo, " +
             "r.Andamento, r.Nota, r.DataInscricao AS DataDeInscricao, r.DataDeInicio, r.DataDeConclusao, CONVERT(VARCHAR(8), r.DataDeConclusao, 108) AS HoraDeConclusao, " +
             "r.Rodada, r.NumeroRodada, r.ValidadeDoCertificado, " + ChaveCertificado + " AS StatusDoCertificado, " +
             "r.DataLiberacaoRenovacaoCertificado AS DataDeLiberacaoDaRenovacaoDoCertificado, r.DataDeExpiracaoDoCertificado, " +
-            "CAST(r.MediaPre AS INT) AS MediaPre, CAST(r.MediaPos AS INT) AS MediaPos, " + Recurso(ChavePesquisas) + " AS StatusDasPesquisas, " +
+            "r.MediaPre, r.MediaPos, " + Recurso(ChavePesquisas) + " AS StatusDasPesquisas, " +
             Recurso(ChaveStatus) + " AS StatusCurso, r.StudentId, r.QuantidadeDeAcessos, r.NotaScorm, " +
             "COALESCE((r.Nota + CAST(r.MediaPos AS INT)) / 2, r.Nota, CAST(r.MediaPos AS INT), 0) AS MediaGeral, " +
             "CASE WHEN r.MotivoReprovacao = 1 THEN " + Recurso("'ReprovadoPorPerderOPrazoDaTurma'") + " ELSE '' END AS Observacao " +
             "FROM CursoOnlineUsuario r JOIN CursoOnline c ON c.Id = r.IdCursoOnline JOIN Usuario u ON u.Id = r.IdUsuario LEFT JOIN TurmaOnline t ON t.Id = r.IdTurmaOnline " +
+            "LEFT JOIN Posicao p ON p.Id = u.IdPosicao LEFT JOIN CentroCusto cc ON cc.Id = p.IdCentroCusto LEFT JOIN NivelCargo nc ON nc.Id = p.IdNivelCargo " +
+            "LEFT JOIN Posicao pp ON pp.Id = p.IdPosicaoPai LEFT JOIN Usuario l ON l.Id = pp.IdUsuario " +
             "WHERE " + FiltroDosRegistros + " ORDER BY c.Titulo, u.Nome, r.NumeroRodada, r.Id";
 
         /// <summary>

@@ -55,8 +55,8 @@ namespace br.ixvanor.produto.lms.dominio.DTO.CursoOnline
         public DateTime? DataDeLiberacaoDaRenovacaoDoCertificado { get; set; }
         public DateTime? DataDeExpiracaoDoCertificado { get; set; }
         public string StatusDoCertificado { get; set; }
-        public int? MediaPre { get; set; }
-        public int? MediaPos { get; set; }
+        public decimal? MediaPre { get; set; }
+        public decimal? MediaPos { get; set; }
         public string StatusDasPesquisas { get; set; }
         public int CorrecaoPendentes { get; set; }
         public string StatusCurso { get; set; }
