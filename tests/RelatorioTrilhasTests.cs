@@ -70,10 +70,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             return c;
         }
 
-        private static ExcelWorksheet Gerar(Enumeradores.TipoDeOperacao operacao, string parametros, int tipoDeConteudo = 0)
+        private static ExcelWorksheet Gerar(Enumeradores.TipoDeOperacao operacao, string parametros, int tipoDeConteudo = 0, int idIdioma = 1)
         {
             var execucao = new FabricaExecucaoDeTarefa(0).ObterInstancia(Enumeradores.TipoDaTarefa.RELATORIO);
-            var nome = execucao.Gerar(new TarefasInformacaoDTO { TipoDeOperacao = operacao, Parametros = parametros, IdIdioma = 1, TipoDeConteudo = tipoDeConteudo });
+            var nome = execucao.Gerar(new TarefasInformacaoDTO { TipoDeOperacao = operacao, Parametros = parametros, IdIdioma = idIdioma, TipoDeConteudo = tipoDeConteudo });
             var link = new ServicoAzureBlob().ObtenhaLinkDeArquivoBlobAzure(nome).UrlDownload;
             return new ExcelPackage(new MemoryStream(new WebClient().DownloadData(link))).Workbook.Worksheets[1];
         }
@@ -145,6 +145,24 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Equal(new object[] { "Em andamento", 0m.ToString("N2"), "2", "0", "2" }, Linha(planilha, 8, 26).Skip(21).ToArray());
             Assert.Equal(40m.ToString("N2"), planilha.Cells[8, 32].Value);
             Assert.Null(planilha.Cells[9, 1].Value);
+        }
+
+        [Fact]
+        public void OConsolidadoNovoEmInglesTitulaATrilhaEAsSubtrilhasSoEmPortuguesComOTituloEmPortugues()
+        {
+            var c = CriarTrilha();
+            Configurar("UsoFlagRelatorioConsolidadoNovo", "true");
+            ExcelWorksheet planilha;
+            try
+            {
+                planilha = Gerar(Enumeradores.TipoDeOperacao.TrilhasConsolidado, Filtro(c), idIdioma: 2);
+            }
+            finally
+            {
+                Configurar("UsoFlagRelatorioConsolidadoNovo", "false");
+            }
+
+            Assert.Equal(new object[] { "Trilha " + c.Sufixo, "Modulo " + c.Sufixo }, new[] { "B3", "AF6" }.Select(celula => planilha.Cells[celula].Value));
         }
 
         [Fact]

@@ -140,12 +140,21 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void EmInglesOsTextosSemTraducaoVemDoPortugues()
         {
             var (ano, idGestor, s) = Participacoes();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                // A second expense of the class, described in pt-BR only
+                var idTurma = conexao.ExecuteScalar<int>("SELECT t.Id FROM TurmaPresencial t JOIN CursoPresencial c ON c.Id = t.IdCursoPresencial WHERE c.Titulo = @t", new { t = "Oratória " + s });
+                var idDespesa = RelatoriosDeUsuarios.Inserir(conexao, "Despesa", new { Status = 1 });
+                RelatoriosDeUsuarios.Inserir(conexao, "DespesaTraducao", new { IdDespesa = idDespesa, IdIdioma = 1, Descricao = "Lanche" });
+                RelatoriosDeUsuarios.Inserir(conexao, "DespesaTurma", new { IdTurmaPresencial = idTurma, IdDespesa = idDespesa, Valor = 50m, SiglaMoeda = "BRL" });
+            }
 
             var arquivo = Gerar(Enumeradores.TipoDeOperacao.Investimentos, "{\"IdUsuarioLogado\":" + idGestor + ",\"Ano\":" + ano + "}", idGestor, idIdioma: 2);
 
             var presenciais = arquivo.Worksheets["Presenciais"];
             Assert.Equal("Investimento em treinamentos Presenciais/" + ano, presenciais.Cells["B1"].Value);
-            Assert.Equal(new object[] { "Oratória " + s, "Room: 300,00" }, new[] { "A5", "G5" }.Select(c => presenciais.Cells[c].Value));
+            Assert.Equal("Oratória " + s, presenciais.Cells["A5"].Value);
+            Assert.Equal(new[] { "Room: 300,00", "Lanche: 50,00" }, presenciais.Cells["G5"].Text.Split(new[] { "; " }, StringSplitOptions.None));
             Assert.StartsWith("Report issued on", (string)arquivo.Worksheets["On-line"].Cells["G1"].Value);
         }
     }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using br.ixvanor.produto.core.dominio.Core.Servicos;
 using br.ixvanor.produto.core.dominio.Produtos.LMS.DTO.Despesa;
 using br.ixvanor.produto.lms.contrato.InterfacesDeServicos;
 using br.ixvanor.produto.lms.persistencia.Repositorios;
+using CommonServiceLocator;
 
 namespace br.ixvanor.produto.lms.aplicacao.Servicos
 {
@@ -23,8 +25,10 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
 
         public DespesaTraducaoDTO Obter(int idDespesa, int idIdioma)
         {
-            // The description in that language; null when the expense has none in it.
-            return _repositorioDespesaTraducao.ListarPorDespesa(idDespesa).FirstOrDefault(t => t.IdIdioma == idIdioma);
+            // The description in that language, else in the platform's default one; null when the expense has neither.
+            var traducoes = _repositorioDespesaTraducao.ListarPorDespesa(idDespesa);
+            var idIdiomaPadrao = ServiceLocator.Current.GetInstance<IServicoIdioma>().ObterIdiomaPadrao().Id;
+            return traducoes.FirstOrDefault(t => t.IdIdioma == idIdioma) ?? traducoes.FirstOrDefault(t => t.IdIdioma == idIdiomaPadrao);
         }
     }
 }

@@ -109,14 +109,15 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         /// <summary>
         /// The path's sub-paths in its order, each assessed by the grades of its contents, titled
-        /// in the language.
+        /// in the language (else in the platform's default one).
         /// </summary>
         public IList<RelatorioAvaliacaoTrilhaDTO> ObterQtdeRelatorioAvaliacoesDapper(int idTrilha, int idIdioma)
         {
             using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
             {
-                return conexao.Query<RelatorioAvaliacaoTrilhaDTO>(@"SELECT st.IdSubtrilha AS IdSubTrilha, tt.Titulo FROM TrilhaSubTrilha st
+                return conexao.Query<RelatorioAvaliacaoTrilhaDTO>(@"SELECT st.IdSubtrilha AS IdSubTrilha, ISNULL(tt.Titulo, ttp.Titulo) AS Titulo FROM TrilhaSubTrilha st
                         LEFT JOIN TrilhaTraducao tt ON tt.IdTrilha = st.IdSubtrilha AND tt.IdIdioma = @idIdioma
+                        LEFT JOIN TrilhaTraducao ttp ON ttp.IdTrilha = st.IdSubtrilha AND ttp.IdIdioma = (SELECT MIN(Id) FROM Idioma)
                         WHERE st.IdTrilha = @idTrilha ORDER BY st.Ordem, st.Id", new { idTrilha, idIdioma }).ToList();
             }
         }

@@ -36,7 +36,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         /// <summary>
         /// Every extracurricular course with its user's data, the department levels in the filter's
-        /// language; ordered by user and completion date.
+        /// language (else in the default one); ordered by user and completion date.
         /// </summary>
         public IEnumerable<IRelatorioCursoExtraCurricular> ObterRelatorio(FiltroRelatorioCursoExtraDTO filtros)
         {
@@ -44,7 +44,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
        x.Instrutor, c.Nome AS CadastradoPor, x.DataCadastro, x.TipoCursoExtracurricular, x.SiglaMoeda AS SiglaMoedaOficial,
        x.Custo AS CustoCursoExtra, x.Nivel, x.DataInicio, x.RealizadoEm, x.DataReteste, x.Nota, u.TipoDocumento, u.Documento,
        u.Nome AS NomeCompleto, u.NomeCivil, u.Perfil AS PerfilUsuario, u.Matricula, e.Nome AS Empresa, cc.Nome AS CentroCusto,
-       d.DepartamentoNiveis AS DepartamentoNiveisConcatenados, cg.Nome AS Cargo, nc.Nome AS NiveDeCargo, un.Nome AS Unidade,
+       ISNULL(d.DepartamentoNiveis, dp.DepartamentoNiveis) AS DepartamentoNiveisConcatenados, cg.Nome AS Cargo, nc.Nome AS NiveDeCargo, un.Nome AS Unidade,
        pa.Nome AS Pais, x.Status, x.Estrelas, x.Comentario
 FROM CursoExtracurricular x
 JOIN Usuario u ON u.Id = x.IdUsuario
@@ -53,6 +53,7 @@ LEFT JOIN Posicao p ON p.Id = u.IdPosicao
 LEFT JOIN Empresa e ON e.Id = p.IdEmpresa
 LEFT JOIN CentroCusto cc ON cc.Id = p.IdCentroCusto
 LEFT JOIN DepartamentoNiveisConcatenados d ON d.IdOriginal = p.IdDepartamento AND d.IdIdioma = @IdIdioma
+LEFT JOIN DepartamentoNiveisConcatenados dp ON dp.IdOriginal = p.IdDepartamento AND dp.IdIdioma = (SELECT MIN(Id) FROM Idioma)
 LEFT JOIN Cargo cg ON cg.Id = p.IdCargo
 LEFT JOIN NivelCargo nc ON nc.Id = p.IdNivelCargo
 LEFT JOIN Unidade un ON un.Id = p.IdUnidade

@@ -33,7 +33,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         /// <summary>
         /// The pending requests, one row per approver of the level each one waits on (its lowest
-        /// level with undecided approvers), path titles and texts in the language.
+        /// level with undecided approvers), path titles and texts in the language (titles and department levels missing in it in the default one).
         /// </summary>
         public IEnumerable<IRelatorioSolicitacoesPendenteTrilhas> ObterRelatorio(int idIdioma)
         {
@@ -42,9 +42,9 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
             using (var conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura()))
             {
-                var solicitacoes = conexao.Query<RelatorioSolicitacoesPendenteTrilhas>(@"SELECT s.Id, tt.Titulo, s.Descricao,
+                var solicitacoes = conexao.Query<RelatorioSolicitacoesPendenteTrilhas>(@"SELECT s.Id, ISNULL(tt.Titulo, ttp.Titulo) AS Titulo, s.Descricao,
                         (SELECT COUNT(DISTINCT n.Nivel) FROM SolicitacaoTrilhaAprovacao n WHERE n.IdSolicitacaoTrilha = s.Id) AS QuantidadeNivelAprovacao,
-                        u.Documento, u.Nome, u.Matricula, e.Nome AS Empresa, cc.Nome AS CentroCusto, dn.DepartamentoNiveis AS Departamento,
+                        u.Documento, u.Nome, u.Matricula, e.Nome AS Empresa, cc.Nome AS CentroCusto, ISNULL(dn.DepartamentoNiveis, dnp.DepartamentoNiveis) AS Departamento,
                         c.Nome AS Cargo, nc.Nome AS NiveDeCargo, un.Nome AS Unidade, pa.Nome AS Pais, s.DataSolicitacao,
                         DATEADD(day, s.PrazoAprovacaoEmDias, s.DataSolicitacao) AS DataPrazoAprovacao, s.IdUsuario,
                         ap.Nome AS NomeAprovador, ap.Documento AS documentoAprovador, ap.Email AS EmailAprovador, a.Nivel AS NivelAprovador,
@@ -55,6 +55,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
                         AND a.Nivel = (SELECT MIN(m.Nivel) FROM SolicitacaoTrilhaAprovacao m WHERE m.IdSolicitacaoTrilha = s.Id AND m.Aprovado IS NULL)
                     INNER JOIN Usuario ap ON ap.Id = a.IdAprovador
                     LEFT JOIN TrilhaTraducao tt ON tt.IdTrilha = s.IdTrilha AND tt.IdIdioma = @idIdioma
+                    LEFT JOIN TrilhaTraducao ttp ON ttp.IdTrilha = s.IdTrilha AND ttp.IdIdioma = (SELECT MIN(Id) FROM Idioma)
                     LEFT JOIN Posicao p ON p.Id = u.IdPosicao
                     LEFT JOIN Empresa e ON e.Id = p.IdEmpresa
                     LEFT JOIN CentroCusto cc ON cc.Id = p.IdCentroCusto
@@ -63,6 +64,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
                     LEFT JOIN Unidade un ON un.Id = p.IdUnidade
                     LEFT JOIN Pais pa ON pa.Id = u.IdPais
                     LEFT JOIN DepartamentoNiveisConcatenados dn ON dn.IdOriginal = p.IdDepartamento AND dn.IdIdioma = @idIdioma
+                    LEFT JOIN DepartamentoNiveisConcatenados dnp ON dnp.IdOriginal = p.IdDepartamento AND dnp.IdIdioma = (SELECT MIN(Id) FROM Idioma)
                     WHERE s.Status = @statusPendente
                     ORDER BY s.DataSolicitacao, s.Id, ap.Nome", new { idIdioma = idioma.Id, statusPendente = StatusPendente }).ToList();
 

@@ -18,7 +18,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         }
 
         /// <summary>
-        /// The trails the user is enrolled in now, titled in the language, with their contents. The
+        /// The trails the user is enrolled in now, titled in the language (else in the default one), with their contents. The
         /// statuses are resource names: the trail's from its progress (aIniciar, emAndamento,
         /// Concluido), each content's as recorded (aIniciar when the user has no record); Tipo is
         /// trilhaMandatoria or trilha.
@@ -27,8 +27,8 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         {
             const string sqlTrilhas = @"SELECT tu.IdTrilha, CASE WHEN t.Mandatoria = 1 THEN N'trilhaMandatoria' ELSE N'trilha' END AS Tipo,
        CASE WHEN tu.Progresso >= 100 THEN N'Concluido' WHEN tu.Progresso > 0 THEN N'emAndamento' ELSE N'aIniciar' END AS Status,
-       (SELECT TOP 1 tt.Titulo FROM TrilhaTraducao tt WHERE tt.IdTrilha = t.Id AND tt.IdIdioma = @idIdioma) AS TituloTrilha,
-       (SELECT TOP 1 et.Titulo FROM TrilhaEscolaTraducao et WHERE et.IdTrilhaEscola = t.IdTrilhaEscola AND et.IdIdioma = @idIdioma) AS TituloTrilhaEscola
+       (SELECT TOP 1 tt.Titulo FROM TrilhaTraducao tt WHERE tt.IdTrilha = t.Id AND tt.IdIdioma IN (@idIdioma, (SELECT MIN(Id) FROM Idioma)) ORDER BY CASE WHEN tt.IdIdioma = @idIdioma THEN 0 ELSE 1 END) AS TituloTrilha,
+       (SELECT TOP 1 et.Titulo FROM TrilhaEscolaTraducao et WHERE et.IdTrilhaEscola = t.IdTrilhaEscola AND et.IdIdioma IN (@idIdioma, (SELECT MIN(Id) FROM Idioma)) ORDER BY CASE WHEN et.IdIdioma = @idIdioma THEN 0 ELSE 1 END) AS TituloTrilhaEscola
 FROM TrilhaUsuario tu
 JOIN Trilha t ON t.Id = tu.IdTrilha
 WHERE tu.IdUsuario = @idUsuario AND tu.Atual = 1

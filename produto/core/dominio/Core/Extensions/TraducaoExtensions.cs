@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
+using CommonServiceLocator;
 
 namespace br.ixvanor.produto.core.dominio.Core.Extensions
 {
@@ -17,11 +18,14 @@ namespace br.ixvanor.produto.core.dominio.Core.Extensions
         }
 
         /// <summary>
-        /// The translation in the given language, or null when there is none.
+        /// The translation in the given language; when there is none, the one in the platform's default
+        /// language (null when that is missing too).
         /// </summary>
         public static T ObterTraducaoNoIdiomaPorIdioma<T>(this IEnumerable<T> traducoes, IIdioma idioma) where T : ITraducao
         {
-            return traducoes.FirstOrDefault(traducao => traducao.Idioma.Id == idioma.Id);
+            var lista = traducoes.ToList();
+            var idiomaPadrao = ServiceLocator.Current.GetInstance<IServicoIdioma>().ObterIdiomaPadrao();
+            return lista.FirstOrDefault(traducao => traducao.Idioma.Id == idioma.Id) ?? lista.FirstOrDefault(traducao => traducao.Idioma.Id == idiomaPadrao.Id);
         }
 
         /// <summary>

@@ -53,11 +53,12 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Relatorios.Trilha
             WHERE {0}
             ORDER BY u.Nome, tu.Id";
 
-        private const string SqlConteudos = @"SELECT c.Id, c.IdTrilha, c.IdSubTrilha, c.Tipo, c.Titulo, c.Requisito, c.Mandatorio, c.PrazoDeRealizacao, tt.Titulo AS Subtrilha
+        private const string SqlConteudos = @"SELECT c.Id, c.IdTrilha, c.IdSubTrilha, c.Tipo, c.Titulo, c.Requisito, c.Mandatorio, c.PrazoDeRealizacao, ISNULL(tt.Titulo, ttp.Titulo) AS Subtrilha
             FROM TrilhaConteudo c
             INNER JOIN Trilha t ON t.Id = c.IdTrilha
             LEFT JOIN TrilhaSubTrilha st ON st.IdTrilha = c.IdTrilha AND st.IdSubtrilha = c.IdSubTrilha
             LEFT JOIN TrilhaTraducao tt ON tt.IdTrilha = c.IdSubTrilha AND tt.IdIdioma = @idIdioma
+            LEFT JOIN TrilhaTraducao ttp ON ttp.IdTrilha = c.IdSubTrilha AND ttp.IdIdioma = (SELECT MIN(Id) FROM Idioma)
             WHERE {0}
             ORDER BY st.Ordem, c.Id";
 
