@@ -1,4 +1,7 @@
+using System.Linq;
 using br.ixvanor.produto.core.aplicacao.Servicos;
+using br.ixvanor.produto.core.dominio.Core.Entidades;
+using br.ixvanor.produto.core.dominio.Core.Entidades.ConfiguracoesProduto;
 using br.ixvanor.produto.core.dominio.Core.Entidades.Interfaces.ConfiguracoesProduto;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
 using br.ixvanor.produto.core.dominio.Core.Servicos;
@@ -33,11 +36,18 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.TrilhaMandatoria
         }
 
         /// <summary>
-        /// The active configuration, or null when none is active.
+        /// The active configuration, or null when none is active. A language it has no title in gets the
+        /// title of the platform's default language (a copy that is never saved).
         /// </summary>
         public IConfiguracoesTrilhaMandatoria ObterConfiguracaoAtiva()
         {
-            return _repositorioConfiguracoesTrilhaMandatoria.ObterAtiva();
+            var ativa = _repositorioConfiguracoesTrilhaMandatoria.ObterAtiva();
+            var padrao = ativa?.Traducoes.FirstOrDefault(traducao => traducao.Idioma.Id == _servicoIdioma.ObterIdiomaPadrao().Id);
+            if (padrao == null)
+                return ativa;
+            var semTitulo = _servicoIdioma.ObterTodos().Where(idioma => ativa.Traducoes.All(traducao => traducao.Idioma.Id != idioma.Id));
+            return new ConfiguracoesTrilhaMandatoria { Id = ativa.Id, Ativo = ativa.Ativo,
+                Traducoes = ativa.Traducoes.Concat(semTitulo.Select(idioma => new ConfiguracoesTrilhaMandatoriaTraducao { Idioma = (Idioma)idioma, TituloTrilha = padrao.TituloTrilha })).ToList() };
         }
 
         /// <summary>
