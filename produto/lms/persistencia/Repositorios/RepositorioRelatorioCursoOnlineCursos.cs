@@ -64,7 +64,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         {
             var sql = "SELECT c.Id AS IdCursoOnLine, c.Titulo, c.OrigensConcatenadas, c.CategoriasConcatenadas, c.CompetenciasConcatenadas, " +
                       "CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHoraria, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHorariaDecimalNova, " + SqlRelatorioCursoOnline.Recurso(SqlRelatorioCursoOnline.ChaveTipoDeCurso) + " AS TipoDeCursoOnline, c.CursoStatus, c.Grupo, " +
-                      "t.Nome AS NomeTurma, t.DataInicial AS DataDeInicio, t.DataFinal AS DataDeTermino, t.QuantidadeDeVagas AS NumeroDeVagas, " + SqlRelatorioCursoOnline.Contagens +
+                      "t.Nome AS NomeTurma, CONVERT(VARCHAR(10), t.DataInicial, 103) AS DataDeInicio, CONVERT(VARCHAR(10), t.DataFinal, 103) AS DataDeTermino, t.QuantidadeDeVagas AS NumeroDeVagas, " + SqlRelatorioCursoOnline.Contagens +
                       " FROM TurmaOnline t JOIN CursoOnline c ON c.Id = t.IdCursoOnline LEFT JOIN CursoOnlineUsuario r ON r.IdTurmaOnline = t.Id AND " + SqlRelatorioCursoOnline.FiltroDosRegistros +
                       " WHERE c.IdIdioma = @IdIdioma AND (@TodosOsCursos = 1 OR c.Id IN @Cursos)" +
                       " GROUP BY c.Id, c.Titulo, c.OrigensConcatenadas, c.CategoriasConcatenadas, c.CompetenciasConcatenadas, c.CargaHoraria, c.Tipo, c.CursoStatus, c.Grupo, t.Id, t.Nome, t.DataInicial, t.DataFinal, t.QuantidadeDeVagas" +

@@ -18,8 +18,8 @@ namespace br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelCursoOnline.Sintetico
         public string CursoStatus { get; set; }
         public string Grupo { get; set; }
         public string NomeTurma { get; set; }
-        public DateTime? DataDeInicio { get; set; }
-        public DateTime? DataDeTermino { get; set; }
+        public string DataDeInicio { get; set; }
+        public string DataDeTermino { get; set; }
         public int? NumeroDeVagas { get; set; }
         public int? QtdeInscritos { get; set; }
         public int QtdePendentes { get; set; }
