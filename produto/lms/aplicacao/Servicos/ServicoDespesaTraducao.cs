@@ -27,8 +27,8 @@ namespace br.ixvanor.produto.lms.aplicacao.Servicos
         {
             // The description in that language, else in the platform's default one; null when the expense has neither.
             var traducoes = _repositorioDespesaTraducao.ListarPorDespesa(idDespesa);
-            var idIdiomaPadrao = ServiceLocator.Current.GetInstance<IServicoIdioma>().ObterIdiomaPadrao().Id;
-            return traducoes.FirstOrDefault(t => t.IdIdioma == idIdioma) ?? traducoes.FirstOrDefault(t => t.IdIdioma == idIdiomaPadrao);
+            return traducoes.FirstOrDefault(t => t.IdIdioma == idIdioma)
+                ?? traducoes.FirstOrDefault(t => t.IdIdioma == ServiceLocator.Current.GetInstance<IServicoIdioma>().ObterIdiomaPadrao().Id);
         }
     }
 }

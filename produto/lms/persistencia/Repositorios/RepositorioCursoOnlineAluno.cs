@@ -47,16 +47,16 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             _unidadeDeTrabalho.Sessao.CreateSQLQuery(LotacaoDoAluno).SetInt32("id", registro.Id).ExecuteUpdate();
         }
 
-        private const string Posicao = "FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao ";
-        private const string DoAluno = "WHERE u.Id = CursoOnlineUsuario.IdUsuario)";
-
-        private const string LotacaoDoAluno = "UPDATE CursoOnlineUsuario SET IdEmpresa = ISNULL((SELECT p.IdEmpresa " + Posicao + DoAluno + ", 0), " +
-            "IdDepartamento = (SELECT p.IdDepartamento " + Posicao + DoAluno + ", IdUnidade = (SELECT p.IdUnidade " + Posicao + DoAluno + ", " +
-            "NomeDaEmpresa = (SELECT e.Nome " + Posicao + "JOIN Empresa e ON e.Id = p.IdEmpresa " + DoAluno + ", " +
-            "NomeDoDepartamento = (SELECT d.Nome " + Posicao + "JOIN Departamento d ON d.Id = p.IdDepartamento " + DoAluno + ", " +
-            "DepartamentoNiveis = (SELECT TOP 1 dn.DepartamentoNiveis " + Posicao + "JOIN DepartamentoNiveisConcatenados dn ON dn.IdOriginal = p.IdDepartamento AND dn.IdIdioma = CursoOnlineUsuario.IdIdioma " + DoAluno + ", " +
-            "NomeDaUnidade = (SELECT un.Nome " + Posicao + "JOIN Unidade un ON un.Id = p.IdUnidade " + DoAluno + ", " +
-            "NomeDoCargo = (SELECT c.Nome " + Posicao + "JOIN Cargo c ON c.Id = p.IdCargo " + DoAluno + " " +
-            "WHERE Id = :id";
+        private const string LotacaoDoAluno = @"UPDATE CursoOnlineUsuario SET
+    IdEmpresa = ISNULL((SELECT p.IdEmpresa FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao WHERE u.Id = CursoOnlineUsuario.IdUsuario), 0),
+    IdDepartamento = (SELECT p.IdDepartamento FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao WHERE u.Id = CursoOnlineUsuario.IdUsuario),
+    IdUnidade = (SELECT p.IdUnidade FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao WHERE u.Id = CursoOnlineUsuario.IdUsuario),
+    NomeDaEmpresa = (SELECT e.Nome FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao JOIN Empresa e ON e.Id = p.IdEmpresa WHERE u.Id = CursoOnlineUsuario.IdUsuario),
+    NomeDoDepartamento = (SELECT d.Nome FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao JOIN Departamento d ON d.Id = p.IdDepartamento WHERE u.Id = CursoOnlineUsuario.IdUsuario),
+    DepartamentoNiveis = (SELECT TOP 1 dn.DepartamentoNiveis FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao
+        JOIN DepartamentoNiveisConcatenados dn ON dn.IdOriginal = p.IdDepartamento AND dn.IdIdioma = CursoOnlineUsuario.IdIdioma WHERE u.Id = CursoOnlineUsuario.IdUsuario),
+    NomeDaUnidade = (SELECT un.Nome FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao JOIN Unidade un ON un.Id = p.IdUnidade WHERE u.Id = CursoOnlineUsuario.IdUsuario),
+    NomeDoCargo = (SELECT c.Nome FROM Usuario u JOIN Posicao p ON p.Id = u.IdPosicao JOIN Cargo c ON c.Id = p.IdCargo WHERE u.Id = CursoOnlineUsuario.IdUsuario)
+WHERE Id = :id";
     }
 }

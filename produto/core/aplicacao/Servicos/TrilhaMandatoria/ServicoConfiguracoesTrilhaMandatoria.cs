@@ -42,7 +42,8 @@ namespace br.ixvanor.produto.core.aplicacao.Servicos.TrilhaMandatoria
         public IConfiguracoesTrilhaMandatoria ObterConfiguracaoAtiva()
         {
             var ativa = _repositorioConfiguracoesTrilhaMandatoria.ObterAtiva();
-            var padrao = ativa?.Traducoes.FirstOrDefault(traducao => traducao.Idioma.Id == _servicoIdioma.ObterIdiomaPadrao().Id);
+            var idIdiomaPadrao = _servicoIdioma.ObterIdiomaPadrao().Id;
+            var padrao = ativa?.Traducoes.FirstOrDefault(traducao => traducao.Idioma.Id == idIdiomaPadrao);
             if (padrao == null)
                 return ativa;
             var semTitulo = _servicoIdioma.ObterTodos().Where(idioma => ativa.Traducoes.All(traducao => traducao.Idioma.Id != idioma.Id));

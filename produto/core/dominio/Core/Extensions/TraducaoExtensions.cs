@@ -24,8 +24,11 @@ namespace br.ixvanor.produto.core.dominio.Core.Extensions
         public static T ObterTraducaoNoIdiomaPorIdioma<T>(this IEnumerable<T> traducoes, IIdioma idioma) where T : ITraducao
         {
             var lista = traducoes.ToList();
+            var noIdioma = lista.FirstOrDefault(traducao => traducao.Idioma.Id == idioma.Id);
+            if (noIdioma != null)
+                return noIdioma;
             var idiomaPadrao = ServiceLocator.Current.GetInstance<IServicoIdioma>().ObterIdiomaPadrao();
-            return lista.FirstOrDefault(traducao => traducao.Idioma.Id == idioma.Id) ?? lista.FirstOrDefault(traducao => traducao.Idioma.Id == idiomaPadrao.Id);
+            return lista.FirstOrDefault(traducao => traducao.Idioma.Id == idiomaPadrao.Id);
         }
 
         /// <summary>
