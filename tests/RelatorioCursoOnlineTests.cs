@@ -81,7 +81,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             }
         }
 
-        private string[] DaAna(Dados d) => new[] { "CC " + d.Sufixo, "Pleno " + d.Sufixo, "Órgão " + d.Sufixo, "456", "MLider" + d.Sufixo, "Lider " + d.Sufixo, "lider" + d.Sufixo + "@exemplo.com", 62.75m.ToString("F2"), 75.25m.ToString("F2") };
+        private static string[] DaAna(Dados d) => new[] { "CC " + d.Sufixo, "Pleno " + d.Sufixo, "Órgão " + d.Sufixo, "456", "MLider" + d.Sufixo, "Lider " + d.Sufixo, "lider" + d.Sufixo + "@exemplo.com", 62.75m.ToString("F2"), 75.25m.ToString("F2") };
 
         private static void Configurar(bool novo, bool desempenho = false, bool novosCamposDeData = false)
         {

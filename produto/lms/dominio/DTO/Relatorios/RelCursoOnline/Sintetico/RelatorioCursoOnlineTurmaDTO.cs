@@ -1,5 +1,3 @@
-using System;
-
 namespace br.ixvanor.produto.lms.dominio.DTO.Relatorios.RelCursoOnline.Sintetico
 {
     /// <summary>
