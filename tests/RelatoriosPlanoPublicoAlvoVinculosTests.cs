@@ -71,7 +71,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 var idOutro = Inserir(conexao, "INSERT INTO PATLNT (IdPAT, IdCurso, Titulo, TreinamentoLegal) VALUES (@p, @c, @t, 0)", new { p = idPAT, c = idCurso, t = "Supervisores " + s });
                 var ana = Inserir(conexao, "INSERT INTO Usuario (Nome, Login, Status, Matricula, Email) VALUES (@n, @n, 1, @m, @e)", new { n = "Ana " + s, m = "A" + s, e = "ana" + s + "@x.com" });
                 var bruno = Inserir(conexao, "INSERT INTO Usuario (Nome, Login, Status, Matricula) VALUES (@n, @n, 1, @m)", new { n = "Bruno " + s, m = "B" + s });
-                conexao.Execute("INSERT INTO CursosPatLevantamento (IdPATLNT, IdUsuario, Status) VALUES (@l, @b, 2), (@l, @a, 3), (@o, @a, 4)", new { l = idLegal, o = idOutro, a = ana, b = bruno });
+                var carla = Inserir(conexao, "INSERT INTO Usuario (Nome, Login, Status) VALUES (@n, @n, 1)", new { n = "Carla " + s });
+                conexao.Execute("INSERT INTO CursosPatLevantamento (IdPATLNT, IdUsuario, Status) VALUES (@l, @b, 2), (@l, @a, 3), (@o, @a, 4), (@o, @c, 6)", new { l = idLegal, o = idOutro, a = ana, b = bruno, c = carla });
             }
 
             var pasta = Gerar(Enumeradores.TipoDeOperacao.RelatorioPlanoTreinamento, "{\"IdUsuarioLogado\":" + idUsuario + ",\"IdPAT\":" + idPAT + "}", idUsuario, linhasPorArquivo: 2);
@@ -84,7 +85,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             Assert.Null(primeira.Cells["A7"].Value);
             var segunda = pasta.Worksheets[2];
             Assert.Equal(new object[] { "Plano " + s, "Supervisores " + s, null, "Não", "Ana " + s, "Reprovado" }, new[] { "A5", "C5", "D5", "F5", "J5", "L5" }.Select(c => segunda.Cells[c].Value).ToArray());
-            Assert.Null(segunda.Cells["A6"].Value);
+            Assert.Equal(new object[] { "Carla " + s, "Faltou" }, new[] { segunda.Cells["J6"].Value, segunda.Cells["L6"].Value });
+            Assert.Null(segunda.Cells["A7"].Value);
             Assert.Equal(2, pasta.Worksheets.Count);
         }
 

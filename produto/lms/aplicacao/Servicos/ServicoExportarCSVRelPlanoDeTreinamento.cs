@@ -77,10 +77,14 @@ ORDER BY l.IdPAT, l.Id, u.Nome, i.Id";
                 case CursoUsuarioStatus.Concluido: return "Concluido";
                 case CursoUsuarioStatus.Reprovado: return "reprovado";
                 case CursoUsuarioStatus.Dispensado: return "dispensado";
-                case CursoUsuarioStatus.EmAndamento: return "emAndamento";
+                case CursoUsuarioStatus.EmAndamento:
+                case CursoUsuarioStatus.Aprovado: return "emAndamento";
                 case CursoUsuarioStatus.Inscrito:
+                case CursoUsuarioStatus.NaoIniciado:
                 case CursoUsuarioStatus.AIniciar: return "aIniciar";
                 case CursoUsuarioStatus.Pendente: return "Pendente";
+                case CursoUsuarioStatus.Faltou: return "faltou";
+                case CursoUsuarioStatus.NaoConcluido: return "naoPassou";
                 default: return "naoInscrito";
             }
         }
