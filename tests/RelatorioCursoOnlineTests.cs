@@ -176,13 +176,19 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void UsuariosNovoTrazUmaLinhaPorParticipante()
         {
             var d = InserirCursoComDoisParticipantes();
+            using (var conexao = Conexao())
+            {
+                // Ana's round is in the path's second level, Bruno's in its first.
+                conexao.Execute("UPDATE CursoOnlineUsuario SET NomeDoDepartamento = 'Depto Y' WHERE IdUsuario = @IdAna", new { d.IdAna });
+                conexao.Execute("UPDATE CursoOnlineUsuario SET DepartamentoNiveis = 'Diretoria Z', NomeDoDepartamento = 'Diretoria Z' WHERE IdUsuario = @IdBruno", new { d.IdBruno });
+            }
             Configurar(novo: true);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
 
             Assert.Equal("Ana " + d.Sufixo, planilha.Cells["O5"].Text);
             Assert.Equal("Bruno " + d.Sufixo, planilha.Cells["O6"].Text);
-            Assert.Equal("Diretoria X", planilha.Cells["R5"].Text);
+            Assert.Equal(new[] { "Diretoria X", "Depto Y", "Diretoria Z", "" }, new[] { "R5", "S5", "R6", "S6" }.Select(celula => planilha.Cells[celula].Text));
             Assert.Null(planilha.Cells["A7"].Value);
         }
 

@@ -53,7 +53,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
             Recurso(ChaveTipoDeCurso) + " AS TipoDeCursoOnline, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHoraria, CAST(c.CargaHoraria AS NVARCHAR(20)) AS CargaHorariaDecimalNova, " +
             "c.CursoStatus, c.Grupo, t.Nome AS NomeDaTurma, c.Instituicao, u.Documento, u.Matricula, u.Nome AS NomeDoUsuario, u.NomeCivil AS NomeCivilDoUsuario, u.Email, " + Recurso(ChaveSituacao) + " AS Situacao, " +
             Recurso(ChaveSexo) + " AS Sexo, u.DataAdmissao AS DataDeAdmissao, " +
-            "r.NomeDaEmpresa, r.NomeDoDepartamento AS NomeDaDiretoria, ISNULL(r.DepartamentoNiveis, '') AS DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, " +
+            "r.NomeDaEmpresa, LEFT(r.DepartamentoNiveis, CHARINDEX('|', r.DepartamentoNiveis + '|') - 1) AS NomeDaDiretoria, ISNULL(r.DepartamentoNiveis, '') AS DepartamentoNiveis, r.NomeDaUnidade, r.NomeDoCargo, " +
             "cc.Nome AS NomeDoCentroCusto, nc.Nome AS NomeDoNivelDoCargo, l.Documento AS DocumentoDoLider, l.Matricula AS MatriculaDoLider, l.Nome AS NomeDoLider, l.Email AS EmailDoLider, " +
             "(SELECT TOP 1 o.Descricao FROM OrgaoResponsavelTraducao o WHERE o.IdOrgaoResponsavel = u.IdOrgaoResponsavel AND o.IdIdioma = @IdIdioma) AS OrgaoResponsavel, " +
             Recurso("CASE r.PublicoAlvo WHEN 0 THEN 'obrigatorio' ELSE 'voluntario' END") + " AS PublicoAlvo, " +
