@@ -118,8 +118,8 @@ QuantidadeDeVagas, StatusDaTurma, LocalDaTurma, Instrutores, TipoDoCurso FROM Re
                 Assert.Equal(new[] { idAna, idBruno }, conexao.Query<int>("SELECT IdUsuario FROM MatriculaCursoPresencial WHERE IdTurmaPresencial = @idTurma ORDER BY IdUsuario", new { idTurma }));
                 var registros = conexao.Query<(string, string, DateTime, int?, int, int, DateTime?, bool)>(@"SELECT NomeDoUsuario, TituloDaAula, DataDaAgenda, StatusNaAgenda, StatusNaTurma, StatusNoCurso, DataConclusaoCurso, EhHistorico
 FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUsuario, DataDaAgenda", new { idTurma }).ToList();
-                Assert.Equal(new[] { ("Ana " + s, "Aula 0", new DateTime(2024, 3, 3), (int?)0, 1, 8, (DateTime?)null, true), ("Ana " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 8, null, false),
-                    ("Bruno " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 8, null, false) }, registros);
+                Assert.Equal(new[] { ("Ana " + s, "Aula 0", new DateTime(2024, 3, 3), (int?)0, 0, 2, (DateTime?)null, true), ("Ana " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 2, null, false),
+                    ("Bruno " + s, "Aula 1", new DateTime(2024, 3, 10), null, 0, 1, null, false) }, registros);
             }
         }
 
@@ -191,6 +191,13 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
         public void OCursoEConcluidoNaUltimaAulaQuandoOAlunoCompareceATodasAsAulasDaTurma()
         {
             var s = Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                // The platform's course, with its origin in two languages.
+                var idDoCurso = RelatoriosDeUsuarios.Inserir(conexao, "CursoPresencial", new { Titulo = "Primeiros " + s });
+                conexao.Execute("INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdIdioma, DataDoRegistro, TituloDoCurso, OrigensConcatenadas) VALUES (@idDoCurso, 7, 1, @data, @t, 'Externa'), (@idDoCurso, 7, 2, @data, @t, 'External')",
+                    new { idDoCurso, data = new DateTime(2024, 1, 1), t = "Primeiros " + s });
+            }
             Importar(Enumeradores.TipoDeOperacao.ImportacaoCursoPresencial, new FiltrosImportacaoDTO { TemplateCursoPresencial = Planilha(new object[] { "Título", "Carga horária", "Turma" }, new object[] { "Primeiros " + s, 8, "T1" }) });
             int idCurso, idTurma, idAgenda, idAgenda2, idAna;
             using (var conexao = RelatoriosDeUsuarios.Conexao())
@@ -199,10 +206,15 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
                 idTurma = conexao.ExecuteScalar<int>("SELECT Id FROM TurmaPresencial WHERE IdCursoPresencial = @idCurso", new { idCurso });
                 idAgenda = RelatoriosDeUsuarios.Inserir(conexao, "Agenda", new { IdTurmaPresencial = idTurma, Titulo = "Aula 1", Data = new DateTime(2024, 3, 10) });
                 idAgenda2 = RelatoriosDeUsuarios.Inserir(conexao, "Agenda", new { IdTurmaPresencial = idTurma, Titulo = "Aula 2", Data = new DateTime(2024, 3, 17) });
-                idAna = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s).id;
-                RelatoriosDeUsuarios.Usuario(conexao, "Bruno " + s);
+                var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + s });
+                var idPosicaoDoLider = RelatoriosDeUsuarios.Usuario(conexao, "Lider " + s, idEmpresa).idPosicao;
+                idAna = RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s, idEmpresa, idPosicaoDoLider).id;
+                RelatoriosDeUsuarios.Usuario(conexao, "Bruno " + s, idEmpresa, idPosicaoDoLider);
+                conexao.Execute("UPDATE Posicao SET IdUnidade = @idUnidade, IdCargo = @idCargo WHERE IdPosicaoPai = @idPosicaoDoLider", new { idPosicaoDoLider,
+                    idUnidade = RelatoriosDeUsuarios.Inserir(conexao, "Unidade", new { Nome = "Unidade " + s }), idCargo = RelatoriosDeUsuarios.Inserir(conexao, "Cargo", new { Nome = "Cargo " + s }) });
             }
-            foreach (var agenda in new[] { idAgenda, idAgenda2 })
+            // The later session first.
+            foreach (var agenda in new[] { idAgenda2, idAgenda })
             {
                 Importar(Enumeradores.TipoDeOperacao.ImportacaoAgendasCursoPresencial, new FiltrosImportacaoDTO { TemplateAgendaCursoPresencial = Planilha(new object[] { "Login" }, new object[] { "ana" + s }, new object[] { "MBruno" + s }), IdAgenda = agenda });
             }
@@ -214,13 +226,23 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
 
             using (var conexao = RelatoriosDeUsuarios.Conexao())
             {
-                Assert.Equal(new[] { ("Ana " + s, "Aula 1", 8, (DateTime?)null, 100m), ("Ana " + s, "Aula 2", 3, new DateTime(2024, 3, 17), 100m), ("Bruno " + s, "Aula 1", 8, null, 50m), ("Bruno " + s, "Aula 2", 6, null, 50m) },
-                    conexao.Query<(string, string, int, DateTime?, decimal)>(@"SELECT NomeDoUsuario, TituloDaAula, StatusNoCurso, DataConclusaoCurso, PorcentagemDeConclusaoDoCurso
+                // Statuses in the course and in the class, conclusion, %, and the report's date: the session's
+                Assert.Equal(new[] { ("Ana " + s, "Aula 1", 2, 1, (DateTime?)null, 100m, new DateTime(2024, 3, 10)), ("Ana " + s, "Aula 2", 3, 1, new DateTime(2024, 3, 17), 100m, new DateTime(2024, 3, 17)),
+                    ("Bruno " + s, "Aula 1", 2, 0, null, 50m, new DateTime(2024, 3, 10)), ("Bruno " + s, "Aula 2", 6, 3, null, 50m, new DateTime(2024, 3, 17)) },
+                    conexao.Query<(string, string, int, int, DateTime?, decimal, DateTime)>(@"SELECT NomeDoUsuario, TituloDaAula, StatusNoCurso, StatusNaTurma, DataConclusaoCurso, PorcentagemDeConclusaoDoCurso, DataDoRegistro
 FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUsuario, DataDaAgenda", new { idTurma }));
-                // The old exporter's trainings view: certificados, usuários únicos
-                var treinamentos = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "]}", idAna, 1, false).Worksheets[1];
-                Assert.Equal(new object[] { "1", "1" }, new[] { "AM5", "AN5" }.Select(celula => treinamentos.Cells[celula].Text));
             }
+            var filtro = "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "],\"Origens\":[7],\"DataRealiazacaoDe\":\"2024-03-05\",\"DataRealiazacaoAte\":\"2024-03-20\"}";
+            // The old exporter's trainings view: aulas, turmas, treinados, ausentes, certificados, usuários únicos
+            var treinamentos = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro, idAna, 1, false).Worksheets[1];
+            Assert.Equal(new object[] { "Externa", "2", "1", "1", "1", "1", "1" }, new[] { "F5", "J5", "K5", "Z5", "AC5", "AM5", "AN5" }.Select(celula => treinamentos.Cells[celula].Text));
+            // Its classes view: turma, inscritos, treinados, ausentes
+            var turmas = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro, idAna, 2, false).Worksheets[1];
+            Assert.Equal(new object[] { "T1", "2", "1", "1", "" }, new[] { "J5", "S5", "Z5", "AC5", "A6" }.Select(celula => turmas.Cells[celula].Text));
+            // Its consolidated view: nome, empresa, unidade, cargo, líder, conclusão, %, status
+            var consolidada = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro, idAna, 3, false).Worksheets[3];
+            Assert.Equal(new[] { "Ana " + s, "Empresa " + s, "Unidade " + s, "Cargo " + s, "Lider " + s, "17/03/2024", "100,00", "Concluído" }, new[] { "M5", "O5", "P5", "R5", "W5", "AB5", "AC5", "AO5" }.Select(celula => consolidada.Cells[celula].Text));
+            Assert.Equal(new[] { "Bruno " + s, "50,00", "Faltou" }, new[] { "M6", "AC6", "AO6" }.Select(celula => consolidada.Cells[celula].Text));
         }
 
         [Fact]
@@ -235,7 +257,7 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
             Assert.Equal($"Usuário {idBruno} não está na agenda {idAgenda}", erro.Message);
             using (var conexao = RelatoriosDeUsuarios.Conexao())
             {
-                Assert.Equal(new[] { (idAna, 2, 7, 8) }, conexao.Query<(int, int, int, int)>("SELECT IdUsuario, StatusNaAgenda, StatusNaTurma, StatusNoCurso FROM CursoPresencialUsuarioRegistro WHERE IdAgenda = @idAgenda", new { idAgenda }));
+                Assert.Equal(new[] { (idAna, 2, 7, 1) }, conexao.Query<(int, int, int, int)>("SELECT IdUsuario, StatusNaAgenda, StatusNaTurma, StatusNoCurso FROM CursoPresencialUsuarioRegistro WHERE IdAgenda = @idAgenda", new { idAgenda }));
             }
         }
 

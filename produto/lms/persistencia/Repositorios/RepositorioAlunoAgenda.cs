@@ -1,4 +1,3 @@
-using System;
 using System.Data.SqlClient;
 using br.ixvanor.produto.core.dominio.Core.Infra;
 using br.ixvanor.produto.core.dominio.Core.Repositorios;
@@ -25,8 +24,9 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 
         /// <summary>
         /// Puts the learner on the session (enrolling them in its class if they are not yet) with the
-        /// status given (NULL: the session is not held yet), and adds their row to the in-person report (the
-        /// session is its lesson; the course's origins, none when its rows have none).
+        /// status given (NULL: the session is not held yet), and adds their row to the in-person report, dated
+        /// by the session (its lesson; the course's origin and origins, none when its rows have none; the
+        /// company, directorate, department, unit, job, job level and leader of the learner's position).
         /// </summary>
         public void Inserir(int idAgenda, int idUsuario, int? statusNaAgenda, bool ehHistorico)
         {
@@ -39,16 +39,25 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
                     conexao.Execute(@"INSERT INTO MatriculaCursoPresencial (IdTurmaPresencial, IdUsuario, Presente)
 SELECT a.IdTurmaPresencial, @idUsuario, 1 FROM Agenda a
 WHERE a.Id = @idAgenda AND NOT EXISTS (SELECT 1 FROM MatriculaCursoPresencial m WHERE m.IdTurmaPresencial = a.IdTurmaPresencial AND m.IdUsuario = @idUsuario)", new { idAgenda, idUsuario }, transacao);
-                    conexao.Execute(@"INSERT INTO CursoPresencialUsuarioRegistro (IdUsuario, IdCurso, IdEmpresa, IdDepartamento, IdTurma, IdAgenda, IdAula, DataDoRegistro, DataDaAgenda,
-       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, OrigensConcatenadas, DepartamentoNiveis)
-SELECT u.Id, t.IdCursoPresencial, p.IdEmpresa, p.IdDepartamento, t.Id, a.Id, a.Id, @agora, a.Data, @ehHistorico, 1, 0, 0, 8, c.Titulo, a.Titulo, t.Nome,
-       ISNULL(c.CargaHoraria, 0), ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id), N''), (SELECT TOP 1 d.DepartamentoNiveis FROM DepartamentoNiveisConcatenados d WHERE d.IdOriginal = p.IdDepartamento AND d.IdIdioma = 1)
+                    conexao.Execute(@"INSERT INTO CursoPresencialUsuarioRegistro (IdUsuario, IdCurso, IdOrigemDoCurso, IdEmpresa, IdDepartamento, IdUnidade, IdTurma, IdAgenda, IdAula, DataDoRegistro, DataDaAgenda,
+       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, OrigensConcatenadas, DepartamentoNiveis,
+       NomeDaEmpresa, NomeDaDiretoria, NomeDoDepartamento, NomeDaUnidade, NomeDoCargo, CargoNivelUsuario, IdLider)
+SELECT u.Id, t.IdCursoPresencial, ISNULL((SELECT MAX(rc.IdOrigemDoCurso) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id), 0), p.IdEmpresa, p.IdDepartamento, p.IdUnidade, t.Id, a.Id, a.Id, a.Data, a.Data,
+       @ehHistorico, 1, 0, 0, 1, c.Titulo, a.Titulo, t.Nome, ISNULL(c.CargaHoraria, 0), ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id AND rc.IdIdioma = 1), N''),
+       (SELECT TOP 1 d.DepartamentoNiveis FROM DepartamentoNiveisConcatenados d WHERE d.IdOriginal = p.IdDepartamento AND d.IdIdioma = 1), e.Nome, di.Nome, dp.Nome, un.Nome, cg.Nome, nc.Nome, pp.IdUsuario
 FROM Agenda a
 JOIN TurmaPresencial t ON t.Id = a.IdTurmaPresencial
 JOIN CursoPresencial c ON c.Id = t.IdCursoPresencial
 JOIN Usuario u ON u.Id = @idUsuario
 LEFT JOIN Posicao p ON p.Id = u.IdPosicao
-WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHistorico }, transacao);
+LEFT JOIN Empresa e ON e.Id = p.IdEmpresa
+LEFT JOIN Departamento dp ON dp.Id = p.IdDepartamento
+LEFT JOIN Unidade un ON un.Id = p.IdUnidade
+LEFT JOIN Diretoria di ON di.Id = un.IdDiretoria
+LEFT JOIN Cargo cg ON cg.Id = p.IdCargo
+LEFT JOIN NivelCargo nc ON nc.Id = p.IdNivelCargo
+LEFT JOIN Posicao pp ON pp.Id = p.IdPosicaoPai
+WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, ehHistorico }, transacao);
                     if (statusNaAgenda != null)
                     {
                         AtualizarStatus(conexao, transacao, idAgenda, idUsuario, statusNaAgenda.Value);
@@ -79,19 +88,18 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHist
 
         private static void AtualizarStatus(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario, int statusNaAgenda)
         {
-            // In the class: 1 approved, 3 absent, 7 dispensed (the course's status follows in AtualizarAulas).
-            var statusNaTurma = statusNaAgenda == 0 ? 1 : statusNaAgenda == 1 ? 3 : 7;
             conexao.Execute("UPDATE AlunoAgenda SET Status = @statusNaAgenda WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda }, transacao);
             conexao.Execute("UPDATE MatriculaCursoPresencial SET Presente = @presente WHERE IdUsuario = @idUsuario AND IdTurmaPresencial = (SELECT IdTurmaPresencial FROM Agenda WHERE Id = @idAgenda)", new { idAgenda, idUsuario, presente = statusNaAgenda != 1 }, transacao);
-            conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET StatusNaAgenda = @statusNaAgenda, StatusNaTurma = @statusNaTurma WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario",
-                new { idAgenda, idUsuario, statusNaAgenda, statusNaTurma }, transacao);
+            conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET StatusNaAgenda = @statusNaAgenda WHERE IdAgenda = @idAgenda AND IdUsuario = @idUsuario", new { idAgenda, idUsuario, statusNaAgenda }, transacao);
         }
 
         /// <summary>
         /// The learner's rows of the in-person report in the session's class get the class's sessions,
-        /// those the learner attended and the percentage they make, and the course's status: concluded
-        /// (3), dated by the last session, on that session's row once every session is attended; else
-        /// absent (6) on the sessions missed and pending (8) on the others.
+        /// those the learner attended and the percentage they make, and their statuses: once every session
+        /// is attended, approved (1) in the class and the course concluded (3), dated by the last session, on
+        /// that session's row; absent (3 in the class, 6 in the course) on a session missed, dispensed (7) in
+        /// the class on one dispensed; else enrolled (0) in the class and, in the course, enrolled (1) before
+        /// any session is attended and in progress (2) after. The class's report rows get its sessions.
         /// </summary>
         private static void AtualizarAulas(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario)
         {
@@ -102,9 +110,11 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, agora = DateTime.Now, ehHist
                 new { idTurma, idUsuario, aulas, concluidas, porcentagem = aulas == 0 ? 0m : 100m * concluidas / aulas }, transacao);
             var idAgendaDaConclusao = aulas > 0 && concluidas == aulas
                 ? conexao.ExecuteScalar<int?>("SELECT TOP 1 a.Id FROM Agenda a WHERE a.IdTurmaPresencial = @idTurma ORDER BY a.Data DESC, a.Id DESC", new { idTurma }, transacao) : null;
-            conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET StatusNoCurso = CASE WHEN IdAgenda = @idAgendaDaConclusao THEN 3 WHEN StatusNaAgenda = 1 THEN 6 ELSE 8 END,
+            conexao.Execute(@"UPDATE CursoPresencialUsuarioRegistro SET StatusNoCurso = CASE WHEN IdAgenda = @idAgendaDaConclusao THEN 3 WHEN StatusNaAgenda = 1 THEN 6 WHEN @concluidas = 0 THEN 1 ELSE 2 END,
+       StatusNaTurma = CASE WHEN @aprovado = 1 THEN 1 WHEN StatusNaAgenda = 1 THEN 3 WHEN StatusNaAgenda = 2 THEN 7 ELSE 0 END,
        DataConclusaoCurso = CASE WHEN IdAgenda = @idAgendaDaConclusao THEN DataDaAgenda ELSE NULL END
-WHERE IdTurma = @idTurma AND IdUsuario = @idUsuario AND IdAgenda IS NOT NULL", new { idTurma, idUsuario, idAgendaDaConclusao }, transacao);
+WHERE IdTurma = @idTurma AND IdUsuario = @idUsuario AND IdAgenda IS NOT NULL", new { idTurma, idUsuario, idAgendaDaConclusao, concluidas, aprovado = idAgendaDaConclusao != null }, transacao);
+            RepositorioCursoPresencial.AtualizarAulasDaTurma(conexao, transacao, idTurma);
         }
     }
 }

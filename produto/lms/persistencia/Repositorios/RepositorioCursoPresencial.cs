@@ -39,9 +39,10 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
 
         /// <summary>
         /// Creates the course (by title) or updates it, and its class (by name, when given), and rewrites
-        /// their rows of the in-person report (one per language; as the learners' rows, the course's origins,
-        /// none when it has none, and the class's first session as its lesson, none before it has one); the
-        /// course's workload also reaches its learners' rows. Returns whether the course and the class were created.
+        /// their rows of the in-person report (as the learners' rows, the course's origin and its origins in
+        /// the row's language, none when it has none): one per language for the course, one per session and
+        /// language for the class (AtualizarAulasDaTurma); the course's workload also reaches its learners'
+        /// rows. Returns whether the course and the class were created.
         /// </summary>
         public (bool cursoCriado, bool turmaCriada) ImportarCursoETurma(string titulo, decimal cargaHoraria, string nomeDaTurma, DateTime? dataInicio, DateTime? dataFim, int vagas, string local, string instrutores)
         {
@@ -80,16 +81,38 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
                     conexao.Execute("UPDATE CursoPresencialUsuarioRegistro SET CargaHorariaDoCurso = @cargaHoraria WHERE IdCurso = @idCurso", new { idCurso, cargaHoraria }, transacao);
                     conexao.Execute("DELETE FROM RelatorioCursoPresencialCursos WHERE IdCurso = @idCurso AND (IdTurma = @idTurma OR (IdTurma IS NULL AND @semTurma = 1))", new { idCurso, idTurma, semTurma = idTurma == null ? 1 : 0 }, transacao);
                     var statusDaTurma = idTurma == null ? null : dataFim != null && dataFim < DateTime.Today ? "Encerrada" : "Aberta";
-                    conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdTurma, IdIdioma, DataDoRegistro, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
+                    conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdTurma, IdIdioma, DataDoRegistro, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
        QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, TituloDaAula)
-SELECT @idCurso, @idTurma, Id, @agora, @titulo, @nomeDaTurma, @instrutores, 0, @vagas, @vagas, @cargaHoraria, @dataInicio, @dataFim, @statusDaTurma, @local,
-       ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso), N''),
-       CASE WHEN @idTurma IS NULL THEN NULL ELSE ISNULL((SELECT TOP 1 a.Titulo FROM Agenda a WHERE a.IdTurmaPresencial = @idTurma ORDER BY a.Data, a.Id), N'') END FROM Idioma",
+SELECT @idCurso, ISNULL((SELECT MAX(rc.IdOrigemDoCurso) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso), 0), @idTurma, Id, @agora, @titulo, @nomeDaTurma, @instrutores, 0, @vagas, @vagas, @cargaHoraria, @dataInicio, @dataFim, @statusDaTurma, @local,
+       ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso AND rc.IdIdioma = Idioma.Id), N''),
+       CASE WHEN @idTurma IS NULL THEN NULL ELSE N'' END FROM Idioma",
                         new { idCurso, idTurma, agora = DateTime.Now, titulo, nomeDaTurma = idTurma == null ? null : nomeDaTurma, instrutores, vagas, cargaHoraria, dataInicio, dataFim, statusDaTurma, local }, transacao);
+                    if (idTurma != null)
+                    {
+                        AtualizarAulasDaTurma(conexao, transacao, idTurma.Value);
+                    }
                     transacao.Commit();
                     return (cursoCriado, turmaCriada);
                 }
             }
+        }
+
+        /// <summary>
+        /// Gives the class one row of the in-person report per session and language, dated by the session and
+        /// with its title as the lesson, copied from the class's first row in that language; the row with an
+        /// empty lesson that a class without sessions has goes once the class has one.
+        /// </summary>
+        internal static void AtualizarAulasDaTurma(SqlConnection conexao, SqlTransaction transacao, int idTurma)
+        {
+            conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdTurma, IdIdioma, DataDoRegistro, DataDaAgenda, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
+       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, TituloDaAula)
+SELECT rc.IdCurso, rc.IdOrigemDoCurso, rc.IdTurma, rc.IdIdioma, a.Data, a.Data, rc.TituloDoCurso, rc.TituloDaTurma, rc.Instrutores, rc.TipoDoCurso,
+       rc.QuantidadeDeVagas, rc.NumeroDeVagasPrevistas, rc.CargaHorariaDoCurso, rc.DataInicioDaTurma, rc.DataFimDaTurma, rc.StatusDaTurma, rc.LocalDaTurma, rc.OrigensConcatenadas, ISNULL(a.Titulo, N'')
+FROM Agenda a
+JOIN RelatorioCursoPresencialCursos rc ON rc.Id IN (SELECT MIN(r.Id) FROM RelatorioCursoPresencialCursos r WHERE r.IdTurma = @idTurma GROUP BY r.IdIdioma)
+WHERE a.IdTurmaPresencial = @idTurma
+  AND NOT EXISTS (SELECT 1 FROM RelatorioCursoPresencialCursos r WHERE r.IdTurma = @idTurma AND r.IdIdioma = rc.IdIdioma AND r.DataDaAgenda = a.Data AND r.TituloDaAula = ISNULL(a.Titulo, N''))", new { idTurma }, transacao);
+            conexao.Execute("DELETE FROM RelatorioCursoPresencialCursos WHERE IdTurma = @idTurma AND DataDaAgenda IS NULL AND TituloDaAula = N'' AND EXISTS (SELECT 1 FROM Agenda WHERE IdTurmaPresencial = @idTurma)", new { idTurma }, transacao);
         }
     }
 }
