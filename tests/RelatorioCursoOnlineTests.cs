@@ -105,7 +105,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             servico.OnStart();
             try
             {
-                for (var tentativa = 0; tentativa < 600; tentativa++)
+                for (var tentativa = 0; tentativa < 2400; tentativa++)
                 {
                     using (var conexao = Conexao())
                     {

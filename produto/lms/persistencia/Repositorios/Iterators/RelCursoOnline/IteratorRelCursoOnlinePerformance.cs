@@ -35,7 +35,8 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios.Iterators.RelCursoOnl
             if (_registros == null)
             {
                 _conexao = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura());
-                _registros = _conexao.Query<RelatorioCursoOnlineUsuarioDTO>(SqlRelatorioCursoOnline.Usuarios, SqlRelatorioCursoOnline.Parametros(_filtros, _tipoData), buffered: false).GetEnumerator();
+                // The reports' 30-minute command timeout (SessionFactoryConsole): every record is read in one query.
+                _registros = _conexao.Query<RelatorioCursoOnlineUsuarioDTO>(SqlRelatorioCursoOnline.Usuarios, SqlRelatorioCursoOnline.Parametros(_filtros, _tipoData), buffered: false, commandTimeout: 1800).GetEnumerator();
             }
 
             var lidos = 0;
