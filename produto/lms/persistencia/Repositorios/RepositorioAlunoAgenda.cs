@@ -26,7 +26,8 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         /// Puts the learner on the session (enrolling them in its class if they are not yet) with the
         /// status given (NULL: the session is not held yet), and adds their row to the in-person report, dated
         /// by the session (its lesson; the course's origin and origins, none when its rows have none; the
-        /// company, directorate, department, unit, job, job level and leader of the learner's position).
+        /// company, directorate, department, unit, job, job level and leader of the learner's position); the
+        /// class's report rows get the sessions it has now.
         /// </summary>
         public void Inserir(int idAgenda, int idUsuario, int? statusNaAgenda, bool ehHistorico)
         {
@@ -63,6 +64,7 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, ehHistorico }, transacao);
                         AtualizarStatus(conexao, transacao, idAgenda, idUsuario, statusNaAgenda.Value);
                     }
                     AtualizarAulas(conexao, transacao, idAgenda, idUsuario);
+                    RepositorioCursoPresencial.AtualizarAulasDaTurma(conexao, transacao, conexao.ExecuteScalar<int>("SELECT IdTurmaPresencial FROM Agenda WHERE Id = @idAgenda", new { idAgenda }, transacao));
                     transacao.Commit();
                 }
             }
@@ -99,7 +101,7 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, ehHistorico }, transacao);
         /// is attended, approved (1) in the class and the course concluded (3), dated by the last session, on
         /// that session's row; absent (3 in the class, 6 in the course) on a session missed, dispensed (7) in
         /// the class on one dispensed; else enrolled (0) in the class and, in the course, enrolled (1) before
-        /// any session is attended and in progress (2) after. The class's report rows get its sessions.
+        /// any session is attended and in progress (2) after.
         /// </summary>
         private static void AtualizarAulas(SqlConnection conexao, SqlTransaction transacao, int idAgenda, int idUsuario)
         {
@@ -114,7 +116,6 @@ WHERE a.Id = @idAgenda", new { idAgenda, idUsuario, ehHistorico }, transacao);
        StatusNaTurma = CASE WHEN @aprovado = 1 THEN 1 WHEN StatusNaAgenda = 1 THEN 3 WHEN StatusNaAgenda = 2 THEN 7 ELSE 0 END,
        DataConclusaoCurso = CASE WHEN IdAgenda = @idAgendaDaConclusao THEN DataDaAgenda ELSE NULL END
 WHERE IdTurma = @idTurma AND IdUsuario = @idUsuario AND IdAgenda IS NOT NULL", new { idTurma, idUsuario, idAgendaDaConclusao, concluidas, aprovado = idAgendaDaConclusao != null }, transacao);
-            RepositorioCursoPresencial.AtualizarAulasDaTurma(conexao, transacao, idTurma);
         }
     }
 }
