@@ -178,9 +178,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             var d = InserirCursoComDoisParticipantes();
             using (var conexao = Conexao())
             {
-                // Ana's round is in the path's second level, Bruno's in its first.
+                // Ana's round is in the path's second level, Bruno's in its first, Carla's has no path.
                 conexao.Execute("UPDATE CursoOnlineUsuario SET NomeDoDepartamento = 'Depto Y' WHERE IdUsuario = @IdAna", new { d.IdAna });
                 conexao.Execute("UPDATE CursoOnlineUsuario SET DepartamentoNiveis = 'Diretoria Z', NomeDoDepartamento = 'Diretoria Z' WHERE IdUsuario = @IdBruno", new { d.IdBruno });
+                var idCarla = RelatoriosDeUsuarios.Usuario(conexao, "Carla " + d.Sufixo).id;
+                conexao.Execute("INSERT INTO CursoOnlineUsuario (IdCursoOnline, IdTurmaOnline, IdUsuario, IdIdioma, NumeroRodada, Rodada, DataDoRegistro, Status, PublicoAlvo, DataInscricao) " +
+                                "SELECT IdCursoOnline, IdTurmaOnline, @idCarla, IdIdioma, NumeroRodada, Rodada, DataDoRegistro, Status, PublicoAlvo, DataInscricao FROM CursoOnlineUsuario WHERE IdUsuario = @IdBruno", new { idCarla, d.IdBruno });
             }
             Configurar(novo: true);
 
@@ -188,8 +191,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
 
             Assert.Equal("Ana " + d.Sufixo, planilha.Cells["O5"].Text);
             Assert.Equal("Bruno " + d.Sufixo, planilha.Cells["O6"].Text);
-            Assert.Equal(new[] { "Diretoria X", "Depto Y", "Diretoria Z", "" }, new[] { "R5", "S5", "R6", "S6" }.Select(celula => planilha.Cells[celula].Text));
-            Assert.Null(planilha.Cells["A7"].Value);
+            Assert.Equal("Carla " + d.Sufixo, planilha.Cells["O7"].Text);
+            Assert.Equal(new[] { "Diretoria X", "Depto Y", "Diretoria Z", "", "", "" }, new[] { "R5", "S5", "R6", "S6", "R7", "S7" }.Select(celula => planilha.Cells[celula].Text));
+            Assert.Null(planilha.Cells["A8"].Value);
         }
 
         [Fact]

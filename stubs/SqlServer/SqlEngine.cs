@@ -307,8 +307,8 @@ sealed class SqlEngine : IDisposable
         db.CreateFunction("DATALENGTH", (object v) => v is null or DBNull ? null : (object)(v is byte[] b ? b.Length : Text(v).Length * 2), true);
         db.CreateFunction("CHARINDEX", (object[] a) => a[0] is null or DBNull || a[1] is null or DBNull ? null
             : (object)(Text(a[1]).IndexOf(Text(a[0]), a.Length > 2 ? Math.Max(0, (int)(long)a[2] - 1) : 0, StringComparison.OrdinalIgnoreCase) + 1), true);
-        db.CreateFunction("LEFT_", (object v, long n) => v is null or DBNull ? null : (object)new string(Text(v).Take((int)n).ToArray()), true);
-        db.CreateFunction("RIGHT_", (object v, long n) => v is null or DBNull ? null : (object)new string(Text(v).TakeLast((int)n).ToArray()), true);
+        db.CreateFunction("LEFT_", (object v, long? n) => v is null or DBNull || n is null ? null : (object)new string(Text(v).Take((int)n).ToArray()), true);
+        db.CreateFunction("RIGHT_", (object v, long? n) => v is null or DBNull || n is null ? null : (object)new string(Text(v).TakeLast((int)n).ToArray()), true);
         db.CreateFunction("CONCAT", (object[] a) => string.Concat(a.Select(x => x is null or DBNull ? "" : Text(x))), true);
         db.CreateFunction("NEWID", () => System.Guid.NewGuid().ToString().ToUpperInvariant(), false);
         db.CreateFunction("DB_NAME", () => Database, false);
