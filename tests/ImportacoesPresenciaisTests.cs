@@ -193,9 +193,10 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
             var s = Guid.NewGuid().ToString("N").Substring(0, 8);
             using (var conexao = RelatoriosDeUsuarios.Conexao())
             {
-                // The platform's course, with its origin in two languages.
+                // The platform's course, with its origin, categories and competences in two languages.
                 var idDoCurso = RelatoriosDeUsuarios.Inserir(conexao, "CursoPresencial", new { Titulo = "Primeiros " + s });
-                conexao.Execute("INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdIdioma, DataDoRegistro, TituloDoCurso, OrigensConcatenadas) VALUES (@idDoCurso, 7, 1, @data, @t, 'Externa'), (@idDoCurso, 7, 2, @data, @t, 'External')",
+                conexao.Execute("INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdIdioma, DataDoRegistro, TituloDoCurso, OrigensConcatenadas, CategoriasCursoConcatenadas, CompetenciasCursoConcatenadas) " +
+                                "VALUES (@idDoCurso, 7, 1, @data, @t, 'Externa', 'Segurança, ', 'Liderança, '), (@idDoCurso, 7, 2, @data, @t, 'External', 'Safety, ', 'Leadership, ')",
                     new { idDoCurso, data = new DateTime(2024, 1, 1), t = "Primeiros " + s });
             }
             Importar(Enumeradores.TipoDeOperacao.ImportacaoCursoPresencial, new FiltrosImportacaoDTO { TemplateCursoPresencial = Planilha(new object[] { "Título", "Carga horária", "Turma" }, new object[] { "Primeiros " + s, 8, "T1" }) });
@@ -233,15 +234,15 @@ FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUs
 FROM RelatorioCursoPresencialUsuarios WHERE IdTurma = @idTurma ORDER BY NomeDoUsuario, DataDaAgenda", new { idTurma }));
             }
             var filtro = "{\"IdUsuarioLogado\":" + idAna + ",\"Cursos\":[" + idCurso + "],\"Origens\":[7],\"DataRealiazacaoDe\":\"2024-03-05\",\"DataRealiazacaoAte\":\"2024-03-20\"}";
-            // The old exporter's trainings view: aulas, turmas, treinados, ausentes, certificados, usuários únicos
+            // The old exporter's trainings view: categorias, competências, aulas, turmas, treinados, ausentes, certificados, usuários únicos
             var treinamentos = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro, idAna, 1, false).Worksheets[1];
-            Assert.Equal(new object[] { "Externa", "2", "1", "1", "1", "1", "1" }, new[] { "F5", "J5", "K5", "Z5", "AC5", "AM5", "AN5" }.Select(celula => treinamentos.Cells[celula].Text));
-            // Its classes view: turma, inscritos, treinados, ausentes
+            Assert.Equal(new object[] { "Segurança", "Liderança", "Externa", "2", "1", "1", "1", "1", "1" }, new[] { "D5", "E5", "F5", "J5", "K5", "Z5", "AC5", "AM5", "AN5" }.Select(celula => treinamentos.Cells[celula].Text));
+            // Its classes view: categorias, competências, turma, inscritos, treinados, ausentes
             var turmas = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro, idAna, 2, false).Worksheets[1];
-            Assert.Equal(new object[] { "T1", "2", "1", "1", "" }, new[] { "J5", "S5", "Z5", "AC5", "A6" }.Select(celula => turmas.Cells[celula].Text));
-            // Its consolidated view: nome, empresa, unidade, cargo, líder, conclusão, %, status
+            Assert.Equal(new object[] { "Segurança", "Liderança", "T1", "2", "1", "1", "" }, new[] { "C5", "D5", "J5", "S5", "Z5", "AC5", "A6" }.Select(celula => turmas.Cells[celula].Text));
+            // Its consolidated view: categorias, competências, nome, empresa, unidade, cargo, líder, conclusão, %, status
             var consolidada = RelatorioCursoPresencialTests.Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, filtro, idAna, 3, false).Worksheets[3];
-            Assert.Equal(new[] { "Ana " + s, "Empresa " + s, "Unidade " + s, "Cargo " + s, "Lider " + s, "17/03/2024", "100,00", "Concluído" }, new[] { "M5", "O5", "P5", "R5", "W5", "AB5", "AC5", "AO5" }.Select(celula => consolidada.Cells[celula].Text));
+            Assert.Equal(new[] { "Segurança", "Liderança", "Ana " + s, "Empresa " + s, "Unidade " + s, "Cargo " + s, "Lider " + s, "17/03/2024", "100,00", "Concluído" }, new[] { "C5", "D5", "M5", "O5", "P5", "R5", "W5", "AB5", "AC5", "AO5" }.Select(celula => consolidada.Cells[celula].Text));
             Assert.Equal(new[] { "Bruno " + s, "50,00", "Faltou" }, new[] { "M6", "AC6", "AO6" }.Select(celula => consolidada.Cells[celula].Text));
         }
 

@@ -25,7 +25,7 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         /// <summary>
         /// Puts the learner on the session (enrolling them in its class if they are not yet) with the
         /// status given (NULL: the session is not held yet), and adds their row to the in-person report, dated
-        /// by the session (its lesson; the course's origin and origins, none when its rows have none; the
+        /// by the session (its lesson; the course's origin, origins, categories and competences, none when its rows have none; the
         /// company, directorate, department, unit, job, job level and leader of the learner's position); the
         /// class's report rows get the sessions it has now.
         /// </summary>
@@ -41,10 +41,12 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
 SELECT a.IdTurmaPresencial, @idUsuario, 1 FROM Agenda a
 WHERE a.Id = @idAgenda AND NOT EXISTS (SELECT 1 FROM MatriculaCursoPresencial m WHERE m.IdTurmaPresencial = a.IdTurmaPresencial AND m.IdUsuario = @idUsuario)", new { idAgenda, idUsuario }, transacao);
                     conexao.Execute(@"INSERT INTO CursoPresencialUsuarioRegistro (IdUsuario, IdCurso, IdOrigemDoCurso, IdEmpresa, IdDepartamento, IdUnidade, IdTurma, IdAgenda, IdAula, DataDoRegistro, DataDaAgenda,
-       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, OrigensConcatenadas, DepartamentoNiveis,
+       EhHistorico, Publico, TipoDoCurso, StatusNaTurma, StatusNoCurso, TituloDoCurso, TituloDaAula, TituloDaTurma, CargaHorariaDoCurso, OrigensConcatenadas, CategoriasCursoConcatenadas, CompetenciasCursoConcatenadas, DepartamentoNiveis,
        NomeDaEmpresa, NomeDaDiretoria, NomeDoDepartamento, NomeDaUnidade, NomeDoCargo, CargoNivelUsuario, IdLider)
 SELECT u.Id, t.IdCursoPresencial, ISNULL((SELECT MAX(rc.IdOrigemDoCurso) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id), 0), p.IdEmpresa, p.IdDepartamento, p.IdUnidade, t.Id, a.Id, a.Id, a.Data, a.Data,
        @ehHistorico, 1, 0, 0, 1, c.Titulo, a.Titulo, t.Nome, ISNULL(c.CargaHoraria, 0), ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id AND rc.IdIdioma = 1), N''),
+       ISNULL((SELECT MAX(rc.CategoriasCursoConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id AND rc.IdIdioma = 1), N''),
+       ISNULL((SELECT MAX(rc.CompetenciasCursoConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = c.Id AND rc.IdIdioma = 1), N''),
        (SELECT TOP 1 d.DepartamentoNiveis FROM DepartamentoNiveisConcatenados d WHERE d.IdOriginal = p.IdDepartamento AND d.IdIdioma = 1), e.Nome, di.Nome, dp.Nome, un.Nome, cg.Nome, nc.Nome, pp.IdUsuario
 FROM Agenda a
 JOIN TurmaPresencial t ON t.Id = a.IdTurmaPresencial

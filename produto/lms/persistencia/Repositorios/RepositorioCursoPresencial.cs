@@ -39,7 +39,7 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
 
         /// <summary>
         /// Creates the course (by title) or updates it, and its class (by name, when given), and rewrites
-        /// their rows of the in-person report (as the learners' rows, the course's origin and its origins in
+        /// their rows of the in-person report (as the learners' rows, the course's origin and its origins, categories and competences in
         /// the row's language, none when it has none): one per language for the course, one per session and
         /// language for the class (AtualizarAulasDaTurma); the course's workload also reaches its learners'
         /// rows. Returns whether the course and the class were created.
@@ -82,9 +82,11 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
                     conexao.Execute("DELETE FROM RelatorioCursoPresencialCursos WHERE IdCurso = @idCurso AND (IdTurma = @idTurma OR (IdTurma IS NULL AND @semTurma = 1))", new { idCurso, idTurma, semTurma = idTurma == null ? 1 : 0 }, transacao);
                     var statusDaTurma = idTurma == null ? null : dataFim != null && dataFim < DateTime.Today ? "Encerrada" : "Aberta";
                     conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdTurma, IdIdioma, DataDoRegistro, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
-       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, TituloDaAula)
+       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, CategoriasCursoConcatenadas, CompetenciasCursoConcatenadas, TituloDaAula)
 SELECT @idCurso, ISNULL((SELECT MAX(rc.IdOrigemDoCurso) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso), 0), @idTurma, Id, @agora, @titulo, @nomeDaTurma, @instrutores, 0, @vagas, @vagas, @cargaHoraria, @dataInicio, @dataFim, @statusDaTurma, @local,
        ISNULL((SELECT MAX(rc.OrigensConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso AND rc.IdIdioma = Idioma.Id), N''),
+       ISNULL((SELECT MAX(rc.CategoriasCursoConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso AND rc.IdIdioma = Idioma.Id), N''),
+       ISNULL((SELECT MAX(rc.CompetenciasCursoConcatenadas) FROM RelatorioCursoPresencialCursos rc WHERE rc.IdCurso = @idCurso AND rc.IdIdioma = Idioma.Id), N''),
        CASE WHEN @idTurma IS NULL THEN NULL ELSE N'' END FROM Idioma",
                         new { idCurso, idTurma, agora = DateTime.Now, titulo, nomeDaTurma = idTurma == null ? null : nomeDaTurma, instrutores, vagas, cargaHoraria, dataInicio, dataFim, statusDaTurma, local }, transacao);
                     if (idTurma != null)
@@ -105,9 +107,9 @@ SELECT @idCurso, ISNULL((SELECT MAX(rc.IdOrigemDoCurso) FROM RelatorioCursoPrese
         internal static void AtualizarAulasDaTurma(SqlConnection conexao, SqlTransaction transacao, int idTurma)
         {
             conexao.Execute(@"INSERT INTO RelatorioCursoPresencialCursos (IdCurso, IdOrigemDoCurso, IdTurma, IdIdioma, DataDoRegistro, DataDaAgenda, TituloDoCurso, TituloDaTurma, Instrutores, TipoDoCurso,
-       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, TituloDaAula)
+       QuantidadeDeVagas, NumeroDeVagasPrevistas, CargaHorariaDoCurso, DataInicioDaTurma, DataFimDaTurma, StatusDaTurma, LocalDaTurma, OrigensConcatenadas, CategoriasCursoConcatenadas, CompetenciasCursoConcatenadas, TituloDaAula)
 SELECT rc.IdCurso, rc.IdOrigemDoCurso, rc.IdTurma, rc.IdIdioma, a.Data, a.Data, rc.TituloDoCurso, rc.TituloDaTurma, rc.Instrutores, rc.TipoDoCurso,
-       rc.QuantidadeDeVagas, rc.NumeroDeVagasPrevistas, rc.CargaHorariaDoCurso, rc.DataInicioDaTurma, rc.DataFimDaTurma, rc.StatusDaTurma, rc.LocalDaTurma, rc.OrigensConcatenadas, ISNULL(a.Titulo, N'')
+       rc.QuantidadeDeVagas, rc.NumeroDeVagasPrevistas, rc.CargaHorariaDoCurso, rc.DataInicioDaTurma, rc.DataFimDaTurma, rc.StatusDaTurma, rc.LocalDaTurma, rc.OrigensConcatenadas, rc.CategoriasCursoConcatenadas, rc.CompetenciasCursoConcatenadas, ISNULL(a.Titulo, N'')
 FROM Agenda a
 JOIN RelatorioCursoPresencialCursos rc ON rc.Id IN (SELECT MIN(r.Id) FROM RelatorioCursoPresencialCursos r WHERE r.IdTurma = @idTurma GROUP BY r.IdIdioma)
 WHERE a.IdTurmaPresencial = @idTurma
