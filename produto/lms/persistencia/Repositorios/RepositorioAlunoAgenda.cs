@@ -25,9 +25,9 @@ namespace br.ixvanor.produto.lms.persistencia.Repositorios
         /// <summary>
         /// Puts the learner on the session (enrolling them in its class if they are not yet) with the
         /// status given (NULL: the session is not held yet), and adds their row to the in-person report, dated
-        /// by the session (its lesson; the course's origin, origins, categories and competences, none when its rows have none; the
-        /// company, directorate, department, unit, job, job level and leader of the learner's position); the
-        /// class's report rows get the sessions it has now.
+        /// by the session (its lesson; the course's origin, origins, categories and competences, none when its
+        /// rows have none; the company, directorate, department, unit, job, job level and leader of the
+        /// learner's position); the class's report rows get the sessions it has now.
         /// </summary>
         public void Inserir(int idAgenda, int idUsuario, int? statusNaAgenda, bool ehHistorico)
         {

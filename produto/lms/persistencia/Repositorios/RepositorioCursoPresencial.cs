@@ -39,10 +39,10 @@ ORDER BY c.Titulo, t.DataInicio, t.Id, u.Nome";
 
         /// <summary>
         /// Creates the course (by title) or updates it, and its class (by name, when given), and rewrites
-        /// their rows of the in-person report (as the learners' rows, the course's origin and its origins, categories and competences in
-        /// the row's language, none when it has none): one per language for the course, one per session and
-        /// language for the class (AtualizarAulasDaTurma); the course's workload also reaches its learners'
-        /// rows. Returns whether the course and the class were created.
+        /// their rows of the in-person report (as the learners' rows, the course's origin and its origins,
+        /// categories and competences in the row's language, none when it has none): one per language for the
+        /// course, one per session and language for the class (AtualizarAulasDaTurma); the course's workload
+        /// also reaches its learners' rows. Returns whether the course and the class were created.
         /// </summary>
         public (bool cursoCriado, bool turmaCriada) ImportarCursoETurma(string titulo, decimal cargaHoraria, string nomeDaTurma, DateTime? dataInicio, DateTime? dataFim, int vagas, string local, string instrutores)
         {
