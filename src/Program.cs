@@ -38,6 +38,9 @@ namespace br.ixvanor.produto.geradorderelatorios
             var servicoDeCache = new ServicoDeCache();
             servicoDeCache.Execute();
 
+            // Registered before the host runs, so it covers exceptions raised while the service runs.
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+
             HostFactory.Run(c =>
             {
                 c.StartAutomatically();
@@ -72,10 +75,6 @@ namespace br.ixvanor.produto.geradorderelatorios
                     });
                 });
             });
-
-            // Registered only after HostFactory.Run returns, so it does not cover exceptions
-            // raised while the host runs.
-            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
             if (Environment.UserInteractive)
             {

@@ -39,11 +39,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
     /// <summary>
     /// Builds, for one queued task, the whole object graph the worker needs and hands back either
     /// the import runner or the report runner. The task id is kept only to tag every log line
-    /// written while the graph is assembled.
+    /// written while the graph is assembled. Disposing the factory, once the runner has run, closes
+    /// the unit of work the graph shares.
     /// </summary>
-    public class FabricaExecucaoDeTarefa
+    public class FabricaExecucaoDeTarefa : IDisposable
     {
         private readonly int idTarefaEmExecucao;
+        private UnidadeDeTrabalhoConsole unidadeDeTrabalho;
 
         /// <summary>
         /// The id is not validated. It is only forwarded to LogAplicacao so that log entries can be
@@ -56,16 +58,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
 
         /// <summary>
         /// Every store and service below is built on the single unidadeDeTrabalho opened here, so
-        /// they all share one session. The using block disposes it when this method returns, on
-        /// either return path. The full graph is built whatever tipoDaTarefa is. Only the branch at
-        /// the end depends on it.
+        /// they all share one session. It stays open for the returned runner until the factory is
+        /// disposed. The full graph is built whatever tipoDaTarefa is. Only the branch at the end
+        /// depends on it.
         /// </summary>
         public IExecucaoDeTarefas ObterInstancia(Enumeradores.TipoDaTarefa tipoDaTarefa)
         {
             // Constructor injection is done by hand. Each object can only be created after
             // everything it takes, so the order of declarations follows the dependency chain.
             // Moving a line above one of its arguments will not compile.
-            using (var unidadeDeTrabalho = new UnidadeDeTrabalhoConsole())
+            var unidadeDeTrabalho = this.unidadeDeTrabalho = new UnidadeDeTrabalhoConsole();
             {   
                 // The numbered messages 3, 4 and 5 mark the start of injection, its end and the
                 // choice of runner. If a task stops logging between 3 and 4, a constructor in this
@@ -716,6 +718,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
             // surrounding blanks. Any other text throws FormatException, which stops the whole
             // factory for this task.
             return Convert.ToBoolean(config == null ? "false" : config.Valor);
+        }
+
+        public void Dispose()
+        {
+            unidadeDeTrabalho?.Dispose();
         }
     }
 }

@@ -76,7 +76,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Infra
                 // same name would target the same zip path.
                 var nomeDoArquivoCompactado = nomeDoArquivo + DateTime.Now.ToString("ddMMyyyyHHmmss") + ".zip";
                 var caminhoArquivoCompactado = Path.Combine(diretorioDestino, nomeDoArquivoCompactado);
-                var conteudoZip = ZipFile.Create(caminhoArquivoCompactado);
+                using var conteudoZip = ZipFile.Create(caminhoArquivoCompactado);
                 conteudoZip.BeginUpdate();                            
                 _arquivosGerados.ForEach(xls => conteudoZip.Add(xls.FullName, xls.Name));
                 conteudoZip.CommitUpdate();
@@ -120,7 +120,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Infra
                     // The path is recorded before the zip is written, so on failure the list may
                     // name an incomplete file, but the list is not returned then.
                     arquivosCompactados.Add(caminhoArquivoCompactado);
-                    var conteudoZip = ZipFile.Create(caminhoArquivoCompactado);
+                    using var conteudoZip = ZipFile.Create(caminhoArquivoCompactado);
                     conteudoZip.BeginUpdate();
                     arquivosDividido.ForEach(xls => conteudoZip.Add(xls.FullName, xls.Name));
                     conteudoZip.CommitUpdate();

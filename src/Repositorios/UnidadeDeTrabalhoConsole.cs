@@ -49,10 +49,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Repositorios
 
         public bool ASessaoSemEstadoEstaAberta => _sessaoSemEstado != null && _sessaoSemEstado.IsOpen;
 
-        /// <summary>
-        /// This one reads the normal session's transaction, so it mirrors ATransacaoEstaAtiva.
-        /// </summary>
-        public bool ATransacaoDaSessaoSemEstadoEstaAtiva => _sessao != null && _sessao.Transaction != null && _sessao.Transaction.IsActive;
+        public bool ATransacaoDaSessaoSemEstadoEstaAtiva => _sessaoSemEstado != null && _sessaoSemEstado.Transaction != null && _sessaoSemEstado.Transaction.IsActive;
 
         public bool ATransacaoDaSessaoSemEstadoEstaAtivaNew => _sessaoSemEstado != null && _sessaoSemEstado.Transaction != null && _sessaoSemEstado.Transaction.IsActive;
 
@@ -65,6 +62,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Repositorios
 
         public void Inicializar()
         {
+            // The session it replaces (committed, rolled back or closed) is released first.
+            _sessao?.Dispose();
             _sessao           = SessionFactory.Instancia.ObterSessao();
             // With FlushMode.Commit, pending changes reach the database only on commit or an
             // explicit Flush.

@@ -93,7 +93,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                     // throws NullReferenceException. The general catch sees TarefaCorrente as null
                     // and writes nothing to the database.
                     TarefaCorrente = BuscarTarefaPeloId((int)param);
-                   var fabrica = new FabricaExecucaoDeTarefa(TarefaCorrente.Id);
+                   using var fabrica = new FabricaExecucaoDeTarefa(TarefaCorrente.Id);
                     
 
                     // The identifier returned by the generator is what gets stored in
@@ -206,7 +206,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
         /// </summary>
         private static TarefasInformacaoDTO BuscarPorId(int id)
         {
-            SqlConnection conexaoBD = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura());
+            using SqlConnection conexaoBD = new SqlConnection(Configuracoes.ObterConnectionStringSomenteLeitura());
             conexaoBD.Open();
 
             var parametros = new DynamicParameters();
@@ -250,10 +250,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
 
             mensagem.AppendFormat("{0}", quebraLinha);
 
-            // The connection-string entries are read by indexer. Each check below reports an empty
-            // string as an error.
-            string strConexaoReporting = ConfigurationManager.ConnectionStrings["SQLServerConn"].ConnectionString;
-            string strConexaoReportingRO = ConfigurationManager.ConnectionStrings["ConnReadOnly"].ConnectionString;
+            // The connection-string entries are read by indexer. Each check below reports a missing
+            // entry or an empty string as an error.
+            string strConexaoReporting = ConfigurationManager.ConnectionStrings["SQLServerConn"]?.ConnectionString;
+            string strConexaoReportingRO = ConfigurationManager.ConnectionStrings["ConnReadOnly"]?.ConnectionString;
 
             if (!string.IsNullOrEmpty(strConexaoReporting))
             {
@@ -564,7 +564,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 }
                 catch (Exception err)
                 {
-                    return new { sucesso = true, mensagem = err.Message, tabelas = new List<string>() };
+                    return new { sucesso = false, mensagem = err.Message, tabelas = new List<string>() };
                 }
             }
         }
