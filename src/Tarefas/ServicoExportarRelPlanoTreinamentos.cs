@@ -59,6 +59,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 var worksheet = workbook.Worksheets[1];
                 PreencherCabecalho(worksheet, logoCliente);
                 PreencherDadosRelatorioTreinamentos(workbook, worksheet, filtros);
+                // The sheet copies are taken, so the logo and its resized copy can be released.
+                ((ExcelPicture)worksheet.Drawings["logoCliente"]).Image.Dispose();
+                logoCliente.Dispose();
                 return package.GetAsByteArray();
             }
         }
@@ -83,9 +86,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         }
         private void PreencherDadosRelatorioTreinamentos(ExcelWorkbook workbook, ExcelWorksheet worksheet, ParametrosRelPlanoTreinametos filtros)
         {
-            // This uses one fixed folder name for every user. Concurrent exports write into and
-            // delete the same folder.
-            var diretorio = $"{System.IO.Directory.GetCurrentDirectory()}\\Layout_teste";
+            // Each export gets its own folder, so concurrent exports never touch each other's files.
+            var diretorio = $"{System.IO.Directory.GetCurrentDirectory()}\\Layout_teste_{Guid.NewGuid():N}";
             if (System.IO.Directory.Exists(diretorio))
             {
                 System.IO.Directory.Delete(diretorio, true);
@@ -111,6 +113,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
                 numeroPlanilha++;
             }
+
+            System.IO.Directory.Delete(diretorio, true);
         }
         private DataTable ConverteCSVParaDataTable(string diretorioCSV, int quantidadeColunas)
         {
