@@ -15,6 +15,7 @@ using br.ixvanor.produto.geradorderelatorios.Tarefas.Interfaces;
 using br.ixvanor.produto.lms.aplicacao.Servicos;
 using br.ixvanor.produto.lms.dominio.DTO.Relatorios;
 using OfficeOpenXml;
+using OfficeOpenXml.Drawing;
 
 namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 {
@@ -73,18 +74,19 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     var worksheet = workbook.Worksheets.FirstOrDefault(sheet => sheet.Name.Equals("VinculosConteudos"));
                     PreencherCabecalho(worksheet, logoCliente);
                     PreencherDadosRelatorio(workbook, worksheet, filtros);
+                    // The sheet copies are taken, so the logo and its resized copy can be released.
+                    ((ExcelPicture)worksheet.Drawings["logoCliente"]).Image.Dispose();
+                    logoCliente.Dispose();
                     return excelPackage.GetAsByteArray();
                 }
             }
             finally
             {
-                // This checks for a file at the folder path, so File.Exists is false for the
-                // folder and it is not removed here; it is cleared on the next export for the same
-                // user.
+                // Removes the user's folder with its CSV files and template copy.
                 var diretorio = Directory.GetCurrentDirectory() + "\\Layout_" + filtros.IdUsuarioLogado;
-                if (File.Exists(diretorio))
+                if (Directory.Exists(diretorio))
                 {
-                    File.Delete(diretorio);
+                    Directory.Delete(diretorio, true);
                 }
             }
         }
