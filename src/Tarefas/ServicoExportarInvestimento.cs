@@ -105,6 +105,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     var onlineWorksheet = workbook.Worksheets[ExportarInvestimentoConstantes.AbaOnline];
                     PreencherCabecalhoRelatorioInvestimentoTreinamentos(onlineWorksheet, logoCliente, filtros.Ano, ObterResource("Online"));
                     PreencherRelatorioInvestimentoTreinamentoOnline(onlineWorksheet, filtros, ExportarInvestimentoConstantes.ListagemOnline, idUsuarioLogado);
+                    logoCliente.Dispose();
                 });
 
         }
@@ -134,12 +135,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // The logo is scaled to 113 by 39 pixels before the centring below is worked out from
             // its height.
-            var logoClienteRedimencionado = logoCliente.Redimensionar(113, 39);
-
-            var picture = worksheet.Drawings.AddPicture("logoCliente", logoClienteRedimencionado);
-            // Centres the logo vertically on pixel 19 of the first rows: a 39 pixel tall logo
-            // starts at 19 - 19 = 0. The column offset of 1 keeps it in column A.
-            picture.SetPosition(19 - logoClienteRedimencionado.Height / 2, 1);
+            using (var logoClienteRedimencionado = logoCliente.Redimensionar(113, 39))
+            {
+                var picture = worksheet.Drawings.AddPicture("logoCliente", logoClienteRedimencionado);
+                // Centres the logo vertically on pixel 19 of the first rows: a 39 pixel tall logo
+                // starts at 19 - 19 = 0. The column offset of 1 keeps it in column A.
+                picture.SetPosition(19 - logoClienteRedimencionado.Height / 2, 1);
+            }
 
             // Rows 3 to 5 of the template hold the header labels; each non-empty cell is replaced
             // by its translation, looked up by the label turned into a resource key.

@@ -105,12 +105,15 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue(ExportarRelatoriosConsolidadosConstante.DataRelatorio, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
 
             //Img
-            var imageLogo = Image.FromFile(logoCliente).Redimensionar(255, 88);
-            // The drawing name must be unique within the sheet, so this runs once per workbook.
-            var pictureLogo = worksheet.Drawings.AddPicture("logoCliente", imageLogo);
-            // The vertical offset centres the logo on a 44-pixel midline. A logo 88 pixels high
-            // gets top 0, and one 60 pixels high gets top 14. The left offset is 1 pixel.
-            pictureLogo.SetPosition((44 - imageLogo.Height / 2), 1);
+            using (var imagemDoArquivo = Image.FromFile(logoCliente))
+            using (var imageLogo = imagemDoArquivo.Redimensionar(255, 88))
+            {
+                // The drawing name must be unique within the sheet, so this runs once per workbook.
+                var pictureLogo = worksheet.Drawings.AddPicture("logoCliente", imageLogo);
+                // The vertical offset centres the logo on a 44-pixel midline. A logo 88 pixels high
+                // gets top 0, and one 60 pixels high gets top 14. The left offset is 1 pixel.
+                pictureLogo.SetPosition((44 - imageLogo.Height / 2), 1);
+            }
         }
 
         private string ObterResource(String resourceName)

@@ -67,6 +67,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             return ExcelReport.GenerateReport(relatorioPreenchido, workbook =>{
                 var worksheet = workbook.Worksheets[1];
                 PreencherCabecalho(worksheet, logoCliente);
+                logoCliente.Dispose();
                 PreencherListagem(worksheet, dadosRelatorio);
             });
         }
@@ -78,10 +79,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Only the label is localized; the date itself follows the thread culture's short date
             // format.
             worksheet.SetValue(DataRelatorio, $"{this.ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
-            Image logoClienteQadrado = logoCliente.Redimensionar(255, 88);
-            // Centres the logo on a 44-pixel midline after fitting it to 255 by 88; a
-            // 40-pixel-tall image lands at 44 - 20 = 24.
-            worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(44-logoClienteQadrado.Height/2, 1);
+            using (Image logoClienteQadrado = logoCliente.Redimensionar(255, 88))
+            {
+                // Centres the logo on a 44-pixel midline after fitting it to 255 by 88; a
+                // 40-pixel-tall image lands at 44 - 20 = 24.
+                worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(44-logoClienteQadrado.Height/2, 1);
+            }
         }
 
         private void PreencherListagem(ExcelWorksheet worksheet, List<lms.dominio.DTO.LevantamentoNecessidade.RelatorioLevantamentoNecessidadeDTO> dadosRelatorio)

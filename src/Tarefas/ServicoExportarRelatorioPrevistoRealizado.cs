@@ -72,6 +72,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             return ExcelReport.GenerateReport(relatorioPreenchido, workbook => {
                 var worksheet = workbook.Worksheets[1];
                 PreencherCabecalho(worksheet, logoCliente, titulo);
+                logoCliente.Dispose();
                 PreencherListagem(worksheet, dados);
             });
         }
@@ -84,8 +85,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue(DataRelatorio, $"{this.ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
             // Scaled to fit 255 by 88 pixels; the vertical offset then centres it on a 44-pixel
             // midline, e.g. a 60-pixel-tall logo is placed at 44 - 30 = 14.
-            Image logoClienteQadrado = logoCliente.Redimensionar(255, 88);
-            worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(44-logoClienteQadrado.Height/2, 1);
+            using (Image logoClienteQadrado = logoCliente.Redimensionar(255, 88))
+            {
+                worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(44-logoClienteQadrado.Height/2, 1);
+            }
         }
 
         private void PreencherListagem(ExcelWorksheet worksheet, List<lms.dominio.DTO.PAT.RelatorioPrevistoRealizadoDTO> dadosRelatorio)
