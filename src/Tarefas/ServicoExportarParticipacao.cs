@@ -148,6 +148,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             using (var stream = _utilitarioDeArquivos.ObtenhaCopiaDoTemplate(filtros.IdUsuarioLogado, "Relatorio_Consolidado_{0}.xlsx", templateRelatorio))
                             using (var package = new ExcelPackage(stream))
                             {
+                                // The copy is already in memory, so its folder can go now.
+                                _utilitarioDeArquivos.RemovaDiretorioDeArquivosTemporario(filtros.IdUsuarioLogado);
                                 var workbook = package.Workbook;
                                 // EPPlus on .NET Framework indexes worksheets from 1, so this is
                                 // the first sheet in the template.
