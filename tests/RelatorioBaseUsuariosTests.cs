@@ -135,5 +135,28 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 Assert.Equal(emitirQrCode ? 150 : planilha.DefaultRowHeight, planilha.Row(7).Height);
             }
         }
+
+        [Fact]
+        public void OPublicoAlvoTrazQuemNaoTemPosicaoNemDocumentoComQrCode()
+        {
+            var s = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var idPublicoAlvo = new Random().Next(1000000, int.MaxValue);
+            int idAdmin;
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                idAdmin = RelatoriosDeUsuarios.Usuario(conexao, "Admin " + s).id;
+                var idEmpresa = RelatoriosDeUsuarios.Inserir(conexao, "Empresa", new { Nome = "Empresa " + s });
+                foreach (var usuario in new[] { RelatoriosDeUsuarios.Usuario(conexao, "Ana " + s), RelatoriosDeUsuarios.Usuario(conexao, "Bia " + s, idEmpresa) })
+                {
+                    RelatoriosDeUsuarios.Inserir(conexao, "UsuarioHistoricoPublicoAlvo", new { IdUsuario = usuario.id, IdPublicoAlvo = idPublicoAlvo, DataInicial = DateTime.Now });
+                }
+            }
+
+            var arquivo = RelatoriosDeUsuarios.GerarArquivo(Enumeradores.TipoDeOperacao.RelatorioBaseUsuarios, "{\"IdUsuarioLogado\":" + idAdmin + ",\"EmitirQrCode\":true,\"PublicosAlvo\":[[[" + idPublicoAlvo + "]]]}", idAdmin);
+            var planilha = new ExcelPackage(new MemoryStream(arquivo)).Workbook.Worksheets[1];
+
+            Assert.Equal(new object[] { "Ana " + s, "Bia " + s, null }, new[] { "D7", "D8", "D9" }.Select(celula => planilha.Cells[celula].Value));
+            Assert.Equal(new[] { 150d, 150d }, new[] { 7, 8 }.Select(linha => planilha.Row(linha).Height));
+        }
     }
 }

@@ -728,9 +728,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
                 if (usuario.QRCode != null)
                 {
-                    // The drawing name is built from the document number, so two users with the
-                    // same document would get the same drawing name.
-                    var x = worksheet.Drawings.AddPicture("qrCode " + usuario.Documento, usuario.QRCode);
+                    // The drawing name is built from the document number. A user whose document is
+                    // already taken (the same or no document) gets the row added, as names must differ.
+                    var x = worksheet.Drawings.AddPicture("qrCode " + usuario.Documento + (worksheet.Drawings["qrCode " + usuario.Documento] == null ? "" : " " + iRow), usuario.QRCode);
                     // The image is anchored at the zero-based row iRow and the last used column.
                     // Since StartRowListagem is 6, the first user's picture sits on sheet row 7,
                     // which matches Listagem "A7".
