@@ -184,8 +184,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     ?? usuario.FirstOrDefault(c => c.IdIdiomaEmpresaLiderReal == idIdiomaMinimo);
 
                 // Delegations are keyed by leader name and period. The same leader with two
-                // different periods gives two lines.
-                var registrosTemporarios = usuario.Where(c => !String.IsNullOrEmpty(c.NomeLiderTemp))
+                // different periods gives two lines. A row without a start or end date is no
+                // delegation to list.
+                var registrosTemporarios = usuario.Where(c => !String.IsNullOrEmpty(c.NomeLiderTemp) && c.InicioDelegacao != null && c.FimDelegacao != null)
                     .GroupBy(c => new
                     {
                         c.NomeLiderTemp,
@@ -214,7 +215,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 dto.MatriculaLiderReal = registroLider == null ? String.Empty : registroLider.MatriculaLiderReal;
                 dto.NomeLiderReal = registroLider == null ? String.Empty : registroLider.NomeLiderReal;
                 dto.EmpresaLiderReal = registroLiderCorrente == null ? String.Empty : registroLiderCorrente.EmpresaLiderReal;
-                dto.CentroCustoLiderReal = registroCorrente == null ? String.Empty : registroCorrente.CentroCustoLiderReal;
+                dto.CentroCustoLiderReal = registroLiderCorrente == null ? String.Empty : registroLiderCorrente.CentroCustoLiderReal;
                 dto.DiretoriaLiderReal = registroLiderCorrente == null ? String.Empty : registroLiderCorrente.DiretoriaLiderReal;
                 dto.DepartamentoLiderReal = registroLiderCorrente == null ? String.Empty : registroLiderCorrente.DepartamentoLiderReal;
                 dto.NivelLiderReal = registroLiderCorrente == null ? String.Empty : registroLiderCorrente.NivelLiderReal;
