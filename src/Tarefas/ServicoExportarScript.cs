@@ -24,9 +24,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             var relatorio = _servicoRelatorioScript.ObterRelatorio(id);
 
-            // When the script contains "{0}", string.Format puts the logged-in user's id there.
-            // Otherwise the script runs unchanged.
-            var comandoAExecutar = relatorio.Script.Contains("{0}") ? string.Format(relatorio.Script, idUsuarioLogado) : relatorio.Script;
+            // When the script contains "{0}", the logged-in user's id is put there. Any other
+            // text, braces included, runs unchanged.
+            var comandoAExecutar = relatorio.Script.Contains("{0}") ? relatorio.Script.Replace("{0}", idUsuarioLogado.ToString()) : relatorio.Script;
 
             return _servicoRelatorioScript.ExportarScriptParaByte(comandoAExecutar);
         }
