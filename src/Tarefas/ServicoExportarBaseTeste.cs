@@ -73,8 +73,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             worksheet.Cells[ExportarBaseTesteConstantes.Listagem].LoadFromDataTable(data, false);
             // Rows start at row 7, so the bold cell sits one row below the last data row, e.g. 3
-            // users give F8.
-            worksheet.Cells[$"F{data.Rows.Count + 5}"].Style.Font.Bold = true;
+            // users give F10.
+            worksheet.Cells[$"F{data.Rows.Count + 7}"].Style.Font.Bold = true;
         }
 
         internal class ExportarBaseTesteConstantes
