@@ -133,7 +133,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 worksheet.DeleteColumn(36, 49);
                 // After this, the DataTable width must still equal the fixed values each row adds.
                 // Otherwise Rows.Add fails or the cells shift.
-                colunaInicial -= 12; // Atentar pois será preciso ajustar sempre que o template recebar mais colunas fixas 
+                colunaInicial -= 14; // Atentar pois será preciso ajustar sempre que o template recebar mais colunas fixas 
             }
 
             var dataTable = new DataTable();
