@@ -81,6 +81,20 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             }
         }
 
+        /// <summary>
+        /// Gives Bruno, after his record, an older one of the same round with the given status, and
+        /// Ana, alone, a post-assessment average of 80.
+        /// </summary>
+        private static void RegistroAntigoDoBrunoEMediaDaAna(Dados d, int status)
+        {
+            using (var conexao = Conexao())
+            {
+                conexao.Execute("INSERT INTO CursoOnlineUsuario (IdCursoOnline, IdTurmaOnline, IdUsuario, IdIdioma, NumeroRodada, Rodada, DataDoRegistro, Status, PublicoAlvo, DataInscricao) " +
+                                "SELECT IdCursoOnline, IdTurmaOnline, IdUsuario, IdIdioma, NumeroRodada, Rodada, @registro, @status, PublicoAlvo, DataInscricao FROM CursoOnlineUsuario WHERE IdUsuario = @IdBruno", new { registro = new DateTime(2024, 3, 4), status, d.IdBruno });
+                conexao.Execute("UPDATE CursoOnlineUsuario SET MediaPos = 80 WHERE IdUsuario = @IdAna", new { d.IdAna });
+            }
+        }
+
         private static string[] DaAna(Dados d) => new[] { "CC " + d.Sufixo, "Pleno " + d.Sufixo, "Órgão " + d.Sufixo, "456", "MLider" + d.Sufixo, "Lider " + d.Sufixo, "lider" + d.Sufixo + "@exemplo.com", 62.75m.ToString("F2"), 75.25m.ToString("F2") };
 
         private static void Configurar(bool novo, bool desempenho = false, bool novosCamposDeData = false)
@@ -200,11 +214,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void TreinamentosLegadoTrazUmaLinhaPorCurso()
         {
             var d = InserirCursoComDoisParticipantes();
+            RegistroAntigoDoBrunoEMediaDaAna(d, 1);
             Configurar(novo: false);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Treinamentos, Filtro(d), d.IdAna));
 
             Assert.Equal("Curso " + d.Sufixo, planilha.Cells["B5"].Text);
+            // Bruno's latest record is the newest-dated one: to start 0, in progress 1; the average is Ana's alone
+            Assert.Equal(new[] { "0", "1", 80m.ToString("F2") }, new[] { "N5", "O5", "U5" }.Select(celula => planilha.Cells[celula].Text));
             Assert.Null(planilha.Cells["A6"].Value);
         }
 
@@ -212,11 +229,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         public void TurmasLegadoTrazUmaLinhaPorTurma()
         {
             var d = InserirCursoComDoisParticipantes();
+            RegistroAntigoDoBrunoEMediaDaAna(d, 12);
             Configurar(novo: false);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Turmas, Filtro(d), d.IdAna));
 
             Assert.Equal("Turma 1", planilha.Cells["H5"].Text);
+            Assert.Equal(new[] { "0", "1", 80m.ToString("F2") }, new[] { "N5", "O5", "U5" }.Select(celula => planilha.Cells[celula].Text));
             Assert.Null(planilha.Cells["A6"].Value);
         }
 

@@ -359,13 +359,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // expired columns instead read only the latest record's certificate state.
             var certificadosEmitidos = registrosDosUsuarios.Where(x => x.Any(y => y.StatusDoCertificado == CertificadoUsuarioStatus.Emitido)).ToList();
 
-            // The latest record must hold both the maximum date and the maximum Id of its group.
-            // If the newest date and the highest Id fall on different records, no record matches
-            // and the group yields null.
-            var ultimoRegistroDosUsuariosNosCursos = registrosDosUsuarios.Select(x => x.FirstOrDefault(y => y.DataDoRegistro == x.Max(z => z.DataDoRegistro) && y.Id == x.Max(z => z.Id))).ToList();
-            // Groups where no record satisfied both maxima are dropped here. Those users then
-            // count in none of the latest-record columns: failed, in progress, to start, pre/post
-            // averages, surveys and certificate states.
+            // The latest record is the one with the newest date; among records of that date, the
+            // one with the highest Id.
+            var ultimoRegistroDosUsuariosNosCursos = registrosDosUsuarios.Select(x => x.OrderByDescending(y => y.DataDoRegistro).ThenByDescending(y => y.Id).FirstOrDefault()).ToList();
             ultimoRegistroDosUsuariosNosCursos = ultimoRegistroDosUsuariosNosCursos.Where(x => x != null).ToList();
 
             var cursosAvaliacoesPesquisas = ultimoRegistroDosUsuariosNosCursos
@@ -373,8 +369,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 .Select(x => new
                 {
                     IdCurso = x.Key,
-                    MediaPre = x.All(y => y.StatusDasAvaliacoesPre == PesquisasUsuarioStatus.NaoRespondida) ? ObterResource("NA") : x.Average(y => y.MediaPre ?? 0).ToString("F2"),
-                    MediaPos = x.All(y => y.StatusDasAvaliacoesPos == PesquisasUsuarioStatus.NaoRespondida) ? ObterResource("NA") : x.Average(y => y.MediaPos ?? 0).ToString("F2"),
+                    MediaPre = x.All(y => y.StatusDasAvaliacoesPre == PesquisasUsuarioStatus.NaoRespondida) ? ObterResource("NA") : (x.Average(y => y.MediaPre) ?? 0).ToString("F2"),
+                    MediaPos = x.All(y => y.StatusDasAvaliacoesPos == PesquisasUsuarioStatus.NaoRespondida) ? ObterResource("NA") : (x.Average(y => y.MediaPos) ?? 0).ToString("F2"),
                     PesquisasRespondidas = x.All(y => y.StatusDasPesquisas == PesquisasUsuarioStatus.NaoRespondida) ? ObterResource("NA") : x.Sum(y => y.QtdDePesquisasRespondidas).ToString(CultureInfo.InvariantCulture)
                 })
                 .ToList();
@@ -543,15 +539,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var usuariosComPublicoObrigatorioComStatusConcluido = usuariosTurma.Where(x => x.Any(y => y.PublicoAlvo == CursoUsuarioPublico.Obrigatorio) && x.Any(y => y.Status == CursoUsuarioStatus.Aprovado || y.Status == CursoUsuarioStatus.Finalizado)).ToList();
             var usuariosSemPublicoObrigatorioComStatusConcluido = usuariosTurma.Where(x => x.All(y => y.PublicoAlvo == CursoUsuarioPublico.Voluntario) && x.Any(y => y.Status == CursoUsuarioStatus.Aprovado || y.Status == CursoUsuarioStatus.Finalizado)).ToList();
 
-            // The chosen record must hold both the latest date and the highest id of the group.
-            // When no single row holds both, the user gets null and is dropped here. That user is
-            // then missing from the failed, in-progress and to-start counts and from the averages.
+            // The chosen record is the one with the latest date; among records of that date, the
+            // one with the highest id.
             var ultimoRegistroDosUsuariosNosCursos = usuariosTurma
-                .Select(x => x.FirstOrDefault(y => y.DataDoRegistro == x.Max(z => z.DataDoRegistro) && y.Id == x.Max(z => z.Id)))
+                .Select(x => x.OrderByDescending(y => y.DataDoRegistro).ThenByDescending(y => y.Id).FirstOrDefault())
                 .Where(x => x != null).ToList();
 
-            // A missing score counts as zero but still counts toward the number of learners. For
-            // example, scores 8, none and 6 give (8 + 0 + 6) / 3 = 4.67. The "NA" resource is used
+            // Only learners with a score count toward the average. For example, scores 8, none and
+            // 6 give (8 + 6) / 2 = 7.00, and no score at all gives 0.00. The "NA" resource is used
             // only when every learner in the class has no evaluation or survey.
             var cursosAvaliacoesPesquisas = ultimoRegistroDosUsuariosNosCursos.GroupBy(x => new { x.IdCurso, x.IdTurma })
                 .Select(x => new
@@ -560,11 +555,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     x.Key.IdTurma,
                     MediaPre = x.All(y => y.StatusDasAvaliacoesPre == PesquisasUsuarioStatus.NaoExiste)
                         ? ObterResource("NA")
-                        : x.Average(y => y.MediaPre ?? decimal.Zero)
+                        : (x.Average(y => y.MediaPre) ?? decimal.Zero)
                             .ToString("F2"),
                     MediaPos = x.All(y => y.StatusDasAvaliacoesPos == PesquisasUsuarioStatus.NaoExiste)
                         ? ObterResource("NA")
-                        : x.Average(y => y.MediaPos ?? decimal.Zero)
+                        : (x.Average(y => y.MediaPos) ?? decimal.Zero)
                             .ToString("F2"),
                     PesquisasRespondidas = x.All(y => y.StatusDasPesquisas == PesquisasUsuarioStatus.NaoExiste)
                         ? ObterResource("NA")
