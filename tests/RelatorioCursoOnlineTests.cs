@@ -244,6 +244,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         {
             var d = InserirCursoComDoisParticipantes();
             PosicionarAna(d);
+            using (var conexao = Conexao())
+            {
+                // Ana's certificate is valid while her survey and assessment are still open.
+                conexao.Execute("UPDATE CursoOnlineUsuario SET StatusDoCertificado = 2, StatusDasPesquisas = 1, StatusDasAvaliacoesPos = 1 WHERE IdUsuario = @IdAna", new { d.IdAna });
+            }
             Configurar(novo: false);
 
             var planilha = Planilha(Executar(Enumeradores.TipoDeConteudo.Usuarios, Filtro(d), d.IdAna));
@@ -253,7 +258,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
                 .Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
             Assert.Equal("Ana " + d.Sufixo, planilha.Cells["M6"].Text);
             Assert.Equal("Bruno " + d.Sufixo, planilha.Cells["M7"].Text);
-            Assert.Equal(new[] { "123", "Feminino", "03/02/2020" }, new[] { "Documento", "Sexo", "Data de admissão" }.Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
+            Assert.Equal(new[] { "123", "Feminino", "03/02/2020", "Em aberto" }, new[] { "Documento", "Sexo", "Data de admissão", "Avaliações" }.Select(titulo => planilha.Cells[6, Coluna(planilha, titulo, 5)].Text));
         }
 
         [Fact]

@@ -852,13 +852,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             if (statusDoUsuario == CursoUsuarioStatus.Concluido)
             {
-                // With no valid certificate and both survey and assessment still open, a completed
-                // course shows NA rather than an open state.
-                if (StatusDoCertificado != CertificadoUsuarioStatus.Valido &&
-                    statusDasPesquisas == PesquisasUsuarioStatus.EmAberto &&
+                // With both survey and assessment still open, a completed course shows NA unless
+                // its certificate is valid, when it shows the open state.
+                if (statusDasPesquisas == PesquisasUsuarioStatus.EmAberto &&
                     statusDasAvaliacoes == PesquisasUsuarioStatus.EmAberto)
                 {
-                    return ObterResource("NA");
+                    return ObterResource(StatusDoCertificado != CertificadoUsuarioStatus.Valido ? "NA" : "emAberto");
                 }
 
                 if ((statusDasPesquisas == PesquisasUsuarioStatus.Concluido &&
