@@ -67,7 +67,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private readonly IRepositorioConfiguracao _repositorioConfiguracao;
         private readonly IteratorRelCursoOnline _iteratorRelCursoOnline;
         private FiltrosRelatorioCursosDTO _filtros;
-        private static IIdioma _idiomaCorrente;
+        private IIdioma _idiomaCorrente;
         private const int NUMEROMAXIMODELINHAS = 500000;
         
         private Infra.GerenciadorDeArquivos _gerenciadorDeArquivos;
@@ -105,9 +105,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         public RelatorioCursoOnlineDTO Exportar(FiltrosRelatorioCursosDTO filtros, string visao, int idIdioma, out string extensao)
         {
-            // An unknown idIdioma falls back to the first language in the repository; the static
-            // field is shared by every instance, so the last export sets the language for all of
-            // them.
+            // An unknown idIdioma falls back to the first language in the repository.
             _idiomaCorrente = _repositorioIdioma.ObterPorId(idIdioma) ?? _repositorioIdioma.ObterTodos().First();
             filtros.IdIdioma = _idiomaCorrente.Id;
             var nomeTemaUsuarioLogado = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
@@ -1117,8 +1115,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             }
         }
 
-        static void PreencherAbaUsuarios(ExcelWorksheet worksheet, ICollection<AbaUsuarios> relatorio,
-                                         List<UsuarioAtributoAdicional> lstUsuarioAtributos)
+        void PreencherAbaUsuarios(ExcelWorksheet worksheet, ICollection<AbaUsuarios> relatorio,
+                                  List<UsuarioAtributoAdicional> lstUsuarioAtributos)
         {
             var utilizaAtributosAdicionais = lstUsuarioAtributos.Any();
             var quantidadeColunas = worksheet.Dimension.End.Column;
