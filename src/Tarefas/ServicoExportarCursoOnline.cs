@@ -1134,7 +1134,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // The fixed positions assume the template layout with the department-level columns
                 // already inserted before them, so each index is shifted by competenciaCurso. With
                 // three levels, the range deleted is columns 58 through 71 of the sheet.
-                worksheet.DeleteColumn(55 + competenciaCurso, 68 + competenciaCurso);
+                worksheet.DeleteColumn(55 + competenciaCurso, 14);
             }
 
             var dtUsuarios = new DataTable();
