@@ -2008,56 +2008,55 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         private void gereArquivo(int qntyDepartamentoNiveis, bool existeAtributoAdicional, DataTable tabela, Image logoCliente, string template, List<string> dtNiveis, bool habilitarColunasScorm)
         {
-            var arquivo = new ExcelPackage(new FileInfo(template), true);
-            // EPPlus worksheet indexes are 1-based here, so this is the template's first sheet.
-            var planilha = arquivo.Workbook.Worksheets[1];
+            using (var arquivo = new ExcelPackage(new FileInfo(template), true))
+            {
+                // EPPlus worksheet indexes are 1-based here, so this is the template's first sheet.
+                var planilha = arquivo.Workbook.Worksheets[1];
 
-            var qntyDerVar = tabela.Rows.Count;
-            if (qntyDepartamentoNiveis > 0)
-            {
-                // Department-level columns go in from column 18. The column offsets below add
-                // qntyDepartamentoNiveis, so they expect these columns to be in place already.
-                AdicionarColunasDepartamentoNivel(planilha, dtNiveis, 18);              
-            }
-            if (!existeAtributoAdicional)
-            {
-                var numeroInicialDasColunasVaziasPELNovo = 14;                
-                // Drops the 14 additional-attribute columns, which start at column 55 plus the
-                // level count. For example, with 3 levels it deletes columns 58 to 71. This must
-                // run before the SCORM deletion, because those columns lie to the right of the
-                // SCORM ones and their indexes would not shift.
-                planilha.DeleteColumn((41 + 14) + qntyDepartamentoNiveis, numeroInicialDasColunasVaziasPELNovo);
-            }
+                var qntyDerVar = tabela.Rows.Count;
+                if (qntyDepartamentoNiveis > 0)
+                {
+                    // Department-level columns go in from column 18. The column offsets below add
+                    // qntyDepartamentoNiveis, so they expect these columns to be in place already.
+                    AdicionarColunasDepartamentoNivel(planilha, dtNiveis, 18);              
+                }
+                if (!existeAtributoAdicional)
+                {
+                    var numeroInicialDasColunasVaziasPELNovo = 14;                
+                    // Drops the 14 additional-attribute columns, which start at column 55 plus the
+                    // level count. For example, with 3 levels it deletes columns 58 to 71. This must
+                    // run before the SCORM deletion, because those columns lie to the right of the
+                    // SCORM ones and their indexes would not shift.
+                    planilha.DeleteColumn((41 + 14) + qntyDepartamentoNiveis, numeroInicialDasColunasVaziasPELNovo);
+                }
     
-            if (habilitarColunasScorm)
-            {
-                PersonalizarColunasSecaoScorm(planilha, qntyDerVar, qntyDepartamentoNiveis);
-            }
-            else
-            {
-                var numeroInicialDasColunasVaziasScorm = 3;
-                // Drops the 3 SCORM columns starting at 52 plus the level count. For example, with
-                // 3 levels it deletes columns 55 to 57.
-                planilha.DeleteColumn(52 + qntyDepartamentoNiveis, numeroInicialDasColunasVaziasScorm);
-            }
+                if (habilitarColunasScorm)
+                {
+                    PersonalizarColunasSecaoScorm(planilha, qntyDerVar, qntyDepartamentoNiveis);
+                }
+                else
+                {
+                    var numeroInicialDasColunasVaziasScorm = 3;
+                    // Drops the 3 SCORM columns starting at 52 plus the level count. For example, with
+                    // 3 levels it deletes columns 55 to 57.
+                    planilha.DeleteColumn(52 + qntyDepartamentoNiveis, numeroInicialDasColunasVaziasScorm);
+                }
             
 
-            PreencherCabecalhoUsuarioNovo(planilha, logoCliente);
+                PreencherCabecalhoUsuarioNovo(planilha, logoCliente);
 
-            // Data starts at row 5 without a header row, because rows 1 to 4 hold the template
-            // header and logo. The DataTable column order must match the remaining sheet columns.
-            planilha.Cells["A5"].LoadFromDataTable(tabela, false);
+                // Data starts at row 5 without a header row, because rows 1 to 4 hold the template
+                // header and logo. The DataTable column order must match the remaining sheet columns.
+                planilha.Cells["A5"].LoadFromDataTable(tabela, false);
 
-            var arquivoXlsx = new FileInfo(_gerenciadorDeArquivos.ObtenhaCaminhoCompletoDoArquivo("RelatorioCursoOnline-"));
+                var arquivoXlsx = new FileInfo(_gerenciadorDeArquivos.ObtenhaCaminhoCompletoDoArquivo("RelatorioCursoOnline-"));
 
-            arquivo.SaveAs(arquivoXlsx);
-            // Disposed only after SaveAs. An exception before this line leaves the package
-            // undisposed.
-            arquivo.Dispose();
+                arquivo.SaveAs(arquivoXlsx);
 
-            // Registering the file raises TotalDeArquivosGerados, which the callers use to choose
-            // between .xlsx and .zip.
-            _gerenciadorDeArquivos.AdicioneArquivoGerado(arquivoXlsx);
+                // Registering the file raises TotalDeArquivosGerados, which the callers use to
+                // choose between .xlsx and .zip.
+                _gerenciadorDeArquivos.AdicioneArquivoGerado(arquivoXlsx);
+            }
         }
         
     }
