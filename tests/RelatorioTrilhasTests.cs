@@ -118,6 +118,21 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         }
 
         [Fact]
+        public void OConsolidadoDeTrilhaSemSubtrilhasPoeCadaNotaSobSeuTitulo()
+        {
+            var c = CriarTrilha();
+            using (var conexao = Conexao())
+            {
+                conexao.Execute("DELETE FROM TrilhaSubTrilha WHERE IdTrilha = @t; UPDATE TrilhaConteudo SET IdSubTrilha = NULL WHERE IdTrilha = @t", new { t = c.IdTrilha });
+            }
+
+            var planilha = Gerar(Enumeradores.TipoDeOperacao.TrilhasConsolidado, Filtro(c));
+
+            Assert.Equal(new object[] { "CONTEÚDO INDIVIDUAL", null, "CONTEÚDO INDIVIDUAL", "DATA DA AVALIAÇÃO", "AVALIAÇÃO FINAL" }, Linha(planilha, 6, 32).Skip(27).ToArray());
+            Assert.Equal(new object[] { 100m.ToString("N2"), null, 80m.ToString("N2"), new DateTime(2024, 5, 7).ToShortDateString(), 9m.ToString("N2") }, Linha(planilha, 7, 32).Skip(27).ToArray());
+        }
+
+        [Fact]
         public void OConsolidadoNovoLeOsCSVsComANotaDeCadaSubtrilhaEMascaraOsDocumentos()
         {
             var c = CriarTrilha();

@@ -571,6 +571,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 dataTable.Columns.Add("ProgressoIndividual");
             }
 
+            // The header keeps one progress column even when the track has no sub-tracks; it stays
+            // empty here so the assessment columns line up with their titles.
+            if (dados.TotalSubTrilhas == 0)
+            {
+                dataTable.Columns.Add("ProgressoSemSubtrilha");
+            }
+
             for (var i = 1; i <= dados.TotalSubTrilhas; i++)
             {
                 dataTable.Columns.Add("AvaliacaoSubtrilha" + i);
