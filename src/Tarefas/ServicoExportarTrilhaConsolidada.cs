@@ -137,11 +137,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // The logo is picked by the theme name of the logged-in user's company, and that name
             // is null when the user has no position.
             var codCliente = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa?.NomeTema;
-            var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(codCliente, eTipoProjetoLogoCliente.GeradorDeRelatorio);
-
-            return _repositorioConfiguracao.ObterConfiguracao("UsoFlagRelatorioConsolidadoNovo").Valor == "true"
-                ? RetornarRelatorioConsolidadoNew(filtros, logoCliente)
-                : RetornarRelatorioConsolidado(filtros, logoCliente);
+            using (var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(codCliente, eTipoProjetoLogoCliente.GeradorDeRelatorio))
+                return _repositorioConfiguracao.ObterConfiguracao("UsoFlagRelatorioConsolidadoNovo").Valor == "true"
+                    ? RetornarRelatorioConsolidadoNew(filtros, logoCliente)
+                    : RetornarRelatorioConsolidado(filtros, logoCliente);
         }
 
         /// <summary>
@@ -184,12 +183,15 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             worksheet.SetValue(ExportarRelatoriosConsolidadosConstante.DataRelatorio, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
 
-            var logoRedimensionado = Image.FromFile(logoCliente).Redimensionar(255, 88);
+            var imagemLogo = Image.FromFile(logoCliente);
+            var logoRedimensionado = imagemLogo.Redimensionar(255, 88);
             // Centres the logo vertically in an 88-pixel band: a 60-pixel-high image starts at 44
             // - 30 = 14.
             var sizeY = 44 - (logoRedimensionado.Height / 2);
             var logo = worksheet.Drawings.AddPicture("logoCliente", logoRedimensionado);
             logo.SetPosition(sizeY, 1);
+            logoRedimensionado.Dispose();
+            imagemLogo.Dispose();
         }
 
         private void PreencherCabecalhoNovo(ExcelWorksheet worksheet, Int32 idTrilha, Image logoCliente)
@@ -204,6 +206,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var sizeY = 44 - (logoRedimensionado.Height / 2);
             var logo = worksheet.Drawings.AddPicture("logoCliente", logoRedimensionado);
             logo.SetPosition(sizeY, 1);
+            logoRedimensionado.Dispose();
         }
 
         /// <summary>
@@ -328,6 +331,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 var sizeY = 47 - (logoRedimensionado.Height / 2);
                 var logo = worksheet.Drawings.AddPicture("logoCliente", logoRedimensionado);
                 logo.SetPosition(sizeY, 1);
+                logoRedimensionado.Dispose();
             });
         }
 

@@ -111,6 +111,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
                     // The image top is set to 47 minus half its height, which centres it on pixel
                     // 47 of the header. For example, a 94-pixel-high image starts at 0.
                     excelImage.SetPosition(47 - novaImage.Height / 2, 1);
+                    novaImage.Dispose();
+                    logoCliente.Dispose();
                 });
         }
 
@@ -379,6 +381,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
             // The same centring is used in this layout around pixel 44. For example, an
             // 88-pixel-high image starts at 0.
             excelImage.SetPosition(44 - novaImage.Height / 2, 1);
+            novaImage.Dispose();
+            logoCliente.Dispose();
         }
 
         private void PreencherDadosConsolidadoNovo(ExcelWorkbook workbook, FiltroRelatorioTrilhasDTO filtros)

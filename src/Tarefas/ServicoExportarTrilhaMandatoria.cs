@@ -132,6 +132,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         // This centres the logo vertically on a 94-pixel band. A 94-pixel-high
                         // logo starts at 0, and a 60-pixel-high one starts at 47 - 30 = 17.
                         excelImage.SetPosition(47-(logoClienteRedimensionado.Height/2), 1);
+                        logoClienteRedimensionado.Dispose();
+                        logoCliente.Dispose();
                     }
                     );
 
@@ -149,6 +151,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         var logoClienteRedimensionado = logoCliente.Redimensionar(255, 94);
                         var excelImage = worksheet.Drawings.AddPicture("logoCliente", logoClienteRedimensionado);
                         excelImage.SetPosition(47-(logoClienteRedimensionado.Height/2), 1);
+                        logoClienteRedimensionado.Dispose();
+                        logoCliente.Dispose();
                     }
                     );
                 default:

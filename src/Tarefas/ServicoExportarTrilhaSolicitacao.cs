@@ -76,6 +76,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
                 this.PreencherCabecalho(worksheet, logoCliente);
                 this.PreencherListagem(worksheet, report);
+                logoCliente.Dispose();
             });
         }
 
@@ -90,6 +91,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var logoClienteImage = logoCliente.Redimensionar(255, 88);
             var logoExcel = worksheet.Drawings.AddPicture("logoCliente", logoClienteImage);
             logoExcel.SetPosition( 0, 1);
+            logoClienteImage.Dispose();
         }
 
         private void PreencherListagem(ExcelWorksheet worksheet, List<br.ixvanor.produto.core.dominio.Produtos.LMS.Entidades.Interfaces.Relatorios.Trilha.IRelatorioSolicitacoesPendenteTrilhas> dados)
