@@ -272,6 +272,35 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
         }
 
         [Fact]
+        public void OAntigoAceitaCursoSemOrigemEAlunoSoDeVideoEDaOStatusDeQuemNaoComecou()
+        {
+            var c = Inserir();
+            using (var conexao = RelatoriosDeUsuarios.Conexao())
+            {
+                conexao.Execute("UPDATE RelatorioCursoPresencialCursos SET OrigensConcatenadas = NULL WHERE IdCurso = @IdCurso; UPDATE CursoPresencialUsuarioRegistro SET OrigensConcatenadas = NULL WHERE IdCurso = @IdCurso", new { c.IdCurso });
+                // Gabi only enrolled, Ivo filling in the pre-test, Hugo concluded the course's videos and never had a schedule.
+                Registro(conexao, c, RelatoriosDeUsuarios.Usuario(conexao, "Gabi " + c.S, c.IdEmpresa).id, c.IdEmpresa, 1, 0, null, 1, "Raiz " + c.S);
+                Registro(conexao, c, RelatoriosDeUsuarios.Usuario(conexao, "Ivo " + c.S, c.IdEmpresa).id, c.IdEmpresa, 1, 0, null, 10, "Raiz " + c.S);
+                RelatoriosDeUsuarios.Inserir(conexao, "CursoPresencialUsuarioRegistro", new
+                {
+                    IdUsuario = RelatoriosDeUsuarios.Usuario(conexao, "Hugo " + c.S, c.IdEmpresa).id, c.IdCurso, c.IdEmpresa, IdAula = c.IdTurma + 1, IdVideoAula = c.IdTurma + 2,
+                    DataDoRegistro = new DateTime(2024, 3, 10), DataConclusaoCurso = new DateTime(2024, 3, 10), EhHistorico = false, StatusNoCurso = 3, StatusNaVideoAula = 1,
+                    CargaHorariaDoCurso = 2.5m, QuantidadeDeAulas = 1, TituloDoCurso = "Curso " + c.S, TituloDaAula = "Video " + c.S, NomeDaEmpresa = "Empresa " + c.S, DepartamentoNiveis = "Raiz " + c.S
+                });
+            }
+
+            var pasta = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 3, false);
+            var turmas = Gerar(Enumeradores.TipoDeOperacao.CursosPresencial, c.Filtro, c.IdGestor, 2, false).Worksheets[1];
+
+            Assert.Equal(new object[] { "Turma " + c.S, null }, new[] { "J5", "E5" }.Select(celula => turmas.Cells[celula].Value));
+            Assert.Equal(new object[] { "Ana " + c.S, null }, new[] { "P5", "E5" }.Select(celula => pasta.Worksheets[1].Cells[celula].Value));
+            Assert.Contains("Hugo " + c.S, Linha(pasta.Worksheets[2], 5, 20));
+            var consolidado = pasta.Worksheets[3];
+            Assert.Equal(new object[] { null, "Gabi " + c.S, "A iniciar", "Hugo " + c.S, "Concluído", null, "Ivo " + c.S, "Em andamento" },
+                new[] { "E5", "M7", "AU7", "M8", "AQ8", "AD8", "M9", "AQ9" }.Select(celula => consolidado.Cells[celula].Value));
+        }
+
+        [Fact]
         public void OsNiveisDoDepartamentoViramColunasPeloPrimeiroAlunoQueOsTem()
         {
             var c = Inserir();

@@ -706,8 +706,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                        let competenciasCurso = (turmaGrupo.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? turmaGrupo.First()).CompetenciasCursoConcatenadas
                        let tituloCurso = (turmaGrupo.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDoCurso != null) ?? turmaGrupo.First()).TituloDoCurso
                        let dadosDaOrigem = turmaGrupo.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null)
-                                            ?? turmaGrupo.First(x => x.OrigensConcatenadas != null)
-                       let origemCurso = dadosDaOrigem.OrigensConcatenadas
+                                            ?? turmaGrupo.FirstOrDefault(x => x.OrigensConcatenadas != null)
+                       let origemCurso = dadosDaOrigem?.OrigensConcatenadas
                        let tipoCurso = ultimoRegistroDaTurmaNoPeriodo.TipoDoCurso == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") : ((ultimoRegistroDaTurmaNoPeriodo.TipoDoCurso == CursoPresencialTipo.Hibrido) ? ObterResource("cursoPresencial") + "/" + ObterResource("Webinar") : ObterResource("Webinar"))
                        let categorias = categoriasCurso != null ? (categoriasCurso.Contains(",") ? categoriasCurso.Substring(0, categoriasCurso.Length - 2) : categoriasCurso) : string.Empty
                        let competencias = competenciasCurso != null ? (competenciasCurso.Contains(",") ? competenciasCurso.Substring(0, competenciasCurso.Length - 2) : competenciasCurso) : string.Empty
@@ -1017,7 +1017,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             CursoNome = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).TituloDoCurso,
 							CursoOrigem =
 								(c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ??
-								 c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First(x => x.OrigensConcatenadas != null)).OrigensConcatenadas,
+								 c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
 							CursoTipo = c.cc.cc.cc.cc.cc.cc.usuario.TipoDoCurso == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") : (c.cc.cc.cc.cc.cc.cc.usuario.TipoDoCurso == CursoPresencialTipo.Hibrido ? ObterResource("cursoPresencial") + "/" + ObterResource("Webinar") : ObterResource("Webinar")),
 							IdCurso = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).IdCurso,
 							CategoriasCurso = c.cc.categoriasCurso != null ? (c.cc.categoriasCurso.Contains(",") ? c.cc.categoriasCurso.Substring(0, c.cc.categoriasCurso.Length - 2) : c.cc.categoriasCurso) : string.Empty,
@@ -1331,8 +1331,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         // when they contain a comma. For example, "A, B, " becomes "A, B", while a
                         // value with no comma is kept as it is. Text fields prefer the latest
                         // record in the current language and otherwise fall back to the first
-                        // latest record. Origin and lesson title use First with a non-null filter,
-                        // so at least one latest record must carry that value. Company, board,
+                        // latest record. Origin and lesson title take the first non-null value;
+                        // a course without origins leaves the origin empty. Company, board,
                         // department, unit and job fall back once more, to any non-null value and
                         // then to the first record. Progress uses integer division: 3 of 7 videos
                         // gives 300 / 7 = 42, shown as "42%". Zero videos shows "0%" and avoids
@@ -1355,7 +1355,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         CursoNome = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
                                      ?? ultimosResgistrosDoUsuarioNaAula.First()).TituloDoCurso,
                         CursoOrigem = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null)
-                                       ?? ultimosResgistrosDoUsuarioNaAula.First(x => x.OrigensConcatenadas != null)).OrigensConcatenadas,
+                                       ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
                         CursoTipo = usuario.TipoDoCurso == CursoPresencialTipo.Presencial
                             ? ObterResource("cursoPresencial")
                             : usuario.TipoDoCurso == CursoPresencialTipo.Hibrido
@@ -1616,10 +1616,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 	{
 		/// <summary>
 		/// Builds one row per learner per course for the consolidated participation sheet, sorted
-		/// by course name and then learner name. An empty source gives an empty list. The job level
-		/// calls First() on the group's agenda records, so a group without any throws
-		/// InvalidOperationException instead of producing a row. For the course origin, a missing
-		/// non-null OrigensConcatenadas also throws.
+		/// by course name and then learner name. An empty source gives an empty list. A group
+		/// without agenda records, or a course without origins, leaves the job level, the
+		/// conclusion date or the origin empty.
 		/// </summary>
 		private List<RelUsuariosDTO> ObterAbaParticipacaoConsolidada(FiltrosRelatorioCursosDTO filtros)
 		{
@@ -1682,7 +1681,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					c.ultimosResgistrosDoUsuarioNaAgenda,
 					c.ultimosResgistrosDoUsuarioNoCurso,
 					dataConclusao = c.usuario.StatusNoCurso == CursoUsuarioStatus.Concluido
-						? c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault().DataDaAgenda
+						? c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault()?.DataDaAgenda
 						: default(DateTime?)
 				})
 				.Select(c => new
@@ -1712,7 +1711,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					CategoriasCurso = c.categoriasCurso,
 					CompetenciasCurso = c.competenciasCurso,
 					CursoNome = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).TituloDoCurso,
-					CursoOrigem = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First(x => x.OrigensConcatenadas != null)).OrigensConcatenadas,
+					CursoOrigem = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
 					CursoTipo = c.tipo == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") : c.tipo == CursoPresencialTipo.Hibrido ? ObterResource("cursoPresencial") + "/" + ObterResource("Webinar") : ObterResource("Webinar"),
 					CursoTipoTurma = ObterResource("Webinar"),
 					CargaHoraria = c.usuario.CargaHorariaDoCurso.ToString("F2").ObterCargaHorariaNoFormatoHHmm(),
@@ -1731,7 +1730,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					Unidade = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null) ??
 					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaUnidade != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDaUnidade,
 					CargoNivel = (c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ??
-					 c.ultimosResgistrosDoUsuarioNaAgenda.First()).CargoNivelUsuario,
+					 c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault())?.CargoNivelUsuario,
 					Cargo = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null) ??
 					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDoCargo != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDoCargo,
 					Sexo = c.usuario.Sexo == Sexo.Masculino ? ObterResource("masculino") : c.usuario.Sexo != null ? ObterResource("feminino") : "",
@@ -1741,7 +1740,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					AulasConclusaoPresencial = c.usuario.QtdAulasConcluidasPresencial,
 					AulasConclusaoOnline = c.usuario.QtdAulasConcluidasVideo,
 					CursoConclusao = c.usuario.PorcentagemDeConclusaoDoCurso.ToString("F2"),
-					CursoStatus = c.usuario.StatusNoCurso == CursoUsuarioStatus.Reprovado ? ObterResource("reprovado") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Dispensado ? ObterResource("dispensado") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Concluido ? ObterResource("Concluido") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Faltou ? ObterResource("faltou") : c.usuario.StatusNoCurso == CursoUsuarioStatus.EmAndamento ? ObterResource("emAndamento") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Inscrito ? ObterResource("aIniciar") : c.usuario.StatusNoCurso == CursoUsuarioStatus.NaoPossuiNenhumConteudo ? ObterResource("Pendente") : c.usuario.StatusNoCurso == CursoUsuarioStatus.PreenchendoPre ? ObterResource("reprovado") : ObterResource("naoInscrito"),
+					CursoStatus = c.usuario.StatusNoCurso == CursoUsuarioStatus.Reprovado ? ObterResource("reprovado") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Dispensado ? ObterResource("dispensado") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Concluido ? ObterResource("Concluido") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Faltou ? ObterResource("faltou") : c.usuario.StatusNoCurso == CursoUsuarioStatus.EmAndamento ? ObterResource("emAndamento") : c.usuario.StatusNoCurso == CursoUsuarioStatus.Inscrito ? ObterResource("aIniciar") : c.usuario.StatusNoCurso == CursoUsuarioStatus.NaoPossuiNenhumConteudo ? ObterResource("Pendente") : c.usuario.StatusNoCurso == CursoUsuarioStatus.PreenchendoPre ? ObterResource("emAndamento") : ObterResource("naoInscrito"),
 					CertificadoExpiraEm = !c.usuario.DataDeExpiracaoDoCertificado.HasValue ? ObterResource("NA") : c.usuario.DataDeExpiracaoDoCertificado.Value.ToShortDateString(),
 					Reciclagem = string.Empty,
 					MediaPreTeste = string.Format("{0:n}", c.usuario.MediaPreNoCurso.HasValue ? c.usuario.MediaPreNoCurso.Value : 0),
@@ -1820,6 +1819,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 								  PesquisasUsuarioStatus.Concluido)
 							? ObterResource("ConcluidoComPendencias")
 							: c.usuario.StatusNoCurso == CursoUsuarioStatus.EmAndamento ||
+							  c.usuario.StatusNoCurso != CursoUsuarioStatus.Inscrito && c.usuario.StatusNoCurso != CursoUsuarioStatus.NaoInscrito &&
 							  c.usuario.StatusDasAvaliacoesCertPosNoCurso !=
 							  PesquisasUsuarioStatus.Concluido
 							? ObterResource("emAndamento")
@@ -2174,7 +2174,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                               TituloDoCurso = (cursoGrupo.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? cursoGrupo.First()).TituloDoCurso,
                               ultimoRegistroDoCursoNoPeriodo.Instituicao,
                               OrigensConcatenadas = (cursoGrupo.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ??
-                                  cursoGrupo.First(x => x.OrigensConcatenadas != null)).OrigensConcatenadas,
+                                  cursoGrupo.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
                               TipoDoCurso = ultimoRegistroDoCursoNoPeriodo.TipoDoCurso == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") :
                                   ultimoRegistroDoCursoNoPeriodo.TipoDoCurso == CursoPresencialTipo.Hibrido ? ObterResource("cursoPresencial") + " / " + ObterResource("Webinar") :
                                   ObterResource("Webinar"),
