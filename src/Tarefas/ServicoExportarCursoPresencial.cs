@@ -2090,8 +2090,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         }
 
         /// <summary>
-        /// Builds the per-course workbook and then a separate certificates workbook, and returns
-        /// only the bytes of the certificates workbook. Everything is derived from the rows in
+        /// Builds the per-course sheets and then a separate certificates sheet, and returns the
+        /// bytes of the workbook that holds them. Everything is derived from the rows in
         /// filtros, where one enrolment record can appear many times, once per lesson, class or log
         /// entry. Because of that, most counts deduplicate by course and user before they count
         /// anything.
@@ -2248,10 +2248,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     // whether the row of totals captions is written above the totals row.
                     Action<bool> criarCabecalho = criaNomeTotais =>
                     {
-                        // This assumes the workbook already has a worksheet at position indice.
-                        // The method never adds worksheets itself here, so GetNewExcelFile, or the
-                        // sheet handling in RemoveSheet, must supply them.
-                        var sheet = exporter.Workbook.Worksheets[indice];
+                        // The new workbook has one worksheet; every later one is added here.
+                        var sheet = indice < exporter.Workbook.Worksheets.Count ? exporter.Workbook.Worksheets[indice] : exporter.Workbook.Worksheets.Add("Planilha" + (indice + 1));
                         indice++;
 
                         // Excel limits sheet names to 31 characters. A title of 31 or more
@@ -2319,9 +2317,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                                              }, false);
                         }
 
-                        // This row always holds 41 values. The caption list above also holds 41
+                        // This row always holds 42 values. The caption list above also holds 42
                         // entries, with some captions repeated, such as participants and trained,
                         // because they appear under both the video block and the classroom block.
+                        // Nothing here counts those released by validation, so that column is 0.
                         exporter.WriteRow(sheet, new[]
                         {
                             cursoGrupo.TituloDoCurso,
@@ -2347,6 +2346,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             cursoGrupo.inscritosPresencialPendente.ToString(),
                             cursoGrupo.inscritosPresencialReprovado.ToString(),
                             cursoGrupo.dispensados.ToString(),
+                            "0",
                             cursoGrupo.treinadosPresencial.ToString(),
                             cursoGrupo.treinadosPresencialObrigatorio.ToString(),
                             cursoGrupo.treinadosPresencialVoluntario.ToString(),
@@ -2712,15 +2712,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         }
                     }
                 }
-            }
 
-            //Cria planilha separada de certificados
-            using (var exporterCertificados = GetNewExcelFile())
-            {
-                // The certificates workbook has one sheet, named from a resource. Its 15 column
-                // widths are set once and shared by every course block that follows.
-                var sheetCertificado = exporterCertificados.Workbook.Worksheets[0];
-                sheetCertificado.Name = ObterResource("certificados");
+                //Cria planilha separada de certificados
+                // The certificates get one sheet of the same workbook, named from a resource. Its
+                // 15 column widths are set once and shared by every course block that follows.
+                var sheetCertificado = exporter.Workbook.Worksheets.Add(ObterResource("certificados"));
 
                 sheetCertificado.Column(1).Width = 32.14;
                 sheetCertificado.Column(2).Width = 37.57;
@@ -2749,13 +2745,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     if (certificadosCurso.Count.ToString() != "0")
                     {
                         // The budget counter is reset and added to here, but it is never compared
-                        // in this workbook, so certificate rows never cause a sheet to be rebuilt.
+                        // for the certificates, so certificate rows never start a new sheet.
                         tamanhoArquivo = 0;
 
-                        // This writes to the sheet at position indice, which is the sheet count
-                        // left over from the main workbook, not the sheet named above at position
-                        // 0.
-                        tamanhoArquivo += exporterCertificados.WriteRow(exporterCertificados.Workbook.Worksheets[indice], new[]
+                        tamanhoArquivo += exporter.WriteRow(sheetCertificado, new[]
                         {
                             ObterResource("tituloDoCurso"),
                             ObterResource("colaboradorNome"),
@@ -2780,7 +2773,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             // so the rows can still be told apart after all courses are merged on
                             // one sheet. The expiry date and renewal start use the default
                             // ToString, while the other dates use yyyy-MM-dd.
-                            tamanhoArquivo += exporterCertificados.WriteRow(exporterCertificados.Workbook.Worksheets[indice], new[]
+                            tamanhoArquivo += exporter.WriteRow(sheetCertificado, new[]
                             {
                                 cursoGrupo.TituloDoCurso,
                                 cursoCertificado.UsuarioNome,
@@ -2801,9 +2794,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         }
                     }
                 }
-                // Only the certificates workbook is turned into bytes. The course workbook built
-                // above is disposed when its using block ends, without being saved.
-                return exporterCertificados.GetAsByteArray();
+                // The course sheets and the certificates sheet are turned into bytes together.
+                return exporter.GetAsByteArray();
             }
         }
     }
