@@ -218,11 +218,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue("B1", ObterResource("relatorioTreinamentosPresencialRealizados"));
             worksheet.SetValue("K1", $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
 
-            var resizedImage = ((Image)Image.FromFile(logoCliente)).Redimensionar(255, 88);
-            var headlineLogo = worksheet.Drawings.AddPicture("logoCliente", resizedImage);
-            // The picture is placed so its vertical centre sits 44 pixels from the top. With the
-            // resize to a height of 88, a logo that ends up exactly 88 high starts at offset 0.
-            headlineLogo.SetPosition(44 - resizedImage.Height / 2, 1);
+            using (var imagem = Image.FromFile(logoCliente))
+            using (var resizedImage = imagem.Redimensionar(255, 88))
+            {
+                var headlineLogo = worksheet.Drawings.AddPicture("logoCliente", resizedImage);
+                // The picture is placed so its vertical centre sits 44 pixels from the top. With the
+                // resize to a height of 88, a logo that ends up exactly 88 high starts at offset 0.
+                headlineLogo.SetPosition(44 - resizedImage.Height / 2, 1);
+            }
 
             // Rows 3 and 4 hold the template's column titles. Each non-empty title is treated as a
             // resource key after camel-casing, and the cell is replaced by the text for the
@@ -1074,7 +1077,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         .OrderBy(x => x.CursoNome)
                         .ThenBy(x => x.Aula)
                         .ThenBy(x => x.Turma)
-                        .ThenBy(x => x.Data)
+                        .ThenBy(x => x.Data == string.Empty ? (DateTime?)null : DateTime.Parse(x.Data))
                         .ThenBy(x => x.Nome)
                         .ToList();
         }
