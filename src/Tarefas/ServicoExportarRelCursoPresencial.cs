@@ -24,7 +24,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 {
     /// <summary>
     /// Builds the in-person course reports as Excel workbooks. Each view copies its template into a
-    /// per-user working folder, fills the header, loads CSV files from that folder and returns the
+    /// per-export working folder, fills the header, loads CSV files from that folder and returns the
     /// workbook bytes. The folder is removed again when the export ends.
     /// </summary>
     public class ServicoExportarRelCursoPresencial : IExportarCursoPresencial
@@ -34,6 +34,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private readonly IRepositorioUsuario _repositorioUsuario;
 
         private IIdioma _idiomaCorrente;
+        private string _idDaExportacao;
 
         private const string DATA_RELATORIO = "K1";
         private const int MAX_WIDTH = 255;
@@ -83,6 +84,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         public byte[] Exportar(FiltrosRelatorioCursosDTO filtros, string visao, int idIdioma)
         {
             filtros.IdIdioma = idIdioma;
+            _idDaExportacao = Guid.NewGuid().ToString("N");
 
             _idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
             var usuarioLogado = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado);
@@ -93,7 +95,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// <summary>
         /// visao must match one of the three case labels exactly. Any other value throws
         /// ArgumentOutOfRangeException. Either way, the finally block deletes the Layout_&lt;user
-        /// id&gt; folder, so nothing produced there survives the call.
+        /// id&gt;_&lt;export id&gt; folder, so nothing produced there survives the call.
         /// </summary>
         private byte[] RetornarRelatorioCurso(FiltrosRelatorioCursosDTO filtros, Image logoCliente, string visao)
         {
@@ -174,9 +176,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             }
             finally
             {
-                // The folder name depends only on the user id. Two exports for the same user
-                // running at the same time share this folder, and each one deletes it.
-                var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}";
+                // The folder name holds the user id and this export's own id, so two exports for
+                // the same user running at the same time each delete only their own folder.
+                var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}_{_idDaExportacao}";
                 if (Directory.Exists(diretorio))
                 {
                     Directory.Delete(diretorio, true);
@@ -184,14 +186,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             }
         }
         /// <summary>
-        /// Recreates an empty Layout_&lt;user id&gt; folder under the current directory and copies
-        /// the template into it. nomeArquivo is a format pattern, but it is used as the literal
-        /// file name, {0} included. CopyTo without overwrite is fine here, because the folder was
-        /// just emptied.
+        /// Recreates an empty Layout_&lt;user id&gt;_&lt;export id&gt; folder under the current
+        /// directory and copies the template into it. nomeArquivo is a format pattern, but it is
+        /// used as the literal file name, {0} included. CopyTo without overwrite is fine here,
+        /// because the folder was just emptied.
         /// </summary>
         private FileInfo ObtenhaFileInfoTemplate(int idUsuarioLogado, string nomeArquivo, string template)
         {
-            var diretorioTemp = $"{Directory.GetCurrentDirectory()}\\Layout_{idUsuarioLogado}";
+            var diretorioTemp = $"{Directory.GetCurrentDirectory()}\\Layout_{idUsuarioLogado}_{_idDaExportacao}";
             if (Directory.Exists(diretorioTemp))
             {
                 Directory.Delete(diretorioTemp, true);
@@ -228,7 +230,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         private void PreencherDadosRelatorioInterno(ExcelWorkbook workbook, ExcelWorksheet worksheet, FiltrosRelatorioCursosDTO filtros, eVisaoRelCursoPresencial visao)
         {
-            var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}";
+            var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}_{_idDaExportacao}";
             var exportarCsv = new RelatorioCursoPresencial.ServicoExportarCSVRelCursoPresencial(filtros, diretorio, _repositorioGlobalizationResources, _idiomaCorrente, visao, _repositorioConfiguracoesProduto);
 
             List<string> CSVList;
@@ -259,11 +261,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // The first CSV fills the template sheet itself. Each later CSV gets a copy of the
                 // template sheet, named with a suffix: for example, the third file goes to
                 // "ParticipacaoPresencial_2". Copies are taken after the first sheet is already
-                // filled.
+                // filled, so the first file's rows are cleared from each copy.
                 if (numeroPlanilha > 0)
                 {
                     string worksheetCopyName = $"{worksheetName}_{numeroPlanilha}";
                     worksheet = workbook.Worksheets.Copy(worksheetName, worksheetCopyName);
+                    worksheet.Cells[5, 1, Math.Max(5, worksheet.Dimension.End.Row), quantidadeColunas].Value = null;
                 }
 
                 // Only the first table is removed, and its cells are kept (false). The template's
@@ -341,7 +344,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         private void PreencherDadosRelatorioTurma(ExcelWorkbook workbook, ExcelWorksheet worksheet, FiltrosRelatorioCursosDTO filtros)
         {
-            var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}";
+            var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}_{_idDaExportacao}";
             if (Directory.Exists(diretorio))
             {
                 Directory.Delete(diretorio, true);
@@ -364,6 +367,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     string worksheetCopyName = $"{worksheetName}_{numeroPlanilha}";
                     worksheet = workbook.Worksheets.Copy(worksheetName, worksheetCopyName);
+                    worksheet.Cells[5, 1, Math.Max(5, worksheet.Dimension.End.Row), quantidadeColunas].Value = null;
                 }
 
                 if (worksheet.Tables.Any())
@@ -380,7 +384,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private void PreencherDadosRelatorioTreinamentos(ExcelWorkbook workbook, ExcelWorksheet worksheet, FiltrosRelatorioCursosDTO filtros)
         {
-            var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}";
+            var diretorio = $"{Directory.GetCurrentDirectory()}\\Layout_{filtros.IdUsuarioLogado}_{_idDaExportacao}";
             if (Directory.Exists(diretorio))
             {
                 Directory.Delete(diretorio, true);
@@ -403,6 +407,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     string worksheetCopyName = $"{worksheetName}_{numeroPlanilha}";
                     worksheet = workbook.Worksheets.Copy(worksheetName, worksheetCopyName);
+                    worksheet.Cells[5, 1, Math.Max(5, worksheet.Dimension.End.Row), quantidadeColunas].Value = null;
                 }
 
                 if (worksheet.Tables.Any())
