@@ -112,12 +112,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var layout = Path.GetFullPath(Configuracoes.TemplateCursoPresencialFluxoAprovacao);
             var nomeDoArquivo = "Fluxo-Aprovacao_{0}.xlsx";
 
-            // The template is copied into a folder owned by the user, and that copy is the file
+            // The template is copied into a folder owned by this export, and that copy is the file
             // the package opens and edits. The template itself is left unchanged.
             var file = ObtenhaFileInfoTemplate(filtros.IdUsuarioLogado, nomeDoArquivo, layout);
             var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(temaPersonalizado, eTipoProjetoLogoCliente.FluxoDeAprovacao);
             using (var package = new ExcelPackage(file))
             {
+                // The package has read the copy into memory, so this export's folder goes now.
+                file.Directory.Delete(true);
                 var workbook = package.Workbook;
                 // Sheet names must match the template exactly. FirstOrDefault returns null for a
                 // missing name, and that null is then handed to the fill methods.
@@ -137,13 +139,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         }
 
         /// <summary>
-        /// Deletes and recreates the folder Layout_&lt;user id&gt; under the current directory on
-        /// every call, so each user keeps at most one copy. The folder is always empty before the
-        /// copy, so CopyTo never finds an existing file at the target path.
+        /// Creates the folder Layout_&lt;user id&gt;_&lt;export id&gt; under the current directory,
+        /// so two exports of the same user never share a copy. The folder is always empty before
+        /// the copy, so CopyTo never finds an existing file at the target path.
         /// </summary>
         private FileInfo ObtenhaFileInfoTemplate(int idUsuarioLogado, string nomeArquivo, string template)
         {
-            var caminhoTemporario = Directory.GetCurrentDirectory() + "\\Layout_" + idUsuarioLogado;
+            var caminhoTemporario = Directory.GetCurrentDirectory() + "\\Layout_" + idUsuarioLogado + "_" + Guid.NewGuid().ToString("N");
             if (Directory.Exists(caminhoTemporario))
             {
                 Directory.Delete(caminhoTemporario, true);
@@ -589,8 +591,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // relies on every entry being distinct.
             var colunasDinamicas = new[] { "Documento Nível {0}", "Nome Nível {0}","Email NÍvel {0}","Situação Nível {0}", "Status Nível {0}","Justificativa Nível {0}","Data Nivel {0}" };
             var qtdColunas = colunasDinamicas.Length * quantidadeMaximaDeNiveis;
-            // Example: 41 + 21 = 62, the first column after the inserted block.
-            int coluna = colunaInicial + qtdColunas;
+            // Example: 41 + 21 - 1 = 61, the last column of the inserted block.
+            int coluna = colunaInicial + qtdColunas - 1;
 
             worksheet.InsertColumn(colunaInicial, qtdColunas);
 
