@@ -174,6 +174,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Each worksheet has its own drawings collection, so the name "logoCliente" can be
             // reused on both sheets.
             worksheet.Drawings.AddPicture("logoCliente", logo).SetPosition(pixelTop, pixelLeft);
+            logo.Dispose();
         }
 
         /// <summary>

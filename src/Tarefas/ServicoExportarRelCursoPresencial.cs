@@ -430,6 +430,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue(DATA_RELATORIO, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
             var novoLogo = logoCliente.Redimensionar(MAX_WIDTH, MAX_HEIGHT);
             worksheet.Drawings.AddPicture("logoCliente", novoLogo).SetPosition(pixelTop, pixelLeft);
+            novoLogo.Dispose();
         }
 
         private string ObterResource(string resourceName)
