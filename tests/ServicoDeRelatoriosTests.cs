@@ -1,10 +1,12 @@
 using System;
 using System.Configuration;
 using System.Data.SqlClient;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using br.ixvanor.produto.core.aplicacao.Servicos;
 using br.ixvanor.produto.core.dominio.Core.DTO;
@@ -83,6 +85,28 @@ namespace br.ixvanor.produto.geradorderelatorios.Tests
             {
                 Assert.Contains(verificacao, texto);
             }
+        }
+
+        [Fact]
+        public void OInicioSemUmaConexaoConfiguradaAcusaOErroESegue()
+        {
+            // The program itself, started from a copy of its folder whose settings lack ConnReadOnly.
+            var pasta = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(pasta);
+            foreach (var arquivo in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                File.Copy(arquivo, Path.Combine(pasta, Path.GetFileName(arquivo)));
+            var configuracao = Path.Combine(pasta, "br.ixvanor.produto.geradorderelatorios.exe.config");
+            File.WriteAllText(configuracao, Regex.Replace(File.ReadAllText(configuracao), "<add name=\"ConnReadOnly\"[^>]*/>", ""));
+
+            var programa = Process.Start(new ProcessStartInfo("mono", "br.ixvanor.produto.geradorderelatorios.exe") { WorkingDirectory = pasta, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            programa.StandardInput.Close();
+            programa.StandardOutput.ReadToEnd();
+            programa.WaitForExit();
+
+            var texto = File.ReadAllText(Directory.GetFiles(Path.Combine(pasta, "LogsInicializacao")).Single());
+            Assert.Contains("[CONEXÃO ConnReadOnly][ERRO] : Inexistente", texto);
+            Assert.Contains("[CONEXÃO SQLServerConn][OK] : Conectando", texto);
+            Directory.Delete(pasta, true);
         }
 
         [Fact]
