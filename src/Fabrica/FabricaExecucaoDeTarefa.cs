@@ -86,7 +86,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 // exporters and services below take this same instance.
                 var repositorioUsuario = new RepositorioUsuario(unidadeDeTrabalho, repositorioConfig);
                 var repositorioDepartamento = new RepositorioDepartamento(unidadeDeTrabalho);
-                var repositorioDepartamentoNivelConcantenado = new RepositorioDepartamentoNiveisConcatenados(unidadeDeTrabalho);
+                var repositorioDepartamentoNiveisConcatenados = new RepositorioDepartamentoNiveisConcatenados(unidadeDeTrabalho);
                 var repositorioUsuarioConta = new RepositorioUsuarioConta(unidadeDeTrabalho);
                 var repositorioUsuariosLideres = new RepositorioUsuariosLideres(unidadeDeTrabalho);
                 var repositorioPublicoAlvo = new RepositorioPublicoAlvo(unidadeDeTrabalho);
@@ -109,11 +109,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 // participation exporter, ServicoCurso, ServicoLMS and the course-level services.
                 // Replacing it here changes what all of them see.
                 var servicoUsuarioHierarquiaLMS = new ServicoUsuarioHierarquiaLMS(repositorioUsuarioHierarquiaLms, repositorioUsuario, repositorioRelatorioDeStatusDaEquipeNosCursos, repositorioDepartamento);
-                var repositorioRelatorioCursoExtracurricular = new RepositorioRelatorioCursoExtraCurricular(unidadeDeTrabalho, servicoUsuarioHierarquiaLMS, repositorioIdioma, repositorioUsuario, repositorioDepartamentoNivelConcantenado);
+                var repositorioRelatorioCursoExtracurricular = new RepositorioRelatorioCursoExtraCurricular(unidadeDeTrabalho, servicoUsuarioHierarquiaLMS, repositorioIdioma, repositorioUsuario, repositorioDepartamentoNiveisConcatenados);
                 var repositorioCursoPresencial = new RepositorioCursoPresencial(unidadeDeTrabalho, repositorioCurso);
                 var repositorioDespesaTurma = new RepositorioDespesaTurma(unidadeDeTrabalho);
                 var repositorioDespesa = new RepositorioDespesa(unidadeDeTrabalho);
-                var repositorioDespesaTradução = new RepositorioDespesaTraducao(unidadeDeTrabalho);
+                var repositorioDespesaTraducao = new RepositorioDespesaTraducao(unidadeDeTrabalho);
                 var repositorioAvaliacaoPesquisa = new RepositorioAvaliacaoPesquisa(unidadeDeTrabalho);
                 var repositorioAvaliacaoPesquisaResposta = new RepositorioAvaliacaoPesquisaResposta(unidadeDeTrabalho);
                 var repositorioRelatorioDetalhadoTrilhasUsuario = new RepositorioRelatorioDetalhadoTrilhasUsuario(unidadeDeTrabalho,repositorioGlobalizationResources,servicoIdioma);
@@ -158,7 +158,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 // on both. That order must hold.
                 var servicoMoedaOficial = new ServicoMoedaOficial(repositorioMoeda);
                 var servicoDespesaTurma = new ServicoDespesaTurma(repositorioDespesaTurma, repositorioIdioma, servicoMoedaOficial);
-                var servicoDespesaTraducao = new ServicoDespesaTraducao(repositorioDespesaTradução);
+                var servicoDespesaTraducao = new ServicoDespesaTraducao(repositorioDespesaTraducao);
                 
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoDespesa-conversor", this.idTarefaEmExecucao);
                 var servicoDespesa = new ServicoDespesa(repositorioDespesa, servicoDespesaTraducao, servicoDespesaTurma, repositorioIdioma);
@@ -180,7 +180,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var _servicoQRCode = new ServicoQRCode(servicoConfigQRCode, repositorioUsuario, repositorioQRCode, unidadeDeTrabalho, criptografia);
 
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarBaseUsuarios" , this.idTarefaEmExecucao);
-                var tarefaExportarBaseUsuarios = new ServicoExportarBaseUsuarios(repositorioGlobalizationResources, repositorioUsuario, repositorioDepartamento, repositorioDepartamentoNivelConcantenado, repositorioIdioma, repositorioUsuarioConta, _servicoQRCode, _servicoGerenciador);
+                var tarefaExportarBaseUsuarios = new ServicoExportarBaseUsuarios(repositorioGlobalizationResources, repositorioUsuario, repositorioDepartamento, repositorioDepartamentoNiveisConcatenados, repositorioIdioma, repositorioUsuarioConta, _servicoQRCode, _servicoGerenciador);
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarDelegacao", this.idTarefaEmExecucao);
                 var tarefaExportarDelegacao = new ServicoExportarDelegacao(repositorioGlobalizationResources, repositorioIdioma, repositorioUsuariosLideres, repositorioUsuario, _servicoGerenciador);
 
@@ -273,7 +273,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarTrilhaConsolidada", this.idTarefaEmExecucao);
                 var tarefaExportarTrilhaConsolidada = new ServicoExportarTrilhaConsolidada(repositorioGlobalizationResources, servicoIdioma, repositorioTrilha, repositorioRelConsolidadoTrilhas, repositorioUsuario, repositorioConfiguracao,servicoDadosSensiveis, _servicoGerenciador);
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarTrilhaDetalhada", this.idTarefaEmExecucao);
-                var tarefaExportarTrilhasDetalhada = new ServicoExportarTrilhaDetalhada(repositorioGlobalizationResources, servicoIdioma, repositorioTrilha, servicoRelatoriosTrilha, repositorioUsuario, repositorioConfiguracao,repositorioConfig, servicoDadosSensiveis, _servicoGerenciador);
+                var tarefaExportarTrilhaDetalhada = new ServicoExportarTrilhaDetalhada(repositorioGlobalizationResources, servicoIdioma, repositorioTrilha, servicoRelatoriosTrilha, repositorioUsuario, repositorioConfiguracao,repositorioConfig, servicoDadosSensiveis, _servicoGerenciador);
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarTrilhaDetalhada", this.idTarefaEmExecucao);
                 var tarefaExportarTrilhaMandatoria = new ServicoExportarTrilhaMandatoria(repositorioGlobalizationResources, servicoIdioma, servicoRelatoriosTrilha, servicoConfiguracaoTrilhaMandatoria, repositorioRelConsolidadoTrilhas,repositorioUsuario, _servicoGerenciador);
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarTrilhaSolicitacao", this.idTarefaEmExecucao);
@@ -310,7 +310,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoExportarParticipacao", this.idTarefaEmExecucao);
                 var tarefaExportarRelVinculosConteudos = new ServicoExportarRelVinculosConteudos(repositorioGlobalizationResources, servicoIdioma, repositorioUsuario, _servicoGerenciador);
 
-                var tarefaExportarRelPulicoAlvo = new ServicoExportarRelPublicoAlvo(repositorioGlobalizationResources, servicoIdioma, repositorioUsuario, _servicoGerenciador);
+                var tarefaExportarRelPublicoAlvo = new ServicoExportarRelPublicoAlvo(repositorioGlobalizationResources, servicoIdioma, repositorioUsuario, _servicoGerenciador);
 
                 // Everything from here to the ServicoDeImportacao constructor feeds the import
                 // path. The report runner receives none of it except tarefaExportarPdfPortfolio
@@ -403,10 +403,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var repositorioGrupoAcesso = new RepositorioGrupoAcesso(unidadeDeTrabalho);
                 var repositorioHistoricoSenha = new RepositorioHistoricoSenha(unidadeDeTrabalho);
                 var repositorioEmpresaUnidade = new RepositorioEmpresaUnidade(unidadeDeTrabalho);
-                var repsitorioDominiosValidos = new RepositorioDominiosValidos(unidadeDeTrabalho);
+                var repositorioDominiosValidos = new RepositorioDominiosValidos(unidadeDeTrabalho);
                 var repositorioHistoricoEmail = new RepositorioHistoricoEmail(unidadeDeTrabalho);
                 var repositorioCentroCusto = new RepositorioCentroCusto(unidadeDeTrabalho);
-                var respositorioAler = new RepositorioSolicitacaoAlerta(unidadeDeTrabalho);
+                var repositorioSolicitacaoAlerta = new RepositorioSolicitacaoAlerta(unidadeDeTrabalho);
 
                 var repositorioCursosPatLevantamento = new RepositorioCursosPatLevantamento(unidadeDeTrabalho, repositorioUsuario);
 
@@ -440,7 +440,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var repositorioCursoDoInstrutor = new RepositorioCursoDoInstrutor(unidadeDeTrabalho, repositorioDeCursoBase);
                 var repositorioDeInstrutor = new RepositorioDeInstrutor(unidadeDeTrabalho, repositorioProfessor);
                 var repositorioTipoTreinamento = new RepositorioTipoTreinamento(unidadeDeTrabalho);
-                var repositorioTreinamentoSegurnaçaTrabalho = new RepositorioTreinamentoSegurancaTrabalho(unidadeDeTrabalho);
+                var repositorioTreinamentoSegurancaTrabalho = new RepositorioTreinamentoSegurancaTrabalho(unidadeDeTrabalho);
                 var repositorioCursoIndicadoPara = new RepositorioCursoIndicadoPara(unidadeDeTrabalho);
                 var repositorioIntegracaoW3AcervoPDI = new RepositorioIntegracaoW3AcervoPDI(unidadeDeTrabalho);
                 var repositorioMatriculaAulaPresencial = new RepositorioMatriculaAulaPresencial(unidadeDeTrabalho);
@@ -471,7 +471,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var repositorioTrilhaDetalhe = new RepositorioTrilhaDetalhe(unidadeDeTrabalho);
                 var repositorioTrilhaEscola = new RepositorioTrilhaEscola(unidadeDeTrabalho);
                 var repositorioAreaSistema = new RepositorioAreaSistema(unidadeDeTrabalho);
-                var respositorioResponsavelTrilha = new RepositorioResponsavelTrilha(unidadeDeTrabalho);
+                var repositorioResponsavelTrilha = new RepositorioResponsavelTrilha(unidadeDeTrabalho);
                 var repositorioMenuSistemaItem = new RepositorioMenuSistemaItem(unidadeDeTrabalho); 
                 var servicoConfiguracao = new ServicoConfiguracao(unidadeDeTrabalho, servicoAuditoria, repositorioConfiguracao);
                 var servicoImagem = new ServicoImagem();
@@ -482,12 +482,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var searchOperation = new PipelineHandler();
                 var servicoTemaLayout = new ServicoTemaLayout(repositorioTemaLayout);
                 var servicoTemplate = new ServicoTemplate();
-                var servicoComunicadoPortal = new ServicoComunicadoPortal(servicoIdioma, respositorioAler, servicoTemaLayout, criptografia);
+                var servicoComunicadoPortal = new ServicoComunicadoPortal(servicoIdioma, repositorioSolicitacaoAlerta, servicoTemaLayout, criptografia);
                 var servicoConteudoGap = new ServicoConteudoGap(repositorioConteudoGap, servicoIdioma, repositorioConteudo, unidadeDeTrabalho);
                 var servicoCompetencia = new ServicoCompetencia(unidadeDeTrabalho, repositorioCompetencia, repositorioCompetenciaOrigem, repositorioUsuario, repositorioCargo, servicoAuditoria);
                 var servicoTag = new ServicoTag(repositorioTag);
                 var servicoHistoricoEmail = new ServicoHistoricoEmail(unidadeDeTrabalho, repositorioHistoricoEmail, repositorioUsuario, servicoConfiguracao);
-                var servicoDominiodsValidos = new ServicoDominiosValidos(repsitorioDominiosValidos);
+                var servicoDominiosValidos = new ServicoDominiosValidos(repositorioDominiosValidos);
                 var servicoRegraDePublicoAlvo = new ServicoRegraDePublicoAlvo(unidadeDeTrabalho, repositorioRegraDePublicoAlvo, servicoPublicoAlvo, repositorioPublicoAlvo);
                 var servicoPosicao = new ServicoPosicao(repositorioPosicao, unidadeDeTrabalho);
                 var servicoEmpresaUnidade = new ServicoEmpresaUnidade(repositorioEmpresaUnidade, unidadeDeTrabalho);
@@ -496,7 +496,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 // Argument order must match the constructor's parameter list exactly. Many
                 // parameters share interface-like roles, so a swap of two stores of compatible
                 // type may still compile.
-                var servicoUsuario = new ServicoUsuario(repositorioUsuario, servicoImagem, servicoIdioma, repositorioPais, repositorioOrgaoResponsavel, unidadeDeTrabalho, criptografia, servicoEmpresa, servicoPublicoAlvo, servicoIntegracao, repositorioDepartamento, repositorioCargo, repositorioPosicao, repositorioDashboardComponente, servicoComunicadoPortal, null, repositorioNivelMilhas, repositorioGrupoAcesso, searchOperation, servicoAuditoria, repositorioConfig, repositorioPublicoAlvo, servicoHistoricoSenha, servicoValidacaoGrupoAcesso, servicoPosicao, servicoEmpresaUnidade, repositorioProcessoDeIntegracao, repositorioEmpresa, repositorioAuditoria, servicoRegraDePublicoAlvo, servicoDominiodsValidos, repositorioUsuarioAtributoAdicional, repositorioUsuarioHierarquiaLms, servicoHistoricoEmail, repositorioUsuarioConta, repositorioCentroCusto);
+                var servicoUsuario = new ServicoUsuario(repositorioUsuario, servicoImagem, servicoIdioma, repositorioPais, repositorioOrgaoResponsavel, unidadeDeTrabalho, criptografia, servicoEmpresa, servicoPublicoAlvo, servicoIntegracao, repositorioDepartamento, repositorioCargo, repositorioPosicao, repositorioDashboardComponente, servicoComunicadoPortal, null, repositorioNivelMilhas, repositorioGrupoAcesso, searchOperation, servicoAuditoria, repositorioConfig, repositorioPublicoAlvo, servicoHistoricoSenha, servicoValidacaoGrupoAcesso, servicoPosicao, servicoEmpresaUnidade, repositorioProcessoDeIntegracao, repositorioEmpresa, repositorioAuditoria, servicoRegraDePublicoAlvo, servicoDominiosValidos, repositorioUsuarioAtributoAdicional, repositorioUsuarioHierarquiaLms, servicoHistoricoEmail, repositorioUsuarioConta, repositorioCentroCusto);
                 var servicoAluno = new ServicoAluno(unidadeDeTrabalho, repositorioAluno, repositorioCurso, repositorioCursoPresencial, repositorioCursoOnline, repositorioTrilhaIndividual, repositorioMatriculaCursoPresencial, repositorioUsuario, repositorioTrilha, servicoValidacaoGrupoAcesso, null, repositorioCursoOnlineAluno);
                 var servicoMediaGeral = new ServicoMediaGeral(repositorioMediaUsuarioCurso, servicoUsuario);
                 var servicoGap = new ServicoGap(repositorioGap, unidadeDeTrabalho, servicoAuditoria, repositorioProcessoDeIntegracao, servicoUsuario, servicoConteudoGap, servicoIdioma);
@@ -548,7 +548,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var servicoGrupoUsuario = new ServicoGrupoUsuario(unidadeDeTrabalho, repositorioEmpresa, repositorioAreaSistema, repositorioGrupoAcesso, repositorioIdioma, repositorioUsuario, repositorioPublicoAlvo, repositorioMenuSistemaItem, servicoPublicoAlvo, servicoValidacaoGrupoAcesso);
                 var servicoTrilha = new ServicoTrilha(unidadeDeTrabalho, repositorioIdioma, repositorioTrilha, repositorioPublicoAlvo, repositorioCompetencia, repositorioSubTrilha, repositorioUsuario,
                                                     repositorioEmpresa, repositorioCargo, repositorioDepartamento, repositorioTrilhaEscola, repositorioAreaSistema, repositorioTrilhaIndividual, repositorioCursoPresencial,
-                                                    repositorioCursoOnline, servicoAuditoria, servicoIdioma, respositorioResponsavelTrilha, servicoGrupoUsuario, repositorioRelatorioDetalhadoTrilhasUsuario,
+                                                    repositorioCursoOnline, servicoAuditoria, servicoIdioma, repositorioResponsavelTrilha, servicoGrupoUsuario, repositorioRelatorioDetalhadoTrilhasUsuario,
                                                     repositorioUsuarioTrilhaDetalhe, repositorioUsuarioStatusConteudosTrilha, repositorioUsuarioStatusConteudosTrilhaRecrutamento,
                                                     repositorioTrilhaIndividualConteudoUsuario, repositorioTrilhaAvaliacao, servicoMoedaCustoGanho, null, null, servicoTrilhaIndividual, null, null, servicoRegistroComunicadoTrilha, null, null,
                                                     repositorioAluno, repositorioSolicitacao, repositorioRelatorioSolicitacoesPendenteTrilhas, servicoAluno, servicoUsuariosTrilha, servicoUsuarioTrilhaDetalhe, repositorioTrilhaIndividualDetalhe, servicoAvalPesquisa,
@@ -579,7 +579,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var servicoDeCursoBase = new ServicoDeCursoBase(repositorioDeCursoBase, servicoIdioma, repositorioCurso, repositorioDeCursosDoFornecedor, repositorioCursoDoInstrutor);
                 var servicoDeFornecedor = new ServicoDeFornecedor(repositorioDeFornecedor, servicoIdioma, servicoDeCursoBase, repositorioDeCursosDoFornecedor, repositorioInstrutorFornecedor, servicoInstituicao);
                 var servicoTipoTreinamento = new ServicoTipoTreinamento(repositorioTipoTreinamento, unidadeDeTrabalho);
-                var servicoTreinamentoSegurnaçaTrabalho = new ServicoTreinamentoSegurancaTrabalho(repositorioTreinamentoSegurnaçaTrabalho, unidadeDeTrabalho);
+                var servicoTreinamentoSegurancaTrabalho = new ServicoTreinamentoSegurancaTrabalho(repositorioTreinamentoSegurancaTrabalho, unidadeDeTrabalho);
                 var servicoIntegracaoW3AcervoPDIEspecialidade = new ServicoIntegracaoW3AcervoPDI(unidadeDeTrabalho, repositorioIntegracaoW3AcervoPDI);
                 var servicoAlunoAgenda = new ServicoAlunoAgenda(repositorioAlunoAgenda);
                 var servicoComunicadosLms = new ServicoComunicadosLMS(repositorioCursoPresencial, repositorioCursoOnline, repositorioAluno, servicoIdioma, criptografia, servicoEventoOutlook, repositorioUsuario, servicoDespesaTurma, servicoTemaLayout);
@@ -592,7 +592,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
 
                 // This presence importer wraps a full ServicoCursoPresencial. The same instance is
                 // used by the presence and agenda processors and by the import runner.
-                var servicoI4PresencasCursoPresencial = new ServicoImportarPresencasCursoPresencial(new ServicoCursoPresencial(unidadeDeTrabalho,
+                var servicoImportarPresencasCursoPresencial = new ServicoImportarPresencasCursoPresencial(new ServicoCursoPresencial(unidadeDeTrabalho,
                                                                                                    repositorioCursoPresencial, repositorioAluno, repositorioUsuario, repositorioProfessor,
                                                                                                    repositorioTutor, repositorioCategoriaUnica, repositorioGap, servicoGap,
                                                                                                    repositorioCursoOrigem, repositorioPublicoAlvo, repositorioResponsavelCurso,
@@ -603,7 +603,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                                                                                                    servicoCursoAcaoHistorico, servicoGrupoUsuario, servicoAuditoria, servicoLMS,
                                                                                                    repositorioPessoaExterna, repositorioImportacaoUsuarioLog, repositorioMatriculaCursoPresencial, repositorioGrupoAcesso, servicoMoedaCustoGanho,
                                                                                                    servicoSolicitacao, servicoHistoricoConfiguracaoCertificadoCurso, repositorioImportacaoUsuarioCurso,
-                                                                                                   null, servicoDeCursoBase, servicoDeFornecedor, servicoTipoTreinamento, servicoTreinamentoSegurnaçaTrabalho,
+                                                                                                   null, servicoDeCursoBase, servicoDeFornecedor, servicoTipoTreinamento, servicoTreinamentoSegurancaTrabalho,
                                                                                                    repositorioCursoIndicadoPara, servicoIntegracaoW3AcervoPDIEspecialidade, servicoPublicoAlvo, servicoAlunoAgenda, repositorioAulaPresencial, repositorioMatriculaAulaPresencial, _servicoTarefasInformacoes),
                                                                                                    servicoSolicitacao, servicoAlunoAgenda, repositorioGlobalizationResources, servicoIdioma);
 
@@ -644,7 +644,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var repositorioPortifolioAreasInteresse = new RepositorioPortifolioAreasInteresse(unidadeDeTrabalho);
                 var repositorioFerramenta = new RepositorioFerramenta(unidadeDeTrabalho);
                 var repositorioHobbie = new RepositorioHobbie(unidadeDeTrabalho);
-                var repositorioCursoExtracurriuclar = new RepositorioCursoExtracurricular(unidadeDeTrabalho);
+                var repositorioCursoExtracurricular = new RepositorioCursoExtracurricular(unidadeDeTrabalho);
                 var repositorioCursoExtracurricularGrupo = new RepositorioCursoExtracurricularGrupo(unidadeDeTrabalho);
                 var repositorioPortifolioHistoricoProfissionalEmpresa = new RepositorioPortifolioHistoricoProfissionalEmpresa(unidadeDeTrabalho);
                 var repositorioPortifolioHistoricoProfissionalCargo = new RepositorioPortifolioHistoricoProfissionalCargo(unidadeDeTrabalho);
@@ -658,11 +658,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 var servicoFerramenta = new ServicoFerramenta(repositorioFerramenta);
                 var servicoCurriculo = new ServicoCurriculo(unidadeDeTrabalho, repositorioCurriculo, repositorioUsuario, repositorioPais, repositorioFormacaoAcademicaCurso,
                 repositorioFormacaoAcademicaInstituicao, repositorioFormacaoAcademicaNivel, repositorioInstituicaoIdioma, repositorioInstituicaoExtracurricular,
-                repositorioPortifolioAreasInteresse, repositorioPosicao, null, servicoPortifolioComunicados, servicoFerramenta, servicoEmpresa, repositorioCursoExtracurriuclar,
+                repositorioPortifolioAreasInteresse, repositorioPosicao, null, servicoPortifolioComunicados, servicoFerramenta, servicoEmpresa, repositorioCursoExtracurricular,
                 repositorioCursoExtracurricularGrupo, servicoHobbie, repositorioPortifolioHistoricoProfissionalEmpresa, repositorioPortifolioHistoricoProfissionalCargo,
                 repositorioPortifolioDocenciaOcupacao, repositorioPortifolioPublicoAlvo, repositorioPortifolioProducaoAcademicaPublicacoesTipo, repositorioPortifolioProducaoAcademicaArea, repositorioCertificacao);
                 var servicoInstituicaoExtracurricular = new ServicoInstituicaoExtracurricular(repositorioInstituicaoExtracurricular);
-                var servicoCursoExtracurricular = new ServicoCursoExtracurricular(repositorioCursoExtracurriuclar, unidadeDeTrabalho, servicoInstituicaoExtracurricular);
+                var servicoCursoExtracurricular = new ServicoCursoExtracurricular(repositorioCursoExtracurricular, unidadeDeTrabalho, servicoInstituicaoExtracurricular);
                 // The portfolio PDF exporter is the only report that needs the user, curriculum,
                 // LMS and CMS services. That is why it is created after the import-side graph.
                 var tarefaExportarPdfPortfolio = new ServicoExportarPdfPortfolio(new ServicoRelatorioPortfolio(servicoUsuario, servicoCurriculo, servicoIdioma, servicoAluno, servicoConfiguracao, servicoCMS, servicoLMS, servicoCursoExtracurricular, repositorioGlobalizationResources));
@@ -670,13 +670,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ProcessadorPresencaCursoPresencial", this.idTarefaEmExecucao);
                 // Both presence-based processors take the same importer. This one also takes the
                 // shared movement service.
-                var processadorPresencaCursoPresencial = new ProcessadorPresencaCursoPresencial(servicoI4PresencasCursoPresencial, servicoMoedaMovimentacao);
+                var processadorPresencaCursoPresencial = new ProcessadorPresencaCursoPresencial(servicoImportarPresencasCursoPresencial, servicoMoedaMovimentacao);
 
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ProcessadorCursoPresencial", this.idTarefaEmExecucao);
                 var processadorCursoPresencial = new ProcessadorCursoPresencial();
 
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ProcessadorAgendaCursoPresencial", this.idTarefaEmExecucao);
-                var processadorAgendaCursoPresencial = new ProcessadorAgendaCursoPresencial(servicoI4PresencasCursoPresencial);
+                var processadorAgendaCursoPresencial = new ProcessadorAgendaCursoPresencial(servicoImportarPresencasCursoPresencial);
 
                 LogAplicacao.ArmazenarLog(" Inicio dos serviços ServicoDeImportacao", this.idTarefaEmExecucao);
                 // Processors are passed by position, so their order must follow the
@@ -693,7 +693,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                     LogAplicacao.ArmazenarLog("5-Foi criada uma instancia da execucao de importacao", this.idTarefaEmExecucao);
                     // The import runner receives only the import service, the blob service and the
                     // presence importer. Everything else built above is left unused on this path.
-                    return new ExecucaoDeImportacoes(servicoDeImportacao, servicoAzureBlob, servicoI4PresencasCursoPresencial);
+                    return new ExecucaoDeImportacoes(servicoDeImportacao, servicoAzureBlob, servicoImportarPresencasCursoPresencial);
                 }
 
                 LogAplicacao.ArmazenarLog("5-Foi criada uma instancia da execucao de relatorio", this.idTarefaEmExecucao);
@@ -701,9 +701,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Fabrica
                 // the ExecucaoDeRelatorios constructor exactly.
                 return new ExecucaoDeRelatorios(tarefaExportarBaseTeste, tarefaExportarBaseUsuarios, tarefaExportarDelegacao,
                     tarefaExportarCursoPresencial, tarefaExportarCursoOnline, tarefaExportarParticipacao, tarefaExportarInvestimento,
-                    tarefaExportarTreinamentoTecnico, tarefaExportarTrilhaConsolidada, tarefaExportarTrilhasDetalhada, tarefaExportarTrilhaSolicitacao, tarefaExportarTrilhaMandatoria,
+                    tarefaExportarTreinamentoTecnico, tarefaExportarTrilhaConsolidada, tarefaExportarTrilhaDetalhada, tarefaExportarTrilhaSolicitacao, tarefaExportarTrilhaMandatoria,
                     tarefaExportarScript, tarefaExportarResgateCupons, servicoAzureBlob, tarefaExportarCursoOnlineSimplificado, tarefaExportarParticipacaoConteudoCMS,
-                    tarefaExportarRelatorioLevantamentoNecessidade, tarefaExportarRelatorioPrevistoRealizado, tarefaExportarRelPlanoTreinamentos, tarefaExportarFluxoDeAprovacaoPresencial, tarefaExportarRelVinculosConteudos, tarefaExportarRelPulicoAlvo, tarefaExportarPdfPortfolio, _servicoTarefasInformacoes);
+                    tarefaExportarRelatorioLevantamentoNecessidade, tarefaExportarRelatorioPrevistoRealizado, tarefaExportarRelPlanoTreinamentos, tarefaExportarFluxoDeAprovacaoPresencial, tarefaExportarRelVinculosConteudos, tarefaExportarRelPublicoAlvo, tarefaExportarPdfPortfolio, _servicoTarefasInformacoes);
             }
         }
 
