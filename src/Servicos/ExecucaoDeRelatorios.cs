@@ -152,9 +152,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                     break;
                 case Enumeradores.TipoDeOperacao.CursosOnline:
                     FiltrosRelatorioCursosDTO filtroCursosO = JsonConvert.DeserializeObject<FiltrosRelatorioCursosDTO>(parametros.Parametros);
-                    string mensagem;
-                    // The message returned in mensagem is not used anywhere in this method.
-                    var cursosO = _exportarCursoOnline.Exportar(filtroCursosO, Enum.GetName(typeof(Enumeradores.TipoDeConteudo), parametros.TipoDeConteudo), parametros.IdIdioma, out mensagem);
+                    string extensao;
+                    // The extension returned in extensao is not used here; the upload below takes
+                    // it from the result.
+                    var cursosO = _exportarCursoOnline.Exportar(filtroCursosO, Enum.GetName(typeof(Enumeradores.TipoDeConteudo), parametros.TipoDeConteudo), parametros.IdIdioma, out extensao);
                     // DadosEmBlocos takes precedence over Dados: when it is non-null and has at
                     // least one element, Dados and Extensao are ignored. An empty list falls
                     // through to the single-file upload.
