@@ -87,8 +87,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                     var paramConteudoEParticipacaoOa = JsonConvert.DeserializeObject<FiltrosImportacaoDTO>(parametros.Parametros);
                     // Combined content plus participation import; two templates are processed, so
                     // the result is a .zip like the course plus participation case.
-                    var ResultadoOaeECurso = _servicoDeImportacao.ExecutarImportacaoConteudoEParticipacao(paramConteudoEParticipacaoOa.TemplateConteudo, paramConteudoEParticipacaoOa.TemplateParticipacaoConteudo, parametros.Id, parametros.IdUsuario);
-                    nomeArquivo = _servicoAzureBlob.SalvarArquivoBlobAzure(ResultadoOaeECurso, ".zip").NomeDoArquivo;
+                    var resultadoConteudoEParticipacaoOa = _servicoDeImportacao.ExecutarImportacaoConteudoEParticipacao(paramConteudoEParticipacaoOa.TemplateConteudo, paramConteudoEParticipacaoOa.TemplateParticipacaoConteudo, parametros.Id, parametros.IdUsuario);
+                    nomeArquivo = _servicoAzureBlob.SalvarArquivoBlobAzure(resultadoConteudoEParticipacaoOa, ".zip").NomeDoArquivo;
                     break;
 
                 case Enumeradores.TipoDeOperacao.ImportacaoMoedas:
