@@ -19,7 +19,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Helpers
                 // stays on one line.
                 mensagem = Regex.Replace(mensagem, @"\s+", " ").Replace(Environment.NewLine, String.Empty);
                 var dt = DateTime.Now.ToString("yyyy_MM_dd_HH_mm", CultureInfo.InvariantCulture);
-                var caminhoArquivo = dt + '-' + Id;
+                var nomeArquivo = dt + '-' + Id;
 
                 var caminho = Environment.CurrentDirectory + "\\Logs\\";
                 if (!Directory.Exists(caminho))
@@ -28,7 +28,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Helpers
                 }
 
                 // The writer appends, so the messages for the same minute and id form a trail.
-                using (var escritor = new StreamWriter(Path.Combine(caminho, caminhoArquivo + ".log"), true))
+                using (var escritor = new StreamWriter(Path.Combine(caminho, nomeArquivo + ".log"), true))
                 {
                     escritor.WriteLine(mensagem);
                 }

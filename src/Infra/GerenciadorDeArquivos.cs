@@ -176,8 +176,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Infra
             var nomeDoDiretorio = Guid.NewGuid().ToString();
             try
             {
-                var diretorioDis = Path.GetTempPath();
-                var diretorioDoTemp = Path.Combine(diretorioDis, nomeDoDiretorio);
+                var diretorioTemporario = Path.GetTempPath();
+                var diretorioDoTemp = Path.Combine(diretorioTemporario, nomeDoDiretorio);
                 Directory.CreateDirectory(diretorioDoTemp);
                 return diretorioDoTemp;
             }

@@ -195,8 +195,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
 
          TarefasInformacaoDTO BuscarTarefaPeloId(int idTarefa)
         {
-            var tarefa = BuscarPorId(idTarefa);
-            return tarefa;
+            return BuscarPorId(idTarefa);
         }
 
         /// <summary>
@@ -357,7 +356,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
             var allKeys = ConfigurationManager.AppSettings.AllKeys.Where(x => x.Contains("Template"));
 
             var templatesExistentes = new List<string>();
-            var templatesInexistents = new List<string>();
+            var templatesInexistentes = new List<string>();
 
             foreach (var nameTemplate in allKeys)
             {
@@ -369,20 +368,20 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 }
                 else
                 {
-                    templatesInexistents.Add(nameTemplate);
+                    templatesInexistentes.Add(nameTemplate);
                 }
             }
 
             mensagem.AppendFormat("{0}", quebraLinha);
 
-            if (templatesInexistents.Count <= 0)
+            if (templatesInexistentes.Count <= 0)
             {
                 mensagem.AppendFormat("[TEMPLATES EXCEL][OK] : {1} configurados e validados{0}", quebraLinha, allKeys.Count());
             }
             else
             {
-                mensagem.AppendFormat("[TEMPLATES EXCEL][ERRO] : {1} configurados e {2} inexistentes fisicamente{0}", quebraLinha, allKeys.Count(), templatesInexistents.Count);
-                foreach (var nameTemplate in templatesInexistents)
+                mensagem.AppendFormat("[TEMPLATES EXCEL][ERRO] : {1} configurados e {2} inexistentes fisicamente{0}", quebraLinha, allKeys.Count(), templatesInexistentes.Count);
+                foreach (var nameTemplate in templatesInexistentes)
                 {
                     mensagem.AppendFormat("{1}{0}", quebraLinha, nameTemplate);
                 }
@@ -581,12 +580,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 var nomeArquivo = DateTime.Now.ToString("yyyy_MM_dd_HH_mm", CultureInfo.InvariantCulture);
                 // This follows Environment.CurrentDirectory, which for a Windows service is not
                 // necessarily the executable folder.
-                var caminhoArquivo = $@"{Environment.CurrentDirectory}\LogsInicializacao\";                
-                if (!Directory.Exists(caminhoArquivo))
+                var caminhoDiretorio = $@"{Environment.CurrentDirectory}\LogsInicializacao\";                
+                if (!Directory.Exists(caminhoDiretorio))
                 {
-                    Directory.CreateDirectory(caminhoArquivo);                    
+                    Directory.CreateDirectory(caminhoDiretorio);                    
                 }
-                using (StreamWriter outputFile = new StreamWriter(Path.Combine(caminhoArquivo, "Status_Servico_" + nomeArquivo + ".log")))
+                using (StreamWriter outputFile = new StreamWriter(Path.Combine(caminhoDiretorio, "Status_Servico_" + nomeArquivo + ".log")))
                 { 
                     outputFile.WriteLine(mensagem);
                 }
