@@ -60,9 +60,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
 
 
             // EPPlus here indexes Worksheets from 1, so this is the template's first sheet.
-            return ExcelReport.GenerateReport(Path.GetFullPath(Configuracoes.TemplateExportarResgateCupons), worksheet =>
+            return ExcelReport.GenerateReport(Path.GetFullPath(Configuracoes.TemplateExportarResgateCupons), workbook =>
             {
-                var worksheetCorrente = worksheet.Worksheets[1];
+                var worksheetCorrente = workbook.Worksheets[1];
                 PreencherCabecalho(worksheetCorrente, logoCliente);
                 PreencherDados(worksheetCorrente, filtros, idUsuarioLogado);
             });
@@ -90,7 +90,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
         {
             // The template's last used column. It sets how many DataTable columns are created, so
             // it must never be smaller than the number of values a row adds.
-            var colunaInicial = worksheet.Dimension.End.Column;
+            var ultimaColuna = worksheet.Dimension.End.Column;
             // 86399 seconds is one day minus one second. A Fim at midnight therefore includes the
             // whole last day, up to 23:59:59.
             var dataFinal = filtros.Fim?.AddSeconds(86399);
@@ -102,7 +102,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 .ObterQueryDosUsuariosQueOUsuarioLogadoPodeVer(idUsuarioLogado, "")
                 .SelectMany(usuario => _repositorioPremioRelatorio.ObterTodosLazy(),
                     (usuario, premio) => new { usuario, premio })
-                .Where(h => (filtros.Status == null || (h.premio.Status == (int?)filtros.Status))
+                .Where(h => (filtros.Status == null || (h.premio.Status == filtros.Status))
                     && (filtros.Inicio == null || h.premio.DataCompra >= filtros.Inicio)
                     && (dataFinal == null || h.premio.DataCompra <= dataFinal)
                     && h.premio.IdIdioma == _idiomaCorrente.Id
@@ -133,12 +133,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                 worksheet.DeleteColumn(36, 49);
                 // After this, the DataTable width must still equal the fixed values each row adds.
                 // Otherwise Rows.Add fails or the cells shift.
-                colunaInicial -= 14; // Atentar pois será preciso ajustar sempre que o template recebar mais colunas fixas 
+                ultimaColuna -= 14; // Atentar pois será preciso ajustar sempre que o template recebar mais colunas fixas 
             }
 
             var dataTable = new DataTable();
 
-            for (int i = 0; i < colunaInicial; i++)
+            for (int i = 0; i < ultimaColuna; i++)
                 dataTable.Columns.Add(String.Format("Coluna_{0}", i), typeof(string));
 
             // One sheet row per redemption. The fixed block has 35 values in the template's column
@@ -215,7 +215,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Servicos
                     });
                 }
                 // DataTable.Rows.Add throws when the array is longer than the column count, so any
-                // column added to a row needs the template, or colunaInicial, to grow with it.
+                // column added to a row needs the template, or ultimaColuna, to grow with it.
                 dataTable.Rows.Add(row.ToArray());
             }
 
