@@ -103,7 +103,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     // run after this insertion to find their cells. The level names are taken from
                     // the first user that has any, so every user is assumed to share that same
                     // number of levels.
-                    AdicionarColunasDepartamentoNivel(worksheet, usuariosConsolidados.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis, 17);
+                    AdicionarColunasDepartamentoNivel(worksheet, usuariosConsolidados.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis, ExportarBaseUsuariosConstantes.StartColumnDepartamento);
                 }
                 PreencherCabecalho(worksheet, logoCliente);
                 PreencherListagem(worksheet, usuariosConsolidados);
@@ -266,8 +266,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // missing side is null, which is why the projection below reaches into them with ?.
             // chains. A user with several matches in one source appears once per combination.
             var query = (from usuario in usuarios
-                         join usuarioPai in usuarioPais
-                            on usuario.Id equals usuarioPai.IdUsuario
+                         join usuarioPaisLeft in usuarioPais
+                            on usuario.Id equals usuarioPaisLeft.IdUsuario
                          into upa
                          from pais in upa.DefaultIfEmpty()
                          join usuarioPosicaoLeft in usuarioPosicao
@@ -377,10 +377,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             // The whole set is sorted by Nome and materialised here, so callers get a fixed order
             // and can enumerate it more than once without running the query again.
-            var resultado = ObterUsuarios(filtros, idUsuarioLogado, usuarioLogadoPossuiRestricaoDeEmpresa).OrderBy(item => item.Nome)
+            return ObterUsuarios(filtros, idUsuarioLogado, usuarioLogadoPossuiRestricaoDeEmpresa).OrderBy(item => item.Nome)
                 .ToList();
-
-            return resultado;
         }
 
         private string ObtenhaOrgaoResponsavelFormatado(IOrgaoResponsavel orgaoResponsavel)
@@ -519,7 +517,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // Filtering by Ativo accepts status values 1 and 6; any other status must match
                 // exactly.
                 usuariosDaConsulta = usuariosDaConsulta.Where(usuario =>
-                    ((filtros.Status == UsuarioStatus.Ativo) && ((int)usuario.Status == 1 || (int)usuario.Status == 6))
+                    ((filtros.Status == UsuarioStatus.Ativo) && ((int)usuario.Status == (int)UsuarioStatus.Ativo || (int)usuario.Status == (int)UsuarioStatus.ForaDeTempoDeAcesso))
                     || (filtros.Status != UsuarioStatus.Ativo && usuario.Status == filtros.Status));
             }
 
@@ -555,31 +553,27 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // passed on.
             var idsDasEmpresasQueUsuarioLogadoPodeVer = ObterIdsDasEmpresasQueUsuarioLogadoPodeVer(idUsuarioLogado);
 
-            var usuariosDaConsulta = _repositorioUsuario.ObterQueryUsuariosPermitidosRestricaoEPublicoAlvoDapper(idUsuarioLogado, 
+            return _repositorioUsuario.ObterQueryUsuariosPermitidosRestricaoEPublicoAlvoDapper(idUsuarioLogado, 
                 usuarioLogadoPossuiRestricaoDeEmpresa, filtros, idsDasEmpresasQueUsuarioLogadoPodeVer, idsDosPerfisAlvos);
-
-            return usuariosDaConsulta;
         }
 
         private List<ConsultaUsuarioGruposDeAcessoDTO> ObterGruposDeUsuarioTratados(List<int> idsUsuario)
         {
-            var gruposDeUsuarioBDApi = _repositorioUsuario.ObtenhaGruposDeAcessoTratadoDosUsuarios(idsUsuario);
-
-            return gruposDeUsuarioBDApi;
+            return _repositorioUsuario.ObtenhaGruposDeAcessoTratadoDosUsuarios(idsUsuario);
         }
 
         private void PreencherCabecalho(ExcelWorksheet worksheet, System.Drawing.Image logoCliente)
         {
-            worksheet.SetValue("D1", ObterResource("baseDeUsuarios"));
+            worksheet.SetValue(ExportarBaseUsuariosConstantes.Titulo, ObterResource("baseDeUsuarios"));
 
-            worksheet.SetValue("O1", String.Format("{0} {1}", ObterResource("relatorioEmitidoEm"), DateTime.Now.ToString("dd/MM/yyyy")));
+            worksheet.SetValue(ExportarBaseUsuariosConstantes.DataRelatorio, String.Format("{0} {1}", ObterResource("relatorioEmitidoEm"), DateTime.Now.ToString("dd/MM/yyyy")));
 
             // The logo is resized to 255 by 88 before it is placed in the sheet.
             System.Drawing.Image logo = logoCliente.Redimensionar(255, 88);
-            var logoCliente2 = worksheet.Drawings.AddPicture("logoCliente", logo);
+            var picture = worksheet.Drawings.AddPicture("logoCliente", logo);
             // The picture is placed at vertical offset 44 minus half its height. For an
             // 88-pixel-high logo this gives 0, so the top starts at 0.
-            logoCliente2.SetPosition(44 - (logo.Height / 2), 1);
+            picture.SetPosition(44 - (logo.Height / 2), 1);
         }
     }
 }
@@ -662,9 +656,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // The level count comes from the first user that has any levels, so every row gets the
             // same number of level cells. Users with fewer levels are padded with empty cells, and
             // users with more levels are cut at that count.
-            int departamentoNivel = usuarios.Any(x => x.DepartamentoNiveis.Any()) ? usuarios.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis.Count() : 0;
+            int quantidadeDeNiveis = usuarios.Any(x => x.DepartamentoNiveis.Any()) ? usuarios.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis.Count() : 0;
 
-            DataTable cart = new DataTable();
+            DataTable dataTable = new DataTable();
 
             for (int i = 0; i < lastColumn; i++)
             {
@@ -672,7 +666,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // hold text. The 16 fixed leading values, the level cells and the 12 trailing
                 // values fill indexes 0 through 27 plus the level count, so every row value lands
                 // in a String column.
-                cart.Columns.Add(string.Format("Coluna_{0}", i), i > 28 + departamentoNivel ? typeof(Int32) : typeof(String));
+                dataTable.Columns.Add(string.Format("Coluna_{0}", i), i > 28 + quantidadeDeNiveis ? typeof(Int32) : typeof(String));
             }
 
             int iRow = ExportarBaseUsuariosConstantes.StartRowListagem;
@@ -700,7 +694,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     usuario.Empresa,
                 });
 
-                for (int i = 0; i < departamentoNivel; i++)
+                for (int i = 0; i < quantidadeDeNiveis; i++)
                 {
                     if (!usuario.DepartamentoNiveis.Any() || usuario.DepartamentoNiveis.Count() <= i)
                         row.Add("");
@@ -730,28 +724,28 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     // The drawing name is built from the document number. A user whose document is
                     // already taken (the same or no document) gets the row added, as names must differ.
-                    var x = worksheet.Drawings.AddPicture("qrCode " + usuario.Documento + (worksheet.Drawings["qrCode " + usuario.Documento] == null ? "" : " " + iRow), usuario.QRCode);
+                    var picture = worksheet.Drawings.AddPicture("qrCode " + usuario.Documento + (worksheet.Drawings["qrCode " + usuario.Documento] == null ? "" : " " + iRow), usuario.QRCode);
                     // The image is anchored at the zero-based row iRow and the last used column.
                     // Since StartRowListagem is 6, the first user's picture sits on sheet row 7,
                     // which matches Listagem "A7".
-                    x.SetPosition(iRow, 0, worksheet.Dimension.End.Column - 1, 0);
-                    x.SetSize(150, 150);
+                    picture.SetPosition(iRow, 0, worksheet.Dimension.End.Column - 1, 0);
+                    picture.SetSize(150, 150);
                     // Row() is one-based, so iRow + 1 is the sheet row holding the picture. Its
                     // height is raised to match the 150-pixel image.
                     worksheet.Row(iRow + 1).Height = 150;
                 }
 
-                cart.Rows.Add(row.ToArray());
+                dataTable.Rows.Add(row.ToArray());
 
                 iRow++;
             }
 
             // With no users, one empty row is still loaded, so the sheet receives a blank row.
             if (!usuarios.Any())
-                cart.Rows.Add(new object[] { });
+                dataTable.Rows.Add(new object[] { });
             // Headers are off (false), so the data overwrites the template starting at A7 and the
             // template's own header rows stay in place.
-            worksheet.Cells[ExportarBaseUsuariosConstantes.Listagem].LoadFromDataTable(cart, false);
+            worksheet.Cells[ExportarBaseUsuariosConstantes.Listagem].LoadFromDataTable(dataTable, false);
         }
 
         private string ObterResource(string resourceName)
