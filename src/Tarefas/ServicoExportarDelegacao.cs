@@ -45,8 +45,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Set on every call because the helpers read this field. An unknown language id falls
             // back to the first language.
             _idiomaCorrente = _repositorioIdioma.ObterPorId(idIdioma) ?? _repositorioIdioma.ObterTodos().First();
-            var nomeEmpresa = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa.NomeTema;
-            var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeEmpresa, eTipoProjetoLogoCliente.Site);
+            var nomeTema = _repositorioUsuario.ObterPorId(filtros.IdUsuarioLogado).Posicao?.Empresa.NomeTema;
+            var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTema, eTipoProjetoLogoCliente.Site);
             var caminhoTemplate = Path.GetFullPath(Configuracoes.TemplateExportarUsuariosDelegacao);
             // Only restricted users get their company filter narrowed. The filters object is
             // changed in place. With no companies requested, every visible company is used. With
@@ -72,12 +72,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // later columns right, so earlier insert counts must be added to later starts. With 3
             // user levels and 2 leader levels, the leader levels go in at 21 and the temporary
             // ones at 26 + 5 = 31.
-            return ExcelReport.GenerateReport(caminhoTemplate, worksheet =>
+            return ExcelReport.GenerateReport(caminhoTemplate, workbook =>
             {
                 // Running total of columns already inserted. The temporary block is inserted last,
                 // so its count is never added here.
-                var stContarColunasAdicionadas = 0;
-                var planilha = worksheet.Worksheets[1];
+                var contarColunasAdicionadas = 0;
+                var planilha = workbook.Worksheets[1];
                 var usuarios = ObterUsuariosConsolidados(filtros);
 
                 if (usuarios.Any(x => x.DepartamentoNiveisUsuario.Any()))
@@ -86,13 +86,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     // PreencherListagem uses the same rule, so the headers and row cells stay
                     // aligned.
                     AdicionarColunasDepartamentoNivel(planilha, usuarios.First(x => x.DepartamentoNiveisUsuario.Any()).DepartamentoNiveisUsuario, 10, "#C65911");
-                    stContarColunasAdicionadas += usuarios.First(x => x.DepartamentoNiveisUsuario.Any()).DepartamentoNiveisUsuario.Count();
+                    contarColunasAdicionadas += usuarios.First(x => x.DepartamentoNiveisUsuario.Any()).DepartamentoNiveisUsuario.Count();
                 }
 
                 if (usuarios.Any(x => x.DepartamentoNiveisLiderReal.Any()))
                 {
-                    AdicionarColunasDepartamentoNivel(planilha, usuarios.First(x => x.DepartamentoNiveisLiderReal.Any()).DepartamentoNiveisLiderReal, 18 + stContarColunasAdicionadas, "#203764");
-                    stContarColunasAdicionadas += usuarios.First(x => x.DepartamentoNiveisLiderReal.Any()).DepartamentoNiveisLiderReal.Count();
+                    AdicionarColunasDepartamentoNivel(planilha, usuarios.First(x => x.DepartamentoNiveisLiderReal.Any()).DepartamentoNiveisLiderReal, 18 + contarColunasAdicionadas, "#203764");
+                    contarColunasAdicionadas += usuarios.First(x => x.DepartamentoNiveisLiderReal.Any()).DepartamentoNiveisLiderReal.Count();
                 }
 
                 if (usuarios.Any(x => x.DepartamentoNiveisLiderTemp != null && x.DepartamentoNiveisLiderTemp.Any()))
@@ -100,7 +100,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     var usuario = usuarios.FirstOrDefault(x => x.DepartamentoNiveisLiderTemp != null && x.DepartamentoNiveisLiderTemp.Any());
                     AdicionarColunasDepartamentoNivel(planilha,
                         usuario.DepartamentoNiveisLiderTemp,
-                        26 + stContarColunasAdicionadas,
+                        26 + contarColunasAdicionadas,
                         "#333F4F");
                 }
 
@@ -135,16 +135,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.Cells[3, startColumn, 4, startColumn + contarNiveis - 1].Style.Fill.BackgroundColor.SetColor(cor);
             worksheet.Cells[3, startColumn, 4, startColumn + contarNiveis - 1].Style.Font.Color.SetColor(System.Drawing.Color.White);
 
-            var tempIndex = startColumn;
-            var colunaIndex = 0;
+            var colunaAtual = startColumn;
+            var indiceNivel = 0;
 
-            while (tempIndex < startColumn + contarNiveis)
+            while (colunaAtual < startColumn + contarNiveis)
             {
-                worksheet.Cells[3, tempIndex].Style.Border.BorderAround(ExcelBorderStyle.Thin, System.Drawing.Color.Black);
-                worksheet.Cells[4, tempIndex].Style.Border.BorderAround(ExcelBorderStyle.Thin, System.Drawing.Color.Black);
-                worksheet.SetValue(4, tempIndex, ObterResource($"dep_nivel_{colunaIndex}").ToUpper());
-                tempIndex++;
-                colunaIndex++;
+                worksheet.Cells[3, colunaAtual].Style.Border.BorderAround(ExcelBorderStyle.Thin, System.Drawing.Color.Black);
+                worksheet.Cells[4, colunaAtual].Style.Border.BorderAround(ExcelBorderStyle.Thin, System.Drawing.Color.Black);
+                worksheet.SetValue(4, colunaAtual, ObterResource($"dep_nivel_{indiceNivel}").ToUpper());
+                colunaAtual++;
+                indiceNivel++;
             }
         }
 
@@ -175,7 +175,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // Identity fields such as document, registration number and name come from any
                 // row. Company-dependent text is taken from the row in the current language, and
                 // otherwise from the fallback language.
-                var registroAtual = usuario.First();
+                var primeiroRegistro = usuario.First();
                 var registroCorrente = usuario.FirstOrDefault(c => c.IdIdiomaEmpresaUsuario == _idiomaCorrente.Id)
                     ?? usuario.FirstOrDefault(c => c.IdIdiomaEmpresaUsuario == idIdiomaMinimo);
 
@@ -196,10 +196,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     .ToDictionary(c => c.Key, c => c);
 
                 var dto = new UsuarioRelatorioDelegacao();
-                dto.IdUsuario = registroAtual.IdUsuario;
-                dto.DocumentoUsuario = registroAtual.DocumentoUsuario;
-                dto.MatriculaUsuario = registroAtual.MatriculaUsuario;
-                dto.NomeUsuario = registroAtual.NomeUsuario;
+                dto.IdUsuario = primeiroRegistro.IdUsuario;
+                dto.DocumentoUsuario = primeiroRegistro.DocumentoUsuario;
+                dto.MatriculaUsuario = primeiroRegistro.MatriculaUsuario;
+                dto.NomeUsuario = primeiroRegistro.NomeUsuario;
                 dto.EmpresaUsuario = registroCorrente == null ? String.Empty : registroCorrente.EmpresaUsuario;
                 dto.CentroCustoUsuario = registroCorrente == null ? String.Empty : registroCorrente.CentroCustoUsuario;
                 dto.DiretoriaUsuario = registroCorrente == null ? String.Empty : registroCorrente.DiretoriaUsuario;
@@ -231,8 +231,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         var registrosTemporarioUnico = usuario.Where(c => !String.IsNullOrEmpty(c.NomeLiderTemp) && c.InicioDelegacao != null && c.FimDelegacao != null
                                                                        && c.NomeLiderTemp.Equals(temp.Key.NomeLiderTemp)
                                                                        && c.InicioDelegacao == temp.Key.InicioDelegacao && c.FimDelegacao == temp.Key.FimDelegacao).ToArray();
-                        var registroTempTemp = registrosTemporarioUnico.First();
-                        var registroTempTempCorrente = registrosTemporarioUnico.FirstOrDefault(c => c.IdIdiomaEmpresaLiderReal == _idiomaCorrente.Id)
+                        var registroTemp = registrosTemporarioUnico.First();
+                        var registroTempCorrente = registrosTemporarioUnico.FirstOrDefault(c => c.IdIdiomaEmpresaLiderReal == _idiomaCorrente.Id)
                     ?? registrosTemporarioUnico.FirstOrDefault(c => c.IdIdiomaEmpresaLiderReal == idIdiomaMinimo);
 
                         // One delegation can span several rows, one per module. The distinct
@@ -243,18 +243,18 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         // are shared with dto, which is fine here because they are reassigned and
                         // not mutated.
                         var copia = dto.CriarCopia();
-                        copia.DocumentoLiderTemp = registroTempTemp.DocumentoLiderTemp;
-                        copia.MatriculaLiderTemp = registroTempTemp.MatriculaLiderTemp;
-                        copia.NomeLiderTemp = registroTempTemp.NomeLiderTemp;
-                        copia.EmpresaLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.EmpresaLiderTemp;
-                        copia.CentroCustoLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.CentroCustoLiderRealTemp;
-                        copia.DiretoriaLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.DiretoriaLiderTemp;
-                        copia.DepartamentoLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.DepartamentoLiderTemp;
-                        copia.NivelLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.NivelLiderTemp;
-                        copia.CargoLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.CargoLiderTemp;
-                        copia.UnidadeLiderTemp = registroTempTempCorrente == null ? String.Empty : registroTempTempCorrente.UnidadeLiderTemp;
-                        copia.DepartamentoNiveisLiderTemp = registroTempTempCorrente == null ? new string[0]
-                            : (registroTempTempCorrente.DepartamentoNiveisLiderTemp == null ? new string[0] : registroTempTempCorrente.DepartamentoNiveisLiderTemp.Split(new[] { '|' }).Where(nivel => !nivel.ToUpper().Equals("NULL")).ToArray());
+                        copia.DocumentoLiderTemp = registroTemp.DocumentoLiderTemp;
+                        copia.MatriculaLiderTemp = registroTemp.MatriculaLiderTemp;
+                        copia.NomeLiderTemp = registroTemp.NomeLiderTemp;
+                        copia.EmpresaLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.EmpresaLiderTemp;
+                        copia.CentroCustoLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.CentroCustoLiderRealTemp;
+                        copia.DiretoriaLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.DiretoriaLiderTemp;
+                        copia.DepartamentoLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.DepartamentoLiderTemp;
+                        copia.NivelLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.NivelLiderTemp;
+                        copia.CargoLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.CargoLiderTemp;
+                        copia.UnidadeLiderTemp = registroTempCorrente == null ? String.Empty : registroTempCorrente.UnidadeLiderTemp;
+                        copia.DepartamentoNiveisLiderTemp = registroTempCorrente == null ? new string[0]
+                            : (registroTempCorrente.DepartamentoNiveisLiderTemp == null ? new string[0] : registroTempCorrente.DepartamentoNiveisLiderTemp.Split(new[] { '|' }).Where(nivel => !nivel.ToUpper().Equals("NULL")).ToArray());
                         copia.ModulosSistema = modulos;
                         // When a delegation spans several rows, the last row with a date wins.
                         // Rows in one group share the same key dates, so the value matches the
