@@ -153,13 +153,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 Enumerable.Range(1, worksheet.Dimension.End.Column)
                         .Each(column =>
                         {
-                            var cellText = ((ExcelRange)worksheet.Cells[row, column]).GetValue<string>();
+                            var cellText = worksheet.Cells[row, column].GetValue<string>();
                             if (cellText.IsNotNullOrEmpty())
                             {
                                 try
                                 {
-                                    var traducaoCelula = cellText.ToCamelCase().Resourcefy();
-                                    var valorTraducaoCelula = ObterResource(traducaoCelula);
+                                    var chaveTraducaoCelula = cellText.ToCamelCase().Resourcefy();
+                                    var valorTraducaoCelula = ObterResource(chaveTraducaoCelula);
 
                                     worksheet.SetValue(row, column, valorTraducaoCelula);
                                 }
