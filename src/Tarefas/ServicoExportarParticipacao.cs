@@ -108,7 +108,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             ? Path.GetFullPath(Configuracoes.TemplateParticipacoesTreinamentosHorasAssincronoVisaoGestor) 
                             : Path.GetFullPath(Configuracoes.TemplateParticipacoesTreinamentosHoras);
 
-                        var report = ExcelReport.GenerateReport(templateRelatorio, workbook =>
+                        return ExcelReport.GenerateReport(templateRelatorio, workbook =>
                         {
                             // Worksheet 1 - Presencial
                             var presencial = workbook.Worksheets["Indicadores-Presenciais"];
@@ -135,7 +135,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             orquestradorRelatorioHorasParticipacao.PreencherIndicadoresTreinamentos(treinamentos, filtros,
                                 idsDosUsuariosRestritosPorPublico, possuiRestritosPorPublico);
                         });
-                        return report;
                     }
 
                 case "Consolidado":
