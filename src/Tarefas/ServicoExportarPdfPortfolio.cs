@@ -107,7 +107,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private void EscrevaDadosPessoais(PerfilDTO dados, Document documento, byte[] fotoUsuario)
         {
             var normalFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", _fonteTamanho12, false);
-            var boldtFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", _fonteTamanho12, true);
+            var boldFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", _fonteTamanho12, true);
 
             var titleFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", _fonteTamanho14, true);
             titleFont.Color = _geradorPdfItextSharp.ConverteHexParaBaseColor(Configuracoes.CorTituloPortfolio);
@@ -139,7 +139,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             table.AddCell(foto == null ? new PdfPCell { Border = Rectangle.NO_BORDER } : _geradorPdfItextSharp.ObtenhaCelula(foto));
 
 
-            var name = _geradorPdfItextSharp.ObtenhaParagrafo(String.Format("{0}", dados.DadosPessoais.Nome), boldtFont);
+            var name = _geradorPdfItextSharp.ObtenhaParagrafo(String.Format("{0}", dados.DadosPessoais.Nome), boldFont);
             var birthday = _geradorPdfItextSharp.ObtenhaParagrafo(String.Format("Aniversário: {0}", dados.DadosPessoais.Nascimento), normalFont);
             var lastOperator = _geradorPdfItextSharp.ObtenhaParagrafo(String.Format("Última Alteração: {0}", dados.DadosPessoais.DataAlteracao), normalFont);
 
@@ -207,7 +207,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             {
                 var normalFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", _fonteTamanho12, false);
 
-                var titleFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 14, true);
+                var titleFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", _fonteTamanho14, true);
                 titleFont.Color = _geradorPdfItextSharp.ConverteHexParaBaseColor(Configuracoes.CorTituloPortfolio);
 
                 var tituloParagrafo = _geradorPdfItextSharp.ObtenhaParagrafo("Histórico Dados Internos".ToUpper(), titleFont);
@@ -222,20 +222,20 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         // Each position gets its own outer table, with the job title line and a
                         // two-column detail table, so the positions are added to the document one
                         // after another.
-                        PdfPTable outtertable = new PdfPTable(1);
-                        outtertable.DefaultCell.Border = Rectangle.NO_BORDER;
-                        outtertable.DefaultCell.Padding = 2;
-                        outtertable.TotalWidth = _tamanhoPadraoTabelas;
-                        outtertable.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_LEFT;
-                        outtertable.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_LEFT;
-                        outtertable.LockedWidth = true;
-                        outtertable.SpacingBefore = 5;
-                        outtertable.SpacingAfter = 5;
+                        PdfPTable outerTable = new PdfPTable(1);
+                        outerTable.DefaultCell.Border = Rectangle.NO_BORDER;
+                        outerTable.DefaultCell.Padding = 2;
+                        outerTable.TotalWidth = _tamanhoPadraoTabelas;
+                        outerTable.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_LEFT;
+                        outerTable.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_LEFT;
+                        outerTable.LockedWidth = true;
+                        outerTable.SpacingBefore = 5;
+                        outerTable.SpacingAfter = 5;
 
                         // Current positions are marked with "Atual" after the job title. Other
                         // positions get an empty suffix.
                         var indicativoEhAtualPosicao = posicao.EhAtual ? "Atual" : string.Empty;
-                        outtertable.AddCell(_geradorPdfItextSharp.ObtenhaCelula(_geradorPdfItextSharp.ObtenhaFrase(String.Format("Cargo: {0} {1}", posicao.Cargo, indicativoEhAtualPosicao), normalFont), null, false));
+                        outerTable.AddCell(_geradorPdfItextSharp.ObtenhaCelula(_geradorPdfItextSharp.ObtenhaFrase(String.Format("Cargo: {0} {1}", posicao.Cargo, indicativoEhAtualPosicao), normalFont), null, false));
 
                         PdfPTable table = new PdfPTable(2);
                         table.DefaultCell.Border = Rectangle.NO_BORDER;
@@ -257,8 +257,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         table.AddCell(_geradorPdfItextSharp.ObtenhaCelula(_geradorPdfItextSharp.ObtenhaFrase(String.Format("Gestor: {0}", posicao.Gestor), normalFont), null, false));
                         table.AddCell(_geradorPdfItextSharp.ObtenhaCelula(_geradorPdfItextSharp.ObtenhaFrase(String.Format("Nível Salarial: {0}", posicao.NivelSalarial), normalFont), null, false));
 
-                        outtertable.AddCell(_geradorPdfItextSharp.ObtenhaCelula(table));
-                        documento.Add(outtertable);
+                        outerTable.AddCell(_geradorPdfItextSharp.ObtenhaCelula(table));
+                        documento.Add(outerTable);
                     }
                 }
             }
@@ -272,7 +272,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             if (dados.DesenvolvimentoNaPlataformaExportacao.Trilhas.Any())
             {
-                EscrevaDadosInicaisSecaoTrilhas(dados, documento);
+                EscrevaDadosIniciaisSecaoTrilhas(dados, documento);
 
                 foreach (var trilha in dados.DesenvolvimentoNaPlataformaExportacao.Trilhas)
                 {
@@ -281,14 +281,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             }
             else
             {
-                EscrevaDadosInicaisSecaoTrilhas(dados, documento);
+                EscrevaDadosIniciaisSecaoTrilhas(dados, documento);
             }
         }
 
         /// <summary>
         /// This starts a new page, then writes the trail section title and its progress bar.
         /// </summary>
-        private void EscrevaDadosInicaisSecaoTrilhas(PerfilDTO dados, Document documento)
+        private void EscrevaDadosIniciaisSecaoTrilhas(PerfilDTO dados, Document documento)
         {
             documento.NewPage();
 
@@ -336,8 +336,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             if (trilha.Conteudos.Any())
             {
-                var ArialFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("Arial", _fonteTamanho12, true);
-                var tituloParagrafo = _geradorPdfItextSharp.ObtenhaParagrafo("Trilha - Conteudos", ArialFont);
+                var boldArialFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("Arial", _fonteTamanho12, true);
+                var tituloParagrafo = _geradorPdfItextSharp.ObtenhaParagrafo("Trilha - Conteudos", boldArialFont);
                 tituloParagrafo.Alignment = Element.ALIGN_LEFT;
                 tituloParagrafo.SpacingAfter = 4f;
 
@@ -613,7 +613,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 (((float)dados.CursosStatus.QuantiadeCursosReprovadoPorPrazo/ (dados.CursosStatus.QuantidadeCursosAIniciar+dados.CursosStatus.QuantidadeCursosEmAndamento + dados.CursosStatus.QuantidadeCursosConcluidos + dados.CursosStatus.QuantidadeCursosReprovado + dados.CursosStatus.QuantiadeCursosReprovadoPorPrazo + dados.CursosStatus.QuantidadeCursosFaltou)) * BAR_WIDTH),
                 (((float)dados.CursosStatus.QuantidadeCursosFaltou/ (dados.CursosStatus.QuantidadeCursosAIniciar+dados.CursosStatus.QuantidadeCursosEmAndamento + dados.CursosStatus.QuantidadeCursosConcluidos + dados.CursosStatus.QuantidadeCursosReprovado + dados.CursosStatus.QuantiadeCursosReprovadoPorPrazo + dados.CursosStatus.QuantidadeCursosFaltou)) * BAR_WIDTH)
             };
-            var boldFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 10, false);
+            var legendaFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 10, false);
 
             PdfPTable table = new PdfPTable(1);
             table.TotalWidth = _tamanhoPadraoTabelas;
@@ -656,7 +656,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 table.AddCell(progressoVazioTable);
             }
 
-            PdfPTable legendas = this.ObtenhaLegendaProgressoCursos(dados, boldFont);
+            PdfPTable legendas = this.ObtenhaLegendaProgressoCursos(dados, legendaFont);
             table.AddCell(_geradorPdfItextSharp.ObtenhaCelula(legendas, null));
             document.Add(table);
         }
@@ -746,13 +746,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             innerColorBarTable.DefaultCell.Border = Rectangle.NO_BORDER;
             innerColorBarTable.TotalWidth = 5;
             innerColorBarTable.LockedWidth = true;
-            PdfPCell blueCell = new PdfPCell();
-            blueCell.FixedHeight = 5;
-            blueCell.BorderWidth = 1;
-            blueCell.BackgroundColor = statusColor;
-            blueCell.BorderColor = PdfBaseColor.Black;
-            blueCell.Padding = 0;
-            innerColorBarTable.AddCell(blueCell);
+            PdfPCell colorCell = new PdfPCell();
+            colorCell.FixedHeight = 5;
+            colorCell.BorderWidth = 1;
+            colorCell.BackgroundColor = statusColor;
+            colorCell.BorderColor = PdfBaseColor.Black;
+            colorCell.Padding = 0;
+            innerColorBarTable.AddCell(colorCell);
             iconCell.AddElement(innerColorBarTable);
 
             PdfPCell textCell = new PdfPCell(_geradorPdfItextSharp.ObtenhaParagrafo(texto, fonte));
@@ -829,8 +829,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             }
 
 
-            var boldFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 10, false);
-            PdfPTable legendas = ObtenhaLegendaTabelaProgressoTrilhas(dados, boldFont);
+            var legendaFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 10, false);
+            PdfPTable legendas = ObtenhaLegendaTabelaProgressoTrilhas(dados, legendaFont);
             table.AddCell(_geradorPdfItextSharp.ObtenhaCelula(legendas));
             document.Add(table);
         }
@@ -863,13 +863,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var BARRA_LARGURA = _tamanhoPadraoTabelas;
             var BARRA_ALTURA = _tamanhoPadraoAlturaBarraDeProgresso;
 
-            var COLOR_CONSTENTS = new[] {
+            var COLOR_CONSTANTS = new[] {
                 _geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul),
                 _geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde)
             };
 
             // There are two shares, to-start and completed, of the content total. For example, 3
-            // and 1 give 375 and 125. The order must match COLOR_CONSTENTS.
+            // and 1 give 375 and 125. The order must match COLOR_CONSTANTS.
             var PROGRESSO_BARRA = new[] {
                 (((float)dados.ConteudosStatus.QuantidadeAIniciar/ (dados.ConteudosStatus.QuantidadeAIniciar+dados.ConteudosStatus.QuantidadeConcluidos)) * BARRA_LARGURA),
                 (((float)dados.ConteudosStatus.QuantidadeConcluidos/ (dados.ConteudosStatus.QuantidadeAIniciar+dados.ConteudosStatus.QuantidadeConcluidos)) * BARRA_LARGURA)
@@ -901,7 +901,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 barTable.LockedWidth = true;
                 barTable.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_LEFT;
                 barTable.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_LEFT;
-                foreach (var color in COLOR_CONSTENTS)
+                foreach (var color in COLOR_CONSTANTS)
                 {
                     var cellTab = _geradorPdfItextSharp.ObtenhaCelula(_geradorPdfItextSharp.ObtenhaFrase(string.Empty, normalFont), color, false);
                     cellTab.FixedHeight = BARRA_ALTURA;
@@ -915,8 +915,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 table.AddCell(progressoVazioTable);
             }
 
-            var boldFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 10, false);
-            PdfPTable legendas = ObtenhaLegendaTabelaProgressoConteudos(dados, boldFont);
+            var legendaFont = _geradorPdfItextSharp.ObtenhaFontePersonalizada("PT Sans", 10, false);
+            PdfPTable legendas = ObtenhaLegendaTabelaProgressoConteudos(dados, legendaFont);
             table.AddCell(_geradorPdfItextSharp.ObtenhaCelula(legendas));
             document.Add(table);
         }
@@ -952,7 +952,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // There are eight colours, one per status, in the same order as PROGRESSO_BARRA and
             // the legend. Some statuses share a colour, so the legend text is what tells them
             // apart.
-            var COLOR_CONSTENTS = new[] {
+            var COLOR_CONSTANTS = new[] {
                 _geradorPdfItextSharp.ConverteHexParaBaseColor(_corAzul),
                 _geradorPdfItextSharp.ConverteHexParaBaseColor(_corLaranja),
                 _geradorPdfItextSharp.ConverteHexParaBaseColor(_corVerde),
@@ -970,7 +970,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                               dados.CursosExtraCurricularesStatus.QuantidadeCursosDesistente + dados.CursosExtraCurricularesStatus.QuantidadeCursosTrancado +
                               dados.CursosExtraCurricularesStatus.QuantidadeCursosSemConceito + dados.CursosExtraCurricularesStatus.QuantidadeCursosCancelado;
 
-            // The order must match COLOR_CONSTENTS and the legend entries. Cell i takes colour i,
+            // The order must match COLOR_CONSTANTS and the legend entries. Cell i takes colour i,
             // and SetWidths needs exactly 8 entries for the 8-column barTable.
             var PROGRESSO_BARRA = new[] {
                 (((float)dados.CursosExtraCurricularesStatus.QuantidadeCursosAusente/ totalCursos) * BARRA_LARGURA),
@@ -1009,7 +1009,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 barTable.LockedWidth = true;
                 barTable.DefaultCell.HorizontalAlignment = PdfPCell.ALIGN_LEFT;
                 barTable.DefaultCell.VerticalAlignment = PdfPCell.ALIGN_LEFT;
-                foreach (var color in COLOR_CONSTENTS)
+                foreach (var color in COLOR_CONSTANTS)
                 {
                     var cellTab = _geradorPdfItextSharp.ObtenhaCelula(_geradorPdfItextSharp.ObtenhaFrase(string.Empty, progressoTitleFont), color, false);
                     cellTab.FixedHeight = BARRA_ALTURA;
@@ -1030,7 +1030,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         /// <summary>
         /// The eight legend entries go into two columns, so they fill four rows. Their order and
-        /// colours match COLOR_CONSTENTS.
+        /// colours match COLOR_CONSTANTS.
         /// </summary>
         private PdfPTable ObtenhaLegendaProgressoCursosExtraCurriculares(PerfilDTO dados, Font fonte)
         {
