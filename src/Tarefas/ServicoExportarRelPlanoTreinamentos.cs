@@ -132,16 +132,16 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     var linha = sr.ReadLine().Split(';');
 
-                    var rows = dados.NewRow();
+                    var novaLinha = dados.NewRow();
 
                     var qtdItens = quantidadeColunas < linha.Length ? quantidadeColunas : linha.Length;
 
                     for (int i = 0; i < qtdItens; i++)
                     {
-                        rows[i] = linha[i];
+                        novaLinha[i] = linha[i];
                     }
 
-                    dados.Rows.Add(rows);
+                    dados.Rows.Add(novaLinha);
                 }
 
                 return dados;
@@ -159,8 +159,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private string ObterResource(string resourceName)
         {
-            var culture = _idiomaCorrente;
-            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, culture.Sigla).ResourceValue;
+            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, _idiomaCorrente.Sigla).ResourceValue;
         }
     }
 }
