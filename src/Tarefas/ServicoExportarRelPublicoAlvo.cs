@@ -49,9 +49,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 			// and the field is shared across calls on this instance.
 			_idiomaCorrente = _servicoIdioma.ObterPorId(idIdioma) ?? _servicoIdioma.ObterIdiomaPadrao();
 
-			var empresa = _repositorioUsuario.ObterPorId(idUsuario).Posicao?.Empresa?.NomeTema;
+			var nomeTema = _repositorioUsuario.ObterPorId(idUsuario).Posicao?.Empresa?.NomeTema;
 
-			var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(empresa,
+			var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTema,
 				eTipoProjetoLogoCliente.PublicoAlvo);
 
 			var caminhoTemplate = Path.GetFullPath(Configuracoes.TemplateRelatorioPublicoAlvo);
