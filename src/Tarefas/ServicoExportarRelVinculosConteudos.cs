@@ -185,17 +185,15 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private void PreencherCabecalho(ExcelWorksheet worksheet, Image logoCliente)
         {
             worksheet.SetValue(DATA_RELATORIO, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
-            Image logoClienteQadrado = logoCliente.Redimensionar(MAX_WIDTH, MAX_HEIGHT);
+            Image logoClienteRedimensionado = logoCliente.Redimensionar(MAX_WIDTH, MAX_HEIGHT);
             // Unlike the other reports, the logo is pinned to the top edge without vertical
             // centring.
-            worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(0, 1);
+            worksheet.Drawings.AddPicture("logoCliente", logoClienteRedimensionado).SetPosition(pixelTop, pixelLeft);
         }
 
         private string ObterResource(string resourceName)
         {
-            var idioma = this._idiomaCorrente;
-            var value = this._repositorioGlobalizationResources.ObterPorNameECulture(resourceName, idioma.Sigla).ResourceValue;
-            return value;
+            return this._repositorioGlobalizationResources.ObterPorNameECulture(resourceName, this._idiomaCorrente.Sigla).ResourceValue;
         }
     }
 }
