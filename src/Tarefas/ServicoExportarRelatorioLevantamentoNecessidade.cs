@@ -32,7 +32,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private readonly IRepositorioUsuario _repositorioUsuario;
         private readonly IRepositorioIdioma _repositorioIdioma;
         private readonly IRepositorioGlobalizationResources _repositorioGlobalizationResources;
-        private readonly IRepositorioLevantamentoNecessidade _repositorioLevatamentoNecessidade;
+        private readonly IRepositorioLevantamentoNecessidade _repositorioLevantamentoNecessidade;
         
         IIdioma _Idioma;
         private readonly IServicoGerenciadorLogoCliente _servicoGerenciadorLogoCliente;
@@ -40,13 +40,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         public ServicoExportarRelatorioLevantamentoNecessidade(
             IRepositorioUsuario repositorioUsuario,
             IRepositorioIdioma repositorioIdioma, 
-            IRepositorioLevantamentoNecessidade repositorioLevatamentoNecessidade,
+            IRepositorioLevantamentoNecessidade repositorioLevantamentoNecessidade,
             IRepositorioGlobalizationResources repositorioGlobalizationResources,
             IServicoGerenciadorLogoCliente servicoGerenciadorLogoCliente)
         {
             _repositorioUsuario = repositorioUsuario;
             _repositorioIdioma = repositorioIdioma;
-            _repositorioLevatamentoNecessidade = repositorioLevatamentoNecessidade;
+            _repositorioLevantamentoNecessidade = repositorioLevantamentoNecessidade;
             _repositorioGlobalizationResources = repositorioGlobalizationResources;
             _servicoGerenciadorLogoCliente = servicoGerenciadorLogoCliente;
 
@@ -61,10 +61,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var nomeTema = _repositorioUsuario.ObterPorId(Idusuario).Posicao?.Empresa?.NomeTema;
             var logoCliente = _servicoGerenciadorLogoCliente.ObtenhaLogoDoCliente(nomeTema, eTipoProjetoLogoCliente.GestaoTreinamento);
 
-            var relatorioPreenchido = Path.GetFullPath(Configuracoes.TemplateLevantamentoNecessidadeAssincrono);
+            var caminhoTemplate = Path.GetFullPath(Configuracoes.TemplateLevantamentoNecessidadeAssincrono);
 
-            var dadosRelatorio = this._repositorioLevatamentoNecessidade.ObterDadosRelatorio(filtros);
-            return ExcelReport.GenerateReport(relatorioPreenchido, workbook =>{
+            var dadosRelatorio = this._repositorioLevantamentoNecessidade.ObterDadosRelatorio(filtros);
+            return ExcelReport.GenerateReport(caminhoTemplate, workbook =>{
                 var worksheet = workbook.Worksheets[1];
                 PreencherCabecalho(worksheet, logoCliente);
                 logoCliente.Dispose();
@@ -79,11 +79,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Only the label is localized; the date itself follows the thread culture's short date
             // format.
             worksheet.SetValue(DataRelatorio, $"{this.ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
-            using (Image logoClienteQadrado = logoCliente.Redimensionar(255, 88))
+            using (Image logoClienteRedimensionado = logoCliente.Redimensionar(255, 88))
             {
                 // Centres the logo on a 44-pixel midline after fitting it to 255 by 88; a
                 // 40-pixel-tall image lands at 44 - 20 = 24.
-                worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(44-logoClienteQadrado.Height/2, 1);
+                worksheet.Drawings.AddPicture("logoCliente", logoClienteRedimensionado).SetPosition(44-logoClienteRedimensionado.Height/2, 1);
             }
         }
 
@@ -100,10 +100,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             foreach (var linha in dadosRelatorio)
             {
-                var coluna = new List<object> {};
+                var novaLinha = new List<object> {};
                 // Values follow the template header order, and reordering one means moving its
                 // header too.
-                coluna.AddRange(new object[] {
+                novaLinha.AddRange(new object[] {
                 linha.IdLevantamentoNecessidade,
                 linha.Titulo,
                 linha.Aprovada,
@@ -131,7 +131,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 linha.Sexo,
                 linha.Admissao.HasValue ? linha.Admissao.Value.ToString("dd-MM-yyyy") : "",
                 linha.OrgaoResponsavel} );
-                dataTable.Rows.Add(coluna.ToArray());
+                dataTable.Rows.Add(novaLinha.ToArray());
             }
             
             // With no data a single blank row is still loaded below the header.
@@ -145,8 +145,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private string ObterResource(string resourceName)
         {
-            var value = this._repositorioGlobalizationResources.ObterPorNameECulture(resourceName, this._Idioma.Sigla).ResourceValue;
-            return value;
+            return this._repositorioGlobalizationResources.ObterPorNameECulture(resourceName, this._Idioma.Sigla).ResourceValue;
         }
     }
 }
