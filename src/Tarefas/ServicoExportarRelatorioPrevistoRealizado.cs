@@ -61,7 +61,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // The template path is resolved against the process working directory, so a relative
             // setting depends on where the service starts.
-            var relatorioPreenchido = Path.GetFullPath(Configuracoes.TemplatePrevistoRealizadoAssincrono);
+            var caminhoTemplate = Path.GetFullPath(Configuracoes.TemplatePrevistoRealizadoAssincrono);
 
             var pat = this._repositorioPAT.ObterPorId(filtros.IdPAT);
             var titulo = pat.Traducoes.ObterTraducaoNoIdiomaPorIdioma(_Idioma).Titulo;
@@ -69,7 +69,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var dados = this._repositorioPAT.GerarDadosRelatorioPrevistoRealizado(filtros).ToList();
             // Worksheets[1] is the first sheet, since EPPlus indexes worksheets from 1 in this
             // framework version.
-            return ExcelReport.GenerateReport(relatorioPreenchido, workbook => {
+            return ExcelReport.GenerateReport(caminhoTemplate, workbook => {
                 var worksheet = workbook.Worksheets[1];
                 PreencherCabecalho(worksheet, logoCliente, titulo);
                 logoCliente.Dispose();
@@ -85,9 +85,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue(DataRelatorio, $"{this.ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
             // Scaled to fit 255 by 88 pixels; the vertical offset then centres it on a 44-pixel
             // midline, e.g. a 60-pixel-tall logo is placed at 44 - 30 = 14.
-            using (Image logoClienteQadrado = logoCliente.Redimensionar(255, 88))
+            using (Image logoClienteRedimensionado = logoCliente.Redimensionar(255, 88))
             {
-                worksheet.Drawings.AddPicture("logoCliente", logoClienteQadrado).SetPosition(44-logoClienteQadrado.Height/2, 1);
+                worksheet.Drawings.AddPicture("logoCliente", logoClienteRedimensionado).SetPosition(44-logoClienteRedimensionado.Height/2, 1);
             }
         }
 
@@ -104,10 +104,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             foreach (var linha in dadosRelatorio)
             {
-                var coluna = new List<object> {};
+                var novaLinha = new List<object> {};
                 // Order must match the template's header columns; a value count above the table's
                 // column count makes Rows.Add throw.
-                coluna.AddRange(new object[] {
+                novaLinha.AddRange(new object[] {
                 linha.IdPATLNT,
                 linha.TituloPATLNT,
                 linha.Categoria,
@@ -120,7 +120,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 linha.TotalPendentes,
                 linha.TotalComcluidos,
                 linha.TotalReprovados});
-                dataTable.Rows.Add(coluna.ToArray());
+                dataTable.Rows.Add(novaLinha.ToArray());
             }
 
             // An empty result still adds one blank row, so the sheet shows an empty line under the
@@ -137,8 +137,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             // Throws if no resource exists for this name and language, because ResourceValue is
             // read without a null check.
-            var value = this._repositorioGlobalizationResources.ObterPorNameECulture(resourceName, this._Idioma.Sigla).ResourceValue;
-            return value;
+            return this._repositorioGlobalizationResources.ObterPorNameECulture(resourceName, this._Idioma.Sigla).ResourceValue;
         }
     }
 }
