@@ -127,11 +127,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue(ExportarTreinamentoTecnicoConstantes.DataRelatorio, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToString("dd/MM/yyyy HH:mm")}");
             
             // Fit the logo into a 255x88 box before placing it.
-            var redimensionar = ImageExtensions.Redimensionar(logoCliente, 255, 88);
-            var excelDrawing = worksheet.Drawings.AddPicture("logoCliente", redimensionar);
+            var logoRedimensionado = ImageExtensions.Redimensionar(logoCliente, 255, 88);
+            var excelDrawing = worksheet.Drawings.AddPicture("logoCliente", logoRedimensionado);
             // Centre the logo vertically on a 44 px line. A height of 88 gives a top of 0, and a
             // height of 60 gives 14.
-            excelDrawing.SetPosition(44 - redimensionar.Height / 2, 1);
+            excelDrawing.SetPosition(44 - logoRedimensionado.Height / 2, 1);
         }
 
         private void PreencherListagem(ExcelWorksheet worksheet, List<IRelatorioCursoExtraCurricular> cursoExtraCurriculares)
@@ -140,9 +140,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // columns. DataTable.Rows.Add rejects a row with more values than columns, so each row
             // has to fit within this count.
             var ultimaColuna = worksheet.Dimension.End.Column;
-            // Despite the name, this is true when at least one record has department levels.
-            var todosOsTreinamentosTemDepartamento = cursoExtraCurriculares.Any(x => x.DepartamentoNiveis.Any());
-            var maximoDepartamentoNivel = todosOsTreinamentosTemDepartamento
+            var algumTreinamentoTemDepartamento = cursoExtraCurriculares.Any(x => x.DepartamentoNiveis.Any());
+            var maximoDepartamentoNivel = algumTreinamentoTemDepartamento
                 ? cursoExtraCurriculares.First(x => x.DepartamentoNiveis.Any()).DepartamentoNiveis.Count()
                 : 0;
 
