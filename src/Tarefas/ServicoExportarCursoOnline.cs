@@ -387,10 +387,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 .Select(c => new { c, inscricoesAIniciar = c.c.c.c.c.c.c.ultimoRegistroDosUsuariosNoCurso.Count(x => x.Status == CursoUsuarioStatus.Inscrito) })
                 .Select(c => new { c, treinadosObrigatorio = usuariosComPublicoObrigatorioComStatusConcluido.Where(x => x.Key.IdCurso == c.c.c.c.c.c.c.c.cursoGrupo.Key).Select(x => x.Key.IdUsuario).Distinct().Count() })
                 .Select(c => new { c, treinadosVoluntario = usuariosSemPublicoObrigatorioComStatusConcluido.Where(x => x.Key.IdCurso == c.c.c.c.c.c.c.c.c.cursoGrupo.Key).Select(x => x.Key.IdUsuario).Distinct().Count() })
-                .Select(c => new { c, avaiacoesPesquisas = cursosAvaliacoesPesquisas.FirstOrDefault(x => x.IdCurso == c.c.c.c.c.c.c.c.c.c.cursoGrupo.Key) })
-                .Select(c => new { c, mediaAvaliacoesPre = c.avaiacoesPesquisas != null ? c.avaiacoesPesquisas.MediaPre : ObterResource("NA") })
-                .Select(c => new { c, mediaAvaliacoesPos = c.c.avaiacoesPesquisas != null ? c.c.avaiacoesPesquisas.MediaPos : ObterResource("NA") })
-                .Select(c => new { c, pesquisasRespondidas = c.c.c.avaiacoesPesquisas != null ? c.c.c.avaiacoesPesquisas.PesquisasRespondidas : ObterResource("NA") })
+                .Select(c => new { c, avaliacoesPesquisas = cursosAvaliacoesPesquisas.FirstOrDefault(x => x.IdCurso == c.c.c.c.c.c.c.c.c.c.cursoGrupo.Key) })
+                .Select(c => new { c, mediaAvaliacoesPre = c.avaliacoesPesquisas != null ? c.avaliacoesPesquisas.MediaPre : ObterResource("NA") })
+                .Select(c => new { c, mediaAvaliacoesPos = c.c.avaliacoesPesquisas != null ? c.c.avaliacoesPesquisas.MediaPos : ObterResource("NA") })
+                .Select(c => new { c, pesquisasRespondidas = c.c.c.avaliacoesPesquisas != null ? c.c.c.avaliacoesPesquisas.PesquisasRespondidas : ObterResource("NA") })
                 .Select(c => new { c, certificacoesTotal = certificadosEmitidos.Count(x => x.Key.IdCurso == c.c.c.c.c.c.c.c.c.c.c.c.c.c.cursoGrupo.Key) })
                 .Select(c => new { c, certificacoesUsuariosUnicos = certificadosEmitidos.Where(x => x.Key.IdCurso == c.c.c.c.c.c.c.c.c.c.c.c.c.c.c.cursoGrupo.Key).Select(x => x.Key.IdUsuario).Distinct().Count() })
                 .Select(c => new { c, certificadosAtivos = c.c.c.c.c.c.c.c.c.c.c.c.c.c.c.c.ultimoRegistroDosUsuariosNoCurso.Count(x => x.StatusDoCertificado == CertificadoUsuarioStatus.Emitido) })
@@ -586,10 +586,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     let treinadosVoluntario = usuariosSemPublicoObrigatorioComStatusConcluido.Where(
                         x => x.Key.IdCurso == turmaGrupo.Key.IdCurso && x.Key.IdTurma == turmaGrupo.Key.IdTurma)
                         .Select(x => x.Key.IdUsuario).Distinct().Count()
-                    let avaiacoesPesquisas = cursosAvaliacoesPesquisas.FirstOrDefault(x => x.IdCurso == turmaGrupo.Key.IdCurso && x.IdTurma == turmaGrupo.Key.IdTurma)
-                    let mediaAvaliacoesPre = avaiacoesPesquisas != null ? avaiacoesPesquisas.MediaPre : ObterResource("NA")
-                    let mediaAvaliacoesPos = avaiacoesPesquisas != null ? avaiacoesPesquisas.MediaPos : ObterResource("NA")
-                    let pesquisasRespondidas = avaiacoesPesquisas != null ? avaiacoesPesquisas.PesquisasRespondidas : ObterResource("NA")
+                    let avaliacoesPesquisas = cursosAvaliacoesPesquisas.FirstOrDefault(x => x.IdCurso == turmaGrupo.Key.IdCurso && x.IdTurma == turmaGrupo.Key.IdTurma)
+                    let mediaAvaliacoesPre = avaliacoesPesquisas != null ? avaliacoesPesquisas.MediaPre : ObterResource("NA")
+                    let mediaAvaliacoesPos = avaliacoesPesquisas != null ? avaliacoesPesquisas.MediaPos : ObterResource("NA")
+                    let pesquisasRespondidas = avaliacoesPesquisas != null ? avaliacoesPesquisas.PesquisasRespondidas : ObterResource("NA")
                     select new AbaTurmas
                     {
                         // When the class has no entry in the averages list, the pre-test,
@@ -714,7 +714,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // Records without a round are kept only when the same user, course and language has no
             // group with a round. That way a learner never appears both with and without a round.
-            var registrosAgrupadosPorUsuarioSemRodada2 = registros
+            var registrosAgrupadosPorUsuarioSemRodada = registros
                 .Where(x => !x.NumeroRodada.HasValue)
                 .GroupBy(x => new { x.IdCurso, x.NomeDoCurso, x.IdUsuario, x.NomeDoUsuario, x.IdIdioma, x.NumeroRodada })
                 .Where(usuario => !registrosAgrupadosPorUsuarioComRodada.Where(usuario2 => usuario.Key.IdUsuario == usuario2.Key.IdUsuario
@@ -726,7 +726,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // This aliases the list with rounds rather than copying it, so AddRange below also
             // grows registrosAgrupadosPorUsuarioComRodada.
             var registrosAgrupados = registrosAgrupadosPorUsuarioComRodada;
-            registrosAgrupados.AddRange(registrosAgrupadosPorUsuarioSemRodada2);
+            registrosAgrupados.AddRange(registrosAgrupadosPorUsuarioSemRodada);
 
             // This picks one record per group. Ordering is by Status descending, then
             // DataDoRegistro, then Id as the final tie-breaker, so the choice is deterministic for
@@ -750,7 +750,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Each latest record is paired with the first completed record for the same user,
             // course and language. When none exists, registroConcluido is null and the certificate
             // columns fall back to SemCertificado, null or an empty string.
-            var dataTableDados = ultimosRegistrosDosUsuarios.Select(registro => new
+            var abaUsuarios = ultimosRegistrosDosUsuarios.Select(registro => new
             {
                 registro,
                 registroConcluido = ultimosRegistrosConcluidosDosUsuariosPorCurso.FirstOrDefault(x => x.IdUsuario == registro.IdUsuario && x.IdCurso == registro.IdCurso && x.IdIdioma == registro.IdIdioma)
@@ -820,14 +820,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // Rows are sorted by course, class, user name and then round. Null rounds sort first
             // under OrderBy.
-            dataTableDados = dataTableDados
+            abaUsuarios = abaUsuarios
                 .OrderBy(x => x.NomeDoCurso)
                 .ThenBy(x => x.NomeDaTurma)
                 .ThenBy(x => x.NomeDoUsuario)
                 .ThenBy(x => x.NumeroRodada)
                 .ToList();
 
-            return dataTableDados;
+            return abaUsuarios;
         }
     }
 }
@@ -1124,7 +1124,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // All rows are assumed to carry the same number of department levels, so the count is
             // taken from the first row that has any. A report with no levels at all gives 0 and
             // leaves every shifted index at its template value.
-            var competenciaCurso = relatorio.Any(x => x.DepartamentoNiveis.Any())
+            var quantidadeDeDepartamentosNiveis = relatorio.Any(x => x.DepartamentoNiveis.Any())
                                        ? relatorio
                                              .First(x => x.DepartamentoNiveis.Any())
                                              .DepartamentoNiveis.Count
@@ -1132,9 +1132,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             if (!utilizaAtributosAdicionais)
             {
                 // The fixed positions assume the template layout with the department-level columns
-                // already inserted before them, so each index is shifted by competenciaCurso. With
-                // three levels, the range deleted is columns 58 through 71 of the sheet.
-                worksheet.DeleteColumn(55 + competenciaCurso, 14);
+                // already inserted before them, so each index is shifted by
+                // quantidadeDeDepartamentosNiveis. With three levels, the range deleted is columns 58
+                // through 71 of the sheet.
+                worksheet.DeleteColumn(55 + quantidadeDeDepartamentosNiveis, 14);
             }
 
             var dtUsuarios = new DataTable();
@@ -1147,11 +1148,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // These typed columns must stay in step with the order of values pushed into
                 // param. Moving a field in either list without moving its index here writes text
                 // into a numeric column or a number into a string one.
-                if (i.Equals(0) || i.Equals(33 + competenciaCurso) || i.Equals(34 + competenciaCurso))
+                if (i.Equals(0) || i.Equals(33 + quantidadeDeDepartamentosNiveis) || i.Equals(34 + quantidadeDeDepartamentosNiveis))
                 {
                     dtUsuarios.Columns.Add(string.Format("Coluna_{0}", i), typeof (int));
                 }
-                else if (i.Equals(27 + competenciaCurso) || i.Equals(28 + competenciaCurso) || i.Equals(38 + competenciaCurso) || i.Equals(39 + competenciaCurso))
+                else if (i.Equals(27 + quantidadeDeDepartamentosNiveis) || i.Equals(28 + quantidadeDeDepartamentosNiveis) || i.Equals(38 + quantidadeDeDepartamentosNiveis) || i.Equals(39 + quantidadeDeDepartamentosNiveis))
                 {
                     dtUsuarios.Columns.Add(string.Format("Coluna_{0}", i), typeof (decimal));
                 }
@@ -1205,7 +1206,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         dados.Situacao
                     });
 
-                for (int i = 0; i < competenciaCurso; i++)
+                for (int i = 0; i < quantidadeDeDepartamentosNiveis; i++)
                 {
                     // Rows with fewer levels than the widest row are padded with empty strings,
                     // keeping every later value in its own column. The literal text "null" coming
@@ -1579,11 +1580,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // The logo is resized to fit 255 by 88 before it is placed, so the vertical centring
             // above is computed from the resized height, not the original.
             var logo = logoCliente.Redimensionar(255, 88);
-            var logoCliente2 = worksheet.Drawings.AddPicture("logoCliente", logo);
+            var picture = worksheet.Drawings.AddPicture("logoCliente", logo);
             // EPPlus SetPosition takes the top and left offsets in pixels, so the top is set to 44
             // minus half the logo height, centring the logo on pixel 44. With the 88-pixel target
             // height the top is 0; a logo resized to 60 pixels high starts at 14.
-            logoCliente2.SetPosition(44 - logo.Height / 2, 1);
+            picture.SetPosition(44 - logo.Height / 2, 1);
         }
 
     }
@@ -1749,7 +1750,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     if (tabela.Rows.Count == NUMEROMAXIMODELINHAS)
                     {
                         var templateCompleto = Path.GetFullPath(Configuracoes.TemplateCursoOnlineUsuariosNovo);
-                        gereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
+                        GereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
 
                         tabela = ObtenhaDataTable(existeAtributoAdicional, quantidadeDeDepartamentosNiveis, habilitarColunasScorm);
                     }
@@ -1765,7 +1766,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     if (_gerenciadorDeArquivos.TotalDeArquivosGerados == 0 || tabela.Rows.Count > 0)
                     {
                         var templateCompleto = Path.GetFullPath(Configuracoes.TemplateCursoOnlineUsuariosNovo);
-                        gereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
+                        GereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
                     }
                 }
 
@@ -1937,7 +1938,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         if (tabela.Rows.Count == NUMEROMAXIMODELINHAS)
                         {
                             var templateCompleto = Path.GetFullPath(Configuracoes.TemplateCursoOnlineUsuariosNovo);
-                            gereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
+                            GereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
                             tabela = ObtenhaDataTable(existeAtributoAdicional, quantidadeDeDepartamentosNiveis, habilitarColunasScorm);
                         }
                     }
@@ -1953,7 +1954,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     if (_gerenciadorDeArquivos.TotalDeArquivosGerados == 0 || tabela.Rows.Count > 0)
                     {
                         var templateCompleto = Path.GetFullPath(Configuracoes.TemplateCursoOnlineUsuariosNovo);
-                        gereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
+                        GereArquivo(quantidadeDeDepartamentosNiveis, existeAtributoAdicional, tabela, logoCliente, templateCompleto, departamentosNiveis, habilitarColunasScorm);
                     }
                 }
 
@@ -2006,14 +2007,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// Opens the template as a new package and writes it under a new file name, so the template
         /// file on disk is not modified.
         /// </summary>
-        private void gereArquivo(int qntyDepartamentoNiveis, bool existeAtributoAdicional, DataTable tabela, Image logoCliente, string template, List<string> dtNiveis, bool habilitarColunasScorm)
+        private void GereArquivo(int qntyDepartamentoNiveis, bool existeAtributoAdicional, DataTable tabela, Image logoCliente, string template, List<string> dtNiveis, bool habilitarColunasScorm)
         {
             using (var arquivo = new ExcelPackage(new FileInfo(template), true))
             {
                 // EPPlus worksheet indexes are 1-based here, so this is the template's first sheet.
                 var planilha = arquivo.Workbook.Worksheets[1];
 
-                var qntyDerVar = tabela.Rows.Count;
+                var quantidadeDeLinhas = tabela.Rows.Count;
                 if (qntyDepartamentoNiveis > 0)
                 {
                     // Department-level columns go in from column 18. The column offsets below add
@@ -2022,24 +2023,24 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 }
                 if (!existeAtributoAdicional)
                 {
-                    var numeroInicialDasColunasVaziasPELNovo = 14;                
+                    var quantidadeDeColunasAtributoAdicional = 14;                
                     // Drops the 14 additional-attribute columns, which start at column 55 plus the
                     // level count. For example, with 3 levels it deletes columns 58 to 71. This must
                     // run before the SCORM deletion, because those columns lie to the right of the
                     // SCORM ones and their indexes would not shift.
-                    planilha.DeleteColumn((41 + 14) + qntyDepartamentoNiveis, numeroInicialDasColunasVaziasPELNovo);
+                    planilha.DeleteColumn((41 + 14) + qntyDepartamentoNiveis, quantidadeDeColunasAtributoAdicional);
                 }
     
                 if (habilitarColunasScorm)
                 {
-                    PersonalizarColunasSecaoScorm(planilha, qntyDerVar, qntyDepartamentoNiveis);
+                    PersonalizarColunasSecaoScorm(planilha, quantidadeDeLinhas, qntyDepartamentoNiveis);
                 }
                 else
                 {
-                    var numeroInicialDasColunasVaziasScorm = 3;
+                    var quantidadeDeColunasScorm = 3;
                     // Drops the 3 SCORM columns starting at 52 plus the level count. For example, with
                     // 3 levels it deletes columns 55 to 57.
-                    planilha.DeleteColumn(52 + qntyDepartamentoNiveis, numeroInicialDasColunasVaziasScorm);
+                    planilha.DeleteColumn(52 + qntyDepartamentoNiveis, quantidadeDeColunasScorm);
                 }
             
 
@@ -2192,11 +2193,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 		/// </summary>
 		private void PersonalizarColunasSecaoScorm(ExcelWorksheet worksheet, int quantidadeDeLinhas, int qtdDepartamentos)
 		{
-			var colunaInicioEmpresa = ExportarCursoOnlineConstantes.ColunaFinalSecaoScorm + qtdDepartamentos;
-			var colunaFimEmpresa = quantidadeDeLinhas > 0
+			var colunaFinalSecaoScorm = ExportarCursoOnlineConstantes.ColunaFinalSecaoScorm + qtdDepartamentos;
+			var linhaFinal = quantidadeDeLinhas > 0
 				? 5 + quantidadeDeLinhas
 				: 5;
-			worksheet.Cells[5, colunaInicioEmpresa, colunaFimEmpresa, colunaInicioEmpresa].Style.Numberformat.Format = "0.00";
+			worksheet.Cells[5, colunaFinalSecaoScorm, linhaFinal, colunaFinalSecaoScorm].Style.Numberformat.Format = "0.00";
 		}
 
 		/// <summary>
@@ -2207,10 +2208,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 		private List<UsuarioAtributoAdicional> ObterListaAtributosAdicionais(IEnumerable<RelatorioCursoOnlineUsuarioDTO> cursoConsolidado)
 		{
 			var resultado = new List<UsuarioAtributoAdicional>();
-			var quantityGroup = cursoConsolidado.Select(item => item.IdUsuario).Distinct().ToList()
+			var gruposDeIdsUsuario = cursoConsolidado.Select(item => item.IdUsuario).Distinct().ToList()
 				.DividaListaDeObjetos(2000);
 
-			foreach (var lista in quantityGroup)
+			foreach (var lista in gruposDeIdsUsuario)
 			{
 				var atributosAdicionais = _repositorioUsuarioAtributoAdicional.ObterTodosLazy()
 					.Where(atributo => lista.Contains(atributo.Usuario.Id)).ToList();
@@ -2227,9 +2228,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 		private List<UsuarioAtributoAdicional> ObterListaAtributosAdicionais(RelatorioCursoOnlineUsuarioDTO cursoConsolidado)
 		{
 			List<UsuarioAtributoAdicional> resultado = new List<UsuarioAtributoAdicional>();
-			var idsUsuario = cursoConsolidado.IdUsuario;
+			var idUsuario = cursoConsolidado.IdUsuario;
 			var atributosAdicionais = _repositorioUsuarioAtributoAdicional.ObterTodosLazy()
-				.Where(atributo => atributo.Usuario.Id == idsUsuario).ToList();
+				.Where(atributo => atributo.Usuario.Id == idUsuario).ToList();
 			resultado.AddRange(atributosAdicionais);
 
 
@@ -2623,7 +2624,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 		/// Matches only records with a positive company id equal to the filter's company. A record
 		/// with company id 0 or below never matches, even if the filter also holds 0.
 		/// </summary>
-		private bool ValidarEmmpresa(RelatorioCursoOnlineUsuarios c)
+		private bool ValidarEmpresa(RelatorioCursoOnlineUsuarios c)
 		{
 
 			if (c.IdEmpresa > 0)
