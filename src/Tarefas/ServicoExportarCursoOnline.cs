@@ -232,7 +232,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// </summary>
         private byte[] GerarRelatorioCursoOnlineUsuario(Image logoCliente, string template)
         {
-            var bytes = ExcelReport.GenerateReport(template, workbook =>
+            return ExcelReport.GenerateReport(template, workbook =>
             {
                 var worksheetData = workbook.Worksheets[1];
 
@@ -274,8 +274,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
                 PreencherAbaUsuarios(worksheetData, ObterAbaUsuarios(), ObterListaAtributosAdicionais());
             });
-
-            return bytes;
         }
 
         /// <summary>
@@ -376,7 +374,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // Each Select wraps the previous result in a property named c. The number of .c hops
             // must match the depth at which a value was added, so adding or removing a step shifts
             // every later access path.
-            var abaTreinamento = listagemDosCursosComStatusParciais
+            return listagemDosCursosComStatusParciais
                 .Select(cursoGrupo => new { cursoGrupo, ultimoRegistroDosUsuariosNoCurso = ultimoRegistroDosUsuariosNosCursos.Where(x => x.IdCurso == cursoGrupo.Key).ToList() })
                 .Select(c => new { c, publicoObrigatorioTotal = usuariosComPublicoObrigatorio.Where(x => x.Key.IdCurso == c.cursoGrupo.Key).Select(x => x.Key.IdUsuario).Distinct().Count() })
                 .Select(c => new { c, publicoObrigatorioPendente = usuariosComPublicoObrigatorioSemStatusConcluido.Where(x => x.Key.IdCurso == c.c.cursoGrupo.Key).Select(x => x.Key.IdUsuario).Distinct().Count() })
@@ -427,8 +425,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 })
                 .OrderBy(x => x.NomeDoCurso)
                 .ToList();
-
-            return abaTreinamento;
         }
     }
 }
@@ -1365,7 +1361,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // to the row by IdCurso; a row passes when its course has at least one of the chosen
             // ids. The filters are combined with AND, so with courses {5} and origins {2} only
             // course 5, and only if it has origin 2, remains.
-            var query = _repositorioRelatorioCursoOnlineCursos.ObterTodosLazy()
+            return _repositorioRelatorioCursoOnlineCursos.ObterTodosLazy()
                 .Where(relatorioCursoOnlineCursos =>
                     //Idioma
                     (relatorioCursoOnlineCursos.IdIdioma == _idiomaCorrente.Id) &&
@@ -1385,7 +1381,6 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                                                                             .Where(cursoPublico => (cursoPublico.curso.Id == relatorioCursoOnlineCursos.IdCurso) && _filtros.PublicosAlvo.Contains(cursoPublico.indicadoPara.Id))
                                                                             .Select(cursoPublico => cursoPublico.indicadoPara)
                                                                             .Any()));
-            return query;
         }
     }
 }
@@ -1447,7 +1442,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                                   .Any())
                        && ((_filtros.DataRealiazacaoDe == null || registro.DataDoRegistro >= _filtros.DataRealiazacaoDe)
                            && (_filtros.DataRealiazacaoAte == null || registro.DataDoRegistro <= _filtros.DataRealiazacaoAte)
-                           || (int)registro.TipoDoRegistro == 1 && (_filtros.DataRealiazacaoAte == null || registro.DataDoRegistro <= _filtros.DataRealiazacaoAte))
+                           || registro.TipoDoRegistro == 1 && (_filtros.DataRealiazacaoAte == null || registro.DataDoRegistro <= _filtros.DataRealiazacaoAte))
                        && registro.IdIdioma == _idiomaCorrente.Id
                  select registro).ToList();
 
