@@ -2014,7 +2014,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     // Department-level columns go in from column 18. The column offsets below add
                     // qntyDepartamentoNiveis, so they expect these columns to be in place already.
-                    AdicionarColunasDepartamentoNivel(planilha, dtNiveis, 18);              
+                    AdicionarColunasDepartamentoNivel(planilha, dtNiveis, ExportarCursoOnlineConstantes.ColunaInicialDepartamentoNivel);              
                 }
                 if (!existeAtributoAdicional)
                 {
@@ -2023,7 +2023,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     // level count. For example, with 3 levels it deletes columns 58 to 71. This must
                     // run before the SCORM deletion, because those columns lie to the right of the
                     // SCORM ones and their indexes would not shift.
-                    planilha.DeleteColumn((41 + 14) + qntyDepartamentoNiveis, quantidadeDeColunasAtributoAdicional);
+                    planilha.DeleteColumn(ExportarCursoOnlineConstantes.ColunaInicialAtributoAdicional + qntyDepartamentoNiveis, quantidadeDeColunasAtributoAdicional);
                 }
     
                 if (habilitarColunasScorm)
@@ -2035,7 +2035,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     var quantidadeDeColunasScorm = 3;
                     // Drops the 3 SCORM columns starting at 52 plus the level count. For example, with
                     // 3 levels it deletes columns 55 to 57.
-                    planilha.DeleteColumn(52 + qntyDepartamentoNiveis, quantidadeDeColunasScorm);
+                    planilha.DeleteColumn(ExportarCursoOnlineConstantes.ColunaInicialSecaoScorm + qntyDepartamentoNiveis, quantidadeDeColunasScorm);
                 }
             
 
