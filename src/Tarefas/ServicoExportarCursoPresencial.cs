@@ -450,7 +450,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // Each filter is skipped when its value is empty, zero or null, and ToList runs the
             // whole query at once.
-            var acoes = (from usuario in usuarios
+            var registros = (from usuario in usuarios
                          from registro in _repositorioRelatorioCursoPresencialUsuarios.ObterTodosLazy()
                          where (!filtros.Cursos.Any() || filtros.Cursos.Contains(registro.IdCurso))
                                && (filtros.IdEmpresa == 0 || registro.IdEmpresa == (int?)filtros.IdEmpresa)
@@ -470,15 +470,15 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // The date bounds are applied again, this time in memory on the list already loaded.
             if (filtros.DataRealiazacaoDe != default)
             {
-                acoes = acoes.Where(registro => registro.DataDoRegistro >= filtros.DataRealiazacaoDe).ToList();
+                registros = registros.Where(registro => registro.DataDoRegistro >= filtros.DataRealiazacaoDe).ToList();
             }
 
             if (filtros.DataRealiazacaoAte != default)
             {
-                acoes = acoes.Where(registro => registro.DataDoRegistro <= filtros.DataRealiazacaoAte).ToList();
+                registros = registros.Where(registro => registro.DataDoRegistro <= filtros.DataRealiazacaoAte).ToList();
             }
 
-            return acoes;
+            return registros;
         }
     }
 }
@@ -546,7 +546,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 double cargaMinutos = (double)(Convert.ToDouble(curso.CargaHoraria.Split(':')[1]) / 60);
                 // This double goes into the decimal column "CargaHoraria(decimal)". DataTable
                 // converts it when the row is added.
-                var dataRelativa = cargaHoraria + cargaMinutos;
+                var cargaHorariaEmHoras = cargaHoraria + cargaMinutos;
                 // Values are positional and must follow the column list above. The text form of
                 // CargaHoraria is kept alongside its decimal form.
                 dataTable.Rows.Add(
@@ -559,7 +559,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         curso.Origem,
                         curso.Tipo,
                         curso.CargaHoraria,
-                        dataRelativa,
+                        cargaHorariaEmHoras,
                         curso.QuantidadeDeAulas,
                         curso.QuantidadeDeTurmas,
                         curso.PublicoObrigatorioTotal,
@@ -997,7 +997,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     })
                     .Select(
                         cc =>
-                            new { cc, ultimosResgistrosDoUsuarioNaAgenda = cc.grupo.Where(x => x.DataDoRegistro == cc.usuario.DataDoRegistro).ToList() })
+                            new { cc, ultimosRegistrosDoUsuarioNaAgenda = cc.grupo.Where(x => x.DataDoRegistro == cc.usuario.DataDoRegistro).ToList() })
                     .Select(
                         cc =>
                             new { cc, grupoNoCurso = dadosDosUsuariosAgrupadosPorCurso.First(x => x.Key.IdUsuario == cc.cc.usuario.IdUsuario && x.Key.IdCurso == cc.cc.usuario.IdCurso) })
@@ -1009,28 +1009,28 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             new { cc, ultimoRegistroDoUsuarioNaAula = cc.grupoNaAula.First(x => x.DataDoRegistro == cc.grupoNaAula.Max(y => y.DataDoRegistro)) })
                     .Select(cc => new {
 						cc, categoriasCurso =
-							(cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ??
-							 cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).CategoriasCursoConcatenadas
+							(cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ??
+							 cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).CategoriasCursoConcatenadas
 					})
-                    .Select(cc => new { cc, competenciasCurso = (cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).CompetenciasCursoConcatenadas })
+                    .Select(cc => new { cc, competenciasCurso = (cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).CompetenciasCursoConcatenadas })
                     .Select(c =>
                         new RelUsuariosDTO
                         {
                             // Curso
-                            CursoNome = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).TituloDoCurso,
+                            CursoNome = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).TituloDoCurso,
 							CursoOrigem =
-								(c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ??
-								 c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
+								(c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ??
+								 c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
 							CursoTipo = c.cc.cc.cc.cc.cc.cc.usuario.TipoDoCurso == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") : (c.cc.cc.cc.cc.cc.cc.usuario.TipoDoCurso == CursoPresencialTipo.Hibrido ? ObterResource("cursoPresencial") + "/" + ObterResource("Webinar") : ObterResource("Webinar")),
-							IdCurso = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).IdCurso,
+							IdCurso = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).IdCurso,
 							CategoriasCurso = c.cc.categoriasCurso != null ? (c.cc.categoriasCurso.Contains(",") ? c.cc.categoriasCurso.Substring(0, c.cc.categoriasCurso.Length - 2) : c.cc.categoriasCurso) : string.Empty,
 							CompetenciasCurso = c.competenciasCurso != null ? (c.competenciasCurso.Contains(",") ? c.competenciasCurso.Substring(0, c.competenciasCurso.Length - 2) : c.competenciasCurso) : string.Empty,
-							CargoNivel = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).CargoNivelUsuario,
+							CargoNivel = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).CargoNivelUsuario,
                             CargaHoraria = c.cc.cc.cc.cc.cc.cc.usuario.CargaHorariaDoCurso.ToString("F2").ObterCargaHorariaNoFormatoHHmm(),
                             // Aula
-                            Aula = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDaAula != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First(x => x.TituloDaAula != null)).TituloDaAula,
+                            Aula = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDaAula != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First(x => x.TituloDaAula != null)).TituloDaAula,
                             // Turma
-                            Turma = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDaTurma != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First(x => x.TituloDaTurma != null)).TituloDaTurma,
+                            Turma = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDaTurma != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First(x => x.TituloDaTurma != null)).TituloDaTurma,
                             // Aplicador
                             Instituicao = c.cc.cc.cc.cc.cc.cc.usuario.Instituicao,
                             // Agenda
@@ -1042,11 +1042,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                             Nome = c.cc.cc.cc.cc.cc.cc.usuario.NomeDoUsuario,
                             Situacao = ObterStatusDoUsuario(c.cc.cc.cc.cc.cc.cc.usuario.Status),
                             // Estrutura Organizacional
-                            Empresa = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaEmpresa != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDaEmpresa != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).NomeDaEmpresa,
-                            Diretoria = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaDiretoria != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDaDiretoria != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).NomeDaDiretoria,
-							Departamento = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoDepartamento != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDoDepartamento != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).NomeDoDepartamento,
-							Unidade = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDaUnidade != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).NomeDaUnidade,
-							Cargo = (c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDoCargo != null) ?? c.cc.cc.cc.cc.cc.ultimosResgistrosDoUsuarioNaAgenda.First()).NomeDoCargo,
+                            Empresa = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaEmpresa != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDaEmpresa != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).NomeDaEmpresa,
+                            Diretoria = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaDiretoria != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDaDiretoria != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).NomeDaDiretoria,
+							Departamento = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoDepartamento != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDoDepartamento != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).NomeDoDepartamento,
+							Unidade = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDaUnidade != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).NomeDaUnidade,
+							Cargo = (c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.NomeDoCargo != null) ?? c.cc.cc.cc.cc.cc.ultimosRegistrosDoUsuarioNaAgenda.First()).NomeDoCargo,
                             Sexo = c.cc.cc.cc.cc.cc.cc.usuario.Sexo != null ? (c.cc.cc.cc.cc.cc.cc.usuario.Sexo == Sexo.Masculino ? ObterResource("masculino") : ObterResource("feminino")) : "",
                             Admissao = c.cc.cc.cc.cc.cc.cc.usuario.DataDeAdmissao.ToShortDateString(),
                             // Curso Usuario
@@ -1108,13 +1108,13 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
              // Cross join of visible users and all records, narrowed to matching user Id by the
              // Where below; the whole expression stays a query until ToList.
-             var registrosFormulariosUsuarios = from usuario in usuarios
+             var usuariosERegistros = from usuario in usuarios
                                                 from registro in _repositorioRelatorioCursoPresencialUsuarios.ObterTodosLazy()
                                                 select new { usuario, registro };
              
              // Each empty or zero filter means "no restriction"; a target-audience match means any
              // selected audience's hierarchy is contained in the course's consolidated hierarchy.
-             registrosFormulariosUsuarios = registrosFormulariosUsuarios.Where(
+             usuariosERegistros = usuariosERegistros.Where(
                item =>
                (filtros.IdEmpresa == 0 || item.registro.IdEmpresa == filtros.IdEmpresa) &&
                (departamentos.Any() == false || departamentos.Contains(item.registro.IdDepartamento)) && (unidades.Any() == false || unidades.Contains(item.registro.IdUnidade)) && 
@@ -1125,7 +1125,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                item.usuario.Id == item.registro.IdUsuario);
 
              // ToList executes the query here.
-             var retorno = registrosFormulariosUsuarios.Select(item => item.registro).ToList();
+             var retorno = usuariosERegistros.Select(item => item.registro).ToList();
 
              if (filtros.DataRealiazacaoDe != null)
              {
@@ -1309,7 +1309,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         .First(x => x.Key.IdUsuario == usuario.IdUsuario && x.Key.IdAula == usuario.IdAula)
                     let grupoNoCurso = dadosDosUsuariosAgrupadosPorCurso
                         .First(x => x.Key.IdCurso == usuario.IdCurso && x.Key.IdUsuario == usuario.IdUsuario)
-                    let ultimosResgistrosDoUsuarioNaAula = grupoNaAula
+                    let ultimosRegistrosDoUsuarioNaAula = grupoNaAula
                         .Where(x => x.DataDoRegistro == usuario.DataDoRegistro)
                         .ToList()
                     let ultimoRegistroDoUsuarioNaAula = grupoNaAula
@@ -1324,10 +1324,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         .Select(x => x.IdVideoAula)
                         .Distinct()
                         .Count()
-                    let categoriasCurso = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
-                                           ?? ultimosResgistrosDoUsuarioNaAula.First()).CategoriasCursoConcatenadas
-                    let competenciasCurso = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
-                                             ?? ultimosResgistrosDoUsuarioNaAula.First()).CompetenciasCursoConcatenadas
+                    let categoriasCurso = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
+                                           ?? ultimosRegistrosDoUsuarioNaAula.First()).CategoriasCursoConcatenadas
+                    let competenciasCurso = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
+                                             ?? ultimosRegistrosDoUsuarioNaAula.First()).CompetenciasCursoConcatenadas
                     select new RelUsuariosDTO
                     {
                         // Categories, competences and job level are trimmed by two characters only
@@ -1355,10 +1355,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         CargoNivel = !string.IsNullOrEmpty(usuario.CargoNivelUsuario)
                             ? (usuario.CargoNivelUsuario.Contains(",") ? usuario.CargoNivelUsuario.Substring(0, usuario.CargoNivelUsuario.Length - 2) : usuario.CargoNivelUsuario)
                             : string.Empty,
-                        CursoNome = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
-                                     ?? ultimosResgistrosDoUsuarioNaAula.First()).TituloDoCurso,
-                        CursoOrigem = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null)
-                                       ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
+                        CursoNome = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id)
+                                     ?? ultimosRegistrosDoUsuarioNaAula.First()).TituloDoCurso,
+                        CursoOrigem = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null)
+                                       ?? ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
                         CursoTipo = usuario.TipoDoCurso == CursoPresencialTipo.Presencial
                             ? ObterResource("cursoPresencial")
                             : usuario.TipoDoCurso == CursoPresencialTipo.Hibrido
@@ -1366,29 +1366,29 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                                 : ObterResource("Webinar"),
                         CursoTipoTurma = ObterResource("Webinar"),
                         CargaHoraria = CargaHorariaExtensions.ObterCargaHorariaNoFormatoHHmm(usuario.CargaHorariaDoCurso.ToString("F2")),
-                        Aula = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDaAula != null)
-                                ?? ultimosResgistrosDoUsuarioNaAula.First(x => x.TituloDaAula != null)).TituloDaAula,
+                        Aula = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.TituloDaAula != null)
+                                ?? ultimosRegistrosDoUsuarioNaAula.First(x => x.TituloDaAula != null)).TituloDaAula,
                         Instituicao = usuario.Instituicao,
                         Documento = usuario.Documento,
                         Email = usuario.Email,
                         Matricula = usuario.Matricula,
                         Nome = usuario.NomeDoUsuario,
                         Situacao = ObterStatusDoUsuario(usuario.Status),
-                        Empresa = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaEmpresa != null)
-                                   ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDaEmpresa != null)
-                                   ?? ultimosResgistrosDoUsuarioNaAula.First()).NomeDaEmpresa,
-                        Diretoria = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaDiretoria != null)
-                                     ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDaDiretoria != null)
-                                     ?? ultimosResgistrosDoUsuarioNaAula.First()).NomeDaDiretoria,
-                        Departamento = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoDepartamento != null)
-                                        ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDoDepartamento != null)
-                                        ?? ultimosResgistrosDoUsuarioNaAula.First()).NomeDoDepartamento,
-                        Unidade = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null)
-                                   ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDaUnidade != null)
-                                   ?? ultimosResgistrosDoUsuarioNaAula.First()).NomeDaUnidade,
-                        Cargo = (ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null)
-                                 ?? ultimosResgistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDoCargo != null)
-                                 ?? ultimosResgistrosDoUsuarioNaAula.First()).NomeDoCargo,
+                        Empresa = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaEmpresa != null)
+                                   ?? ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDaEmpresa != null)
+                                   ?? ultimosRegistrosDoUsuarioNaAula.First()).NomeDaEmpresa,
+                        Diretoria = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaDiretoria != null)
+                                     ?? ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDaDiretoria != null)
+                                     ?? ultimosRegistrosDoUsuarioNaAula.First()).NomeDaDiretoria,
+                        Departamento = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoDepartamento != null)
+                                        ?? ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDoDepartamento != null)
+                                        ?? ultimosRegistrosDoUsuarioNaAula.First()).NomeDoDepartamento,
+                        Unidade = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null)
+                                   ?? ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDaUnidade != null)
+                                   ?? ultimosRegistrosDoUsuarioNaAula.First()).NomeDaUnidade,
+                        Cargo = (ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null)
+                                 ?? ultimosRegistrosDoUsuarioNaAula.FirstOrDefault(x => x.NomeDoCargo != null)
+                                 ?? ultimosRegistrosDoUsuarioNaAula.First()).NomeDoCargo,
                         Sexo = usuario.Sexo.HasValue
                             ? (usuario.Sexo == Sexo.Masculino ? ObterResource("masculino") : ObterResource("feminino"))
                             : "",
@@ -1523,9 +1523,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             {
                 // CargaHoraria must be "hours:minutes", otherwise Split or Convert throws. For
                 // example, "02:30" gives 2 + 30/60 = 2.5.
-                double a = Convert.ToDouble(usuario.CargaHoraria.Split(':')[0]);
-                double b = Convert.ToDouble(usuario.CargaHoraria.Split(':')[1]) / 60;
-                double cargaHorariaEmHoras = a + b;
+                double horas = Convert.ToDouble(usuario.CargaHoraria.Split(':')[0]);
+                double minutos = Convert.ToDouble(usuario.CargaHoraria.Split(':')[1]) / 60;
+                double cargaHorariaEmHoras = horas + minutos;
                 var linha = new List<object>();
                 linha.AddRange(new object[]
                 {
@@ -1666,25 +1666,25 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					c.usuario,
 					c.grupo,
 					c.tipo,
-					ultimosResgistrosDoUsuarioNaAgenda = c.grupo.Where(x => x.IdAgenda.HasValue).ToList()
+					ultimosRegistrosDoUsuarioNaAgenda = c.grupo.Where(x => x.IdAgenda.HasValue).ToList()
 				})
 				.Select(c => new
 				{
 					c.usuario,
 					c.grupo,
 					c.tipo,
-					c.ultimosResgistrosDoUsuarioNaAgenda,
-					ultimosResgistrosDoUsuarioNoCurso = c.grupo.ToList()
+					c.ultimosRegistrosDoUsuarioNaAgenda,
+					ultimosRegistrosDoUsuarioNoCurso = c.grupo.ToList()
 				})
 				.Select(c => new
 				{
 					c.usuario,
 					c.grupo,
 					c.tipo,
-					c.ultimosResgistrosDoUsuarioNaAgenda,
-					c.ultimosResgistrosDoUsuarioNoCurso,
+					c.ultimosRegistrosDoUsuarioNaAgenda,
+					c.ultimosRegistrosDoUsuarioNoCurso,
 					dataConclusao = c.usuario.StatusNoCurso == CursoUsuarioStatus.Concluido
-						? c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault()?.DataDaAgenda
+						? c.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault()?.DataDaAgenda
 						: default(DateTime?)
 				})
 				.Select(c => new
@@ -1692,8 +1692,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					c.usuario,
 					c.grupo,
 					c.tipo,
-					c.ultimosResgistrosDoUsuarioNaAgenda,
-					c.ultimosResgistrosDoUsuarioNoCurso,
+					c.ultimosRegistrosDoUsuarioNaAgenda,
+					c.ultimosRegistrosDoUsuarioNoCurso,
 					c.dataConclusao,
 					categoriasCurso = string.IsNullOrEmpty(c.usuario.CategoriasCursoConcatenadas) ? string.Empty : c.usuario.CategoriasCursoConcatenadas.Substring(0, c.usuario.CategoriasCursoConcatenadas.Length - 2)
 				})
@@ -1702,8 +1702,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					c.usuario,
 					c.grupo,
 					c.tipo,
-					c.ultimosResgistrosDoUsuarioNaAgenda,
-					c.ultimosResgistrosDoUsuarioNoCurso,
+					c.ultimosRegistrosDoUsuarioNaAgenda,
+					c.ultimosRegistrosDoUsuarioNoCurso,
 					c.dataConclusao,
 					c.categoriasCurso,
 					competenciasCurso = string.IsNullOrEmpty(c.usuario.CompetenciasCursoConcatenadas) ? string.Empty : c.usuario.CompetenciasCursoConcatenadas.Substring(0, c.usuario.CompetenciasCursoConcatenadas.Length - 2)
@@ -1713,8 +1713,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					IdCurso = c.usuario.IdCurso,
 					CategoriasCurso = c.categoriasCurso,
 					CompetenciasCurso = c.competenciasCurso,
-					CursoNome = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).TituloDoCurso,
-					CursoOrigem = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
+					CursoNome = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ?? c.ultimosRegistrosDoUsuarioNoCurso.First()).TituloDoCurso,
+					CursoOrigem = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.OrigensConcatenadas != null) ?? c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.OrigensConcatenadas != null))?.OrigensConcatenadas,
 					CursoTipo = c.tipo == CursoPresencialTipo.Presencial ? ObterResource("cursoPresencial") : c.tipo == CursoPresencialTipo.Hibrido ? ObterResource("cursoPresencial") + "/" + ObterResource("Webinar") : ObterResource("Webinar"),
 					CursoTipoTurma = ObterResource("Webinar"),
 					CargaHoraria = c.usuario.CargaHorariaDoCurso.ToString("F2").ObterCargaHorariaNoFormatoHHmm(),
@@ -1724,18 +1724,18 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 					Matricula = c.usuario.Matricula,
 					Nome = c.usuario.NomeDoUsuario,
 					Situacao = ObterStatusDoUsuario(c.usuario.Status),
-					Empresa = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaEmpresa != null) ??
-					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaEmpresa != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDaEmpresa,
-					Diretoria = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaDiretoria != null) ??
-					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaDiretoria != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDaDiretoria,
-					Departamento = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoDepartamento != null) ??
-					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDoDepartamento != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDoDepartamento,
-					Unidade = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null) ??
-					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaUnidade != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDaUnidade,
-					CargoNivel = (c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ??
-					 c.ultimosResgistrosDoUsuarioNaAgenda.FirstOrDefault())?.CargoNivelUsuario,
-					Cargo = (c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null) ??
-					 c.ultimosResgistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDoCargo != null) ?? c.ultimosResgistrosDoUsuarioNoCurso.First()).NomeDoCargo,
+					Empresa = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaEmpresa != null) ??
+					 c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaEmpresa != null) ?? c.ultimosRegistrosDoUsuarioNoCurso.First()).NomeDaEmpresa,
+					Diretoria = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaDiretoria != null) ??
+					 c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaDiretoria != null) ?? c.ultimosRegistrosDoUsuarioNoCurso.First()).NomeDaDiretoria,
+					Departamento = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoDepartamento != null) ??
+					 c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDoDepartamento != null) ?? c.ultimosRegistrosDoUsuarioNoCurso.First()).NomeDoDepartamento,
+					Unidade = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDaUnidade != null) ??
+					 c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDaUnidade != null) ?? c.ultimosRegistrosDoUsuarioNoCurso.First()).NomeDaUnidade,
+					CargoNivel = (c.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id) ??
+					 c.ultimosRegistrosDoUsuarioNaAgenda.FirstOrDefault())?.CargoNivelUsuario,
+					Cargo = (c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.IdIdioma == idiomaCorrente.Id && x.NomeDoCargo != null) ??
+					 c.ultimosRegistrosDoUsuarioNoCurso.FirstOrDefault(x => x.NomeDoCargo != null) ?? c.ultimosRegistrosDoUsuarioNoCurso.First()).NomeDoCargo,
 					Sexo = c.usuario.Sexo == Sexo.Masculino ? ObterResource("masculino") : c.usuario.Sexo != null ? ObterResource("feminino") : "",
 					Admissao = c.usuario.DataDeAdmissao.ToShortDateString(),
 					PublicoAlvo = c.grupo.Any(x => x.Publico == CursoUsuarioPublico.Obrigatorio) ? ObterResource("obrigatorio") : ObterResource("voluntario"),
@@ -1889,9 +1889,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // to the row.
                 cargaHorariaTotal = horas + minutos;
 
-                var pos = new List<object>();
+                var linha = new List<object>();
 
-                pos.AddRange(new object[]{item.IdCurso, item.CursoNome, item.CategoriasCurso, item.CompetenciasCurso,
+                linha.AddRange(new object[]{item.IdCurso, item.CursoNome, item.CategoriasCurso, item.CompetenciasCurso,
                     item.CursoOrigem, item.CursoTipo, item.CargaHoraria, cargaHorariaTotal, item.Instituicao, item.Documento, item.Email,
                     item.Matricula, item.Nome, item.Situacao});
 
@@ -1900,14 +1900,14 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 for (var i = 0; i < columnNiveis; i++)
                 {
                     if (item.DepartamentoNiveis.Length <= i)
-                        pos.Add("");
+                        linha.Add("");
                     else if (item.DepartamentoNiveis[i] == "null")
-                        pos.Add("");
+                        linha.Add("");
                     else
-                        pos.Add(item.DepartamentoNiveis[i]);
+                        linha.Add(item.DepartamentoNiveis[i]);
                 }
 
-                pos.AddRange(new object[]{item.Empresa, item.Unidade, item.CargoNivel, item.Cargo, item.Sexo,
+                linha.AddRange(new object[]{item.Empresa, item.Unidade, item.CargoNivel, item.Cargo, item.Sexo,
                     item.Admissao, item.PublicoAlvo, cache.ObtenhaOrgaoResponsavel(item.IdUsuario), item.NomeDoLider, item.DocumentoDoLider, item.EmailDoLider, item.MatriculaDoLider,
                     item.AulasTotal.ToString(),item.ConcluidoEm, item.CursoConclusao,
                     item.Rodada, item.NumeroRodada, item.MesesValidadeDoCertificado, item.InicioPeriodoRenovacao,
@@ -1915,7 +1915,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     item.PrazoUsuarioEficacia, item.PrazoGestorEficacia, item.CursoStatus, item.StatusAvaliacaoPos,
                     item.StatusAvaliacaoEficaciaUsuario, item.StatusAvaliacaoEficaciaGestor, item.StatusGeral, item.DataDeConclusao });
 
-                tabela.Rows.Add(pos.ToArray());
+                tabela.Rows.Add(linha.ToArray());
             });
 
             // An empty report still gets one blank row, so the listing area and the bold row below
