@@ -540,10 +540,10 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             {
                 // CargaHoraria must be an "HH:MM" string. Without a ':' the [1] index below
                 // throws, and a null value fails at run time through the dynamic binder.
-                double cargaHoraria = (double)Convert.ToDouble(curso.CargaHoraria.Split(':')[0]);
+                double cargaHoraria = Convert.ToDouble(curso.CargaHoraria.Split(':')[0]);
                 // Minutes become a fraction of an hour. For "12:30", 12 + 30/60 gives 12.5, and
                 // "01:45" gives 1.75.
-                double cargaMinutos = (double)(Convert.ToDouble(curso.CargaHoraria.Split(':')[1]) / 60);
+                double cargaMinutos = Convert.ToDouble(curso.CargaHoraria.Split(':')[1]) / 60;
                 // This double goes into the decimal column "CargaHoraria(decimal)". DataTable
                 // converts it when the row is added.
                 var cargaHorariaEmHoras = cargaHoraria + cargaMinutos;
