@@ -131,7 +131,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     // consolidated view.
                     return ExcelReport.GenerateReport(Path.GetFullPath(Configuracoes.TemplateCursoPresencialParticipacoes), workbook =>
                     {
-                        var worksheet = workbook.Worksheets[1];
+                        var worksheet = workbook.Worksheets[RelatorioCursoPresencial.AbaParticipacaoPresencial];
 
                         var participacoes = ObterAbaParticipacaoPresencial(filtros);
 
@@ -157,7 +157,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         public void PreencheAbaConsolidado(FiltrosRelatorioCursosDTO filtros, string logoCliente, ExcelWorkbook workbook)
         {
-            var worksheet = workbook.Worksheets[3];
+            var worksheet = workbook.Worksheets[RelatorioCursoPresencial.AbaConsolidado];
             var consolidado = ObterAbaParticipacaoConsolidada(filtros);
 
             if (consolidado.Any(x => x.DepartamentoNiveis.Any()))
@@ -169,7 +169,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         public void PreencheAbaParticipacaoOnline(FiltrosRelatorioCursosDTO filtros, string logoCliente, ExcelWorkbook workbook)
         {
-            var worksheet = workbook.Worksheets[2];
+            var worksheet = workbook.Worksheets[RelatorioCursoPresencial.AbaParticipacaoOnline];
             var participacoesOnline = ObterAbaParticipacaoOnline(filtros);
 
             if (participacoesOnline.Any(x => x.DepartamentoNiveis.Any()))
@@ -184,7 +184,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             return ExcelReport.GenerateReport(Path.GetFullPath(Configuracoes.TemplateCursoPresencialTreinamentos), workbook =>
             {
-                var worksheet = workbook.Worksheets[1];
+                var worksheet = workbook.Worksheets[RelatorioCursoPresencial.AbaTreinamentos];
 
                 var treinamentos = ObterAbaTreinamentos(filtros);
 
@@ -199,7 +199,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         {
             return ExcelReport.GenerateReport(Path.GetFullPath(Configuracoes.TemplateCursoPresencialTurmas), workbook =>
             {
-                var worksheet = workbook.Worksheets[1];
+                var worksheet = workbook.Worksheets[RelatorioCursoPresencial.AbaTurmas];
 
                 var turmas = ObterAbaTurmas(filtros);
 
@@ -215,8 +215,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         private void PreencherCabecalho(ExcelWorksheet worksheet, string logoCliente)
         {
 
-            worksheet.SetValue("B1", ObterResource("relatorioTreinamentosPresencialRealizados"));
-            worksheet.SetValue("K1", $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
+            worksheet.SetValue(RelatorioCursoPresencial.Titulo, ObterResource("relatorioTreinamentosPresencialRealizados"));
+            worksheet.SetValue(RelatorioCursoPresencial.DataRelatorio, $"{ObterResource("relatorioEmitidoEm")} {DateTime.Now.ToShortDateString()}");
 
             using (var imagem = Image.FromFile(logoCliente))
             using (var resizedImage = imagem.Redimensionar(255, 88))
@@ -606,7 +606,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // Passing false writes no header row, so the first course lands in row 5 with Id in
             // column A.
-            worksheet.Cells["A5"].LoadFromDataTable(dataTable, false);
+            worksheet.Cells[RelatorioCursoPresencial.Listagem].LoadFromDataTable(dataTable, false);
             // Data fills rows 5 through Count + 4, so Count + 5 is the first row after the data.
             // For example, 3 courses use rows 5 to 7 and G8 is set bold. With an empty report, the
             // single blank row is row 5 and G6 is bold.
@@ -953,7 +953,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // of nothing.
             if (!relatorio.Any()) dataTable.Rows.Add();
             // Headers are not written (false), so rows 1 to 4 of the sheet are left as they are.
-            worksheet.Cells["A5"].LoadFromDataTable(dataTable, false);
+            worksheet.Cells[RelatorioCursoPresencial.Listagem].LoadFromDataTable(dataTable, false);
             // This is the row right after the data. For example, 3 data rows fill rows 5 to 7, so
             // F8 is made bold. With an empty report, the blank row sits at row 5 and F6 is made
             // bold.
@@ -1250,7 +1250,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             if (!relatorio.Any())
                 dtParticipacao.Rows.Add();
 
-            worksheet.Cells["A5"].LoadFromDataTable(dtParticipacao, false);
+            worksheet.Cells[RelatorioCursoPresencial.Listagem].LoadFromDataTable(dtParticipacao, false);
 
             // This bolds column F on the first row after the data, counting from row 5.
             worksheet.Cells[$"F{dtParticipacao.Rows.Count + 5}"].Style.Font.Bold = true;
@@ -1605,7 +1605,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 table.Rows.Add(new object[0]);
             }
 
-            worksheet.Cells["A5"].LoadFromDataTable(table, false);
+            worksheet.Cells[RelatorioCursoPresencial.Listagem].LoadFromDataTable(table, false);
             // The row count plus 5 points to the first row after the data, since the data starts
             // at row 5.
             worksheet.Cells[$"F{table.Rows.Count + 5}"].Style.Font.Bold = true;
@@ -1924,7 +1924,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 tabela.Rows.Add();
 
             // Data starts at row 5, under the template header, without writing headers.
-            worksheet.Cells["A5"].LoadFromDataTable(tabela, false);
+            worksheet.Cells[RelatorioCursoPresencial.Listagem].LoadFromDataTable(tabela, false);
             // With data starting at row 5, rows + 5 is the first row after the last data row.
             worksheet.Cells[string.Format("F{0}", tabela.Rows.Count + 5)].Style.Font.Bold = true;
         }
