@@ -206,8 +206,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             using (var package = new ExcelPackage(new FileInfo(template)))
             {
-                var diretorio = diretorioTemp + @"\" + nomeArquivo;
-                return package.File.CopyTo(diretorio);
+                var caminhoArquivo = diretorioTemp + @"\" + nomeArquivo;
+                return package.File.CopyTo(caminhoArquivo);
             }
         }
 
@@ -256,7 +256,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // ones stay null.
             var quantidadeColunas = worksheet.Dimension.End.Column;
             var numeroPlanilha = 0;
-            foreach (var diretorioCSV in CSVList)
+            foreach (var arquivoCSV in CSVList)
             {
                 // The first CSV fills the template sheet itself. Each later CSV gets a copy of the
                 // template sheet, named with a suffix: for example, the third file goes to
@@ -276,7 +276,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     worksheet.Tables.Delete(0, false);
                 }
 
-                var tabela = ConverteCSVParaDataTable(diretorioCSV, quantidadeColunas, visao);
+                var tabela = ConverteCSVParaDataTable(arquivoCSV, quantidadeColunas, visao);
 
                 // Data starts at row 5, below the header rows. The DataTable's column names are
                 // not written (false).
@@ -289,9 +289,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
         /// is no handling of quotes, so a semicolon inside a value moves every later field one
         /// column to the right.
         /// </summary>
-        private DataTable ConverteCSVParaDataTable(string diretorioCSV, int quantidadeColunas, eVisaoRelCursoPresencial visao)
+        private DataTable ConverteCSVParaDataTable(string arquivoCSV, int quantidadeColunas, eVisaoRelCursoPresencial visao)
         {
-            using (StreamReader sr = new StreamReader(diretorioCSV))
+            using (StreamReader sr = new StreamReader(arquivoCSV))
             {
                 DataTable dados = new DataTable();
 
@@ -361,7 +361,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var quantidadeColunas = worksheet.Dimension.End.Column;
             string worksheetName = "TurmasPresenciais";
             var numeroPlanilha = 0;
-            foreach (var diretorioCSV in CSVList)
+            foreach (var arquivoCSV in CSVList)
             {
                 if (numeroPlanilha > 0)
                 {
@@ -375,7 +375,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     worksheet.Tables.Delete(0, false);
                 }
 
-                var tabela = ConverteCSVParaDataTable(diretorioCSV, quantidadeColunas, eVisaoRelCursoPresencial.Turma);
+                var tabela = ConverteCSVParaDataTable(arquivoCSV, quantidadeColunas, eVisaoRelCursoPresencial.Turma);
 
                 worksheet.Cells["A5"].LoadFromDataTable(tabela, false);
                 numeroPlanilha++;
@@ -401,7 +401,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             var quantidadeColunas = worksheet.Dimension.End.Column;
             string worksheetName = "Treinamentos";
             var numeroPlanilha = 0;
-            foreach (var diretorioCSV in CSVList)
+            foreach (var arquivoCSV in CSVList)
             {
                 if (numeroPlanilha > 0)
                 {
@@ -415,7 +415,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     worksheet.Tables.Delete(0, false);
                 }
 
-                var tabela = ConverteCSVParaDataTable(diretorioCSV, quantidadeColunas, eVisaoRelCursoPresencial.Treinamentos);
+                var tabela = ConverteCSVParaDataTable(arquivoCSV, quantidadeColunas, eVisaoRelCursoPresencial.Treinamentos);
 
                 worksheet.Cells["A5"].LoadFromDataTable(tabela, false);
                 numeroPlanilha++;
@@ -435,9 +435,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private string ObterResource(string resourceName)
         {
-            var culture = _idiomaCorrente;
             // Throws if no resource exists for this name and language pair.
-            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, culture.Sigla).ResourceValue;
+            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, _idiomaCorrente.Sigla).ResourceValue;
         }
         /// <summary>
         /// Column indexes are fixed to each template's layout. A template with fewer columns than
