@@ -129,9 +129,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 PreencherCabecalhoNovo(worksheet, logoCliente);
                 PreencherDadosRelFluxoAprovacao(workbook, worksheet, filtros);
 
-                var worksheetCance = workbook.Worksheets.FirstOrDefault(sheet => sheet.Name.Equals("FluxoCancelamento"));
-                PreencherCabecalhoNovo(worksheetCance, logoCliente);
-                PreencherDadosRelFluxoCancelamento(workbook, worksheetCance, filtros);
+                var worksheetCancelamento = workbook.Worksheets.FirstOrDefault(sheet => sheet.Name.Equals("FluxoCancelamento"));
+                PreencherCabecalhoNovo(worksheetCancelamento, logoCliente);
+                PreencherDadosRelFluxoCancelamento(workbook, worksheetCancelamento, filtros);
 
                 // Serializes the package while it is still open, inside the using block.
                 return package.GetAsByteArray();
@@ -158,9 +158,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             using (ExcelPackage templatePackageToCopy = new ExcelPackage(layoutTemplate))
             {
                 var caminhoArquivo = caminhoTemporario + "\\" + nomeArquivo;
-                var retorno = templatePackageToCopy.File.CopyTo(caminhoArquivo);
-
-                return retorno;
+                return templatePackageToCopy.File.CopyTo(caminhoArquivo);
             }
         }
 
@@ -214,7 +212,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 {
                     // The cost is cached per class, so many participants in one class trigger only
                     // one service call.
-                    DespesaTurmaDTO dadosDoCaltoDaTurma = ObtenhaCustoPorPessoaDaTurma(item.Turma.Id);
+                    DespesaTurmaDTO dadosDoCustoDaTurma = ObtenhaCustoPorPessoaDaTurma(item.Turma.Id);
 
                     DataRow row = dadosAExportados.NewRow();
 
@@ -235,8 +233,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     // dates as dd/MM/yyyy text rather than date values.
                     row["DataInicio"] = item.DataInicio.ToString("dd/MM/yyyy");
                     row["DataFim"] = item.DataFim.ToString("dd/MM/yyyy");
-                    row["MoedadaInscricao"] = dadosDoCaltoDaTurma.SiglaMoedaOficia;
-                    row["ValordaInscricao"] = dadosDoCaltoDaTurma.Valor;
+                    row["MoedadaInscricao"] = dadosDoCustoDaTurma.SiglaMoedaOficia;
+                    row["ValordaInscricao"] = dadosDoCustoDaTurma.Valor;
                     row["Documento"] = item.Usuario.DocumentoNumero;
                     row["Email"] = item.Usuario.Email;
                     row["Matricula"] = item.Usuario.Matricula;
@@ -339,7 +337,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 DataTable dadosAExportados = ObtenhaDataTableFluxoDeAprovacaoCancelamento(quantidadeMaximaDeAprovacoes);
                 while (item != null)
                 {
-                    DespesaTurmaDTO dadosDoCaltoDaTurma = ObtenhaCustoPorPessoaDaTurma(item.Turma.Id);
+                    DespesaTurmaDTO dadosDoCustoDaTurma = ObtenhaCustoPorPessoaDaTurma(item.Turma.Id);
 
                     DataRow row = dadosAExportados.NewRow();
 
@@ -358,8 +356,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                     row["Agenda"] = item.DataAgenda;
                     row["DataInicio"] = item.DataInicio.ToString("dd/MM/yyyy");
                     row["DataFim"] = item.DataFim.ToString("dd/MM/yyyy");
-                    row["MoedadaInscricao"] = dadosDoCaltoDaTurma.SiglaMoedaOficia;
-                    row["ValordaInscricao"] = dadosDoCaltoDaTurma.Valor;
+                    row["MoedadaInscricao"] = dadosDoCustoDaTurma.SiglaMoedaOficia;
+                    row["ValordaInscricao"] = dadosDoCustoDaTurma.Valor;
                     row["Documento"] = item.Usuario.DocumentoNumero;
                     row["Email"] = item.Usuario.Email;
                     row["Matricula"] = item.Usuario.Matricula;
@@ -619,12 +617,12 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             for (int i = 1; i <= quantidadeMaximaDeNiveis; i++)
             {
-                foreach (var coluNaNomeColunaDinamica in colunasDinamicas)
+                foreach (var nomeColunaDinamica in colunasDinamicas)
                 {
-                    var colunaDinamica = coluNaNomeColunaDinamica.Replace("{0}", i.ToString());
+                    var colunaDinamica = nomeColunaDinamica.Replace("{0}", i.ToString());
                     // Position within the inserted block. Example: level 2, "Nome" (index 1),
                     // start 41 gives (1 * 7) + 1 + 41 = 49.
-                    int col = ((i - 1) * colunasDinamicas.Length) + colunasDinamicas.ToList().IndexOf(coluNaNomeColunaDinamica) + colunaInicial;
+                    int col = ((i - 1) * colunasDinamicas.Length) + colunasDinamicas.ToList().IndexOf(nomeColunaDinamica) + colunaInicial;
 
                     worksheet.Cells[3, col].Style.Border.BorderAround(ExcelBorderStyle.Thin, Color.Black);
                     worksheet.Cells[4, col].Style.Border.BorderAround(ExcelBorderStyle.Thin, Color.Black);
