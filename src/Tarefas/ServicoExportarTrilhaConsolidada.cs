@@ -223,27 +223,27 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             if (avaliacoes.Count() > 0)
             {
                 var corFundoLinha34 = System.Drawing.ColorTranslator.FromHtml("#E26B0A");
-                var pInicialAvaliacoes = ExportarRelatoriosConsolidadosConstante.ColunaInicialAvaliacao + avaliacoes.Count();
+                var pFinalAvaliacoes = ExportarRelatoriosConsolidadosConstante.ColunaInicialAvaliacao + avaliacoes.Count();
                 var pColunaAvaliacoes = ExportarRelatoriosConsolidadosConstante.ColunaInicialAvaliacao;
                 worksheet.InsertColumn(pColunaAvaliacoes, avaliacoes.Count());
                 colunas = colunas + avaliacoes.Count();
 
-                using (OfficeOpenXml.ExcelRange r = worksheet.Cells[3, pColunaAvaliacoes, 4, pInicialAvaliacoes])
+                using (OfficeOpenXml.ExcelRange r = worksheet.Cells[3, pColunaAvaliacoes, 4, pFinalAvaliacoes])
                 {
                     r.Style.Font.Bold = true;
                     r.Style.HorizontalAlignment = ExcelHorizontalAlignment.Center;
                     r.Style.HorizontalAlignment = ExcelHorizontalAlignment.Center;
-                    worksheet.Cells[4, pColunaAvaliacoes, 4, pInicialAvaliacoes].Style.Fill.PatternType = ExcelFillStyle.Solid;
-                    worksheet.Cells[4, pColunaAvaliacoes, 4, pInicialAvaliacoes].Style.Border.BorderAround(ExcelBorderStyle.Medium, Color.Black);
+                    worksheet.Cells[4, pColunaAvaliacoes, 4, pFinalAvaliacoes].Style.Fill.PatternType = ExcelFillStyle.Solid;
+                    worksheet.Cells[4, pColunaAvaliacoes, 4, pFinalAvaliacoes].Style.Border.BorderAround(ExcelBorderStyle.Medium, Color.Black);
                     r.Style.Fill.BackgroundColor.SetColor(corFundoLinha34);
                     r.Style.Font.Color.SetColor(Color.White);
                 }
 
-                var trilhaAvalicao = avaliacoesPorTrilha.First();
+                var trilhaAvaliacao = avaliacoesPorTrilha.First();
 
                 var colunaAtualAvaliacao = ExportarRelatoriosConsolidadosConstante.ColunaInicialAvaliacao;
                 var z = 0;
-                while (colunaAtualAvaliacao < pInicialAvaliacoes)
+                while (colunaAtualAvaliacao < pFinalAvaliacoes)
                 {
                     worksheet.Cells[3, colunaAtualAvaliacao].Style.Border.BorderAround(ExcelBorderStyle.Medium, Color.Black);
                     worksheet.Cells[4, colunaAtualAvaliacao].Style.Border.BorderAround(ExcelBorderStyle.Medium, Color.Black);
@@ -742,8 +742,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private String ObterResource(String resourceName)
         {
-            var idioma = _idiomaCorrente;
-            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, idioma.Sigla).ResourceValue;
+            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, _idiomaCorrente.Sigla).ResourceValue;
         }
 
         /// <summary>
@@ -756,9 +755,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             filtros.IdIdioma = _idiomaCorrente.Id;
 
             var caminhoLayout = Directory.GetCurrentDirectory() + @"\Layout_" + filtros.IdUsuarioLogado;
-            var diretorioColunaDinamica = new ServicoExportarCSVRelTrilhaConsolidado(filtros, caminhoLayout, _repositorioGlobalizationResources, _idiomaCorrente, _servicoDadosSensiveis).Exporte();
-            var diretoriosCSV = diretorioColunaDinamica.ListaDeDiretoriosCSV;
-            var listaDeColunasDinamicas = diretorioColunaDinamica.ListaDeColunasDinamicas;
+            var relatorioCSV = new ServicoExportarCSVRelTrilhaConsolidado(filtros, caminhoLayout, _repositorioGlobalizationResources, _idiomaCorrente, _servicoDadosSensiveis).Exporte();
+            var diretoriosCSV = relatorioCSV.ListaDeDiretoriosCSV;
+            var listaDeColunasDinamicas = relatorioCSV.ListaDeColunasDinamicas;
             var primeiraAba = workbook.Worksheets[TAB_SHEET_TRILHA_CONSOLIDADA];
             CrieColunasAvaliacoes(primeiraAba, listaDeColunasDinamicas);
 
