@@ -326,8 +326,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
         /// value is returned as it is.
         /// </summary>
         private string ObterResource(string resourceName) {
-            var culture = _idiomaCorrente;
-            var resource = _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, culture.Sigla);
+            var resource = _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, _idiomaCorrente.Sigla);
 
             return resource.ResourceValue;
         }
@@ -345,7 +344,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
                     var worksheet = workbook.Worksheets[TAB_SHEET_TRILHA_DETALHADA];
 
                     PreencherCabecalhoNovo(worksheet, filtros.IdTrilha, logoCliente);
-                    PreencherDadosConsolidadoNovo(workbook, filtros);
+                    PreencherDadosDetalhadoNovo(workbook, filtros);
 
                     return excelPackage.GetAsByteArray();
                 }
@@ -374,7 +373,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
             worksheet.SetValue("B4", tituloEscola);
             // This layout uses a localized label and a fixed dd/MM/yyyy date format, unlike the
             // older header.
-            worksheet.SetValue("J1", string.Format("{0} {1}", ObterResource("relatorioEmitidoEm"), DateTime.Now.ToString("dd/MM/yyyy")));
+            worksheet.SetValue(ExportarRelatoriosDetalhadoConstante.DataRelatorio, string.Format("{0} {1}", ObterResource("relatorioEmitidoEm"), DateTime.Now.ToString("dd/MM/yyyy")));
             var novaImage = logoCliente.Redimensionar(255, 88);
 
             var excelImage = worksheet.Drawings.AddPicture("logoCliente", novaImage);
@@ -385,7 +384,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas {
             logoCliente.Dispose();
         }
 
-        private void PreencherDadosConsolidadoNovo(ExcelWorkbook workbook, FiltroRelatorioTrilhasDTO filtros)
+        private void PreencherDadosDetalhadoNovo(ExcelWorkbook workbook, FiltroRelatorioTrilhasDTO filtros)
         {
             // This writes the resolved language id back into the caller's filter object before it
             // is passed to the CSV export.
