@@ -121,9 +121,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                         var worksheet = workbook.Worksheets[1]; // IMPORTANTE : Essa é a aba principal (INDEX == 1).
                         // The column bounds in DadosConsolidados must exist before the header is
                         // written, because the group titles are merged across them.
-                        var DadosConsolidados = ObterDadosConsolidados(filtros);
-                        PreencherCabecalhoConsolidado(worksheet, DadosConsolidados); // IMPORTANTE: Certificar que a célula de Nome Empresa esteja formatada como General.
-                        PreencherDadosConsolidado(worksheet, DadosConsolidados);
+                        var dadosConsolidados = ObterDadosConsolidados(filtros);
+                        PreencherCabecalhoConsolidado(worksheet, dadosConsolidados); // IMPORTANTE: Certificar que a célula de Nome Empresa esteja formatada como General.
+                        PreencherDadosConsolidado(worksheet, dadosConsolidados);
                         
                         // The image is resized to the bounds 255 by 94. The offset below is
                         // calculated from half of that 94 height.
@@ -193,11 +193,11 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private DadosConsolidados PreencherCabecalhoConsolidado(ExcelWorksheet worksheet, DadosConsolidados dados)
         {
-            var ExisteDepartamentoNivel = dados.RelatorioTrilhaMandatoria.Any(x => x.Usuario.DepartamentoNiveisList.Any());
+            var existeDepartamentoNivel = dados.RelatorioTrilhaMandatoria.Any(x => x.Usuario.DepartamentoNiveisList.Any());
             // The width of the department block comes from the first user who has any levels. Rows
             // with fewer levels are padded with blanks, and extra levels beyond that count are not
             // written.
-            var DepartamentoMaximo = ExisteDepartamentoNivel ? dados.RelatorioTrilhaMandatoria.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
+            var departamentoNivelMaximo = existeDepartamentoNivel ? dados.RelatorioTrilhaMandatoria.First(x => x.Usuario.DepartamentoNiveisList.Any()).Usuario.DepartamentoNiveisList.Count() : 0;
 
             // Row 1, column 18 holds the extraction date. PreencherCabecalhoTrilhaMandatoria
             // writes the same cell again.
@@ -216,38 +216,38 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             worksheet.SetValue(6, _consolEmpresa, ObterResource("empresa").ToUpperInvariant());
             worksheet.SetValue(6, _consolCentroCusto, ObterResource("centroDeCusto").ToUpperInvariant());
 
-            for (int i = 0; i < DepartamentoMaximo; i++)
+            for (int i = 0; i < departamentoNivelMaximo; i++)
             {
                 worksheet.SetValue(6, _consolCentroCusto + i + 1, ObterResource("dep_nivel_" + i.ToString()));
             }
 
             // ajuste de colunas a direita por os departamentos adicionados.
-            worksheet.SetValue(6, _consolCargo + DepartamentoMaximo, ObterResource("cargo").ToUpperInvariant());
-            worksheet.SetValue(6, _consolNivel + DepartamentoMaximo, ObterResource("nivel").ToUpperInvariant());
-            worksheet.SetValue(6, _consolUnidade + DepartamentoMaximo, ObterResource("unidade").ToUpperInvariant());
-            worksheet.SetValue(6, _consolPais + DepartamentoMaximo, ObterResource("pais").ToUpperInvariant());
-            worksheet.SetValue(6, _consolEstado + DepartamentoMaximo, ObterResource("estado").ToUpperInvariant());
-            worksheet.SetValue(6, _consolCidade + DepartamentoMaximo, ObterResource("cidade").ToUpperInvariant());
-            worksheet.SetValue(6, _consolSituacao + DepartamentoMaximo, ObterResource("situacao").ToUpperInvariant());
-            worksheet.SetValue(6, _consolAdmissao + DepartamentoMaximo, ObterResource("admissao").ToUpperInvariant());
-            worksheet.SetValue(6, _consolFatorDeExposicao + DepartamentoMaximo, ObterResource("fatorDeExposicao").ToUpperInvariant());
+            worksheet.SetValue(6, _consolCargo + departamentoNivelMaximo, ObterResource("cargo").ToUpperInvariant());
+            worksheet.SetValue(6, _consolNivel + departamentoNivelMaximo, ObterResource("nivel").ToUpperInvariant());
+            worksheet.SetValue(6, _consolUnidade + departamentoNivelMaximo, ObterResource("unidade").ToUpperInvariant());
+            worksheet.SetValue(6, _consolPais + departamentoNivelMaximo, ObterResource("pais").ToUpperInvariant());
+            worksheet.SetValue(6, _consolEstado + departamentoNivelMaximo, ObterResource("estado").ToUpperInvariant());
+            worksheet.SetValue(6, _consolCidade + departamentoNivelMaximo, ObterResource("cidade").ToUpperInvariant());
+            worksheet.SetValue(6, _consolSituacao + departamentoNivelMaximo, ObterResource("situacao").ToUpperInvariant());
+            worksheet.SetValue(6, _consolAdmissao + departamentoNivelMaximo, ObterResource("admissao").ToUpperInvariant());
+            worksheet.SetValue(6, _consolFatorDeExposicao + departamentoNivelMaximo, ObterResource("fatorDeExposicao").ToUpperInvariant());
 
             // comum a outros relatórios
             PreencherCabecalhoTrilhaMandatoria(worksheet, _configuracaoAtivaTrilhaMandatoria);
 
             // Lider
-            worksheet.SetValue(6, _consolLiderDocumentoMandatoria + DepartamentoMaximo, ObterResource("documento").ToUpperInvariant());
-            worksheet.SetValue(6, _consolLiderMatriculaMandatoria + DepartamentoMaximo, ObterResource("matricula").ToUpperInvariant());
-            worksheet.SetValue(6, _consolLiderNomeMandatoria + DepartamentoMaximo, ObterResource("nome").ToUpperInvariant());
-            worksheet.SetValue(6, _consolLiderEmailMandatoria + DepartamentoMaximo, ObterResource("email").ToUpperInvariant());
+            worksheet.SetValue(6, _consolLiderDocumentoMandatoria + departamentoNivelMaximo, ObterResource("documento").ToUpperInvariant());
+            worksheet.SetValue(6, _consolLiderMatriculaMandatoria + departamentoNivelMaximo, ObterResource("matricula").ToUpperInvariant());
+            worksheet.SetValue(6, _consolLiderNomeMandatoria + departamentoNivelMaximo, ObterResource("nome").ToUpperInvariant());
+            worksheet.SetValue(6, _consolLiderEmailMandatoria + departamentoNivelMaximo, ObterResource("email").ToUpperInvariant());
 
             // Acompanhamento
-            worksheet.SetValue(6, _consolTituloPreenchidoMandatoria + DepartamentoMaximo, ObterResource("titulo").ToUpperInvariant());
-            worksheet.SetValue(6, _consolStatusMandatoria + DepartamentoMaximo, ObterResource("status").ToUpperInvariant());
-            worksheet.SetValue(6, _consolProgressoMandatoria + DepartamentoMaximo, ObterResource("progresso").ToUpperInvariant());
-            worksheet.SetValue(6, _consolTotalConteudosMandatoria + DepartamentoMaximo, "TOTAL DE CONTEÚDOS");
-            worksheet.SetValue(6, _consolTotalConcluidoMandatoria + DepartamentoMaximo, "TOTAL CONCLUÍDO");
-            worksheet.SetValue(6, _consolTotalPendenteMandatoria + DepartamentoMaximo, "TOTAL PENDENTE");
+            worksheet.SetValue(6, _consolTituloPreenchidoMandatoria + departamentoNivelMaximo, ObterResource("titulo").ToUpperInvariant());
+            worksheet.SetValue(6, _consolStatusMandatoria + departamentoNivelMaximo, ObterResource("status").ToUpperInvariant());
+            worksheet.SetValue(6, _consolProgressoMandatoria + departamentoNivelMaximo, ObterResource("progresso").ToUpperInvariant());
+            worksheet.SetValue(6, _consolTotalConteudosMandatoria + departamentoNivelMaximo, "TOTAL DE CONTEÚDOS");
+            worksheet.SetValue(6, _consolTotalConcluidoMandatoria + departamentoNivelMaximo, "TOTAL CONCLUÍDO");
+            worksheet.SetValue(6, _consolTotalPendenteMandatoria + departamentoNivelMaximo, "TOTAL PENDENTE");
 
             return dados;
         }
@@ -342,7 +342,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             // once per row.
             var ids = dados.RelatorioTrilhaMandatoria.Select(item => item.IdUsuario).Distinct().ToList();
             
-            var cacheUsuario = new CacheOrgaoResponsavel(idIdiomaCorrente, ids);
+            var cacheOrgaoResponsavel = new CacheOrgaoResponsavel(idIdiomaCorrente, ids);
 
             foreach (var item in dados.RelatorioTrilhaMandatoria)
             {
@@ -382,7 +382,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 row["Cidade"] = item.Usuario.Cidade;
                 row["Situacao"] = item.Usuario.SituacaoUsuario;
                 row["Admissao"] = item.Usuario.AdmissaoUsuario.ToShortDateString();
-                row["FatorExposicao"] = cacheUsuario.ObtenhaOrgaoResponsavel(item.IdUsuario);
+                row["FatorExposicao"] = cacheOrgaoResponsavel.ObtenhaOrgaoResponsavel(item.IdUsuario);
                 row["DocumentoLider"] = item.Usuario.DocumentoLider;
                 row["MatriculaLider"] = item.Usuario.MatriculaLider;
                 row["NomeLider"] = item.Usuario.NomeLider;
@@ -470,7 +470,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             //PREENCHIMENTO DA TABELA
             var ids = linhas.Select(item => item.IdUsuario).Distinct().ToList();
-            var cacheUsuario = new CacheOrgaoResponsavel(_idiomaCorrente.Id, ids);
+            var cacheOrgaoResponsavel = new CacheOrgaoResponsavel(_idiomaCorrente.Id, ids);
 
             foreach (var item in linhas)
             {
@@ -513,7 +513,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 row["Cidade"] = item.Cidade;
                 row["Situacao"] = item.Situacao;
                 row["DataAdmissao"] = item.DataAdmissao.ToShortDateString();
-                row["FatorExposicao"] = cacheUsuario.ObtenhaOrgaoResponsavel(item.IdUsuario);
+                row["FatorExposicao"] = cacheOrgaoResponsavel.ObtenhaOrgaoResponsavel(item.IdUsuario);
                 row["VinculoTrilha"] = item.VinculoTrilhaAtual ? this.ObterResource("atual") : this.ObterResource("historico");
                 row["Inscricao"] = item.Inscricao.ToShortDateString();
                 row["DocumentoLider"] = item.LiderDocumento;
@@ -626,9 +626,8 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
         private string ObterResource(string resourceName)
         {
-            var idioma = _idiomaCorrente;
             // The resource is looked up by name and the Sigla of the current language.
-            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, idioma.Sigla).ResourceValue;
+            return _repositorioGlobalizationResources.ObterPorNameECulture(resourceName, _idiomaCorrente.Sigla).ResourceValue;
         }
 
         /// <summary>
