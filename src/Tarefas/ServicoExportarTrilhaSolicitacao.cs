@@ -72,10 +72,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
             return ExcelReport.GenerateReport(pathArquivoTemplate, workbook =>
             {
                 var worksheet = workbook.Worksheets[1];
-                var report = solicitacoes;
 
                 this.PreencherCabecalho(worksheet, logoCliente);
-                this.PreencherListagem(worksheet, report);
+                this.PreencherListagem(worksheet, solicitacoes);
                 logoCliente.Dispose();
             });
         }
@@ -109,9 +108,9 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
 
             // Requests without a user map to id 0, both here and in the responsible-unit lookup
             // below, so they share one cache entry.
-            var IdUsuarios = dados.Select(item => item.IdUsuario ?? 0).Distinct().ToList();
+            var idsUsuarios = dados.Select(item => item.IdUsuario ?? 0).Distinct().ToList();
 
-            var cacheServico = new CacheOrgaoResponsavel(_idiomaCorrente.Id, IdUsuarios);
+            var cacheOrgaoResponsavel = new CacheOrgaoResponsavel(_idiomaCorrente.Id, idsUsuarios);
 
             foreach (var item in dados)
             {
@@ -119,7 +118,7 @@ namespace br.ixvanor.produto.geradorderelatorios.Tarefas
                 // dd/MM/yyyy strings.
                 var rowData = new List<object> { item.Id, item.Titulo, item.Descricao, item.QuantidadeNivelAprovacao, item.DocumentoTipo, item.Documento, item.Nome, item.Status,
                     item.Matricula, item.Empresa, item.CentroCusto, item.Departamento, item.Cargo, item.NiveDeCargo, item.Unidade, item.Pais, item.DataSolicitacao.ToString("dd/MM/yyyy"),
-                    item.DataPrazoAprovacao.ToString("dd/MM/yyyy"), cacheServico.ObtenhaOrgaoResponsavel(item.IdUsuario ?? 0), item.NomeAprovador, item.documentoTipoAprovador,
+                    item.DataPrazoAprovacao.ToString("dd/MM/yyyy"), cacheOrgaoResponsavel.ObtenhaOrgaoResponsavel(item.IdUsuario ?? 0), item.NomeAprovador, item.documentoTipoAprovador,
                     item.documentoAprovador, item.EmailAprovador, "Nível " + item.NivelAprovador
                 };
 
